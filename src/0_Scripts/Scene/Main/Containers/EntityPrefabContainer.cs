@@ -1,0 +1,16 @@
+using Bravator.Core.Domain.Interfaces;
+using SceneMain.Prefabs.Interfaces;
+using SceneMain.Utils;
+using UnityEngine;
+
+namespace SceneMain.Containers
+{
+    public class EntityPrefabContainer<T> : BaseObjectContainer<T> 
+        where T : MonoBehaviour, IEntity 
+    { 
+        public EntityPrefabContainer() 
+        : base(GameObjectActivationMode.SettingActive)
+        {
+        }
+    }
+}

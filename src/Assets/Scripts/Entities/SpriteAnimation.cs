@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "SpriteAnimation", menuName = "Bravator/ScriptableObject/SpriteAnimation")]
+public class SpriteAnimation : ScriptableObject
+{
+    public Sprite[] Sprites;
+    public int Fps;
+}

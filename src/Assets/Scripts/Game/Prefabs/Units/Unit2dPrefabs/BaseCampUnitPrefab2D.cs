@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs.Units.Unit2dPrefabs
+{
+    public abstract class BaseCampUnitPrefab2D : BaseUnitPrefabWithAnimatorManager2D
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Units.DefaultWarriorBehaviour;
+using SceneMain.Components.Interfaces;
+
+namespace SceneMain.Components.Animations.Monster
+{
+    /// <summary>
+    /// This class operates the animation for Monsters unit.
+    /// </summary>
+	public sealed class MonsterAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.Monster.MonsterUnit>
+	{
+		protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
+        {
+            if (!IsFrontFaced)
+            {
+                return (int)MonsterUnitAnimationCode.BackDead;
+            }
+
+            return (int)MonsterUnitAnimationCode.FrontDead;
+        }
+
+		protected override int GetAnimationForState(out bool isFrozen)
+		{
+			return GetAnimationForState(((IState<DefaultWarriorStateCode>)Entity.CurrentState).Code, out isFrozen, IsFrontFaced);
+		}
+		
+		private static int GetAnimationForState(DefaultWarriorStateCode stateCode, out bool isFrozen, bool isFrontFaced = true)
+        {
+			isFrozen = stateCode == DefaultWarriorStateCode.Frozen;
+
+            switch (stateCode)
+			{
+				case DefaultWarriorStateCode.Idle:
+				case DefaultWarriorStateCode.Stationing:
+					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontIdle : (int)MonsterUnitAnimationCode.BackIdle;
+				case DefaultWarriorStateCode.Chasing:
+				case DefaultWarriorStateCode.Fighting:
+				case DefaultWarriorStateCode.Escaping:
+				case DefaultWarriorStateCode.Frozen:
+					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontMove : (int)MonsterUnitAnimationCode.BackMove;
+				case DefaultWarriorStateCode.Supporting:
+					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontSupport : (int)MonsterUnitAnimationCode.BackSupport;
+				default:
+					throw new NotSupportedException($"{nameof(MonsterAnimatorManager)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Core;
+using UnityEngine;
+
+namespace SceneMain
+{
+    public class WaveController : MonoBehaviour
+    {
+        public void SpawnNextWave()
+        {
+            MissionEnvironment.WaveService.SpeedUpNextWave();
+        }
+    }
+}

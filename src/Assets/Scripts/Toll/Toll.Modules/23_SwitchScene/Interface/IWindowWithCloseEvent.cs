@@ -1,0 +1,6 @@
+using System;
+namespace Assets.Scripts.SceneMain.Prefabs.Interfaces {
+    public interface IWindowWithCloseEvent {
+        event EventHandler OnClose;
+    }
+}

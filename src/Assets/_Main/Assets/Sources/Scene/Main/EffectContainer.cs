@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EffectContainer : MonoBehaviour
+{
+    public Material[] SmallFire;
+    public Material[] BigFire;
+    public Material[] Boom;
+    public Material[] Smoke;
+    public ParticleSystem TileSetEffect;
+}

@@ -1,0 +1,8 @@
+namespace Utils
+{
+    public enum GameObjectActivationMode 
+    {
+        SettingActive = 0,
+        MoveTransform = 1
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ParticleSystemStopOnStartScene : MonoBehaviour
+{
+    public ParticleSystem Target;
+
+    private void Start()
+    {
+        Target.Stop();
+    }
+}

@@ -1,0 +1,4 @@
+namespace SceneMain.Prefabs.Units
+{
+    public class SpearmanPrefab : BaseCampUnitPrefab { }
+}

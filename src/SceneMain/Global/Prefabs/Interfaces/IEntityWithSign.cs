@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IEntityWithSign
+    {
+        Transform Signs { get; }
+    }
+}

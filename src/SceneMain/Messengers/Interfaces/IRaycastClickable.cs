@@ -1,0 +1,7 @@
+namespace SceneMain.Messengers
+{
+    public interface IRaycastClickable
+    {
+        void Click();
+    }
+}

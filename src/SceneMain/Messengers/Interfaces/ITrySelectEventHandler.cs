@@ -1,0 +1,6 @@
+using System;
+
+namespace SceneMain.Messengers
+{
+    public delegate void TrySelectEventHandler<T>(T id) where T : IEquatable<T>;
+}

@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Units.Unit2dPrefabs
+{
+    public class ArabCrossbowPrefab2D : BaseArabWarriorPrefab2D
+    {
+        
+    }
+}

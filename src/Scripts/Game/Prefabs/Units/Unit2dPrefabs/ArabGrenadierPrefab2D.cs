@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs.Units.Unit2dPrefabs
+{
+    public class ArabGrenadierPrefab2D : BaseArabWarriorPrefab2D
+    {
+    }
+}

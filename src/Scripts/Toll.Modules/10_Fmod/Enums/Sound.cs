@@ -1,0 +1,7 @@
+using FMOD;
+using FMODUnity;
+using FmodIntegration;
+using UnityEngine;
+public interface IFmodEventInstance {
+    void Stop();
+}

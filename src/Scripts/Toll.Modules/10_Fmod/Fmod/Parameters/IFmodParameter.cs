@@ -1,0 +1,6 @@
+namespace FmodIntegration.FmodParameters {
+    public interface IFmodParameter {
+        string Name { get; }
+        float Value { get; }
+    }
+}

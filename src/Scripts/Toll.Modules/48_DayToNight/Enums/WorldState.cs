@@ -1,0 +1,10 @@
+namespace Enums {
+    public enum WaveIndicatorState {
+        Preparing,
+        Spawn
+    }
+    public enum WorldTimeState {
+        Day,
+        Night
+    }
+}

@@ -1,0 +1,16 @@
+namespace Enums {
+    public enum GameTimeState {
+        Stop,
+        Pause,
+        UiPause,
+        SpeedX1,
+        SpeedX2,
+        SpeedX3,
+    }
+    public enum PlayerTimeState {
+        SpeedX1,
+        SpeedX2,
+        SpeedX3,
+        Pause
+    }
+}

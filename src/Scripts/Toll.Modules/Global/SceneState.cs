@@ -1,0 +1,13 @@
+namespace Enums {
+    public enum SceneState {
+        Undefined,
+        Menu,
+        SelectLevel,
+        Main,
+        FractionMenu,
+        Logo,
+        Loading,
+        Encyclopedia,
+        Leaderboards
+    }
+}

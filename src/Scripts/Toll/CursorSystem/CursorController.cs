@@ -1,0 +1,10 @@
+using UnityEngine;
+public enum CursorState {
+    Default,
+    Gold,
+    Hammer,
+    Magic,
+    Curse,
+    Magnifier,
+    Camp,
+}

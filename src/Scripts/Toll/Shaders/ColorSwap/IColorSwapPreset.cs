@@ -1,0 +1,5 @@
+using System;
+using UnityEngine;
+public interface IColorSwapPreset {
+    event Action OnChanged;
+}

@@ -1,0 +1,5 @@
+using Bravator.Core.Domain.DamageEffect;
+public interface IDamageEffectPrefab {
+    void Init(IDamageEffect effect);
+    void OnEnded();
+}

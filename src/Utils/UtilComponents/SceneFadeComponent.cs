@@ -1,0 +1,10 @@
+using Global;
+using SceneMain;
+using UnityEngine;
+
+namespace Utils.UtilComponents
+{
+   public class SceneFadeComponent : MonoBehaviour
+   {
+   }
+}

@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IAnimationEndListener
+    {
+        void OnAnimationEnded();
+    }
+}

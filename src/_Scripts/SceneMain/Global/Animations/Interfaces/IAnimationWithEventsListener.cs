@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IAnimationWithEventsListener : IAnimationEndListener
+    {
+        void OnAnimationEvent(string eventCode);
+    }
+}

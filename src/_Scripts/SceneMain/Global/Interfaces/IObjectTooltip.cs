@@ -1,0 +1,7 @@
+namespace SceneMain.TooltipInfos
+{
+    public interface IObjectTooltip
+    {
+        TooltipInfo[] Tooltips { get; }
+    }
+}

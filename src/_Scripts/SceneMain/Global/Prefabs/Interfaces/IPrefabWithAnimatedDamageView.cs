@@ -1,0 +1,8 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IPrefabWithAnimatedDamageView
+    {
+        void DamageViewAnimationEnded();
+        void SetDestroyView();
+    }
+}

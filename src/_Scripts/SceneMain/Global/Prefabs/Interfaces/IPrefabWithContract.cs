@@ -1,0 +1,8 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IPrefabWithContract
+    {
+        void AddContractFlag();
+        void RemoveContractFlag();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IPrefabWithDynamicCollider
+    {
+        void ChangeDynamicColliderStatus(bool colliderIsActive);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IPrefabWithObstacleCollider
+    {
+        void ChangeObstacleColliderStatus(bool colliderIsActive);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IReusablePrefabWithId<TId> : IReusablePrefab
+    {
+        TId ReusableId { get; }
+    }
+}

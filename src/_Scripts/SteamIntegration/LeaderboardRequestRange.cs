@@ -1,0 +1,9 @@
+namespace SteamIntegration
+{
+    public enum LeaderboardRequestRange
+    {
+        Global,
+        MyScore,
+        Friends
+    }
+}

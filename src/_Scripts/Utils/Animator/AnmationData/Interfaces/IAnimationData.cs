@@ -1,0 +1,9 @@
+namespace Utils.Animator
+{
+   public interface IAnimationData
+    {
+        int Code { get; }
+
+        bool IsDeathAnimation { get; }
+    }
+}

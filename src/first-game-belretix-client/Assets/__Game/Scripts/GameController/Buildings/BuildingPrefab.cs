@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs.Buildings
+{
+    public class BuildingPrefab : BaseNonDestructibleBuildingPrefab
+    {
+    }
+}
