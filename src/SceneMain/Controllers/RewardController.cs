@@ -1,5 +1,5 @@
 using Core;
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Services;

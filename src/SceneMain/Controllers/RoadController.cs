@@ -1,4 +1,4 @@
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using System;
 using System.Collections.Generic;
 using Core;

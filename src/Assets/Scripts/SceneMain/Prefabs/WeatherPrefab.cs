@@ -1,4 +1,4 @@
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Enums;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using Models.GameData;
 using Bravator.Core.Domain;
 using Bravator.Core.GameData;

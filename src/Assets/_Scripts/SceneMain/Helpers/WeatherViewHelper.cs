@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using Bravator.Core.Common.Extensions;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Models;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Core.MissionEnvironment;
+using static Core.MissionEnvironment;
 using Bravator.Core.Common.Extensions;
 using Bravator.Core.Common.Helpers;
 using Bravator.Core.Domain.Cards;
