@@ -1,6 +1,6 @@
 using Assets.Shaders.ColorSwap;
 using Shaders;
-using Shaders.ShaderConstants;
+using static Shaders.ShaderConstants;
 using UnityEngine;
 
 namespace Assets.Scripts.PropertyBlock

@@ -1,5 +1,5 @@
 using Bravator.Core.Configuration;
-using Shaders.ShaderConstants;
+using static Shaders.ShaderConstants;
 using UnityEngine;
 
 namespace Assets.Shaders.ColorSwap
