@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utils.Shaders.ShaderConstants;
+using static Shaders.ShaderConstants;
 
 namespace Utils.Animator.ShaderAnimator
 {
