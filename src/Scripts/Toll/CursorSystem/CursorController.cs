@@ -7,4 +7,5 @@ public enum CursorState {
     Curse,
     Magnifier,
     Camp,
+    Blood,
 }
