@@ -6,6 +6,7 @@ namespace Enums {
         SpeedX1,
         SpeedX2,
         SpeedX3,
+        UnInit,
     }
     public enum PlayerTimeState {
         SpeedX1,
