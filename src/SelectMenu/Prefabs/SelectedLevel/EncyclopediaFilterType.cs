@@ -11,5 +11,6 @@ namespace SceneEncyclopedia {
         Disabled,
         Enabled,
         EnabledWithExclamationMark,
+        Hide,
     }
 }
