@@ -32,7 +32,8 @@ namespace SceneEncyclopedia
         Slav = 4,
         Neutral = 5,
         Artifact = 6,
-        Bravator = 7
+        Bravator = 7,
+        Durandal = 8
     }
 
     public enum EncyclopediaModeType
