@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace Utils.UtilComponents
 {
+    using Animator = UnityEngine.Animator;
     [RequireComponent(typeof(Animator))]
     public class AnimatorSpeedComponent : EntityPrefab, IConsumer<AnimationSpeedChangedEventArgs>
     {
