@@ -636,10 +636,6 @@ namespace Utils.FileSystem
 {
 }
 
-namespace Utils.Shaders.ShaderConstants
-{
-}
-
 namespace _Core.GameLogic.Utils
 {
 }

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    // The host's commands, one a line: frames N, call Type.Method [args], key KeyCode, click X Y, gui Text, show, quit.
+    public static class Commands
+    {
+        public static bool Run(string line, TextWriter output)
+        {
+            var parts = Split(line);
+            if (parts.Count == 0)
+            {
+                return true;
+            }
+            var args = parts.Skip(1).ToList();
+            switch (parts[0])
+            {
+                case "frames":
+                    var count = int.Parse(args[0], CultureInfo.InvariantCulture);
+                    for (var i = 0; i < count && !Application.QuitRequested; i++)
+                    {
+                        EngineLoop.Frame();
+                    }
+                    break;
+                case "call":
+                    Call(args[0], args.Skip(1).ToList());
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
+                    EngineLoop.Frame();
+                    break;
+                case "click":
+                    Input.Click(new Vector3(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), 0f));
+                    EngineLoop.Frames(2);
+                    break;
+                case "gui":
+                    var text = string.Join(" ", args);
+                    GUI.ClickButton(text);
+                    EngineLoop.Frame();
+                    if (!GUI.ShownButtons.Contains(text))
+                    {
+                        output.WriteLine("gui: no button \"" + text + "\" was shown");
+                    }
+                    break;
+                case "show":
+                    output.Write(Show());
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    output.WriteLine("Unknown command: " + line);
+                    break;
+            }
+            return !Application.QuitRequested;
+        }
+
+        private static List<string> Split(string line)
+        {
+            var parts = new List<string>();
+            var current = new StringBuilder();
+            var quoted = false;
+            var any = false;
+            foreach (var ch in line.Trim())
+            {
+                if (ch == '"')
+                {
+                    quoted = !quoted;
+                    any = true;
+                }
+                else if (char.IsWhiteSpace(ch) && !quoted)
+                {
+                    if (any)
+                    {
+                        parts.Add(current.ToString());
+                    }
+                    current.Clear();
+                    any = false;
+                }
+                else
+                {
+                    current.Append(ch);
+                    any = true;
+                }
+            }
+            if (any)
+            {
+                parts.Add(current.ToString());
+            }
+            return parts;
+        }
+
+        public static Component FindActive(string typeName)
+        {
+            return EngineLoop.AllObjects()
+                .Where(g => g.activeInHierarchy)
+                .SelectMany(g => g.GetComponents<Component>())
+                .FirstOrDefault(c => Named(c.GetType(), typeName) && (!(c is Behaviour b) || b.enabled));
+        }
+
+        private static bool Named(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                if (type.Name == name || type.FullName == name)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public static object Call(string target, IList<string> args)
+        {
+            var dot = target.LastIndexOf('.');
+            var typeName = target.Substring(0, dot);
+            var methodName = target.Substring(dot + 1);
+            var component = FindActive(typeName);
+            if (component == null)
+            {
+                Debug.LogError("call: no active component " + typeName);
+                return null;
+            }
+            var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == methodName && args.Count <= m.GetParameters().Length
+                    && m.GetParameters().Skip(args.Count).All(p => p.IsOptional));
+            if (method == null)
+            {
+                Debug.LogError("call: no public method " + methodName + " with " + args.Count + " arguments on " + typeName);
+                return null;
+            }
+            var parameters = method.GetParameters();
+            var values = parameters.Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            try
+            {
+                return method.Invoke(component, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        private static object Convert(string text, Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(string))
+            {
+                return text;
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text, true);
+            }
+            if (type == typeof(Guid))
+            {
+                return Guid.Parse(text);
+            }
+            if (type == typeof(bool))
+            {
+                return bool.Parse(text);
+            }
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        public static string Show()
+        {
+            var sb = new StringBuilder();
+            foreach (var root in EngineLoop.Roots().Where(r => r.activeInHierarchy && r.hideFlags != HideFlags.HideInHierarchy))
+            {
+                ShowObject(root, 0, sb);
+            }
+            return sb.ToString();
+        }
+
+        private static void ShowObject(GameObject go, int depth, StringBuilder sb)
+        {
+            sb.Append(new string(' ', depth * 2)).Append(go.name);
+            foreach (var component in go.GetComponents<Component>())
+            {
+                if (component is Behaviour b && !b.enabled || Read(component, "enabled") is false)
+                {
+                    continue;
+                }
+                if (Read(component, "text") is string text)
+                {
+                    sb.Append(" [text: \"").Append(text.Replace("\n", "\\n")).Append("\"]");
+                }
+                if (component.GetType().GetProperty("sprite")?.PropertyType == typeof(Sprite))
+                {
+                    var sprite = Read(component, "sprite") as Sprite;
+                    sb.Append(" [image: ").Append(sprite != null ? sprite.name : "none").Append(']');
+                }
+            }
+            sb.AppendLine();
+            foreach (Transform child in go.transform)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    ShowObject(child.gameObject, depth + 1, sb);
+                }
+            }
+        }
+
+        private static object Read(Component component, string property)
+        {
+            var info = component.GetType().GetProperty(property, BindingFlags.Instance | BindingFlags.Public);
+            return info != null && info.GetIndexParameters().Length == 0 ? info.GetValue(component) : null;
+        }
+    }
+}
