@@ -54,22 +54,18 @@ namespace Steamworks
     {
         public delegate void APIDispatchDelegate(T param, bool bIOFailure);
 
-        private APIDispatchDelegate _func;
+        private readonly APIDispatchDelegate _func;
         private SteamAPICall_t _hAPICall = SteamAPICall_t.Invalid;
 
-        public CallResult(APIDispatchDelegate func = null)
+        private CallResult(APIDispatchDelegate func)
         {
             _func = func;
         }
 
-        public static CallResult<T> Create(APIDispatchDelegate func = null) => new CallResult<T>(func);
+        public static CallResult<T> Create(APIDispatchDelegate func) => new CallResult<T>(func);
 
-        public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+        public void Set(SteamAPICall_t hAPICall)
         {
-            if (func != null)
-            {
-                _func = func;
-            }
             _hAPICall = hAPICall;
         }
     }

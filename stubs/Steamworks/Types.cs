@@ -43,8 +43,6 @@ namespace Steamworks
         public static bool operator ==(CSteamID a, CSteamID b) => a.Equals(b);
 
         public static bool operator !=(CSteamID a, CSteamID b) => !a.Equals(b);
-
-        public override string ToString() => m_SteamID.ToString();
     }
 
     public struct LeaderboardEntry_t

@@ -15,8 +15,6 @@ namespace FMOD.Studio
             _data = data;
         }
 
-        public bool isValid() => _data != null;
-
         public RESULT setVolume(float volume)
         {
             if (_data == null)
@@ -30,7 +28,7 @@ namespace FMOD.Studio
         public RESULT getVolume(out float volume)
         {
             volume = _data?.Volume ?? 0f;
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+            return _data != null ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }
 }

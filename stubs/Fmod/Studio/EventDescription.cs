@@ -5,13 +5,7 @@ namespace FMOD.Studio
 {
     internal sealed class EventData
     {
-        internal readonly GUID Id;
         internal readonly List<InstanceData> Instances = new();
-
-        internal EventData(GUID id)
-        {
-            Id = id;
-        }
     }
 
     public struct EventDescription
@@ -23,12 +17,12 @@ namespace FMOD.Studio
             _data = data;
         }
 
-        public bool isValid() => _data != null;
+        private bool Valid => _data != null;
 
         public RESULT createInstance(out EventInstance instance)
         {
             instance = new EventInstance();
-            if (!isValid())
+            if (!Valid)
             {
                 return RESULT.ERR_INVALID_HANDLE;
             }
@@ -38,12 +32,6 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getInstanceCount(out int count)
-        {
-            count = _data?.Instances.Count ?? 0;
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-
         public RESULT getInstanceList(out EventInstance[] array)
         {
             array = new EventInstance[_data?.Instances.Count ?? 0];
@@ -51,7 +39,7 @@ namespace FMOD.Studio
             {
                 array[i] = new EventInstance(_data.Instances[i]);
             }
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+            return Valid ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }
 }

@@ -93,7 +93,7 @@ namespace FMOD.Studio
             return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
 
-        public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
+        public RESULT setParameterByName(string name, float value)
         {
             if (!isValid())
             {

@@ -36,8 +36,6 @@ namespace FMOD.Studio
             _data = data;
         }
 
-        public bool isValid() => _data != null;
-
         public RESULT getEventByID(GUID id, out EventDescription description)
         {
             description = new EventDescription();
@@ -51,7 +49,7 @@ namespace FMOD.Studio
             }
             if (!_data.Events.TryGetValue(id, out var eventData))
             {
-                eventData = new EventData(id);
+                eventData = new EventData();
                 _data.Events.Add(id, eventData);
             }
             description = new EventDescription(eventData);
@@ -99,23 +97,12 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT setParameterByID(PARAMETER_ID id, float value, bool ignoreseekspeed = false)
+        public RESULT setParameterByID(PARAMETER_ID id, float value)
         {
             var result = FindParameter(id, out var name);
             if (result == RESULT.OK)
             {
                 _data.ParameterValues[name] = value;
-            }
-            return result;
-        }
-
-        public RESULT getParameterByID(PARAMETER_ID id, out float value)
-        {
-            value = 0;
-            var result = FindParameter(id, out var name);
-            if (result == RESULT.OK)
-            {
-                _data.ParameterValues.TryGetValue(name, out value);
             }
             return result;
         }
