@@ -57,7 +57,7 @@ namespace Host
             {
                 var eventObject = NewObject("EventSystem", null, false, roots);
                 eventObject.AddComponent<EventSystem>();
-                eventObject.AddComponent<StandaloneInputModule>();
+                eventObject.AddComponent(FindType("CustomInputModule") ?? typeof(StandaloneInputModule));
             }
             foreach (var root in roots)
             {
@@ -164,6 +164,10 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(type))
             {
                 var go = NewObject(name, holder, asset, roots);
+                if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type))
+                {
+                    go.AddComponent<UnityEngine.UI.Image>();
+                }
                 var component = go.AddComponent(type);
                 Fill(component, go, new HashSet<Type>(path) { type }, roots, false);
                 return component;

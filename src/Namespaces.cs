@@ -476,6 +476,14 @@ namespace Bravator.VisualEffects.SO
 {
 }
 
+namespace Coffee.UI
+{
+}
+
+namespace Coffee.UIExtensions
+{
+}
+
 namespace Common.Extensions
 {
 }
@@ -513,6 +521,10 @@ namespace Managers
 }
 
 namespace Models.GameData
+{
+}
+
+namespace SVGImporter
 {
 }
 
