@@ -6,6 +6,7 @@ using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Messengers;
+using MissionConsumers = Bravator.Core.Domain.Messengers.MissionConsumers;
 using Bravator.Core.Gameplay.MissionEntities;
 using SceneMain.Components;
 using SceneMain.Containers;

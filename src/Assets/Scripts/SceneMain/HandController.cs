@@ -6,6 +6,7 @@ using Core;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Messengers;
+using MissionConsumers = Bravator.Core.Domain.Messengers.MissionConsumers;
 using SceneMain.Components;
 using SceneMain.Helpers;
 using SceneMain.Prefabs;
