@@ -1,4 +1,5 @@
 using Global;
+using Bravator.Core.Domain.Messengers;
 using Bravator.Core.GameData;
 using SceneMain.Messengers;
 using SceneMain.Prefabs.Interfaces;
@@ -9,7 +10,7 @@ using Utils;
 
 namespace SceneMain.Prefabs.Ui.ScreenIndicators
 {
-    public abstract class BaseScreenIndicator : EntityPrefab, IScreenIndicator
+    public abstract class BaseScreenIndicator : EntityPrefab, IScreenIndicator, IConsumer<UiTickEventArgs, UiEvent>
     {
         private Vector2 _targetPosition;
         [SerializeField] private Image _image;
