@@ -49,14 +49,14 @@ namespace Utils
             var rotated = rotation.RotateDirections(sides);
 
             Rotation roadLinkRotation;
-            if (rotated[0] == Direction.Up)
-                roadLinkRotation = Rotation.NONE;
+            if (rotated[0] == Direction.Top)
+                roadLinkRotation = Rotation.Rotation0;
             else if (rotated[0] == Direction.Right)
-                roadLinkRotation = Rotation.ANTI_CLOCKWISE;
-            else if (rotated[0] == Direction.Down)
-                roadLinkRotation = Rotation.CLOCKWISE2;
+                roadLinkRotation = Rotation.Rotation270;
+            else if (rotated[0] == Direction.Bottom)
+                roadLinkRotation = Rotation.Rotation180;
             else
-                roadLinkRotation = Rotation.CLOCKWISE;
+                roadLinkRotation = Rotation.Rotation90;
 
             string roadSpriteName;
 
@@ -67,7 +67,7 @@ namespace Utils
             {
                 roadSpriteName = roadSpriteNames.DeadEnd[roadLinkRotation];
             }
-            else if ((sides.Contains(Direction.Up) && sides.Contains(Direction.Down)) ||
+            else if ((sides.Contains(Direction.Top) && sides.Contains(Direction.Bottom)) ||
                      (sides.Contains(Direction.Right) && sides.Contains(Direction.Left)))
             {
                 roadSpriteName = roadSpriteNames.Straight[roadLinkRotation];

@@ -11,15 +11,15 @@ public static class AnimationHelper
     {
         switch (direction)
         {
-            case Direction.S:
+            case Direction.Bottom:
                 return false;
 
-            case Direction.SW:
+            case Direction.LeftBottom:
                 return true;
-            case Direction.SE:
+            case Direction.RightBottom:
                 return true;
 
-            case Direction.N:
+            case Direction.Top:
                 return false;
 
             default:
@@ -31,15 +31,15 @@ public static class AnimationHelper
     {
         switch (direction)
         {
-            case Direction.S:
+            case Direction.Bottom:
                 return false;
 
-            case Direction.SW:
+            case Direction.LeftBottom:
                 return true;
-            case Direction.SE:
+            case Direction.RightBottom:
                 return false;
 
-            case Direction.N:
+            case Direction.Top:
                 return true;
 
             default:
@@ -47,7 +47,7 @@ public static class AnimationHelper
         }
     }
 
-    public static SpriteAnimator.SpriteAnimationPreset GetAnimationPreset(IUnit unit)
+    public static Utils.Animator.SpriteAnimator.SpriteAnimationPreset GetAnimationPreset(IUnit unit)
     {
         string currentSkinAnimationStateCode;
 

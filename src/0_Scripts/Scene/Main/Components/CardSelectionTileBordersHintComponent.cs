@@ -28,16 +28,16 @@ namespace SceneMain.Components
                     
                     switch (direction)
                     {
-                        case Direction.RightTop:
+                        case Direction.Top:
                             UpdateImage(_rightTopBorderImage, groundType, direction);
                             break;
-                        case Direction.RightBottom:
+                        case Direction.Left:
                             UpdateImage(_rightBottomBorderImage, groundType, direction);
                             break;
-                        case Direction.LeftBottom:
+                        case Direction.Bottom:
                             UpdateImage(_leftBottomBorderImage, groundType, direction);
                             break;
-                        case Direction.LeftTop:
+                        case Direction.Right:
                             UpdateImage(_leftTopBorderImage, groundType, direction);
                             break;
                         default:

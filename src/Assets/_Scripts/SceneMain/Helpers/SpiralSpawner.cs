@@ -37,13 +37,13 @@ namespace SceneMain.Helpers
                     dictionary.Add(unit.Id, instance);
                     switch (direction)
                     {
-                        case Direction.Up:
+                        case Direction.Top:
                             currentSpawnPos = new Vector3(currentSpawnPos.x, currentSpawnPos.y, currentSpawnPos.z + 0.1f);
                             break;
                         case Direction.Right:
                             currentSpawnPos = new Vector3(currentSpawnPos.x + 0.1f, currentSpawnPos.y, currentSpawnPos.z);
                             break;
-                        case Direction.Down:
+                        case Direction.Bottom:
                             currentSpawnPos = new Vector3(currentSpawnPos.x, currentSpawnPos.y, currentSpawnPos.z - 0.1f);
                             break;
                         case Direction.Left:

@@ -20,9 +20,9 @@ namespace SceneMain.Caches
 
         public BorderSpriteSet(BorderModel influenceZoneBorderModel)
         {
-            TopLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Up], false);
+            TopLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Top], false);
             LeftLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Right], false);
-            BottomLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Down], false);
+            BottomLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Bottom], false);
             RightLine = AssetBundleLoader.GetSprite(influenceZoneBorderModel.LineImages[Direction.Left], false);
             Rotation0Dot = AssetBundleLoader.GetSprite(influenceZoneBorderModel.DotImages[Rotation.Rotation0], false);
             Rotation90Dot = AssetBundleLoader.GetSprite(influenceZoneBorderModel.DotImages[Rotation.Rotation90], false);

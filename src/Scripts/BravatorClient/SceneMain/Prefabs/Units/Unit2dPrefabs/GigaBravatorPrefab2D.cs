@@ -68,16 +68,16 @@ namespace SceneMain.Prefabs.Units.Unit2dPrefabs
             }
             switch (Unit2dDirection)
             {
-                case Direction.UpLeft:
+                case Direction.LeftTop:
                     _laserBullet.ChangeShotOffset(new Vector3(-LaserOffsetX, 0));
                     break;
-                case Direction.DownLeft:
+                case Direction.LeftBottom:
                     _laserBullet.ChangeShotOffset(new Vector3(LaserOffsetX, 0));
                     break;
-                case Direction.DownRight:
+                case Direction.RightBottom:
                     _laserBullet.ChangeShotOffset(new Vector3(LaserOffsetX, 0));
                     break;
-                case Direction.UpRight:
+                case Direction.RightTop:
                     _laserBullet.ChangeShotOffset(new Vector3(-LaserOffsetX, 0));
                     break;
                 default:
