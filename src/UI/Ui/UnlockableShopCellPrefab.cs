@@ -305,7 +305,7 @@ public class UnlockableShopCellPrefab : CampaignMonoBehaviour, IOnCampaignCorrup
             _enchantSelectObserver.Add(_enchantButtonPrefabs[i]);
         }
 
-        if (enchantProduct.SelectedEnchant != EnchantCode.__)
+        if (enchantProduct.SelectedEnchant != EnchantCode.None)
         {
             _enchantSelectObserver.Select((int)enchantProduct.SelectedEnchant);
         }
@@ -322,7 +322,7 @@ public class UnlockableShopCellPrefab : CampaignMonoBehaviour, IOnCampaignCorrup
                     var card = Core.CampaignEnvironment.CampaignService.Campaign.Cards[Product.Reward.SelectedCampaignCardId.Value];
                     var enchantCode = GetEnchantCode(enchantProduct);
 
-                    var enchantCodeToShow = EnchantHelper.CanEnchant(card, enchantCode, out _) ? enchantCode : EnchantCode.__;
+                    var enchantCodeToShow = EnchantHelper.CanEnchant(card, enchantCode, out _) ? enchantCode : EnchantCode.None;
 
                     _enchantCard = new EnchantCard(
                         card.Code, 

@@ -153,7 +153,7 @@ namespace SceneMain.Windows
 
                 for (var i = 0; i < length; i++) {
                     var enchantCode = (EnchantCode) enchants.GetValue(i);
-                    if (enchantCode == EnchantCode.Nothing) {
+                    if (enchantCode == EnchantCode.None) {
                         continue;
                     }
 
@@ -228,7 +228,7 @@ namespace SceneMain.Windows
         {
             errorMessage = null;
 
-            if (_enchantCard == null || enchantCode == EnchantCode.Nothing)
+            if (_enchantCard == null || enchantCode == EnchantCode.None)
             {
                 return false;
             }
@@ -278,7 +278,7 @@ namespace SceneMain.Windows
             }
             else
             {
-                _enchantCard?.SetEnchant(EnchantCode.Nothing);
+                _enchantCard?.SetEnchant(EnchantCode.None);
             }
 
             _enchantButton.interactable = canEnchant;
