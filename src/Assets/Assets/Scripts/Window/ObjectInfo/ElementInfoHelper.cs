@@ -16,7 +16,7 @@ namespace SceneMain.Windows.ObjectInfo
     {
         public static string GetFormattedElementCode(ElementCode elementCode)
         {
-            if (elementCode != ElementCode.Empty)
+            if (elementCode != ElementCode.None)
             {
                 var element = GameDataManager.Instance.Elements.GetItem(elementCode);
                 var elementTitle = LocalizationDataManager.Translate(element.TitleTranslation);
@@ -38,7 +38,7 @@ namespace SceneMain.Windows.ObjectInfo
             var stringBuilder = new StringBuilder();
             foreach (var pair in elementsToEmpower)
             {
-                if (pair.Key != ElementCode.Empty)
+                if (pair.Key != ElementCode.None)
                 {
                     stringBuilder.AppendLine(GetFormattedElementCodeToEmpower(pair.Key, pair.Value));
                 }
@@ -59,7 +59,7 @@ namespace SceneMain.Windows.ObjectInfo
         public static ElementCode GetElementCodeFromUpgrades(AttributeUpgradeModel[] upgrades)
         {
             var elementAttributeUpgrade =
-                upgrades?.FirstOrDefault(x => x.AttributeCode == AttributeEnum.ELEMENT_CODE);
+                upgrades?.FirstOrDefault(x => x.AttributeCode == AttributeEnum.Element);
             var replaceEnum = elementAttributeUpgrade?.ReplaceEnum;
             if (replaceEnum != null &&
                 System.Enum.TryParse(replaceEnum, out ElementCode elementCode))
@@ -67,7 +67,7 @@ namespace SceneMain.Windows.ObjectInfo
                 return elementCode;
             }
 
-            return ElementCode.Empty;
+            return ElementCode.None;
         }
 
         public static ElementInfo GetElementInfo(Element element)
