@@ -49,7 +49,7 @@ namespace SteamIntegration
                 case FactionCode.Medieval:
                     _medievalLeaderboardFindCall.Set(apiCall);
                     break;
-                case FactionCode.Arab:
+                case FactionCode.Arabian:
                     _arabLeaderboardFindCall.Set(apiCall);
                     break;
                 case FactionCode.Slav:
@@ -69,7 +69,7 @@ namespace SteamIntegration
             LeaderboardFound(FactionCode.Medieval, param, bIOFailure);
 
         private void OnArabLeaderboardFound(LeaderboardFindResult_t param, bool bIOFailure) =>
-            LeaderboardFound(FactionCode.Arab, param, bIOFailure);
+            LeaderboardFound(FactionCode.Arabian, param, bIOFailure);
 
         private void OnSlavLeaderboardFound(LeaderboardFindResult_t param, bool bIOFailure) =>
             LeaderboardFound(FactionCode.Slav, param, bIOFailure);
