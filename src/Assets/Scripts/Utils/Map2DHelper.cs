@@ -7,12 +7,12 @@ namespace Utils
     {
         private const float TilePositionShiftY = -0.1f;
 
-        public static Vector2 ConvertToMapPoint(Point location)
+        public static Vector2 ConvertToMapPoint(this Point location)
         {
             return ConvertToMapPoint(location.X, location.Y, 0);
         }
 
-        public static Vector2 ConvertToMapPoint(Vector2 backPosition)
+        public static Vector2 ConvertToMapPoint(this Vector2 backPosition)
         {
             return ConvertToMapPoint(backPosition.x, backPosition.y);
         }
@@ -29,7 +29,7 @@ namespace Utils
             return ConvertToMapPoint(location.y, location.z);
         }
 
-        public static Vector3 ConvertToMapPoint(Corner corner, float yOffset = 0)
+        public static Vector3 ConvertToMapPoint(this Corner corner, float yOffset = 0)
         {
             return ConvertToMapPoint(corner.X, corner.Y, yOffset);
         }
