@@ -1,0 +1,6 @@
+namespace Bravator.Core.Common
+{
+    public class Location
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.BorealProducts
+{
+    public interface IBorealPolishProduct
+    {
+    }
+}

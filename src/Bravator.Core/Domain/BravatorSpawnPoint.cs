@@ -1,0 +1,16 @@
+using Bravator.Core.Common;
+
+namespace Bravator.Core.Domain
+{
+    public class BravatorSpawnPoint
+    {
+        public BravatorSpawnPoint(Point location, BravatorClanSpawnInfo bravatorClanSpawnInfo)
+        {
+            Location = location;
+            BravatorClanSpawnInfo = bravatorClanSpawnInfo;
+        }
+
+        public Point Location { get; }
+        public BravatorClanSpawnInfo BravatorClanSpawnInfo { get; }
+    }
+}

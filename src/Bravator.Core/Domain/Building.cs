@@ -1,0 +1,58 @@
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Enums;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Interfaces.Mediators;
+using Bravator.Core.GameData;
+using Bravator.Core.GameData.Interfaces;
+
+namespace Bravator.Core.Domain
+{
+    public class Building : BaseBuilding, IEntityCanTradeCard
+    {
+        public const string TradeGoldSetting = "TradeGold";
+
+        public Building(IBuildingModel buildingModel, Point location, TileBuilding tileBuilding) : base(buildingModel, location, tileBuilding)
+        {
+        }
+
+        public int SilverOnUnloadAmount { get; set; }
+
+        public int TradeGold
+        {
+            get
+            {
+                var plugins = BuildingModel.Plugins;
+                var data = GameDataManager.Instance;
+                if (plugins == null || data == null)
+                {
+                    return 0;
+                }
+                foreach (var code in plugins)
+                {
+                    if (data.Plugins.TryGetItem(code, out var plugin) && plugin.Settings != null
+                        && plugin.Settings.TryGetValue(TradeGoldSetting, out var value) && int.TryParse(value, out var gold))
+                    {
+                        return gold;
+                    }
+                }
+                return 0;
+            }
+        }
+
+        public bool CanTradeCard(MissionCard missionCard)
+        {
+            return missionCard != null && AliveState == AliveState.Alive && TradeGold > 0 && !missionCard.CardData.IsCurse;
+        }
+
+        public int GetTradeGold(MissionCard missionCard)
+        {
+            return TradeGold;
+        }
+
+        public void CardTraded(MissionCard missionCard)
+        {
+            (Mediator as IBaseBuildingMediator)?.TradePluginActivated();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using Bravator.Core.Common;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Models;
+
+namespace Bravator.Core.Domain.Buildings.TowerBuilding
+{
+    public class Tower : BaseBuilding
+    {
+        private bool _inAggressionMode;
+
+        public Tower(TowerModel towerModel, Point location, TileBuilding tileBuilding) : base(towerModel, location, tileBuilding)
+        {
+        }
+
+        public event EventHandler OnAggressionModeChanged;
+
+        public override EntityType EntityType => EntityType.Building;
+        public Castle Castle { get; set; }
+        public TowerModel TowerModel => (TowerModel)BuildingModel;
+        public DamageType DamageType => GetAttributeBasicValue<DamageType>(AttributeEnum.DamageType);
+        public Element Element => new Element(GetAttributeBasicValue<ElementCode>(AttributeEnum.Element), 1);
+
+        public bool InAggressionMode
+        {
+            get => _inAggressionMode;
+            set
+            {
+                if (_inAggressionMode == value)
+                {
+                    return;
+                }
+                _inAggressionMode = value;
+                OnAggressionModeChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public bool CanBeReplaced(string towerCode)
+        {
+            return TowerModel.Code != towerCode && AliveState == Enums.AliveState.Alive;
+        }
+
+        public void ChangeModel(TowerModel towerModel)
+        {
+            ChangeBuildingModel(towerModel);
+        }
+    }
+}

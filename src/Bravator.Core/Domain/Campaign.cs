@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.Domain.Enums;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Models;
+
+namespace Bravator.Core.Domain
+{
+    public class Campaign
+    {
+        public string Code { get; }
+        public string FractionCode { get; }
+        public string SubFractionCode { get; }
+        public CampaignMode CampaignMode { get; }
+        public int Seed { get; }
+        public Act[] Acts { get; }
+        public int ActiveActIndex { get; internal set; }
+        public Act ActiveAct => Acts[ActiveActIndex];
+        public ActNode ActiveNode { get; internal set; }
+        public Dictionary<Guid, CampaignCard> Cards { get; } = new Dictionary<Guid, CampaignCard>();
+        public List<IReward> Rewards { get; } = new List<IReward>();
+        public IQuestion CurrentQuestion { get; internal set; }
+        public int CrownsCount { get; internal set; }
+        public int CorruptionValue { get; internal set; }
+        public int MaxCorruptionValue { get; }
+        public List<string> Artifacts { get; } = new List<string>();
+        public string[] Ascensions { get; internal set; } = new string[0];
+        public CampaignStatistic Statistic { get; internal set; } = new CampaignStatistic();
+        public HashSet<string> UnsealedCards { get; } = new HashSet<string>();
+        public int StartExp { get; internal set; }
+
+        internal Action<QuestionModel> PostQuestionAdder { get; set; }
+
+        public Campaign(string code, string fractionCode, string subFractionCode, CampaignMode campaignMode, int seed,
+            Act[] acts, int maxCorruptionValue)
+        {
+            Code = code;
+            FractionCode = fractionCode;
+            SubFractionCode = subFractionCode;
+            CampaignMode = campaignMode;
+            Seed = seed;
+            Acts = acts;
+            MaxCorruptionValue = maxCorruptionValue;
+        }
+
+        public IEnumerable<ActNode> AllNodes => Acts.SelectMany(x => x.AllNodes);
+
+        public ActNode GetNode(int id) => AllNodes.FirstOrDefault(x => x.Id == id);
+
+        public bool CanWin() => ActiveActIndex == Acts.Length - 1 && ActiveAct.IsPassed;
+
+        public bool HasFinishedNodes() => AllNodes.Any(x => x.State == ActNodeState.Complete);
+
+        public bool CanPay(int price) => price <= 0 || CorruptionValue + price <= MaxCorruptionValue;
+
+        public bool HasPendingModal() => Rewards.Count > 0 || (CurrentQuestion != null && !CurrentQuestion.IsPassed);
+
+        public bool CanActivateNode(ActNode node)
+        {
+            return node != null
+                   && node.ActCode == ActiveActIndex
+                   && node.State == ActNodeState.Available
+                   && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete)
+                   && !HasPendingModal();
+        }
+
+        public string[] GetAllNodeBravatorCards(ActNode node)
+        {
+            if (node == null || node.Type != ActNodeType.Battle)
+            {
+                return new string[0];
+            }
+
+            return Cards.Values.Where(x => x.CardData.IsBravatorCard).Select(x => x.CardCode).ToArray();
+        }
+
+        public void TryAddPostQuestionDebug(QuestionModel question)
+        {
+            PostQuestionAdder?.Invoke(question);
+        }
+    }
+}

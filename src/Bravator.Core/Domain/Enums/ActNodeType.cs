@@ -1,0 +1,12 @@
+namespace Bravator.Core.Domain.Enums
+{
+    public enum ActNodeType
+    {
+        Battle,
+        Shop,
+        Reward,
+        Upgrade,
+        Enchant,
+        Unlockable
+    }
+}

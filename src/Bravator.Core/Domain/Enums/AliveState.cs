@@ -1,0 +1,10 @@
+namespace Bravator.Core.Domain.Enums
+{
+    public enum AliveState
+    {
+        Alive,
+        MarkedToDie,
+        Death,
+        Dead
+    }
+}

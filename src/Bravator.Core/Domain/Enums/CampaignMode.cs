@@ -1,0 +1,8 @@
+namespace Bravator.Core.Domain.Enums
+{
+    public enum CampaignMode
+    {
+        Normal,
+        Festive
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bravator.Core.Domain.Enums
+{
+    public enum DateEvent
+    {
+        None,
+        Halloween,
+        NewYear
+    }
+}

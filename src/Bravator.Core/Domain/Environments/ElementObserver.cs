@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Environments
+{
+    public class ElementObserver
+    {
+    }
+}

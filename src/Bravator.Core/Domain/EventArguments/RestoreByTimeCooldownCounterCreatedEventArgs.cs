@@ -1,0 +1,21 @@
+using System;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.GameData.Enums;
+
+namespace Bravator.Core.Domain.EventArguments
+{
+    public class RestoreByTimeCooldownCounterCreatedEventArgs : EventArgs, IEventArgs<MissionEvent>
+    {
+        public MissionEvent EventCode => MissionEvent.RestoreByTimeCooldownCounterCreated;
+
+        public IEntity RestoreProvider { get; }
+        public IRestorable RestorableEntity { get; }
+
+        public RestoreByTimeCooldownCounterCreatedEventArgs(IEntity restoreProvider, IRestorable restorableEntity)
+        {
+            RestoreProvider = restoreProvider;
+            RestorableEntity = restorableEntity;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Helpers
+{
+    public static class CornerHelper
+    {
+    }
+}

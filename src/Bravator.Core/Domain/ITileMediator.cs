@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain
+{
+    public interface ITileMediator
+    {
+        void IsNeutralChanged(bool isNeutral);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.InGameEventParameters
+{
+    public interface IInGameEventParameters
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IAnswer
+    {
+        string DescriptionKey { get; }
+        IReward Reward { get; }
+    }
+}

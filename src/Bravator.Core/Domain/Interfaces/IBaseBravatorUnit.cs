@@ -1,0 +1,14 @@
+using System;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Units.DefaultBravator;
+
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IBaseBravatorUnit : IUnit, IEntityWithStates, IMovingEntity, IDisposableConsumer, IFoggedEntity
+    {
+        new IState<DefaultBravatorUnitStateCode> CurrentState { get; }
+        bool AvoidAoe { get; }
+        bool IsFogged { get; }
+        event Action<bool> OnIsFoggedChanged;
+    }
+}

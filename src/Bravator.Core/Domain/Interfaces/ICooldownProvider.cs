@@ -1,0 +1,8 @@
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface ICooldownProvider
+    {
+        float CooldownSec { get; }
+        float TimeLeft { get; }
+    }
+}

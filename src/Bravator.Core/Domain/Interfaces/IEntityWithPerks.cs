@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IEntityWithPerks
+    {
+        List<Perk> Perks { get; }
+    }
+}

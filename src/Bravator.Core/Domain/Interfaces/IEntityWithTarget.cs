@@ -1,0 +1,11 @@
+using System;
+
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IEntityWithTarget
+    {
+        IAttackTarget Target { get; }
+        bool InAggressionMode { get; }
+        event EventHandler OnAggressionModeChanged;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IState<out TCode> : IState
+    {
+        TCode Code { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using Bravator.Core.GameData.Enums;
+
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface ITileBuilding : IBuilding
+    {
+        EntityType EntityType { get; }
+        TileBuilding TileBuilding { get; }
+    }
+}

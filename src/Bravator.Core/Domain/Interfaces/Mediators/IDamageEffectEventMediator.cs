@@ -1,0 +1,8 @@
+namespace Bravator.Core.Domain.Interfaces.Mediators
+{
+    public interface IDamageEffectEventMediator
+    {
+        void EffectEnded();
+        void OnDisposed();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Messengers.CampaignConsumers
+{
+    public interface ICampaignConsumer : IConsumer
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers.CampaignConsumers
+{
+    public interface IOnCampaignCardAddedConsumer : ICampaignConsumer
+    {
+        void OnCardAdded();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers
+{
+    public interface IDisposableConsumer : IConsumer
+    {
+        bool IsDisposing { get; }
+    }
+}

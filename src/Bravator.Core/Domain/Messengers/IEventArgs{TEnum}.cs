@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers
+{
+    public interface IEventArgs<TEnum> : IEventArgs
+    {
+        TEnum EventCode { get; }
+    }
+}

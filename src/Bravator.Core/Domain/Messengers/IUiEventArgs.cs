@@ -1,0 +1,8 @@
+using SceneMain.Messengers;
+
+namespace Bravator.Core.Domain.Messengers
+{
+    public interface IUiEventArgs : IEventArgs<UiEvent>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IMissionConsumer : IConsumer
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IOnMissionBankCapacityChangedConsumer : IMissionConsumer
+    {
+        void OnBankCapacityChanged();
+    }
+}

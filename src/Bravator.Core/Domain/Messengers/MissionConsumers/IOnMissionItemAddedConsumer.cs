@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IOnMissionItemAddedConsumer : IMissionConsumer
+    {
+        void OnItemAdded(string itemType);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IOnMissionStatusUpdatedConsumer : IMissionConsumer
+    {
+        void OnStatusUpdated(Status status);
+    }
+}

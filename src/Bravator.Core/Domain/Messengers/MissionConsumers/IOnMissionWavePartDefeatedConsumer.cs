@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IOnMissionWavePartDefeatedConsumer : IMissionConsumer
+    {
+        void OnWavePartDefeated(WavePart wavePart);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Obstacles
+{
+    public static class ObstacleCellCalculator
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Pathfinding
+{
+    public class CostCell
+    {
+        public byte ApproachingBravatorCost { get; set; } = 1;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Bravator.Core.Domain.Pathfinding
+{
+    public enum PathfindingMode
+    {
+        Simple,
+        Full
+    }
+}

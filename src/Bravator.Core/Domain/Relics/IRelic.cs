@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Relics
+{
+    public interface IRelic
+    {
+    }
+}

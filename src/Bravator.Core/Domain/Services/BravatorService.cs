@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Squads;
+using Bravator.Core.Domain.Units;
+using Bravator.Core.Domain.Units.Caravan;
+using Bravator.Core.Domain.Units.DefaultBravator;
+using Bravator.Core.Domain.Units.DemolisherBravatorBehaviour;
+using Bravator.Core.Domain.Units.GigaBravator;
+using Bravator.Core.Domain.Units.MedevacBravatorBehaviour;
+using Bravator.Core.Domain.Units.TrojanBravatorBehaviour;
+using Bravator.Core.GameData;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Models;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Services
+{
+    public class BravatorService : ITickable
+    {
+        private readonly MissionMessenger _missionMessenger;
+        private readonly UnitWorld _world;
+        private readonly List<BaseBravatorUnit> _bravators = new List<BaseBravatorUnit>();
+
+        public BravatorService(MissionMessenger missionMessenger, UnitWorld world)
+        {
+            _missionMessenger = missionMessenger;
+            _world = world;
+        }
+
+        public IReadOnlyList<BaseBravatorUnit> Bravators => _bravators;
+
+        public List<IUnit> SpawnWavePart(WavePart wavePart)
+        {
+            var squad = new Squad();
+            var units = new List<IUnit>();
+            foreach (var pair in wavePart.BravatorCount)
+            {
+                var model = GameDataManager.Instance.Orxes.GetItem(pair.Key);
+                var count = Mathf.Max(1, Mathf.RoundToInt(pair.Value * wavePart.Wave.WaveMultiplier));
+                units.AddRange(Spawn(model, count, wavePart.Location, squad));
+            }
+
+            _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, wavePart.Location));
+            return units;
+        }
+
+        public void SpawnOnCurse(BaseUnitModel model, int count, Point location)
+        {
+            var units = Spawn(model, count, location, new Squad());
+            _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, location));
+        }
+
+        public void KillAllBravator()
+        {
+            foreach (var bravator in _bravators.ToArray())
+            {
+                bravator.Kill();
+            }
+        }
+
+        public void Tick(float deltaTime)
+        {
+            foreach (var bravator in _bravators.ToArray())
+            {
+                bravator.Tick(deltaTime, _world);
+            }
+
+            foreach (var dead in _bravators.Where(x => x.AliveState != Enums.AliveState.Alive).ToArray())
+            {
+                _bravators.Remove(dead);
+                _world.DamageService.RemoveTarget(dead);
+                dead.Dispose();
+            }
+        }
+
+        public static BaseBravatorUnit Create(BaseUnitModel model, Vector2 position, Squad squad)
+        {
+            switch (model.UnitType)
+            {
+                case UnitType.ArcherBravator:
+                    return new ArcherBravatorUnit(model, position, squad);
+                case UnitType.TrojanBravator:
+                    return new TrojanBravatorUnit(model, position, squad);
+                case UnitType.DemolisherBravator:
+                    return new DemolisherBravatorUnit(model, position, squad);
+                case UnitType.MedevacBravator:
+                    return new MedevacBravatorUnit(model, position, squad);
+                case UnitType.BravatorFinal:
+                case UnitType.BravatorTreeFinalPhase2:
+                    return new GigaBravatorUnit(model, position, squad);
+                case UnitType.Adventurer:
+                    return new CaravanUnit(model, position, squad);
+                default:
+                    return new DefaultBravatorUnit(model, position, squad);
+            }
+        }
+
+        private List<IUnit> Spawn(BaseUnitModel model, int count, Point location, Squad squad)
+        {
+            var units = new List<IUnit>();
+            for (var i = 0; i < count; i++)
+            {
+                var offset = count > 1 ? new Vector2(Mathf.Cos(i * 2f * Mathf.PI / count), Mathf.Sin(i * 2f * Mathf.PI / count)) * 0.25f : Vector2.zero;
+                var unit = Create(model, new Vector2(location.X, location.Y) + offset, squad);
+                squad.Add(unit);
+                _bravators.Add(unit);
+                _world.DamageService.AddTarget(unit);
+                units.Add(unit);
+            }
+
+            return units;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Services
+{
+    public interface ITickable
+    {
+        void Tick(float deltaTime);
+    }
+}

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Buildings.TowerBuilding;
+using Bravator.Core.Domain.Environments;
+using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Helpers;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Messengers.MissionConsumers;
+using Bravator.Core.Extensions;
+using Bravator.Core.GameData;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Interfaces;
+using Bravator.Core.GameData.Models;
+
+namespace Bravator.Core.Domain.Services
+{
+    public class WorldService : IWorldService
+    {
+        private static readonly Direction[] SideDirections = { Direction.Top, Direction.Right, Direction.Bottom, Direction.Left };
+
+        private readonly IMissionDataManager _missionDataManager;
+        private readonly IGameDataManager _gameDataManager;
+        private readonly MissionMessenger _messenger;
+        private readonly CastleService _castleService;
+        private readonly FogService _fogService;
+        private readonly BlockedLocationService _blockedLocationService;
+
+        public WorldService(World world, IMissionDataManager missionDataManager, IGameDataManager gameDataManager, MissionMessenger messenger,
+            CastleService castleService, FogService fogService, BlockedLocationService blockedLocationService)
+        {
+            World = world;
+            _missionDataManager = missionDataManager;
+            _gameDataManager = gameDataManager;
+            _messenger = messenger;
+            _castleService = castleService;
+            _fogService = fogService;
+            _blockedLocationService = blockedLocationService;
+        }
+
+        public World World { get; }
+
+        public bool IsInsideMap(Point location)
+        {
+            var map = _missionDataManager.Mission.Map;
+            return Math.Abs(location.X) <= map.XLength && Math.Abs(location.Y) <= map.YLength;
+        }
+
+        public BuildingCastle CreateStartCastle()
+        {
+            var location = World.StartLocation;
+            var tile = new Tile(location);
+            tile.Settle(null, Rotation.Rotation0, new[] { GroundType.Field, GroundType.Field, GroundType.Field, GroundType.Field });
+            _missionDataManager.Tiles[location] = tile;
+            var castleModel = _gameDataManager.Buildings.Values.FirstOrDefault(x => x.Type == BuildingType.Castle);
+            if (castleModel == null)
+            {
+                return null;
+            }
+            var castle = new BuildingCastle(castleModel, location, true);
+            _missionDataManager.BuildingCastles.Add(castle.Id, castle);
+            _missionDataManager.Buildings.Add(castle.Id, castle);
+            AfterTileSettled(location);
+            return castle;
+        }
+
+        public bool CanPlaceTile(TileModel tileModel, Point location, Rotation rotation, out string errorMessage)
+        {
+            errorMessage = null;
+            if (!IsInsideMap(location) || _missionDataManager.Tiles.ContainsKey(location))
+            {
+                errorMessage = "CardPlayError_LocationOccupied";
+                return false;
+            }
+            if (!_missionDataManager.AvailableLocations.Contains(location))
+            {
+                errorMessage = "CardPlayError_LocationNotAvailable";
+                return false;
+            }
+            if (!CardPlayHelper.SidesMatch(tileModel, rotation, location, _missionDataManager))
+            {
+                errorMessage = "CardPlayError_SidesDoNotMatch";
+                return false;
+            }
+            return true;
+        }
+
+        public Tile PlaceTile(TileModel tileModel, Point location, Rotation rotation)
+        {
+            var tile = new Tile(location);
+            tile.Settle(tileModel, rotation);
+            _missionDataManager.Tiles[location] = tile;
+            var newBuildings = new List<ITileBuilding>();
+            foreach (var tileBuildingModel in tileModel.Buildings ?? new List<TileBuildingModel>())
+            {
+                var building = CreateTileBuilding(tile, new TileBuilding(tileBuildingModel, rotation));
+                if (building != null)
+                {
+                    newBuildings.Add(building);
+                }
+            }
+            AfterTileSettled(location);
+            _messenger.Invoke(new TileAddedEventArgs(tile, newBuildings));
+            return tile;
+        }
+
+        public ITileBuilding SpawnBuilding(IBuildingModel buildingModel, TileBuilding tileBuilding, Point location)
+        {
+            if (!_missionDataManager.Tiles.TryGetValue(location, out var tile))
+            {
+                return null;
+            }
+            return CreateTileBuilding(tile, tileBuilding, buildingModel);
+        }
+
+        private ITileBuilding CreateTileBuilding(Tile tile, TileBuilding tileBuilding, IBuildingModel model = null)
+        {
+            model ??= _gameDataManager.Buildings.TryGetItem(tileBuilding.BuildingCode ?? string.Empty, out var buildingModel)
+                ? buildingModel
+                : null;
+            if (model == null && tileBuilding.BuildingCode != null && _gameDataManager.Towers.TryGetItem(tileBuilding.BuildingCode, out var towerModel))
+            {
+                model = towerModel;
+            }
+            if (model == null)
+            {
+                return null;
+            }
+            if (model is TowerModel tower)
+            {
+                return AddTower(tower, tile.Location, tileBuilding);
+            }
+            switch (model.Type)
+            {
+                case BuildingType.Road:
+                    return AddRoadPart(model, tile, tileBuilding);
+                case BuildingType.Castle:
+                    return AddCastlePart(model, tile, tileBuilding);
+                default:
+                    var building = new Building(model, tile.Location, tileBuilding);
+                    _missionDataManager.Buildings.Add(building.Id, building);
+                    AddInfluenceZone(building);
+                    _messenger.BuildingAdded(building);
+                    return building;
+            }
+        }
+
+        private Tower AddTower(TowerModel towerModel, Point location, TileBuilding tileBuilding)
+        {
+            var tower = new Tower(towerModel, location, tileBuilding);
+            _missionDataManager.Buildings.Add(tower.Id, tower);
+            var castle = _castleService.Castles.Values.FirstOrDefault(x => x.CastleParts.Any(p => p.Location == location));
+            castle?.AddTower(tower);
+            _messenger.TowerAdded(tower);
+            return tower;
+        }
+
+        private RoadPart AddRoadPart(IBuildingModel model, Tile tile, TileBuilding tileBuilding)
+        {
+            var sides = SideDirections.Where(x => tile.GetSide(x) == GroundType.Road).ToArray();
+            var part = new RoadPart(model, tile.Location, tileBuilding, sides);
+            var joined = sides
+                .Select(x => FindRoadPart(tile.Location.GetNeighbour(x), x.Rotate(Rotation.Rotation180)))
+                .Where(x => x?.Structure != null)
+                .Select(x => x.Structure)
+                .Distinct()
+                .ToList();
+            var road = joined.FirstOrDefault();
+            if (road == null)
+            {
+                road = new Road();
+                _missionDataManager.Roads.Add(road.Id, road);
+            }
+            road.AddPart(part);
+            foreach (var other in joined.Skip(1))
+            {
+                foreach (var otherPart in other.RoadParts.ToArray())
+                {
+                    road.AddPart(otherPart);
+                }
+                _missionDataManager.Roads.Remove(other.Id);
+            }
+            _messenger.RoadPartAdded(part);
+            if (road.UpdateCompleted())
+            {
+                _messenger.RoadCompleted(road);
+            }
+            return part;
+        }
+
+        private RoadPart FindRoadPart(Point location, Direction side)
+        {
+            return _missionDataManager.Roads.Values
+                .SelectMany(x => x.RoadParts)
+                .FirstOrDefault(x => x.Location == location && x.RoadSides.Contains(side));
+        }
+
+        private CastlePart AddCastlePart(IBuildingModel model, Tile tile, TileBuilding tileBuilding)
+        {
+            var sides = SideDirections.Where(x => tile.GetSide(x) == GroundType.Castle).ToArray();
+            var part = new CastlePart(model, tile.Location, tileBuilding, sides);
+            _missionDataManager.CastleParts.Add(part.Id, part);
+            var joined = sides
+                .Select(x => _missionDataManager.CastleParts.Values.FirstOrDefault(p =>
+                    p.Location == tile.Location.GetNeighbour(x) && p.CastleSides.Contains(x.Rotate(Rotation.Rotation180))))
+                .Where(x => x?.Structure != null)
+                .Select(x => x.Structure)
+                .Distinct()
+                .ToList();
+            Castle castle;
+            if (joined.Count == 0)
+            {
+                castle = new Castle();
+                castle.AddPart(part);
+                _castleService.Castles.Add(castle.Id, castle);
+                _messenger.Send<IOnMissionCastleAddedConsumer>(x => x.OnMissionCastleAdded(castle));
+            }
+            else if (joined.Count == 1)
+            {
+                castle = joined[0];
+                castle.AddPart(part);
+            }
+            else
+            {
+                castle = new Castle();
+                castle.AddPart(part);
+                foreach (var old in joined)
+                {
+                    foreach (var oldPart in old.CastleParts.ToArray())
+                    {
+                        castle.AddPart(oldPart);
+                    }
+                    foreach (var tower in old.Towers.ToArray())
+                    {
+                        castle.AddTower(tower);
+                    }
+                    _castleService.Castles.Remove(old.Id);
+                }
+                _castleService.Castles.Add(castle.Id, castle);
+                var oldIds = joined.Select(x => x.Id).ToArray();
+                _messenger.Send<IOnMissionCastlesUnitedConsumer>(x => x.OnMissionCastlesUnited(castle, oldIds));
+            }
+            _messenger.Invoke(new CastlePartAddedEventArgs(part));
+            return part;
+        }
+
+        private void AddInfluenceZone(BaseBuilding building)
+        {
+            var range = building.GetAttributeBasicValue<int>(AttributeEnum.ZoneSize);
+            if (range > 0)
+            {
+                _missionDataManager.InfluenceZones.AddZone(building.Location, range);
+            }
+        }
+
+        private void AfterTileSettled(Point location)
+        {
+            _missionDataManager.AvailableLocations.Remove(location);
+            foreach (var neighbour in location.GetNeighboursHashSet())
+            {
+                if (IsInsideMap(neighbour) && !_missionDataManager.Tiles.ContainsKey(neighbour)
+                    && !_blockedLocationService.BlockedLocations.Contains(neighbour))
+                {
+                    _missionDataManager.AvailableLocations.Add(neighbour);
+                }
+            }
+            _fogService.Unfog(location.GetSquareRangeHashSet(1).Where(IsInsideMap));
+            _blockedLocationService.UpdateBlockedLocations();
+        }
+    }
+}

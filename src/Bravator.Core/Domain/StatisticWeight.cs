@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain
+{
+    public class StatisticWeight
+    {
+        public float Weight { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Transactions.Cards
+{
+    public class PlaySpawnBuildingCardTransaction
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Transactions.Spells
+{
+    public static class AboveTheLawSpell
+    {
+    }
+}

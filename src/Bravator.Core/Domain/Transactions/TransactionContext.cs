@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Transactions
+{
+    public class TransactionContext
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.TutorialEvents
+{
+    public interface ITutorialEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bravator.Core.Domain.Units.BerserkGigaBravatorBehavior
+{
+    public enum BerserkGigaBravatorUnitStateCode
+    {
+        Regular,
+        StartBerserk,
+        Attack,
+        BerserkFiring,
+        IndestructibleAfterAttack
+    }
+}

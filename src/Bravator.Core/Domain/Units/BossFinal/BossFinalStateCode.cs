@@ -1,0 +1,10 @@
+namespace Bravator.Core.Domain.Units.BossFinal
+{
+    public enum BossFinalStateCode
+    {
+        Inactive,
+        WaitForWait,
+        RuneToptCast,
+        Finish
+    }
+}

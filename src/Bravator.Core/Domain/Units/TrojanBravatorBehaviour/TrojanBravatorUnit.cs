@@ -1,0 +1,29 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Models;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Units.TrojanBravatorBehaviour
+{
+    public class TrojanBravatorUnit : BaseBravatorUnit
+    {
+        public TrojanBravatorUnit(BaseUnitModel data, Vector2 position, ISquad squad) : base(data, position, squad)
+        {
+        }
+
+        public override StateSet StateSet => StateSet.Bravator;
+
+        protected override IState CreateState(UnitActivity activity)
+        {
+            switch (activity)
+            {
+                case UnitActivity.Moving:
+                    return new UnitState<TrojanBravatorUnitStateCode>(TrojanBravatorUnitStateCode.Following);
+                case UnitActivity.Fighting:
+                    return new UnitState<TrojanBravatorUnitStateCode>(TrojanBravatorUnitStateCode.Fighting);
+                default:
+                    return new UnitState<TrojanBravatorUnitStateCode>(TrojanBravatorUnitStateCode.Idle);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bravator.Core.Domain.Units
+{
+    public enum UnitActivity
+    {
+        Idle,
+        Moving,
+        Fighting
+    }
+}

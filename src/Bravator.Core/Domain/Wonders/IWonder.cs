@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Wonders
+{
+    public interface IWonder
+    {
+    }
+}

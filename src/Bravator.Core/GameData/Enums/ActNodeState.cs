@@ -1,0 +1,11 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum ActNodeState
+    {
+        Current,
+        Completable,
+        Complete,
+        Locked,
+        Available
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AreaType
+    {
+        Circle,
+        Square3X3,
+        Road,
+        Road5X5
+    }
+}

@@ -1,0 +1,8 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AttackBlockerType
+    {
+        HasFlag,
+        Voidwalker
+    }
+}

@@ -1,0 +1,36 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AttributeEnum
+    {
+        Health,
+        MaxHealth,
+        Attack,
+        Damage,
+        BasicDamage,
+        DamageValue,
+        DamageType,
+        AttackSpeed,
+        AttackRange,
+        Range,
+        RangeRadius,
+        Speed,
+        MoveSpeed,
+        Defence,
+        DefencePenetration,
+        AoeDefence,
+        CritChance,
+        Shield,
+        ArrowCount,
+        Element,
+        Magic,
+        Fatigue,
+        Souls,
+        Jump,
+        Scale,
+        ZoneSize,
+        VisibilityRange,
+        RuneSlots,
+        ElementVfxY,
+        BravatorEyesHeight
+    }
+}

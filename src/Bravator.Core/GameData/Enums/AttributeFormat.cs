@@ -1,0 +1,9 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AttributeFormat
+    {
+        Distance,
+        Percentage,
+        TimeInterval
+    }
+}

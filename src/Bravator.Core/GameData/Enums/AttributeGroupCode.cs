@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AttributeGroupCode
+    {
+        None,
+        Attack,
+        Defence,
+        Other
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum AttributeType
+    {
+        Int,
+        Float,
+        Bool,
+        List,
+        Flags
+    }
+}

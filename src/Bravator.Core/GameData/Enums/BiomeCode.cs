@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum BiomeCode
+    {
+        Summer,
+        Winter,
+        Desert,
+        Magic
+    }
+}

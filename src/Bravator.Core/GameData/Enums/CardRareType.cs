@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum CardRareType
+    {
+        Common,
+        Rare,
+        Legendary,
+        Curse
+    }
+}

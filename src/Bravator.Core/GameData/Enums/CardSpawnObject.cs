@@ -1,0 +1,11 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum CardSpawnObject
+    {
+        Building,
+        Camp,
+        Unit,
+        Units,
+        CampaignUnit
+    }
+}

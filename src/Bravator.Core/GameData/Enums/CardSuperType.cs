@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum CardSuperType
+    {
+        Tile,
+        Spell,
+        Skill,
+        Adviser
+    }
+}

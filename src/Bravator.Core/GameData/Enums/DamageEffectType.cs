@@ -1,0 +1,7 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum DamageEffectType
+    {
+        Poison
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum DamageType
+    {
+        Arrow,
+        Missile,
+        Area,
+        Ray
+    }
+}

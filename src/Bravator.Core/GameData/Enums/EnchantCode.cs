@@ -1,0 +1,9 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum EnchantCode
+    {
+        None,
+        autumnBuff,
+        summerBuff
+    }
+}

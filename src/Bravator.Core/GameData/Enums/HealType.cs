@@ -1,0 +1,9 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum HealType
+    {
+        Arrow,
+        Area,
+        LongDistance
+    }
+}

@@ -1,0 +1,16 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum InGameEventCode
+    {
+        AdviserPlayCard,
+        BravatorCardPlayed,
+        BuffBonusChanged,
+        BuffOfferAdded,
+        FatigueChanged,
+        QuestKeeperChapterFinished,
+        SpaceWaveFinished,
+        SupplyWaveFinished,
+        TowerWaveFinished,
+        VaultOpening
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum LogMessageImportance
+    {
+        LowImportance,
+        MediumImportance,
+        HighImportance
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum MissionComplexity
+    {
+        Simple,
+        Common,
+        Challenging
+    }
+}

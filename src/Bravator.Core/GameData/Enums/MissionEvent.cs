@@ -1,0 +1,36 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum MissionEvent
+    {
+        ActNodeFinished,
+        AddTowerDeactivatedIcon,
+        BorealCircleAdded,
+        BravatorPortalSpawned,
+        BuildingCooldownCounterCreated,
+        BuildingCooldownCounterRemoved,
+        DayStarted,
+        DeckReshuffled,
+        EntityInstantlyKilled,
+        ExplosionDamage,
+        Lose,
+        MissionEnded,
+        NightStarted,
+        OnCastlePartAdd,
+        OnSpawnBoss,
+        OnWonderAdded,
+        OverallElementsChanged,
+        PerkAdded,
+        PerkRemoved,
+        PerkReplaced,
+        RemoveTowerDeactivatedIcon,
+        RestoreByTimeCooldownCounterCreated,
+        RestoreByTimeCooldownCounterRemoved,
+        TileAdded,
+        TileSoilRemoved,
+        TutorialEventRaised,
+        UnitArrowHeal,
+        UnitArrowStrike,
+        VillageOpened,
+        Win
+    }
+}

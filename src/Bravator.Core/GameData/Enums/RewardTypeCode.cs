@@ -1,0 +1,33 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum RewardTypeCode
+    {
+        Gold,
+        Mana,
+        Card,
+        Cards,
+        AddSingleCard,
+        AddMultiCard,
+        FiveCards,
+        RandomCard,
+        CampaignCard,
+        RemoveCard,
+        RemoveCampaignCard,
+        UpgradeCampaignCard,
+        SelectCardOpportunity,
+        BlackCard,
+        Element,
+        Enchant,
+        Essence,
+        Alchemy,
+        Bones,
+        BravatorAbilty,
+        BuyHero,
+        Catalyst,
+        Corrupter,
+        Parasite,
+        Potion,
+        Product,
+        RevealMap
+    }
+}

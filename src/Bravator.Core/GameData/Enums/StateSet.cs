@@ -1,0 +1,10 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum StateSet
+    {
+        Bravator,
+        DefaultWarriorUnit,
+        GigaBravator,
+        BerserkGigaBravator
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum StoryPageEntryType
+    {
+        Image,
+        Horizontal,
+        HorizontalTransposed,
+        Vertical,
+        VerticalTransposed
+    }
+}

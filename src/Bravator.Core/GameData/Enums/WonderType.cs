@@ -1,0 +1,8 @@
+namespace Bravator.Core.GameData.Enums
+{
+    public enum WonderType
+    {
+        Relic,
+        Treasure
+    }
+}

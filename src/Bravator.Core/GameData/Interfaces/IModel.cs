@@ -1,0 +1,7 @@
+namespace Bravator.Core.GameData.Interfaces
+{
+    public interface IModel
+    {
+        string Code { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using Bravator.Core.Common;
+
+namespace Bravator.Core.GameData.Models
+{
+    public class AntiDecorationFieldModel
+    {
+        public string Code { get; set; }
+        public int CellCount { get; set; }
+        public List<Cell> Cells { get; set; }
+    }
+}

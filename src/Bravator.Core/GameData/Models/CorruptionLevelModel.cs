@@ -1,0 +1,8 @@
+namespace Bravator.Core.GameData.Models
+{
+    public class CorruptionLevelModel
+    {
+        public string TitleTranslation { get; set; }
+        public string DescriptionTranslation { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+namespace Bravator.Core.GameData.Models
+{
+    public class QuestionModel
+    {
+        public string Code { get; set; }
+        public string TitleTranslation { get; set; }
+        public string DescriptionTranslation { get; set; }
+        public string Image { get; set; }
+        public List<string> Answers { get; set; }
+    }
+}

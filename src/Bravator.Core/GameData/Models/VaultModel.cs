@@ -1,0 +1,11 @@
+namespace Bravator.Core.GameData.Models
+{
+    public class VaultModel : BuildingModel, IVaultModel
+    {
+        public string WindowTitleTranslation { get; set; }
+        public string HeaderImage { get; set; }
+        public string IndicatorIconName { get; set; }
+        public string VaultOpenViewCode { get; set; }
+        public byte[] ColorRgba32 { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bravator.Core.SaveData
+{
+    public interface ISaveModel
+    {
+    }
+}

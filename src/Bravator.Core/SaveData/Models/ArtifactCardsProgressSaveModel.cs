@@ -1,0 +1,6 @@
+namespace Bravator.Core.SaveData.Models
+{
+    public class ArtifactCardsProgressSaveModel : ISaveModel
+    {
+    }
+}

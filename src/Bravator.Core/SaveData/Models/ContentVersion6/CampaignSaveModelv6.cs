@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Bravator.Core.Domain.Enums;
+
+namespace Bravator.Core.SaveData.Models.ContentVersion6
+{
+    public class CampaignSaveModelv6 : ISaveModel
+    {
+        public string FractionCode { get; set; }
+        public CampaignMode CampaignMode { get; set; }
+        public ActSaveModelv6[] Acts { get; set; }
+        public CardSaveModel[] Cards { get; set; }
+        public List<string> AvailableCampaignCards { get; set; }
+        public RewardSaveModel[] Rewards { get; set; }
+        public QuestionSaveModel PostQuestionSaveModel { get; set; }
+        public List<string> EncounteredNewAdviserCards { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bravator.Core.SaveData.Models
+{
+    public class RewardSaveModel
+    {
+        public string RewardCode { get; set; }
+    }
+}
