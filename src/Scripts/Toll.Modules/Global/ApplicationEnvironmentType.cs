@@ -1,0 +1,12 @@
+namespace Enums
+{
+    public enum ApplicationEnvironmentType
+    {
+        Debug,
+        Development,
+        Preview,
+        Beta,
+        Production,
+        SinglePlayerDebug
+    }
+}
