@@ -1,5 +1,5 @@
 using System;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using System;
-using SceneMain.Utils;
+using Utils;
 using System.Collections.Generic;
 using Global;
 using UnityEngine;

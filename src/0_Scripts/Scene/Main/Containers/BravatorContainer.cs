@@ -2,7 +2,7 @@ using Bravator.Core.Domain.Interfaces;
 using SceneMain.Mediators;
 using SceneMain.Prefabs.Units;
 using SceneMain.Prefabs.Units.Unit2dPrefabs;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 
 namespace SceneMain.Containers

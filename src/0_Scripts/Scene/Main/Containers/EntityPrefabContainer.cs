@@ -1,6 +1,6 @@
 using Bravator.Core.Domain.Interfaces;
 using SceneMain.Prefabs.Interfaces;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 
 namespace SceneMain.Containers

@@ -1,5 +1,5 @@
 			using Global;
-using SceneMain.Utils;
+using Utils;
 using System;
 using UnityEngine;
 

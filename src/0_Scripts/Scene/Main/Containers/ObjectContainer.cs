@@ -1,4 +1,4 @@
-using SceneMain.Utils;
+using Utils;
 using System;
 using UnityEngine;
 

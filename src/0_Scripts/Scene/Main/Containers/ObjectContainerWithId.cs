@@ -1,5 +1,5 @@
 using SceneMain.Prefabs.Interfaces;
-using SceneMain.Utils;
+using Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

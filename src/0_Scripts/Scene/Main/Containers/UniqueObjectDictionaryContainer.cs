@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SceneMain.Prefabs.Interfaces;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 
 namespace SceneMain.Containers

@@ -1,7 +1,7 @@
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Extensions;
 using SceneMain.Prefabs;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 
 namespace SceneMain.Containers.Buildings

@@ -1,6 +1,6 @@
 using Bravator.Core.Domain;
 using SceneMain.Prefabs;
-using SceneMain.Utils;
+using Utils;
 using UnityEngine;
 
 namespace SceneMain.Containers.Buildings

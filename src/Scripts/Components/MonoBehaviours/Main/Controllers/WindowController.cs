@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using SceneMain.ObjectInfos;
-using SceneMain.Utils;
+using Utils;
 using SceneMain.Windows;
 using SceneMain.Windows.ObjectInfo;
 using Bravator.Core;
