@@ -11,7 +11,7 @@ using SceneMain.Messengers;
 using SceneMain.Windows;
 using UnityEngine;
 using Core;
-using SceneMain.Enums;
+using Enums;
 using SelectMenu;
 using Utils.UtilComponents;
 

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.GameData.Enums;
-using SceneMain.Enums;
+using Enums;
 using SceneMain.Prefabs.Units.Unit2dPrefabs;
 using UnityEngine;
 

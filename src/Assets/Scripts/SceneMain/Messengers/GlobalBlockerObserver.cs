@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using SceneMain.Enums;
+using Enums;
 using Utils.UtilComponents;
 
 namespace SceneMain.Messengers

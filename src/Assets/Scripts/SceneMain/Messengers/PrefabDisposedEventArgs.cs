@@ -1,5 +1,5 @@
 using System;
-using SceneMain.Enums;
+using Enums;
 using Bravator.Core.Domain.Messengers;
 
 namespace SceneMain.Messengers

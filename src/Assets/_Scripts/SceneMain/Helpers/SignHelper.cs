@@ -1,5 +1,5 @@
 using System;
-using SceneMain.Enums;
+using Enums;
 
 namespace SceneMain.Helpers
 {

@@ -7,7 +7,7 @@ using Bravator.Core.GameData;
 using Bravator.Core.GameData.Interfaces;
 using Bravator.Core.GameData.Models;
 using Bravator.Core.LocalizationData;
-using SceneMain.Enums;
+using Enums;
 using SceneMain.Windows.ObjectInfo;
 
 namespace SceneMain.Helpers

@@ -1,6 +1,6 @@
 using System;
 using Bravator.Core.Caches.Interfaces;
-using SceneMain.Enums;
+using Enums;
 using UnityEngine;
 
 namespace SceneMain.Caches
