@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bravator.Core.GameData;
 using Utils;
-using Enums = Bravator.Core.GameData.Enums;
 
 namespace SceneMain
 {

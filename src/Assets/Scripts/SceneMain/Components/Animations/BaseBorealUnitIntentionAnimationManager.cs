@@ -7,7 +7,6 @@ using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Units;
 using Bravator.Core.GameData.Enums;
 using SceneMain.Messengers;
-using Enums = Bravator.Core.GameData.Enums;
 
 namespace SceneMain.Components.Animations
 {
@@ -46,7 +45,7 @@ namespace SceneMain.Components.Animations
 
 		public void Consume(UiTickEventArgs e)
 		{
-			if (_nextSpritesIntentionType == Enums.BorealIntention.Default)
+			if (_nextSpritesIntentionType == Enums.BorealIntention.Undefined)
 			{
                 return;
             }
@@ -131,7 +130,7 @@ namespace SceneMain.Components.Animations
 
         private void UpdateView()
         {
-            if (_currentIntentionSpritesType != Enums.BorealIntention.Default &&
+            if (_currentIntentionSpritesType != Enums.BorealIntention.Undefined &&
                 _currentIntentionSpritesType != Enums.BorealIntention.NonDisplayable)
             {
                 var intentionSprites = MainController.Instance.UiSpriteCache.GetSpritesForBorealIntention(_currentIntentionSpritesType);
