@@ -15,7 +15,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Utils;
-using static Enums;
+using Enums;
 
 namespace SceneEncyclopedia
 {
