@@ -1,5 +1,5 @@
 using JetBrains.Annotations;
-using Bravator.Core;
+using Core;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Helpers;
 using Bravator.Core.GameData.Enums;

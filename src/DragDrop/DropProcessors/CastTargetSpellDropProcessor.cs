@@ -1,5 +1,5 @@
 using JetBrains.Annotations;
-using Bravator.Core;
+using Core;
 using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Cards;

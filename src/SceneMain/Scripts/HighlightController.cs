@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Constants;
 using Enums;
-using Bravator.Core;
+using Core;
 using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Cards;
@@ -127,7 +127,7 @@ namespace SceneMain
             {
                 HighlightByRune(card.RuneCode);
             }
-            else if (card.CardType == CardType.TowerReplace)
+            else if (card.CardType == CardType.ReplaceTower)
             {
                 HighlightTowersToReplace(card.SpawnObjectCode);
             }

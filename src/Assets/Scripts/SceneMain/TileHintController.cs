@@ -13,7 +13,7 @@ using SceneMain.Messengers;
 using SceneMain.Prefabs;
 using UnityEngine;
 using Utils;
-using SceneMainCore = SceneMain.Core;
+using SceneMainCore = Core;
 
 namespace SceneMain
 {
@@ -104,7 +104,7 @@ namespace SceneMain
 
 		public void Consume(HandCardSelectedEventArgs eventArgs)
 		{
-			if (eventArgs.MissionCard.CardData.CardType.ToSuperType() != CardSuperType.TileSuper)
+			if (eventArgs.MissionCard.CardData.CardType.ToSuperType() != CardSuperType.Tile)
 				return;
 
 			_tileCardSelected = true;

@@ -9,7 +9,7 @@ using SceneMain.Prefabs._3D;
 using UnityEngine;
 using Utils;
 using Utils.UtilComponents;
-using SceneMainCore = SceneMain.Core;
+using SceneMainCore = Core;
 
 namespace SceneMain
 {

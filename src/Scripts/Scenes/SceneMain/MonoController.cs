@@ -1,4 +1,4 @@
-using Bravator.Core;
+using Core;
 using UnityEngine;
 
 namespace SceneMain

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core;
+using Core;
 using Bravator.Core.Common;
 using Bravator.Core.Common.Extensions;
 using Bravator.Core.Domain;
