@@ -1,4 +1,4 @@
-using Bravator.Core;
+using Core;
 using Bravator.Core.Common;
 using Bravator.Core.Common.Extensions;
 using Bravator.Core.Domain;
@@ -191,7 +191,7 @@ namespace SceneMain
                 if (_animationSpeed > value || _animationSpeed < value)
                 {
                     _animationSpeed = value;
-                    UiMessenger.Instance.AnimationSpeedChangedEventHandler(AnimationSpeedChangedEventArgs.Empty);
+                    UiMessenger.Instance.AnimationSpeedChangedEventHandler.Invoke(AnimationSpeedChangedEventArgs.Empty);
                 }
             }
         }
