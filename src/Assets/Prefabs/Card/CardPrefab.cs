@@ -280,9 +280,9 @@ namespace SceneMain.Prefabs
 			if (_card != null && !string.IsNullOrEmpty(_card.CardData.BorealUnitCode))
 			{
 				string borealSkinName = BorealHelper.GetSkinName(GameDataManager.Instance.Warriors.GetItem(_card.CardData.BorealUnitCode), _card);
-				SpriteAnimator.SpriteAnimationPreset presetSet = MainController.Instance != null ? MainController.Instance.SpriteAnimationPresetCache.GetAnimationData(borealSkinName) : SceneMain.Caches.AnimationPresetFactory.CreateAnimationPreset(borealSkinName, GameDataManager.Instance.AnimationPresets.GetItem(borealSkinName));
+				Utils.Animator.SpriteAnimator.SpriteAnimationPreset presetSet = MainController.Instance != null ? MainController.Instance.SpriteAnimationPresetCache.GetAnimationData(borealSkinName) : SceneMain.Caches.AnimationPresetFactory.CreateAnimationPreset(borealSkinName, GameDataManager.Instance.AnimationPresets.GetItem(borealSkinName));
 				int idle = AnimationHelper.GetBorealIdleAnimationCode(presetSet.AnimationSet);
-				SpriteAnimator.SpriteAnimationData animData = presetSet.Animations[idle];
+				Utils.Animator.SpriteAnimator.SpriteAnimationData animData = presetSet.Animations[idle];
 				_borealAnimator.Init(animData.Sprites, false, 1f/animData.Fps, true);
 			}
 		}
