@@ -6,6 +6,7 @@ using Bravator.Core.Domain.Units.DefaultBravator;
 using Bravator.Core.Domain.Units.GigaBravator;
 using Bravator.Core.GameData.Enums;
 using SceneMain.Components.Animations;
+using SceneMain.Components.Animations.BravatorGiga;
 using Utils.Animator;
 
     public class GigaBravatorAnimatorManager : BaseAnimatorManager<GigaBravatorUnit>
@@ -22,11 +23,11 @@ using Utils.Animator;
             
         }
 
-        protected override int GetDeathAnimationCode(DamageElementType element = DamageElementType.Physical)
+        protected override int GetDeathAnimationCode(DamageElementType element = DamageElementType.PhysicalDamage)
         {
             if (Entity.StateSet == StateSet.GigaBravator)
             {
-                return IsFrontFaced ? (int)GigaBravatorAnimationCode.DeathBerserkBack : (int)GigaBravatorAnimationCode.DeathBerserkFront;
+                return IsFrontFaced ? (int)GigaBravatorAnimationCode.BerserkDeathBack : (int)GigaBravatorAnimationCode.BerserkDeathFront;
             }
 
             return IsFrontFaced ? (int)GigaBravatorAnimationCode.DeathBack : (int)GigaBravatorAnimationCode.DeathFront;
@@ -38,8 +39,8 @@ using Utils.Animator;
             
             if ((
                     Entity.StateSet == StateSet.GigaBravator
-                    && endedAnimationData.Code == (int)GigaBravatorAnimationCode.BerserkBackFired)
-                || endedAnimationData.Code == (int)GigaBravatorAnimationCode.AttackBerserkFront
+                    && endedAnimationData.Code == (int)GigaBravatorAnimationCode.BerserkAttackBack)
+                || endedAnimationData.Code == (int)GigaBravatorAnimationCode.BerserkAttackFront
             )
             {
                 Entity.ActivateBerserk();
@@ -73,9 +74,9 @@ using Utils.Animator;
             {
                 case BerserkGigaBravatorUnitStateCode.StartBerserk:
                 case BerserkGigaBravatorUnitStateCode.Regular:
-                    return isFrontFaced ? (int)GigaBravatorAnimationCode.WalkBerserkBack : (int)GigaBravatorAnimationCode.WalkBerserkFront;
+                    return isFrontFaced ? (int)GigaBravatorAnimationCode.BerserkWalkBack : (int)GigaBravatorAnimationCode.BerserkWalkFront;
                 case BerserkGigaBravatorUnitStateCode.BerserkFiring:
-                    return isFrontFaced ? (int)GigaBravatorAnimationCode.BerserkBackFired : (int)GigaBravatorAnimationCode.AttackBerserkFront;
+                    return isFrontFaced ? (int)GigaBravatorAnimationCode.BerserkAttackBack : (int)GigaBravatorAnimationCode.BerserkAttackFront;
                 case BerserkGigaBravatorUnitStateCode.IndestructibleAfterAttack:
                     return (int)GigaBravatorAnimationCode.StatueActivated;
                 default:

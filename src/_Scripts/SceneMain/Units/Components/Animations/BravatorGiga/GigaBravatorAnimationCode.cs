@@ -14,6 +14,9 @@ namespace SceneMain.Components.Animations.BravatorGiga
         BerserkAttackBack = 9,
         BerserkAttackFront = 10,
         ChangeFormBack = 11,
-        ChangeFormFront = 12
+        ChangeFormFront = 12,
+        BerserkWalkFront = 13,
+        BerserkWalkBack = 14,
+        StatueActivated = 15
     }
 }
