@@ -9,11 +9,11 @@ using SceneMain.Components;
 using SceneMain.Prefabs.Interfaces;
 using UnityEngine;
 using Utils;
-using Utils.Extensions.ParticleSystemExtensions;
+using static Utils.Extensions.ParticleSystemExtensions;
 
-namespace SceneMain.Prefabs.Bullets
+namespace SceneMain.Prefabs
 {
-    public class BaseBulletPrefab : ReusableEntityPrefab, IBulletPrefab
+    public class BaseBulletPrefab : Global.ReusableEntityPrefab, Bullets.IBulletPrefab
     {
         private Vector3 _shotOffset;
 
