@@ -1,6 +1,6 @@
 using SceneMain.Components;
 using SceneMain.Containers;
-using SceneMain.Prefabs.Ui;
+using SceneMain.Prefabs.Ui.ScreenIndicators;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using Core;
 using Bravator.Core.Domain;
 using SceneMain;
 using SceneMain.Containers;
-using SceneMain.Prefabs.Ui;
+using SceneMain.Prefabs.Ui.ScreenIndicators;
 using UnityEngine;
 
 public class VaultScreenIndicatorContainer : MonoBehaviour
