@@ -8,7 +8,7 @@ using SceneMain.TooltipInfos;
 using Bravator.Core;
 using Bravator.Core.Domain;
 using Bravator.Core.GameData;
-using ColorExtensions = Utils.Extensions.ColorExtensions;
+using ColorExtensions = Extensions.ColorExtensions;
 
 namespace SceneMain.Prefabs
 {
