@@ -16,7 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static UiConstants;
+using static SceneMain.UiConstants;
 
 namespace SceneMain.Prefabs
 {
