@@ -87,7 +87,7 @@ namespace SceneEncyclopedia
 
         public void Back()
         {
-            SceneStateController.Instance.ChangeScene(Enums.SceneState.Menu);
+            SceneMain.SceneStateController.Instance.ChangeScene(Enums.SceneState.Menu);
         }
         
         public void UpdateContent(int doublePageIndex)
@@ -180,22 +180,22 @@ namespace SceneEncyclopedia
 
             if (Bravator.Core.Domain.Environments.GlobalScope.FractionService.IsAvailableFaction("medieval"))
             {
-                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Medieval));
+                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Medieval, false));
             }
 
             if (Bravator.Core.Domain.Environments.GlobalScope.FractionService.IsAvailableFaction("arabian"))
             {
-                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Arabian)); 
+                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Arabian, false)); 
             }
 
             if (Bravator.Core.Domain.Environments.GlobalScope.FractionService.IsAvailableFaction("slav"))
             {
-                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Slav));
+                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Slav, false));
             }
 
             if (Bravator.Core.Domain.Environments.GlobalScope.FractionService.IsAvailableFaction("asian"))
             {
-                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Asian));
+                activeGroups.Add(new EncyclopediaGroup(EncyclopediaGroupType.Asian, false));
             }
 
             return activeGroups;
