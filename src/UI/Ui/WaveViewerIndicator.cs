@@ -79,12 +79,12 @@ public class WaveViewerIndicator : EntityPrefab, IPointerEnterHandler, IPointerE
 
     public void SetSelectedIcon()
     {
-        _icon.sprite = AssetBundleLoader.GetSprite(_bravatorClanModel.SelectedImage);
+        _icon.sprite = Utils.AssetBundleLoader.GetSprite(_bravatorClanModel.SelectedImage);
     }
 
     private void SetWaveIcon()
     {
-        _icon.sprite = AssetBundleLoader.GetSprite(_bravatorClanModel.IconImage);
+        _icon.sprite = Utils.AssetBundleLoader.GetSprite(_bravatorClanModel.IconImage);
     }
 
     public void OnPointerEnter(PointerEventData eventData)
