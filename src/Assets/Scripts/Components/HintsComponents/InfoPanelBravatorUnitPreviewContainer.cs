@@ -4,7 +4,7 @@ using Bravator.Core.GameData;
 using Bravator.Core.GameData.Models;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = Utils.Debug;
+using Debug = UnityEngine.Debug;
 
 public class InfoPanelBravatorUnitPreviewContainer : MonoBehaviour
 {

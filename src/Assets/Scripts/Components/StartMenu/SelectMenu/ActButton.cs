@@ -7,7 +7,7 @@ using SceneMain.Prefabs.Interfaces;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Debug = Utils.Debug;
+using Debug = UnityEngine.Debug;
 
 public class ActButton : EntityPrefab, ITooltipVictim, IPointerEnterHandler, IPointerExitHandler
 {
