@@ -152,7 +152,7 @@ namespace SceneMain.Prefabs
             {
                 if (PlayerOptionsManager.Instance.PauseOnHoverCard)
                 {
-                    GlobalBlockerObserver.Instance?.AddBlocker(GetInstanceID(), GameTimeState.UiPause, preventInput: false);
+                    GlobalBlockerObserver.Instance?.AddBlocker(GetInstanceID(), GameTimeState.UiPause, false, false);
                 }
             }
             else if (_currentState == State.WaitingForConfirm)
@@ -325,7 +325,7 @@ namespace SceneMain.Prefabs
 
             if (_currentState == State.DragSuitable)
             {
-                IDropResult dropResult = _dragDropController.Drop();
+                DropResult dropResult = _dragDropController.Drop();
                 if (dropResult.CanPlayCard)
                 {
                     if (Core.MissionEnvironment.MissionDataManager.MissionCards[_missionCard.Id].IsExhausted)
