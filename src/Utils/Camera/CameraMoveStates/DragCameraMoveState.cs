@@ -74,7 +74,7 @@ namespace Utils.Camera.CameraMoveStates
             if (dragDistance > 0.2 && !SceneMain.RayCastController.RayCastHitOnUi())
             {
                 SceneMain.Messengers.GlobalBlockerObserver.Instance?
-                    .AddBlocker(_context.Controller.GetInstanceID());
+                    .AddBlocker(_context.Controller.GetInstanceID(), null, true, false);
             }
         }
 
