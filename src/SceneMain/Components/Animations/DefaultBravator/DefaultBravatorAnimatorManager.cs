@@ -15,14 +15,14 @@ namespace SceneMain.Components.Animations.DefaultBravator
             DefaultBravatorUnitAnimationCode animationCode = element switch
             {
                 Bravator.Core.GameData.Enums.DamageElementType.BlankDamage =>
-                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.FrontBlankDead : DefaultBravatorUnitAnimationCode.BackBlankDead,
+                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.BlankDeathFront : DefaultBravatorUnitAnimationCode.BlankDeathBack,
                 Bravator.Core.GameData.Enums.DamageElementType.WaterDamage =>
-                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.FrontWaterDead : DefaultBravatorUnitAnimationCode.BackWaterDead,
+                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.WaterDeathFront : DefaultBravatorUnitAnimationCode.WaterDeathBack,
                 Bravator.Core.GameData.Enums.DamageElementType.AcidDamage =>
-                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.FrontAcidDead : DefaultBravatorUnitAnimationCode.BackAcidDead,
+                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.AcidDeathFront : DefaultBravatorUnitAnimationCode.AcidDeathBack,
                 Bravator.Core.GameData.Enums.DamageElementType.FireDamage =>
-                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.FrontFireDead : DefaultBravatorUnitAnimationCode.BackFireDead,
-                _ => IsFrontFaced ? DefaultBravatorUnitAnimationCode.FrontDead : DefaultBravatorUnitAnimationCode.BackDead
+                    IsFrontFaced ? DefaultBravatorUnitAnimationCode.FireDeathFront : DefaultBravatorUnitAnimationCode.FireDeathBack,
+                _ => IsFrontFaced ? DefaultBravatorUnitAnimationCode.DeathFront : DefaultBravatorUnitAnimationCode.DeathBack
             };
 
             return (int) animationCode;
@@ -45,11 +45,11 @@ namespace SceneMain.Components.Animations.DefaultBravator
 				case DefaultBravatorUnitStateCode.Escaping:
 				case DefaultBravatorUnitStateCode.Fighting:
 				case DefaultBravatorUnitStateCode.Frozen:
-					return isFrontFaced ? (int)DefaultBravatorUnitAnimationCode.FrontMove : (int)DefaultBravatorUnitAnimationCode.BackMove;
+					return isFrontFaced ? (int)DefaultBravatorUnitAnimationCode.WalkFront : (int)DefaultBravatorUnitAnimationCode.WalkBack;
 				case DefaultBravatorUnitStateCode.SelfIgnited:
 					return isFrontFaced
-						? (int) DefaultBravatorUnitAnimationCode.FrontFireDead
-						: (int) DefaultBravatorUnitAnimationCode.BackFireDead;
+						? (int) DefaultBravatorUnitAnimationCode.FireDeathFront
+						: (int) DefaultBravatorUnitAnimationCode.FireDeathBack;
 				default:
 					throw new NotSupportedException($"{nameof(DefaultBravatorAnimatorManager<TUnit>)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
 			}

@@ -16,6 +16,10 @@ namespace SceneMain.Components.Animations.DefaultBravator
         FireDeathFront = 11,
         LightDeathBack = 12,
         LightDeathFront = 13,
-        WaitingToResurrect = 14
+        WaitingToResurrect = 14,
+        BlankDeathBack = 15,
+        BlankDeathFront = 16,
+        WaterDeathBack = 17,
+        WaterDeathFront = 18
     }
 }
