@@ -14,10 +14,10 @@ namespace SceneMain.Components.Animations.Monster
         {
             if (!IsFrontFaced)
             {
-                return (int)MonsterUnitAnimationCode.BackDead;
+                return (int)MonsterAnimationCode.DeathBack;
             }
 
-            return (int)MonsterUnitAnimationCode.FrontDead;
+            return (int)MonsterAnimationCode.DeathFront;
         }
 
 		protected override int GetAnimationForState(out bool isFrozen)
@@ -33,14 +33,14 @@ namespace SceneMain.Components.Animations.Monster
 			{
 				case DefaultWarriorStateCode.Idle:
 				case DefaultWarriorStateCode.Stationing:
-					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontIdle : (int)MonsterUnitAnimationCode.BackIdle;
+					return isFrontFaced ? (int)MonsterAnimationCode.IdleFront : (int)MonsterAnimationCode.IdleBack;
 				case DefaultWarriorStateCode.Chasing:
 				case DefaultWarriorStateCode.Fighting:
 				case DefaultWarriorStateCode.Escaping:
 				case DefaultWarriorStateCode.Frozen:
-					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontMove : (int)MonsterUnitAnimationCode.BackMove;
+					return isFrontFaced ? (int)MonsterAnimationCode.WalkFront : (int)MonsterAnimationCode.WalkBack;
 				case DefaultWarriorStateCode.Supporting:
-					return isFrontFaced ? (int)MonsterUnitAnimationCode.FrontSupport : (int)MonsterUnitAnimationCode.BackSupport;
+					return isFrontFaced ? (int)MonsterAnimationCode.SupportFront : (int)MonsterAnimationCode.SupportBack;
 				default:
 					throw new NotSupportedException($"{nameof(MonsterAnimatorManager)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
 			}

@@ -9,6 +9,8 @@ namespace SceneMain.Components.Animations.Monster
         AttackFront = 4,
         AttackBack = 5,
         DeathFront = 6,
-        DeathBack = 7
+        DeathBack = 7,
+        SupportFront = 8,
+        SupportBack = 9
     }
 }
