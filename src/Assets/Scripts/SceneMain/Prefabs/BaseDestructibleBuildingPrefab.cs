@@ -39,7 +39,7 @@ namespace SceneMain.Prefabs
 
 			if (BuildingDamageView == null)
 			{
-				Debug.LogError($"Prefab \"{prefabName}\" has no DamageView! Please add {nameof(DamageStatePrefab)}.");
+				Debug.LogError($"Prefab \"{prefabName}\" has no DamageView! Please add {nameof(DestructibleBuildingDamageView)}.");
 			}
 
 			base.Init(building, prefabName, isTransparentDraft);
