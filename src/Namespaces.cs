@@ -1,9 +1,5 @@
 // Namespaces that the game's using directives name and that no type fills yet.
 
-namespace Assets.Scripts.SceneMain.Components.AlphaNoiseGenerator
-{
-}
-
 namespace Assets.Scripts.SceneMain.Components.Animations.DefaultWarrior
 {
 }
@@ -180,10 +176,6 @@ namespace Bravator.Prototype
 {
 }
 
-namespace Bravator.VisualEffects.SO
-{
-}
-
 namespace Coffee.UI
 {
 }
@@ -268,10 +260,6 @@ namespace SceneMain.Domain.Interfaces
 {
 }
 
-namespace SceneMain.Enums
-{
-}
-
 namespace SceneMain.Environment
 {
 }
@@ -321,10 +309,6 @@ namespace SceneMain.UI.ViewControllers
 }
 
 namespace SceneMain.UIComponents
-{
-}
-
-namespace SceneMain.Utils
 {
 }
 

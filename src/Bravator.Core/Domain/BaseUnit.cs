@@ -17,10 +17,10 @@ using UnityEngine;
 
 namespace Bravator.Core.Domain
 {
-    public abstract class BaseUnit : BaseEntity, IUnit, IMovingEntity, IEntityWithStates, IEntityWithTarget
+    public abstract class BaseUnit : BaseEntity, IUnit, IMovingEntity, IEntityWithStates, IEntityWithTarget, IDamageSource, IDamager
     {
         private const float DefaultAttackRange = 1f;
-        private const float DefaultAttackRpm = 60f;
+        private const float DefaultAttackSpeed = 1f;
 
         private readonly Dictionary<AttributeEnum, float> _attributes = new Dictionary<AttributeEnum, float>();
         private IUnitEventsMediator _eventsMediator;
@@ -61,7 +61,8 @@ namespace Bravator.Core.Domain
         public event EventHandler<StateChangedEventArgs> OnStateChanged;
         public event Action<IBuff> OnBuffAdded;
         public event Action<IBuff> OnBuffRemoved;
-        public event Action OnShieldRemoved;
+        public event ShieldRemovedEventHandler OnShieldRemoved;
+        public event EventHandler<StrikeEventArgs> OnStrike;
         public event Action OnElementChanged;
 
         public BaseUnitModel Data { get; }
@@ -80,8 +81,10 @@ namespace Bravator.Core.Domain
         public float Defence => GetAttribute(AttributeEnum.Defence, 0f);
         public float AoeDefence => GetAttribute(AttributeEnum.AoeDefence, 0f);
         public float AttackDamage => GetAttribute(AttributeEnum.Damage, GetAttribute(AttributeEnum.Attack, GetAttribute(AttributeEnum.BasicDamage, 0f)));
+        public float DamageValue => AttackDamage;
         public float AttackRange => GetAttribute(AttributeEnum.AttackRange, GetAttribute(AttributeEnum.Range, DefaultAttackRange));
-        public float AttackRpm => GetAttribute(AttributeEnum.AttackSpeed, DefaultAttackRpm);
+        public float AttackSpeed => GetAttribute(AttributeEnum.AttackSpeed, DefaultAttackSpeed);
+        public float AttackRpm => AttackSpeed * 60f;
         public float Speed { get; private set; }
         public float BasicSpeed { get; }
         public bool ObstacleColliderIsActive => AliveState == AliveState.Alive;
@@ -237,8 +240,10 @@ namespace Bravator.Core.Domain
                 _moveDirection = Vector3.zero;
                 if (_attackCooldown <= 0f)
                 {
-                    _attackCooldown = 60f / Mathf.Max(1f, AttackRpm);
-                    world.DamageService.Strike(this, target, AttackDamage);
+                    _attackCooldown = 1f / Mathf.Max(0.01f, AttackSpeed);
+                    var damageInfo = new DamageInfo(this, AttackDamage, DamageType.Missile, Element, 0f, target.AimPosition);
+                    OnStrike?.Invoke(this, new StrikeEventArgs(damageInfo, target));
+                    world.DamageService.Strike(target, damageInfo);
                 }
 
                 return;

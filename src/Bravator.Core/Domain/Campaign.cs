@@ -25,6 +25,15 @@ namespace Bravator.Core.Domain
         public int CrownsCount { get; internal set; }
         public int CorruptionValue { get; internal set; }
         public int MaxCorruptionValue { get; }
+        public int CorruptionLevelCount { get; }
+        public int CorruptionLevel => Helpers.CorruptionHelper.GetCorruptionLevel(CorruptionValue, MaxCorruptionValue, CorruptionLevelCount);
+        public List<string> NextMissionPerks => Artifacts
+            .Select(x => ArtifactModels != null && ArtifactModels.TryGetValue(x, out var model) ? model : null)
+            .Where(x => x?.MissionPerks != null)
+            .SelectMany(x => x.MissionPerks)
+            .Distinct()
+            .ToList();
+        public bool IsDemoFinished => !AllNodes.Any(x => x.EnabledInDemo && IsReachable(x));
         public List<string> Artifacts { get; } = new List<string>();
         public string[] Ascensions { get; internal set; } = new string[0];
         public CampaignStatistic Statistic { get; internal set; } = new CampaignStatistic();
@@ -32,9 +41,10 @@ namespace Bravator.Core.Domain
         public int StartExp { get; internal set; }
 
         internal Action<QuestionModel> PostQuestionAdder { get; set; }
+        internal IDictionary<string, ArtifactModel> ArtifactModels { get; set; }
 
         public Campaign(string code, string fractionCode, string subFractionCode, CampaignMode campaignMode, int seed,
-            Act[] acts, int maxCorruptionValue)
+            Act[] acts, int maxCorruptionValue, int corruptionLevelCount)
         {
             Code = code;
             FractionCode = fractionCode;
@@ -43,6 +53,7 @@ namespace Bravator.Core.Domain
             Seed = seed;
             Acts = acts;
             MaxCorruptionValue = maxCorruptionValue;
+            CorruptionLevelCount = corruptionLevelCount;
         }
 
         public IEnumerable<ActNode> AllNodes => Acts.SelectMany(x => x.AllNodes);
@@ -64,6 +75,18 @@ namespace Bravator.Core.Domain
                    && node.State == ActNodeState.Available
                    && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete)
                    && !HasPendingModal();
+        }
+
+        private bool IsReachable(ActNode node)
+        {
+            if (node.State == ActNodeState.Available || node.State == ActNodeState.Current)
+            {
+                return true;
+            }
+
+            return node.State == ActNodeState.Locked
+                   && node.ActCode >= ActiveActIndex
+                   && !Acts[node.ActCode].Nodes[node.StageIndex].Any(x => x.State == ActNodeState.Complete || x.State == ActNodeState.Current);
         }
 
         public string[] GetAllNodeBravatorCards(ActNode node)

@@ -14,6 +14,7 @@ namespace Bravator.Core.Domain
         private int? _useCountLeft;
 
         public string CardCode => CardModel.Code;
+        public string Code => CardModel.Code;
         public CardModel CardModel { get; private set; }
         public ICardData CardData => CardModel;
         public CampaignBorealUnitData CampaignBorealUnitData { get; }

@@ -30,6 +30,8 @@ namespace Bravator.Core.Domain
             ? type.ActionTranslation
             : "Reward" + RewardTypeCode + "Action";
 
+        public string CardSelectActionIcon => _gameDataManager.RewardTypes.TryGetItem(RewardTypeCode, out var type) ? type.Image : null;
+
         public SelectableCard[] CardsToSelect => RewardHelper.GetCardsToSelect(RewardTypeCode, OfferedCards, null, _campaignService, _gameDataManager);
 
         public RewardCardSelectMode SelectMode => RewardTypeCode == RewardTypeCode.SelectCardOpportunity
@@ -106,6 +108,20 @@ namespace Bravator.Core.Domain
             }
 
             _campaignService.Save();
+        }
+
+        public void EnchantCard(Guid campaignCardId, EnchantCode enchantCode)
+        {
+            if (IsReceived || enchantCode == EnchantCode.None)
+            {
+                return;
+            }
+
+            Enchant = enchantCode;
+            var card = _campaignService?.Campaign != null && _campaignService.Campaign.Cards.TryGetValue(campaignCardId, out var campaignCard)
+                ? campaignCard
+                : null;
+            GetReward(card?.CardCode, campaignCardId);
         }
 
         public void Skip()

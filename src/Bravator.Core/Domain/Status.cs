@@ -2,13 +2,14 @@ namespace Bravator.Core.Domain
 {
     public class Status
     {
-        public Status(string code, string image, string title, string description, int counter = 0)
+        public Status(string code, string image, string title, string description, int counter, bool isStatic = false)
         {
             Code = code;
             Image = image;
             Title = title;
             Description = description;
             Counter = counter;
+            IsStatic = isStatic;
         }
 
         public string Code { get; }
@@ -16,5 +17,6 @@ namespace Bravator.Core.Domain
         public string Title { get; }
         public string Description { get; }
         public int Counter { get; set; }
+        public bool IsStatic { get; }
     }
 }

@@ -1,6 +1,7 @@
 namespace Bravator.Core.Domain.BorealProducts
 {
-    public interface IBorealHealPotionProduct
+    public interface IBorealHealPotionProduct : IBorealProduct
     {
+        BorealHealPotion BorealHealPotion { get; }
     }
 }

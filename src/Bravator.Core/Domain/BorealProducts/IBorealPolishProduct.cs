@@ -1,6 +1,7 @@
 namespace Bravator.Core.Domain.BorealProducts
 {
-    public interface IBorealPolishProduct
+    public interface IBorealPolishProduct : IBorealProduct
     {
+        Perk Perk { get; }
     }
 }

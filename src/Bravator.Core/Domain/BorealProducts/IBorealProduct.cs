@@ -2,5 +2,6 @@ namespace Bravator.Core.Domain.BorealProducts
 {
     public interface IBorealProduct
     {
+        int Price { get; }
     }
 }

@@ -1,6 +1,9 @@
 namespace Bravator.Core.Domain.BorealProducts
 {
-    public interface IBorealWeaponProduct
+    public interface IBorealWeaponProduct : IBorealProduct
     {
+        string WeaponImage { get; }
+        string WeaponTitle { get; }
+        string WeaponDescription { get; }
     }
 }

@@ -1,6 +1,9 @@
+using Bravator.Core.Common;
+
 namespace Bravator.Core.Domain.Environments
 {
     public interface IAntiDecorationObserver
     {
+        bool CanBeDecorated(Cell cell);
     }
 }

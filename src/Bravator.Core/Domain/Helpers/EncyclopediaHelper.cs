@@ -33,7 +33,7 @@ namespace Bravator.Core.Domain.Helpers
             return Filter(x => x.IsBravatorCard, superTypes, onlyBaseTier);
         }
 
-        public static bool CardIsSealed(CardModel card, CardsProgressService artifactCardsProgressService,
+        public static bool CardIsSealed(this CardModel card, CardsProgressService artifactCardsProgressService,
             CardsProgressService bravatorCardsProgressService, CardsProgressService fractionCardsProgressService,
             CardsProgressService adviserCardsProgressService)
         {

@@ -4,7 +4,7 @@ using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IReward : ICardSelectProcessor
+    public interface IReward : ICardSelectProcessor, IEnchantProcessor
     {
         string RewardCode { get; }
         RewardTypeCode RewardTypeCode { get; }

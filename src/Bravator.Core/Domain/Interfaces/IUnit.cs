@@ -21,7 +21,7 @@ namespace Bravator.Core.Domain.Interfaces
         bool ObstacleColliderIsActive { get; }
         event Action<IBuff> OnBuffAdded;
         event Action<IBuff> OnBuffRemoved;
-        event Action OnShieldRemoved;
+        event ShieldRemovedEventHandler OnShieldRemoved;
         ISquad Squad { get; }
         IContract GetContract();
         void SetEventsMediator(IUnitEventsMediator eventsMediator);

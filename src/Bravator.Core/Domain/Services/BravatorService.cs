@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
+using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Squads;
 using Bravator.Core.Domain.Units;
-using Bravator.Core.Domain.Units.Caravan;
 using Bravator.Core.Domain.Units.DefaultBravator;
 using Bravator.Core.Domain.Units.DemolisherBravatorBehaviour;
 using Bravator.Core.Domain.Units.GigaBravator;
@@ -23,12 +23,14 @@ namespace Bravator.Core.Domain.Services
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly UnitWorld _world;
+        private readonly IMissionDataManager _missionDataManager;
         private readonly List<BaseBravatorUnit> _bravators = new List<BaseBravatorUnit>();
 
-        public BravatorService(MissionMessenger missionMessenger, UnitWorld world)
+        public BravatorService(MissionMessenger missionMessenger, UnitWorld world, IMissionDataManager missionDataManager)
         {
             _missionMessenger = missionMessenger;
             _world = world;
+            _missionDataManager = missionDataManager;
         }
 
         public IReadOnlyList<BaseBravatorUnit> Bravators => _bravators;
@@ -73,6 +75,7 @@ namespace Bravator.Core.Domain.Services
             {
                 _bravators.Remove(dead);
                 _world.DamageService.RemoveTarget(dead);
+                _missionDataManager?.Bravator.Remove(dead.Id);
                 dead.Dispose();
             }
         }
@@ -92,8 +95,6 @@ namespace Bravator.Core.Domain.Services
                 case UnitType.BravatorFinal:
                 case UnitType.BravatorTreeFinalPhase2:
                     return new GigaBravatorUnit(model, position, squad);
-                case UnitType.Adventurer:
-                    return new CaravanUnit(model, position, squad);
                 default:
                     return new DefaultBravatorUnit(model, position, squad);
             }
@@ -109,6 +110,11 @@ namespace Bravator.Core.Domain.Services
                 squad.Add(unit);
                 _bravators.Add(unit);
                 _world.DamageService.AddTarget(unit);
+                if (_missionDataManager != null)
+                {
+                    _missionDataManager.Bravator[unit.Id] = unit;
+                }
+
                 units.Add(unit);
             }
 

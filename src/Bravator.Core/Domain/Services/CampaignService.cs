@@ -576,8 +576,10 @@ namespace Bravator.Core.Domain.Services
             }
 
             var maxCorruption = _gameDataManager.Settings.MaxCorruptionValue;
-            var campaign = new Campaign(campaignModel.Code, fractionCode, subFractionCode, mode, seed, acts.ToArray(), maxCorruption);
+            var campaign = new Campaign(campaignModel.Code, fractionCode, subFractionCode, mode, seed, acts.ToArray(), maxCorruption,
+                _gameDataManager.CorruptionLevels.Count);
             campaign.PostQuestionAdder = AddPostQuestion;
+            campaign.ArtifactModels = _gameDataManager.Artifacts;
             return campaign;
         }
 

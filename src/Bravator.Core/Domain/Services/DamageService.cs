@@ -1,24 +1,30 @@
 using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.Domain.Buildings.TowerBuilding;
+using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Units;
 using Bravator.Core.GameData.Enums;
 using UnityEngine;
 
 namespace Bravator.Core.Domain.Services
 {
-    public class DamageService
+    public class DamageService : ITickable
     {
         private readonly MissionMessenger _missionMessenger;
+        private readonly ITargetObserver _targetObserver;
         private readonly List<IAttackTarget> _targets = new List<IAttackTarget>();
+        private readonly Dictionary<Tower, float> _towerCooldowns = new Dictionary<Tower, float>();
 
-        public DamageService(MissionMessenger missionMessenger)
+        public DamageService(MissionMessenger missionMessenger, ITargetObserver targetObserver)
         {
             _missionMessenger = missionMessenger;
+            _targetObserver = targetObserver;
         }
 
-        public IReadOnlyList<IAttackTarget> Targets => _targets;
+        public IEnumerable<IAttackTarget> Targets =>
+            _targetObserver == null ? _targets : _targets.Union(_targetObserver.AllBravatorTargets);
 
         public void AddTarget(IAttackTarget target)
         {
@@ -37,7 +43,7 @@ namespace Bravator.Core.Domain.Services
         {
             IAttackTarget result = null;
             var bestDistance = range;
-            foreach (var target in _targets)
+            foreach (var target in Targets)
             {
                 if (target == attacker || target.IsOnPlayerSide == attacker.IsOnPlayerSide || !target.CanBeAttacked)
                 {
@@ -60,9 +66,28 @@ namespace Bravator.Core.Domain.Services
             return FindNearestEnemy(attacker, float.MaxValue);
         }
 
-        public void Strike(BaseUnit attacker, IAttackTarget target, float damage)
+        public void Tick(float deltaTime)
         {
-            var damageInfo = new DamageInfo(attacker, damage, DamageType.Missile, attacker.Element, 0f, target.AimPosition);
+            foreach (var tower in Targets.OfType<Tower>().ToArray())
+            {
+                var cooldown = (_towerCooldowns.TryGetValue(tower, out var value) ? value : 0f) - deltaTime;
+                var enemy = tower.CanBeAttacked
+                    ? FindNearestEnemy(tower, tower.GetAttributeValue<float>(AttributeEnum.AttackRange))
+                    : null;
+                tower.InAggressionMode = enemy != null;
+                var damage = tower.GetAttributeValue<float>(AttributeEnum.Damage);
+                if (enemy != null && damage > 0 && cooldown <= 0f)
+                {
+                    cooldown = 1f / Mathf.Max(0.01f, tower.GetAttributeValue<float>(AttributeEnum.AttackSpeed));
+                    Strike(enemy, new DamageInfo(tower, damage, tower.DamageType, tower.Element, 0f, enemy.AimPosition));
+                }
+
+                _towerCooldowns[tower] = Mathf.Max(cooldown, 0f);
+            }
+        }
+
+        public void Strike(IAttackTarget target, IDamageInfo damageInfo)
+        {
             _missionMessenger?.EntityDealingHit();
             Damage(target, damageInfo);
         }
@@ -71,7 +96,7 @@ namespace Bravator.Core.Domain.Services
         {
             var position = MapToPosition(hitMapPosition);
             var range = Mathf.Max(damageInfo.AoeRange, 0.5f);
-            foreach (var target in _targets.ToArray())
+            foreach (var target in Targets.ToArray())
             {
                 if (target.CanBeAttacked
                     && (damageInfo.DamageSource == null || target.IsOnPlayerSide != damageInfo.DamageSource.IsOnPlayerSide)

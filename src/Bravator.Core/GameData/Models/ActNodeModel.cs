@@ -19,5 +19,6 @@ namespace Bravator.Core.GameData.Models
         public List<string> Cards { get; set; }
         public Dictionary<string, int> ShopCards { get; set; }
         public Dictionary<string, int> CrownShopCards { get; set; }
+        public string ActionButtonText { get; set; }
     }
 }

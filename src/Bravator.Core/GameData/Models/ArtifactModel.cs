@@ -13,5 +13,6 @@ namespace Bravator.Core.GameData.Models
         public string[] MissionPerks { get; set; }
         public string[] MissionPerkBuffs { get; set; }
         public Dictionary<string, string> Settings { get; set; }
+        public string Image { get; set; }
     }
 }

@@ -9,5 +9,6 @@ namespace Bravator.Core.GameData.Models
         public string CampaignResultImage { get; set; }
         public int Type { get; set; }
         public Dictionary<string, string> Settings { get; set; }
+        public string ActNodeInfoIcon { get; set; }
     }
 }

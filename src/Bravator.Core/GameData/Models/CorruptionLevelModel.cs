@@ -4,5 +4,6 @@ namespace Bravator.Core.GameData.Models
     {
         public string TitleTranslation { get; set; }
         public string DescriptionTranslation { get; set; }
+        public string Image { get; set; }
     }
 }

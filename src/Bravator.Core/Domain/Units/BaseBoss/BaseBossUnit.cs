@@ -29,6 +29,11 @@ namespace Bravator.Core.Domain.Units.BaseBoss
 
             IsAwake = true;
             ChangeState(CreateState(Activity));
+            Awakened();
+        }
+
+        protected virtual void Awakened()
+        {
         }
 
         public void Teleport(Vector2 position)

@@ -1,13 +1,22 @@
+using System;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.GameData.Models;
 using UnityEngine;
 
 namespace Bravator.Core.Domain.Units.BaseBoss
 {
-    public abstract class RegularBossUnit : BaseBossUnit
+    public abstract class RegularBossUnit : BaseBossUnit, IRegularBossUnit
     {
         protected RegularBossUnit(BaseUnitModel data, BravatorBossModel bossModel, Vector2 position) : base(data, bossModel, position)
         {
+        }
+
+        public event Action OnHided;
+        public event Action OnUnHided;
+
+        protected override void Awakened()
+        {
+            OnUnHided?.Invoke();
         }
 
         protected override IState CreateState(UnitActivity activity)

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using Bravator.Core.Common;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Units.BaseBoss;
 using Bravator.Core.GameData.Models;
@@ -11,7 +9,6 @@ namespace Bravator.Core.Domain.Units.BossFinal
     public class BossFinalUnit : BaseBossUnit
     {
         private const float DefaultPathStepTime = 1f;
-        private bool _isWalking;
         private bool _finished;
 
         public BossFinalUnit(BaseUnitModel data, BravatorBossModel bossModel, Vector2 position) : base(data, bossModel, position)
@@ -28,42 +25,15 @@ namespace Bravator.Core.Domain.Units.BossFinal
 
         public float PathStepTime { get; }
 
-        public void StartWalk(HashSet<Point> path)
-        {
-            _isWalking = true;
-            ChangeState(new UnitState<BossFinalStateCode>(BossFinalStateCode.WaitForWait));
-            OnStartWalking?.Invoke(this, new BossFinalWalkEventArgs(path));
-        }
-
         public void EndWalk()
         {
-            _isWalking = false;
             ChangeState(CreateState(Activity));
-        }
-
-        public void UseCurse()
-        {
-            ChangeState(new UnitState<BossFinalStateCode>(BossFinalStateCode.RuneToptCast));
-            OnCurseUsed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void CreatePortal()
-        {
-            OnPortalCreated?.Invoke(this, EventArgs.Empty);
         }
 
         public void FinishChangePhase()
         {
             _finished = true;
             ChangeState(CreateState(Activity));
-        }
-
-        public override void Tick(float deltaTime, UnitWorld world)
-        {
-            if (!_isWalking)
-            {
-                base.Tick(deltaTime, world);
-            }
         }
 
         protected override IState CreateState(UnitActivity activity)

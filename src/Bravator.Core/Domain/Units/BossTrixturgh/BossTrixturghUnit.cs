@@ -13,10 +13,5 @@ namespace Bravator.Core.Domain.Units.BossTrixturgh
         }
 
         public event EventHandler<CardStolenEventArgs> OnCardStolen;
-
-        public void StealCard(Guid cardId)
-        {
-            OnCardStolen?.Invoke(this, new CardStolenEventArgs(cardId));
-        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IDamager
+    {
+        float DamageValue { get; }
+    }
+}

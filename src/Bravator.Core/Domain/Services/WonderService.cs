@@ -1,0 +1,6 @@
+namespace Bravator.Core.Domain.Services
+{
+    public class WonderService
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Bravator.Core.Domain
+{
+    public delegate void ShieldRemovedEventHandler();
+}

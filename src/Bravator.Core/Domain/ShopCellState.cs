@@ -1,0 +1,9 @@
+namespace Bravator.Core.Domain
+{
+    public enum ShopCellState
+    {
+        AVAILABLE,
+        COOLDOWN,
+        BLOCKED
+    }
+}

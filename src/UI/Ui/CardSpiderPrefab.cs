@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs
+{
+    public class CardSpiderPrefab
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IBossPrefab2D
+    {
+    }
+}

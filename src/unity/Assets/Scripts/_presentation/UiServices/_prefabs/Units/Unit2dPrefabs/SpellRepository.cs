@@ -1,0 +1,6 @@
+namespace SceneMain.SpellRepositories
+{
+    public class SpellRepository
+    {
+    }
+}
