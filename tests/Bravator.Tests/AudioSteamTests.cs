@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Bravator.Core.GameData.Enums;
 using FmodIntegration;
 using FMOD.Studio;
 using FMODUnity;
 using Host;
+using SteamIntegration;
+using UnityEngine;
 using Xunit;
 
 namespace Bravator.Tests
@@ -53,6 +57,26 @@ namespace Bravator.Tests
             Commands.Run("frames 1", TextWriter.Null);
 
             Assert.Empty(Playing(MenuClickEventId));
+        }
+
+        [Fact]
+        public void ScoreIsNotSentWithoutSteam()
+        {
+            var log = new List<string>();
+            Action<string, LogType> onLogged = (message, type) => log.Add(message);
+            Debug.Logged += onLogged;
+            try
+            {
+                new SteamScoreIntegration().SendScore(FactionCode.Medieval, 120);
+            }
+            finally
+            {
+                Debug.Logged -= onLogged;
+            }
+
+            Assert.False(SteamManager.Initialized);
+            Assert.Contains(log, x => x.EndsWith("SendScore: factionCode=Medieval, score=120."));
+            Assert.DoesNotContain(log, x => x.Contains("FindLeaderboard"));
         }
     }
 }
