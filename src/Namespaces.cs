@@ -1,9 +1,5 @@
 // Namespaces that the game's using directives name and that no type fills yet.
 
-namespace Assets.Scripts.SceneMain.Components.Animations.DefaultWarrior
-{
-}
-
 namespace Audio
 {
 }

@@ -1,0 +1,6 @@
+namespace SceneMain.Prefabs.Interfaces
+{
+    public interface IEntityPrefabWithGameObject : IEntityPrefab, IGameObject
+    {
+    }
+}

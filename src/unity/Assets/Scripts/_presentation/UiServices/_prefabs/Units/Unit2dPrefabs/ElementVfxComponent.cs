@@ -1,0 +1,21 @@
+using Bravator.Core.Domain.Units;
+using Bravator.VisualEffects.SO;
+using UnityEngine;
+
+namespace SceneMain.Prefabs.Units.Unit2dPrefabs
+{
+    public class ElementVfxComponent : ElementVisualEffect
+    {
+        [SerializeField] private ElementVfxPreset _preset;
+
+        public void Init(BaseUnit unit)
+        {
+            UpdateEffect(unit.Element.Code, _preset);
+        }
+
+        public void SetActive(bool value)
+        {
+            gameObject.SetActive(value);
+        }
+    }
+}
