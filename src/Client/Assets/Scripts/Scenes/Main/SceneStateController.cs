@@ -401,7 +401,7 @@ namespace SceneMain
                 : null;
 
             stopwatch.Stop();
-            sb.Insert(0, $"Loading... {state} / Back...  Total: {stopwatch.ElapsedMilliseconds} ms passed{Environment.NewLine}");
+            sb.Insert(0, $"Loading... {state} / Back...  Total: {stopwatch.ElapsedMilliseconds} ms passed{System.Environment.NewLine}");
             UnityEngine.Debug.Log(sb.ToString());
         }
 
