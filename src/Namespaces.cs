@@ -300,6 +300,10 @@ namespace SceneMain.Tutorial
 {
 }
 
+namespace SceneMain.UI.Panels
+{
+}
+
 namespace SceneMain.UI.ViewControllers
 {
 }
