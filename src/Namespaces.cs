@@ -36,10 +36,6 @@ namespace Bravator.Core.Domain.Elements
 {
 }
 
-namespace Bravator.Core.Domain.EqualityComparers
-{
-}
-
 namespace Bravator.Core.Domain.EventArguments.SpecialSkill
 {
 }

@@ -3,16 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Enums;
+using Bravator.Core.Domain.Helpers;
 using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Squads;
 using Bravator.Core.Domain.Interfaces.Mediators;
+using Bravator.Core.Domain.Obstacles;
+using Bravator.Core.Extensions;
+using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Interfaces;
 using UnityEngine;
 
 namespace Bravator.Core.Domain
 {
-    public abstract class BaseBuilding : BaseEntity, ITileBuilding, IEntityWithAttributes, IAttackTarget
+    public abstract class BaseBuilding : BaseEntity, ITileBuilding, IEntityWithPerks, IAttackTarget
     {
+        private ISquad _squad;
         private readonly Dictionary<AttributeEnum, float> _currentValues = new Dictionary<AttributeEnum, float>();
         private IBaseEntityEventsMediator _mediator;
         private BuildingState _currentBuildingState = BuildingState.Normal;
@@ -24,6 +30,25 @@ namespace Bravator.Core.Domain
             TileBuilding = tileBuilding ?? new TileBuilding(buildingModel, Rotation.Rotation0);
             CurrentHealth = Health;
             CurrentShield = Shield;
+            var data = GameDataManager.Instance;
+            if (data != null && buildingModel != null)
+            {
+                var prefabModel = buildingModel.GetBuildingPrefabModel(TileBuilding.BuildingPrefabCode);
+                if (!string.IsNullOrEmpty(prefabModel?.ObstacleCode) && data.Obstacles.TryGetItem(prefabModel.ObstacleCode, out var obstacleModel))
+                {
+                    Obstacle = new Obstacle(obstacleModel, location, TileBuilding.Rotation.Rotate(prefabModel.ObstacleRotationIndex));
+                }
+                if (!string.IsNullOrEmpty(buildingModel.AntiDecorationFieldCode)
+                    && data.AntiDecorationFields.TryGetItem(buildingModel.AntiDecorationFieldCode, out var field))
+                {
+                    AntiDecorationCells = ObstacleCellCalculator.GetStructurePartCells(location,
+                        TileBuilding.Rotation.Rotate(buildingModel.AntiDecorationFieldRotationIndex), field.CellCount, field.Cells);
+                }
+                else
+                {
+                    AntiDecorationCells = Obstacle?.Cells;
+                }
+            }
         }
 
         public event EventHandler OnCurrentHealthChanged;
@@ -36,7 +61,10 @@ namespace Bravator.Core.Domain
         public Vector2 Position => new Vector2(Location.X, Location.Y);
         public Vector2 AimPosition => Position;
         public Cell[] AntiDecorationCells { get; protected set; }
+        public IObstacle Obstacle { get; }
+        public List<Perk> Perks { get; } = new List<Perk>();
         public string[] Tags { get; protected set; } = new string[0];
+        public ISquad Squad => _squad ?? (_squad = new Squad(this));
         public virtual bool IsOnPlayerSide => true;
         public bool CanBeAttacked => AliveState == AliveState.Alive;
         public AliveState AliveState => CurrentBuildingState == BuildingState.Destroyed ? AliveState.Dead : AliveState.Alive;
@@ -82,12 +110,7 @@ namespace Bravator.Core.Domain
 
         public T GetAttributeBasicValue<T>(AttributeEnum code)
         {
-            var attribute = BuildingModel?.Attributes?.FirstOrDefault(x => x.AttributeCode == code);
-            if (typeof(T).IsEnum)
-            {
-                return attribute?.BasicEnumValue != null ? (T)Enum.Parse(typeof(T), attribute.BasicEnumValue) : default;
-            }
-            return (T)Convert.ChangeType(attribute?.BasicValue ?? 0f, typeof(T));
+            return AttributeHelper.GetValue<T>(BuildingModel?.Attributes, code);
         }
 
         public T GetAttributeCurrentValue<T>(AttributeEnum code)
@@ -103,7 +126,7 @@ namespace Bravator.Core.Domain
 
         public bool IsValueDefault(AttributeEnum code)
         {
-            return BuildingModel?.Attributes?.All(x => x.AttributeCode != code) ?? true;
+            return AttributeHelper.IsDefault(BuildingModel?.Attributes, code);
         }
 
         public void Damage(IDamageInfo damageInfo)
@@ -125,6 +148,16 @@ namespace Bravator.Core.Domain
             {
                 Destroy();
             }
+        }
+
+        public void AddShield(int shield)
+        {
+            if (shield <= 0 || !CanBeAttacked)
+            {
+                return;
+            }
+            CurrentShield += shield;
+            OnCurrentHealthChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void Destroy()

@@ -22,6 +22,11 @@ namespace Bravator.Core.Domain
 
         public bool IsDisposing { get; private set; }
 
+        public bool Equals(IEntity other)
+        {
+            return other != null && Id == other.Id;
+        }
+
         public void Dispose()
         {
             if (IsDisposing)

@@ -17,7 +17,7 @@ using UnityEngine;
 
 namespace Bravator.Core.Domain
 {
-    public abstract class BaseUnit : BaseEntity, IUnit, IMovingEntity, IEntityWithStates, IEntityWithTarget, IDamageSource, IDamager
+    public abstract class BaseUnit : BaseEntity, IUnit, IMovingEntity, IEntityWithStates, IEntityWithTarget, IDamageSource, IDamager, IFoggedEntity
     {
         private const float DefaultAttackRange = 1f;
         private const float DefaultAttackSpeed = 1f;
@@ -48,7 +48,6 @@ namespace Bravator.Core.Domain
             Shield = (int)GetAttribute(AttributeEnum.Shield, 0f);
             CurrentShield = Shield;
             BasicSpeed = GetAttribute(AttributeEnum.Speed, GetAttribute(AttributeEnum.MoveSpeed, 0f));
-            Speed = BasicSpeed;
             Element = new Element(GetAttributeValue<ElementCode>(AttributeEnum.Element), 1);
             CurrentState = CreateState(UnitActivity.Idle);
         }
@@ -64,6 +63,7 @@ namespace Bravator.Core.Domain
         public event ShieldRemovedEventHandler OnShieldRemoved;
         public event EventHandler<StrikeEventArgs> OnStrike;
         public event Action OnElementChanged;
+        public event Action<bool> OnIsFoggedChanged;
 
         public BaseUnitModel Data { get; }
         public Vector2 Position { get; private set; }
@@ -85,7 +85,7 @@ namespace Bravator.Core.Domain
         public float AttackRange => GetAttribute(AttributeEnum.AttackRange, GetAttribute(AttributeEnum.Range, DefaultAttackRange));
         public float AttackSpeed => GetAttribute(AttributeEnum.AttackSpeed, DefaultAttackSpeed);
         public float AttackRpm => AttackSpeed * 60f;
-        public float Speed { get; private set; }
+        public float Speed => BasicSpeed;
         public float BasicSpeed { get; }
         public bool ObstacleColliderIsActive => AliveState == AliveState.Alive;
         public bool CanBeAttacked => AliveState == AliveState.Alive && !IsDisposing;
@@ -93,6 +93,7 @@ namespace Bravator.Core.Domain
         public List<Perk> Perks { get; } = new List<Perk>();
         public ISquad Squad { get; protected set; }
         public string[] Tags => new[] { Data.UnitType.ToString() };
+        public bool IsFogged { get; private set; }
         public IState CurrentState { get; private set; }
         public abstract StateSet StateSet { get; }
         public IAttackTarget Target => _target;
@@ -212,6 +213,17 @@ namespace Bravator.Core.Domain
             _eventsMediator?.OnHealed();
         }
 
+        public void UpdateFog(bool isFogged)
+        {
+            if (IsFogged == isFogged)
+            {
+                return;
+            }
+
+            IsFogged = isFogged;
+            OnIsFoggedChanged?.Invoke(isFogged);
+        }
+
         public void Kill()
         {
             if (AliveState != AliveState.Alive)
@@ -229,6 +241,11 @@ namespace Bravator.Core.Domain
             if (AliveState != AliveState.Alive || IsDisposing)
             {
                 return;
+            }
+
+            if (world.FogService != null)
+            {
+                UpdateFog(world.FogService.PointIsFog(Location));
             }
 
             _attackCooldown -= deltaTime;

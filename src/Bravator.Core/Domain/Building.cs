@@ -16,7 +16,7 @@ namespace Bravator.Core.Domain
         {
         }
 
-        public int SilverOnUnloadAmount { get; set; }
+        public int? SilverOnUnloadAmount { get; set; }
 
         public int TradeGold
         {

@@ -1,6 +1,10 @@
+using System;
+
 namespace Bravator.Core.Domain
 {
     public interface IEntityWithElement
     {
+        Element Element { get; }
+        event Action OnElementChanged;
     }
 }

@@ -22,6 +22,8 @@ namespace Bravator.Core.Domain
             var bossPart = Waves.SelectMany(x => x.Parts ?? new List<WavePartModel>())
                 .LastOrDefault(x => model.BossCode != null && x.BravatorCount != null && x.BravatorCount.ContainsKey(model.BossCode));
             BossSpawnLocation = bossPart?.SpawnLocation ?? new Point(0, Map?.YLength ?? 0);
+            WaveSettings = new MissionWaveSettings(Waves);
+            VaultSpawnPoints = model.Vaults ?? new List<VaultSpawnPoint>();
             Decorations = new List<MissionDecoration>();
             if (SubBiome.DecorationNames is { Length: > 0 })
             {
@@ -42,5 +44,8 @@ namespace Bravator.Core.Domain
         public BravatorBossModel BossModel { get; }
         public Point BossSpawnLocation { get; }
         public List<MissionDecoration> Decorations { get; }
+        public MissionWaveSettings WaveSettings { get; }
+        public List<VaultSpawnPoint> VaultSpawnPoints { get; }
+        public bool HasBoss => BossModel != null;
     }
 }

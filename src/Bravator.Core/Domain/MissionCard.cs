@@ -33,7 +33,7 @@ namespace Bravator.Core.Domain
         public CampaignBorealUnitData CampaignBorealUnitData { get; }
         public ISpellPlayStrategy SpellPlayStrategy { get; private set; }
         public int? Price => CardData.Price;
-        public CardPlayPrice PlayPrice => new CardPlayPrice(CardData.HasXPrice ? (int?)null : CardData.Price);
+        public CardPlayPrice PlayPrice => new CardPlayPrice(CardData.Price);
         public EnchantCode EnchantCode { get; private set; }
         public int? UseCount => CardData.UseCount > 0 ? CardData.UseCount : (int?)null;
         public int? UseCountLeft => _useCountLeft;

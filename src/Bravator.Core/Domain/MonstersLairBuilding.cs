@@ -1,6 +1,24 @@
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Contracts;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Wonders;
+using Bravator.Core.GameData.Interfaces;
+
 namespace Bravator.Core.Domain
 {
-    public class MonstersLairBuilding
+    public class MonstersLairBuilding : BaseBuilding, IContractTarget
     {
+        public MonstersLairBuilding(IBuildingModel buildingModel, Point location, IAttackWonder attackWonder) : base(buildingModel, location, null)
+        {
+            AttackWonder = attackWonder;
+        }
+
+        public IAttackWonder AttackWonder { get; }
+        public IContract Contract { get; set; }
+
+        public IContract GetContract()
+        {
+            return Contract;
+        }
     }
 }

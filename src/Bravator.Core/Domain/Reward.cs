@@ -12,7 +12,6 @@ namespace Bravator.Core.Domain
     public class Reward : IReward
     {
         private readonly IPlayerDeckService _playerDeckService;
-        private readonly IMissionDataManager _missionDataManager;
         private readonly ICampaignService _campaignService;
         private readonly IGameDataManager _gameDataManager;
 
@@ -51,7 +50,6 @@ namespace Bravator.Core.Domain
         {
             Model = model;
             _playerDeckService = playerDeckService;
-            _missionDataManager = missionDataManager;
             _campaignService = campaignService;
             _gameDataManager = gameDataManager;
             Enchant = model.Enchants != null && model.Enchants.Count > 0 ? model.Enchants[0] : EnchantCode.None;
@@ -104,6 +102,7 @@ namespace Bravator.Core.Domain
                     break;
                 default:
                     _campaignService.AddCard(SelectedCardCode);
+                    _playerDeckService?.AddCardToDrawDeck(SelectedCardCode, true, null);
                     break;
             }
 

@@ -19,6 +19,7 @@ namespace Bravator.Core.Domain
         public TileModel Model { get; private set; }
         public Rotation Rotation { get; private set; }
         public bool IsLocked { get; set; }
+        public bool ToppingAllowed => !IsNeutral && (Model?.Buildings == null || Model.Buildings.Count == 0);
         public bool IsNeutral { get; private set; } = true;
         public GroundType[] Sides { get; private set; }
         public bool HasNomadLandSides => Sides != null && Sides.Any(x => x == GroundType.Nomad || x == GroundType.NomadLand);

@@ -1,6 +1,25 @@
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Contracts;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Wonders;
+using Bravator.Core.GameData.Interfaces;
+
 namespace Bravator.Core.Domain
 {
-    public class TreasureBuilding
+    public class TreasureBuilding : BaseBuilding, IContractTarget
     {
+        public TreasureBuilding(IBuildingModel buildingModel, Point location, ICollectableWonder collectableWonder) : base(buildingModel, location, null)
+        {
+            CollectableWonder = collectableWonder;
+        }
+
+        public ICollectableWonder CollectableWonder { get; }
+        public IContract Contract { get; set; }
+        public string Title => BuildingModel.TitleTranslation;
+
+        public IContract GetContract()
+        {
+            return Contract;
+        }
     }
 }

@@ -1,6 +1,11 @@
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Interfaces;
+
 namespace Bravator.Core.Domain.Camps
 {
-    public interface ICamp
+    public interface ICamp : IEntity
     {
+        Point Location { get; }
+        string TitleTranslation { get; }
     }
 }

@@ -1,6 +1,10 @@
+using Bravator.Core.Common;
+
 namespace Bravator.Core.Domain.Camps
 {
     public interface IMovableCamp
     {
+        Point Location { get; }
+        CampMoveLocation[] GetMoveLocations();
     }
 }

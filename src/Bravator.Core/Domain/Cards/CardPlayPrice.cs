@@ -2,11 +2,11 @@ namespace Bravator.Core.Domain.Cards
 {
     public class CardPlayPrice
     {
-        public CardPlayPrice(int? goldPrice)
+        public CardPlayPrice(int goldPrice)
         {
             GoldPrice = goldPrice;
         }
 
-        public int? GoldPrice { get; }
+        public int GoldPrice { get; }
     }
 }

@@ -50,13 +50,13 @@ namespace Bravator.Core.Domain.Cards
         bool IsStatic { get; }
         ElementCode[] AdaptationElementCodes { get; }
         AttributeEnum[] DescriptionAttributes { get; }
-        EntityType[] CardSpawnTargets { get; }
+        List<EntityType> CardSpawnTargets { get; }
         CardSpawnObject CardSpawnObject { get; }
         string SpawnObjectCode { get; }
         int SpawnObjectCount { get; }
         TileModel TileModel { get; }
         int TileViewRotationIndex { get; }
-        IBuildingModel SpawnObjectBuildingModel { get; }
+        IBuildingModel<string> SpawnObjectBuildingModel { get; }
         CampModel SpawnObjectCampData { get; }
         BaseUnitModel SpawnObjectUnitModel { get; }
     }

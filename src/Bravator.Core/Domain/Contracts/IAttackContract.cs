@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using Bravator.Core.GameData.Enums;
+
 namespace Bravator.Core.Domain.Contracts
 {
-    public interface IAttackContract
+    public interface IAttackContract : IContract
     {
+        List<ElementCode> AdaptationElementCodes { get; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.Domain.Environments
 {
@@ -11,6 +12,7 @@ namespace Bravator.Core.Domain.Environments
         Mission Mission { get; }
         Dictionary<Point, Tile> Tiles { get; }
         HashSet<Point> AvailableLocations { get; }
+        Dictionary<Border, GroundType> Borders { get; }
         Dictionary<Point, Guid> ReservedLocations { get; }
         Dictionary<Guid, MissionCard> MissionCards { get; }
         List<Guid> HandCards { get; }

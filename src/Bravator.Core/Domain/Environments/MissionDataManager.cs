@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.Domain.Environments
 {
@@ -16,6 +17,7 @@ namespace Bravator.Core.Domain.Environments
         public Mission Mission { get; }
         public Dictionary<Point, Tile> Tiles { get; } = new Dictionary<Point, Tile>();
         public HashSet<Point> AvailableLocations { get; } = new HashSet<Point>();
+        public Dictionary<Border, GroundType> Borders { get; } = new Dictionary<Border, GroundType>();
         public Dictionary<Point, Guid> ReservedLocations { get; } = new Dictionary<Point, Guid>();
         public Dictionary<Guid, MissionCard> MissionCards { get; } = new Dictionary<Guid, MissionCard>();
         public List<Guid> HandCards { get; } = new List<Guid>();

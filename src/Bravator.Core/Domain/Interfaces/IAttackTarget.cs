@@ -9,6 +9,7 @@ namespace Bravator.Core.Domain.Interfaces
         bool IsOnPlayerSide { get; }
         bool CanBeAttacked { get; }
         string[] Tags { get; }
+        ISquad Squad { get; }
         void Damage(IDamageInfo damageInfo);
     }
 }

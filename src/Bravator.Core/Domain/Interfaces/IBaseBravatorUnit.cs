@@ -1,4 +1,3 @@
-using System;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Units.DefaultBravator;
 
@@ -8,7 +7,5 @@ namespace Bravator.Core.Domain.Interfaces
     {
         new IState<DefaultBravatorUnitStateCode> CurrentState { get; }
         bool AvoidAoe { get; }
-        bool IsFogged { get; }
-        event Action<bool> OnIsFoggedChanged;
     }
 }

@@ -7,12 +7,13 @@ using UnityEngine;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IBuilding : IEntity, IAliveEntity, IEntityWithAttributes
+    public interface IBuilding : IEntity, IAliveEntity, IEntityWithAttributes, ITileEntityWithObstacle
     {
+        Point Location { get; }
         new Guid Id { get; }
+        new Vector2 Position { get; }
         IBuildingModel BuildingModel { get; }
         BuildingState CurrentBuildingState { get; }
-        Vector2 Position { get; }
         Cell[] AntiDecorationCells { get; }
         string[] Tags { get; }
         void SetEventsMediator(IBaseEntityEventsMediator mediator);

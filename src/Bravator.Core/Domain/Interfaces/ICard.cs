@@ -5,9 +5,8 @@ using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface ICard
+    public interface ICard : IEntity
     {
-        Guid Id { get; }
         ICardData CardData { get; }
         CampaignBorealUnitData CampaignBorealUnitData { get; }
         int? Price { get; }

@@ -1,6 +1,9 @@
+using Bravator.Core.GameData.Enums;
+
 namespace Bravator.Core.Domain.Interfaces
 {
     public interface ICollectableWonderTarget
     {
+        WonderType WonderType { get; }
     }
 }

@@ -1,11 +1,9 @@
 using System;
-using Bravator.Core.Common;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IEntity : IDisposable
+    public interface IEntity : IEquatable<IEntity>
     {
         Guid Id { get; }
-        Point Location { get; }
     }
 }

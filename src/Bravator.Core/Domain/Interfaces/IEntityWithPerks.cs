@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IEntityWithPerks
+    public interface IEntityWithPerks : IEntityWithAttributes
     {
         List<Perk> Perks { get; }
     }

@@ -2,5 +2,9 @@ namespace Bravator.Core.Domain.Interfaces
 {
     public interface IEntityWithQuests
     {
+        string Title { get; }
+        string DescriptionTranslation { get; }
+        string Icon { get; }
+        IQuestLine QuestLine { get; }
     }
 }

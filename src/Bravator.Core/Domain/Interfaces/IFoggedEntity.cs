@@ -1,6 +1,10 @@
+using System;
+
 namespace Bravator.Core.Domain.Interfaces
 {
     public interface IFoggedEntity
     {
+        bool IsFogged { get; }
+        event Action<bool> OnIsFoggedChanged;
     }
 }

@@ -3,10 +3,8 @@ using Bravator.Core.Domain.Cards;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IPlayableCard
+    public interface IPlayableCard : ICard
     {
-        Guid Id { get; }
-        ICardData CardData { get; }
         CardPlayPrice PlayPrice { get; }
         bool CanPlay { get; }
         string CanPlayErrorMessage { get; }

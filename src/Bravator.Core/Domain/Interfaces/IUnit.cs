@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Bravator.Core.Common;
 using Bravator.Core.Domain.Buffs;
 using Bravator.Core.Domain.Contracts;
 using Bravator.Core.Domain.Interfaces.Mediators;
@@ -12,6 +13,7 @@ namespace Bravator.Core.Domain.Interfaces
     public interface IUnit : IEntity, IAttackTarget, IHealTarget, IAliveEntity, IEntityWithPerks, IEntityWithAttributes
     {
         new Guid Id { get; }
+        Point Location { get; }
         new bool IsOnPlayerSide { get; }
         BaseUnitModel Data { get; }
         string Title { get; }
@@ -22,7 +24,6 @@ namespace Bravator.Core.Domain.Interfaces
         event Action<IBuff> OnBuffAdded;
         event Action<IBuff> OnBuffRemoved;
         event ShieldRemovedEventHandler OnShieldRemoved;
-        ISquad Squad { get; }
         IContract GetContract();
         void SetEventsMediator(IUnitEventsMediator eventsMediator);
         void UpdatePosition(Vector3 worldPosition);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Buildings.TowerBuilding;
+using Bravator.Core.Domain.Camps;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
@@ -210,6 +211,16 @@ namespace Bravator.Core.Domain.Messengers
         public void LocationFogged(Point location)
         {
             OnLocationFogged?.Invoke(location);
+        }
+
+        public void CampAdded(ICamp camp)
+        {
+            OnCampAdded?.Invoke(this, new CampAddedEventArgs(camp));
+        }
+
+        public void CampMoved(ICamp camp)
+        {
+            OnCampMoved?.Invoke(this, new CampMovedEventArgs(camp));
         }
 
         protected override int GetIndex(MissionEvent eventEnum) => (int) eventEnum;

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.Common;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Pathfinding.FlowFields;
+using UnityEngine;
 
 namespace Bravator.Core.Domain.Pathfinding
 {
@@ -17,14 +20,16 @@ namespace Bravator.Core.Domain.Pathfinding
         public bool TrySubscribe(ISquad squad, out SquadFlowField field, PathfindingMode mode)
         {
             field = null;
-            if (squad == null || squad.Units.Count == 0 || !_costField.IsPassable(squad.Units[0].Location))
+            var aim = squad?.Aims.FirstOrDefault();
+            var location = aim == null ? Point.Center : new Point(Mathf.RoundToInt(aim.Position.x), Mathf.RoundToInt(aim.Position.y));
+            if (aim == null || !_costField.IsPassable(location))
             {
                 return false;
             }
 
             if (!_fields.TryGetValue(squad, out field))
             {
-                field = new SquadFlowField(_costField, squad, squad.Units[0].Location);
+                field = new SquadFlowField(_costField, squad, location);
                 _fields[squad] = field;
             }
 

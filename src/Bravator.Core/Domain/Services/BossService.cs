@@ -17,40 +17,37 @@ namespace Bravator.Core.Domain.Services
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly UnitWorld _world;
-        private readonly WaveService _waveService;
         private readonly BaseBossUnit _boss;
         private bool _defeated;
 
-        public BossService(string bossCode, Point spawnLocation, MissionMessenger missionMessenger, UnitWorld world, WaveService waveService)
+        public BossService(BravatorBossModel bossModel, Point spawnLocation, MissionMessenger missionMessenger, UnitWorld world)
         {
             _missionMessenger = missionMessenger;
             _world = world;
-            _waveService = waveService;
+            BossModel = bossModel;
             SpawnCorner = new Corner(spawnLocation.X, spawnLocation.Y);
-            if (string.IsNullOrEmpty(bossCode) || GameDataManager.Instance == null)
+            if (bossModel == null || !GameDataManager.Instance.Orxes.TryGetItem(bossModel.Code, out var data))
             {
                 return;
             }
 
-            BossModel = GameDataManager.Instance.BravatorBosses.GetItem(bossCode);
-            var data = GameDataManager.Instance.Orxes.GetItem(bossCode);
             var position = new Vector2(spawnLocation.X, spawnLocation.Y);
-            var code = bossCode.ToLowerInvariant();
+            var code = bossModel.Code.ToLowerInvariant();
             if (code.Contains("final"))
             {
-                _boss = new BossFinalUnit(data, BossModel, position);
+                _boss = new BossFinalUnit(data, bossModel, position);
             }
             else if (code.Contains("trixturgh"))
             {
-                _boss = new BossTrixturghUnit(data, BossModel, position);
+                _boss = new BossTrixturghUnit(data, bossModel, position);
             }
             else if (code.Contains("wizdomiac"))
             {
-                _boss = new BossWizdomiacUnit(data, BossModel, position);
+                _boss = new BossWizdomiacUnit(data, bossModel, position);
             }
             else
             {
-                _boss = new BossBrutalkhUnit(data, BossModel, position);
+                _boss = new BossBrutalkhUnit(data, bossModel, position);
             }
 
             _world.DamageService.AddTarget(_boss);
@@ -61,17 +58,24 @@ namespace Bravator.Core.Domain.Services
         public BravatorBossModel BossModel { get; }
         public Corner SpawnCorner { get; }
 
+        public bool IsBossCode(string unitCode) => _boss != null && _boss.Data.Code == unitCode;
+
+        public void AwakeBoss()
+        {
+            if (_boss == null || _boss.IsAwake)
+            {
+                return;
+            }
+
+            _boss.Awake();
+            _missionMessenger?.BossAwakened();
+        }
+
         public void Tick(float deltaTime)
         {
             if (_boss == null || _defeated)
             {
                 return;
-            }
-
-            if (!_boss.IsAwake && _waveService.WavesToSpawn.Count == 0)
-            {
-                _boss.Awake();
-                _missionMessenger?.BossAwakened();
             }
 
             _boss.Tick(deltaTime, _world);

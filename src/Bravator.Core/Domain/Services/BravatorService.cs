@@ -24,13 +24,15 @@ namespace Bravator.Core.Domain.Services
         private readonly MissionMessenger _missionMessenger;
         private readonly UnitWorld _world;
         private readonly IMissionDataManager _missionDataManager;
+        private readonly BossService _bossService;
         private readonly List<BaseBravatorUnit> _bravators = new List<BaseBravatorUnit>();
 
-        public BravatorService(MissionMessenger missionMessenger, UnitWorld world, IMissionDataManager missionDataManager)
+        public BravatorService(MissionMessenger missionMessenger, UnitWorld world, IMissionDataManager missionDataManager, BossService bossService)
         {
             _missionMessenger = missionMessenger;
             _world = world;
             _missionDataManager = missionDataManager;
+            _bossService = bossService;
         }
 
         public IReadOnlyList<BaseBravatorUnit> Bravators => _bravators;
@@ -39,14 +41,27 @@ namespace Bravator.Core.Domain.Services
         {
             var squad = new Squad();
             var units = new List<IUnit>();
+            var awakenedBosses = new List<IUnit>();
             foreach (var pair in wavePart.BravatorCount)
             {
+                if (_bossService != null && _bossService.IsBossCode(pair.Key))
+                {
+                    _bossService.AwakeBoss();
+                    awakenedBosses.Add(_bossService.BossUnit);
+                    continue;
+                }
+
                 var model = GameDataManager.Instance.Orxes.GetItem(pair.Key);
                 var count = Mathf.Max(1, Mathf.RoundToInt(pair.Value * wavePart.Wave.WaveMultiplier));
                 units.AddRange(Spawn(model, count, wavePart.Location, squad));
             }
 
-            _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, wavePart.Location));
+            if (units.Count > 0)
+            {
+                _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, wavePart.Location));
+            }
+
+            units.AddRange(awakenedBosses);
             return units;
         }
 

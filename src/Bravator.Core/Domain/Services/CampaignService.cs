@@ -568,7 +568,7 @@ namespace Bravator.Core.Domain.Services
                         _gameDataManager.Missions.TryGetItem(nodeModel.MissionCode, out missionModel);
                     }
 
-                    nodes.Add(new ActNode(nodeId, actIndex, nodeModel, missionModel, seed + nodeId));
+                    nodes.Add(new ActNode(nodeId, actIndex, nodeModel, missionModel, seed + nodeId, x => new Mission(x, _gameDataManager)));
                     nodeId++;
                 }
 

@@ -21,6 +21,17 @@ namespace Bravator.Core.Domain.Services
         {
             _missionMessenger = missionMessenger;
             _targetObserver = targetObserver;
+            if (missionMessenger != null)
+            {
+                missionMessenger.OnTowerAdded += AddTarget;
+                missionMessenger.OnBuildingAdded += (sender, args) =>
+                {
+                    if (args.Building is IAttackTarget target && target.IsOnPlayerSide)
+                    {
+                        AddTarget(target);
+                    }
+                };
+            }
         }
 
         public IEnumerable<IAttackTarget> Targets =>

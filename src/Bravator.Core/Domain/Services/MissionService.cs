@@ -34,6 +34,7 @@ namespace Bravator.Core.Domain.Services
             }
             IsFinished = true;
             IsWon = true;
+            CampaignScope.CampaignService?.FinishMission(true);
             _messenger.Invoke(new WinEventArgs());
         }
 
@@ -44,6 +45,7 @@ namespace Bravator.Core.Domain.Services
                 return;
             }
             IsFinished = true;
+            CampaignScope.CampaignService?.FinishMission(false);
             _messenger.Invoke(new LoseEventArgs(_missionDataManager.Mission.BossModel));
         }
 

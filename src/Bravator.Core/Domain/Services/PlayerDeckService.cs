@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
+using Bravator.Core.Domain.Camps.Data;
 using Bravator.Core.Domain.Cards;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
@@ -43,9 +44,9 @@ namespace Bravator.Core.Domain.Services
 
         public int CurrentHandCardCount => _missionDataManager.HandCards.Count;
 
-        public MissionCard CreateCard(Guid id, ICardData cardData)
+        public MissionCard CreateCard(Guid id, ICardData cardData, CampaignBorealUnitData campaignBorealUnitData = null)
         {
-            var card = new MissionCard(id, cardData, _gameDataManager);
+            var card = new MissionCard(id, cardData, _gameDataManager, campaignBorealUnitData);
             _missionDataManager.MissionCards[card.Id] = card;
             return card;
         }

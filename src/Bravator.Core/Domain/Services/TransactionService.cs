@@ -10,7 +10,7 @@ namespace Bravator.Core.Domain.Services
     {
         public TransactionService(IMissionDataManager missionDataManager, IGameDataManager gameDataManager, MissionMessenger messenger,
             GoldService goldService, PlayerDeckService playerDeckService, RedrawService redrawService, WorldService worldService,
-            CastleService castleService, StatusObserver statusObserver, MissionService missionService)
+            CastleService castleService, StatusObserver statusObserver, MissionService missionService, PerkService perkService)
         {
             MissionDataManager = missionDataManager;
             GameDataManager = gameDataManager;
@@ -22,6 +22,7 @@ namespace Bravator.Core.Domain.Services
             CastleService = castleService;
             StatusObserver = statusObserver;
             MissionService = missionService;
+            PerkService = perkService;
         }
 
         public IMissionDataManager MissionDataManager { get; }
@@ -34,6 +35,7 @@ namespace Bravator.Core.Domain.Services
         public CastleService CastleService { get; }
         public StatusObserver StatusObserver { get; }
         public MissionService MissionService { get; }
+        public PerkService PerkService { get; }
 
         public bool Process(ITransaction transaction, TransactionContext context = null)
         {

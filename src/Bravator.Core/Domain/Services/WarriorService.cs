@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Squads;
+using Bravator.Core.Domain.Camps;
 using Bravator.Core.Domain.Units;
 using Bravator.Core.GameData.Models;
 using UnityEngine;
@@ -20,9 +20,21 @@ namespace Bravator.Core.Domain.Services
         {
             _missionMessenger = missionMessenger;
             _world = world;
+            if (missionMessenger != null)
+            {
+                missionMessenger.OnCampAdded += (sender, args) =>
+                {
+                    if (args.Camp is Camp camp && camp.Model.UnitData != null)
+                    {
+                        SpawnWarriors(camp.Model.UnitData, camp.MaxUnitsCount, camp.Location, camp);
+                    }
+                };
+            }
         }
 
         public Dictionary<Point, IBorealUnit> BorealUnits { get; } = new Dictionary<Point, IBorealUnit>();
+
+        public Dictionary<Point, BorealCamp> BorealCamps { get; } = new Dictionary<Point, BorealCamp>();
 
         public IReadOnlyList<BaseUnit> Units => _units;
 
@@ -33,16 +45,15 @@ namespace Bravator.Core.Domain.Services
             return BorealUnits.TryGetValue(location, out borealUnit);
         }
 
-        public List<Warrior> SpawnWarriors(BaseUnitModel model, int count, Point location)
+        public List<Warrior> SpawnWarriors(BaseUnitModel model, int count, Point location, Camp camp)
         {
             _campLocations.Add(location);
             var result = new List<Warrior>();
-            var squad = new Squad();
             for (var i = 0; i < count; i++)
             {
                 var offset = count > 1 ? new Vector2(Mathf.Cos(i * 2f * Mathf.PI / count), Mathf.Sin(i * 2f * Mathf.PI / count)) * 0.25f : Vector2.zero;
-                var warrior = new Warrior(model, new Vector2(location.X, location.Y) + offset, squad);
-                squad.Add(warrior);
+                var warrior = new Warrior(model, new Vector2(location.X, location.Y) + offset, camp);
+                camp?.AddUnit(warrior);
                 Add(warrior);
                 result.Add(warrior);
             }

@@ -5,7 +5,9 @@ using Bravator.Core.Common;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Messengers.MissionConsumers;
 using Bravator.Core.GameData.Models;
+using UnityEngine;
 
 namespace Bravator.Core.Domain.Services
 {
@@ -13,7 +15,8 @@ namespace Bravator.Core.Domain.Services
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly BravatorService _bravatorService;
-        private readonly Dictionary<Wave, List<IUnit>> _waveUnits = new Dictionary<Wave, List<IUnit>>();
+        private readonly Dictionary<WavePart, List<IUnit>> _partUnits = new Dictionary<WavePart, List<IUnit>>();
+        private readonly HashSet<WavePart> _defeatedParts = new HashSet<WavePart>();
 
         public WaveService(IEnumerable<WaveModel> waves, MissionMessenger missionMessenger, BravatorService bravatorService)
         {
@@ -64,10 +67,17 @@ namespace Bravator.Core.Domain.Services
                 return;
             }
 
+            ShiftWaves(Mathf.CeilToInt(timeLeft.Value));
+        }
+
+        public void ShiftWaves(int timeDelta)
+        {
             foreach (var wave in WavesToSpawn)
             {
-                wave.SpawnTimeFromStartSec -= timeLeft.Value;
+                wave.SpawnTimeFromStartSec = Mathf.Max(WaveSpawnTimeFromStartSec, wave.SpawnTimeFromStartSec - timeDelta);
             }
+
+            _missionMessenger?.Send<IOnMissionWaveSpawnTimeChangedConsumer>(x => x.OnWaveSpawnTimeChanged(timeDelta));
         }
 
         public void Tick(float deltaTime)
@@ -80,7 +90,21 @@ namespace Bravator.Core.Domain.Services
 
             foreach (var wave in SpawnedWaves)
             {
-                if (wave.IsDefeated || _waveUnits[wave].Any(x => x.AliveState == Enums.AliveState.Alive))
+                if (wave.IsDefeated)
+                {
+                    continue;
+                }
+
+                foreach (var part in wave.Parts)
+                {
+                    if (!_defeatedParts.Contains(part) && _partUnits[part].All(x => x.AliveState != Enums.AliveState.Alive))
+                    {
+                        _defeatedParts.Add(part);
+                        _missionMessenger?.Send<IOnMissionWavePartDefeatedConsumer>(x => x.OnWavePartDefeated(part));
+                    }
+                }
+
+                if (!wave.Parts.All(_defeatedParts.Contains))
                 {
                     continue;
                 }
@@ -99,18 +123,16 @@ namespace Bravator.Core.Domain.Services
             WavesToSpawn.Remove(wave);
             wave.WaveMultiplier += NextWaveCountMultiplierToAdd;
             NextWaveCountMultiplierToAdd = 0f;
-            var units = new List<IUnit>();
-            for (var i = 0; i < wave.Parts.Count; i++)
+            foreach (var part in wave.Parts)
             {
-                var part = wave.Parts[i];
                 var partUnits = _bravatorService.SpawnWavePart(part);
                 part.HeadBravator = partUnits.FirstOrDefault();
-                units.AddRange(partUnits);
+                _partUnits[part] = partUnits;
+                _missionMessenger?.Send<IOnMissionWavePartSpawnedConsumer>(x => x.OnMissionWavePartSpawned(part));
             }
 
             wave.IsSpawned = true;
             SpawnedWaves.Add(wave);
-            _waveUnits[wave] = units;
             _missionMessenger?.WaveSpawned(new WaveSpawnedEventArgs(wave));
         }
     }

@@ -66,10 +66,30 @@ namespace Bravator.Core.Domain.Services
             return castle;
         }
 
+        public Vault AddVault(VaultSpawnPoint spawnPoint)
+        {
+            if (!_gameDataManager.Buildings.TryGetItem(spawnPoint.BuildingCode ?? string.Empty, out var model) || !(model is VaultModel vaultModel)
+                || !IsInsideMap(spawnPoint.Location) || _missionDataManager.Tiles.ContainsKey(spawnPoint.Location)
+                || _missionDataManager.Vaults.ContainsKey(spawnPoint.Location))
+            {
+                return null;
+            }
+            var vault = new Vault(vaultModel, spawnPoint.Location, spawnPoint.VaultSettings?.QuestSteps);
+            vault.QuestLine.OnAllQuestsCompleted += () => _messenger.Send<IOnMissionVaultOpenedConsumer>(x => x.OnMissionVaultOpened(vault));
+            _missionDataManager.Vaults.Add(vault.Location, vault);
+            _missionDataManager.ReservedLocations[vault.Location] = vault.Id;
+            _missionDataManager.AvailableLocations.Remove(vault.Location);
+            if (_fogService.UnfoggedLocations.Contains(vault.Location))
+            {
+                vault.Unfog();
+            }
+            return vault;
+        }
+
         public bool CanPlaceTile(TileModel tileModel, Point location, Rotation rotation, out string errorMessage)
         {
             errorMessage = null;
-            if (!IsInsideMap(location) || _missionDataManager.Tiles.ContainsKey(location))
+            if (!IsInsideMap(location) || _missionDataManager.Tiles.ContainsKey(location) || _missionDataManager.ReservedLocations.ContainsKey(location))
             {
                 errorMessage = "CardPlayError_LocationOccupied";
                 return false;
@@ -102,6 +122,13 @@ namespace Bravator.Core.Domain.Services
                 }
             }
             AfterTileSettled(location);
+            foreach (var neighbour in location.GetNeighboursHashSet())
+            {
+                if (_missionDataManager.Vaults.TryGetValue(neighbour, out var vault))
+                {
+                    vault.QuestLine.AddProgress(1);
+                }
+            }
             _messenger.Invoke(new TileAddedEventArgs(tile, newBuildings));
             return tile;
         }
@@ -257,16 +284,29 @@ namespace Bravator.Core.Domain.Services
 
         private void AfterTileSettled(Point location)
         {
+            var tile = _missionDataManager.Tiles[location];
+            foreach (var direction in SideDirections)
+            {
+                _missionDataManager.Borders[new Border(location, location.GetNeighbour(direction))] = tile.GetSide(direction);
+            }
             _missionDataManager.AvailableLocations.Remove(location);
             foreach (var neighbour in location.GetNeighboursHashSet())
             {
-                if (IsInsideMap(neighbour) && !_missionDataManager.Tiles.ContainsKey(neighbour)
+                if (IsInsideMap(neighbour) && !_missionDataManager.Tiles.ContainsKey(neighbour) && !_missionDataManager.ReservedLocations.ContainsKey(neighbour)
                     && !_blockedLocationService.BlockedLocations.Contains(neighbour))
                 {
                     _missionDataManager.AvailableLocations.Add(neighbour);
                 }
             }
-            _fogService.Unfog(location.GetSquareRangeHashSet(1).Where(IsInsideMap));
+            var unfogged = location.GetSquareRangeHashSet(1).Where(IsInsideMap).ToList();
+            _fogService.Unfog(unfogged);
+            foreach (var point in unfogged)
+            {
+                if (_missionDataManager.Vaults.TryGetValue(point, out var vault))
+                {
+                    vault.Unfog();
+                }
+            }
             _blockedLocationService.UpdateBlockedLocations();
         }
     }

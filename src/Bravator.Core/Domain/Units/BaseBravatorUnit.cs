@@ -1,4 +1,3 @@
-using System;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Units.DefaultBravator;
 using Bravator.Core.GameData.Enums;
@@ -14,23 +13,9 @@ namespace Bravator.Core.Domain.Units
             Squad = squad;
         }
 
-        public event Action<bool> OnIsFoggedChanged;
-
         public bool AvoidAoe => Data.UnitType == UnitType.RegularFly;
-        public bool IsFogged { get; private set; }
 
         IState<DefaultBravatorUnitStateCode> IBaseBravatorUnit.CurrentState => CurrentState as IState<DefaultBravatorUnitStateCode>;
-
-        public void UpdateFog(bool isFogged)
-        {
-            if (IsFogged == isFogged)
-            {
-                return;
-            }
-
-            IsFogged = isFogged;
-            OnIsFoggedChanged?.Invoke(isFogged);
-        }
 
         protected override bool TryFindMoveDirection(UnitWorld world, out Vector3 direction)
         {

@@ -1,6 +1,9 @@
+using Bravator.Core.Domain.Interfaces;
+
 namespace Bravator.Core.Domain.Wonders
 {
-    public interface IWonderWithBuilding
+    public interface IWonderWithBuilding : IWonder
     {
+        IBuilding Building { get; }
     }
 }

@@ -11,6 +11,7 @@ namespace Bravator.Core.GameData.Interfaces
         string DescriptionTranslation { get; }
         string Description { get; }
         bool IsHoliday { get; }
+        bool HasBoreal { get; }
         string AreaEffectPerkCode { get; }
         string AreaEffectBuffCode { get; }
         string AntiDecorationFieldCode { get; }

@@ -13,6 +13,7 @@ namespace Bravator.Core.GameData.Models
         public string DescriptionTranslation { get; set; }
         public string Description { get; set; }
         public bool IsHoliday { get; set; }
+        public bool HasBoreal { get; set; }
         public string AreaEffectPerkCode { get; set; }
         public string AreaEffectBuffCode { get; set; }
         public string AntiDecorationFieldCode { get; set; }

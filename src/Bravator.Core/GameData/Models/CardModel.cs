@@ -56,7 +56,7 @@ namespace Bravator.Core.GameData.Models
         public bool IsStatic { get; set; }
         public ElementCode[] AdaptationElementCodes { get; set; }
         public AttributeEnum[] DescriptionAttributes { get; set; }
-        public EntityType[] CardSpawnTargets { get; set; } = new EntityType[0];
+        public List<EntityType> CardSpawnTargets { get; set; } = new List<EntityType>();
         public int SpawnObjectCount { get; set; } = 1;
         public int TileViewRotationIndex { get; set; }
 
@@ -65,7 +65,7 @@ namespace Bravator.Core.GameData.Models
             CardType == CardType.Tile && GameDataManager.Instance != null && GameDataManager.Instance.Tiles.TryGetItem(Code, out var tile) ? tile : null;
 
         [YamlIgnore]
-        public IBuildingModel SpawnObjectBuildingModel
+        public IBuildingModel<string> SpawnObjectBuildingModel
         {
             get
             {

@@ -19,6 +19,7 @@ namespace Bravator.Core.GameData.Models
         public WeatherType WeatherType { get; set; }
         public WeatherIntensity WeatherIntensity { get; set; } = WeatherIntensity.Normal;
         public Dictionary<string, string> WeatherSettings { get; set; }
+        public List<Bravator.Core.Domain.VaultSpawnPoint> Vaults { get; set; }
 
         [YamlIgnore]
         public MapModel Map { get; set; }

@@ -9,7 +9,7 @@ namespace Bravator.Core.Domain.Units.BossBrutalkh
 {
     public class BossBrutalkhUnit : RegularBossUnit
     {
-        private readonly List<Point> _targetLocations = new List<Point>();
+        private readonly HashSet<Point> _targetLocations = new HashSet<Point>();
 
         public BossBrutalkhUnit(BaseUnitModel data, BravatorBossModel bossModel, Vector2 position) : base(data, bossModel, position)
         {
@@ -23,7 +23,7 @@ namespace Bravator.Core.Domain.Units.BossBrutalkh
                 var location = Target.Position;
                 TargetCorner = new Corner(location.x, location.y);
                 _targetLocations.Clear();
-                _targetLocations.AddRange(TargetCorner.GetConnectedLocation());
+                _targetLocations.UnionWith(TargetCorner.GetConnectedLocation());
                 OnAttackStarted?.Invoke();
             };
         }
@@ -32,6 +32,6 @@ namespace Bravator.Core.Domain.Units.BossBrutalkh
 
         public Corner TargetCorner { get; private set; } = new Corner();
 
-        public IReadOnlyList<Point> TargetLocations => _targetLocations;
+        public HashSet<Point> TargetLocations => _targetLocations;
     }
 }

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Wonders
+{
+    public interface IWonderWithMonsterCamp : IWonder
+    {
+        MonsterCamp Camp { get; }
+    }
+}
