@@ -7,7 +7,7 @@ namespace SceneMain.Components.Animations.DemolisherBravator
 	/// <summary>
     /// Operates the animation component related to Demolisher unit.
     /// </summary>
-	public sealed class DemolisherBravatorAnimatorManager : BaseAnimatorManager<Bravator.Core.DemolisherBravatorBehaviour.DemolisherBravatorUnit>
+	public sealed class DemolisherBravatorAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.DemolisherBravatorBehaviour.DemolisherBravatorUnit>
     {
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
