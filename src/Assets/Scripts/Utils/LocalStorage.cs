@@ -55,7 +55,11 @@ namespace Utils
             new LocalStorageSaveData(SaveModelCode.WorldState, "0.8.1.0"),
             new LocalStorageSaveData(SaveModelCode.WorldProgress, "0.9.0.4.2"),
             new LocalStorageSaveData(SaveModelCode.ProductionLoyaltyTemp, "0.11.0.0"),
-            new LocalStorageSaveData(SaveModelCode.Production, "0.12.0.0")
+            new LocalStorageSaveData(SaveModelCode.Production, "0.12.0.0"),
+            new LocalStorageSaveData(SaveModelCode.Campaign, "0.12.0.0"),
+            new LocalStorageSaveData(SaveModelCode.Fraction, "0.12.0.0"),
+            new LocalStorageSaveData(SaveModelCode.FractionCards, "0.12.0.0"),
+            new LocalStorageSaveData(SaveModelCode.ArtifactCardsProgress, "0.12.0.0")
         };
 
         public LocalStorage()
