@@ -3,7 +3,7 @@ using System.Linq;
 using Bravator.Core;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
-using Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Bravator.Core;
 using Bravator.Core.Domain;
-using Bravator.Core.Domain.Environments.CampaignScope;
-using Bravator.Core.Domain.Environments.GlobalScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.GlobalScope;
 using Bravator.Core.GameData.Models;
 using SceneMain.Containers;
 using SceneMain.Prefabs;

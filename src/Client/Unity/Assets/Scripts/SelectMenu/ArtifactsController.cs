@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Core.ObjectsPrefabs;
 using Bravator.Core;
-using Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers.CampaignConsumers;

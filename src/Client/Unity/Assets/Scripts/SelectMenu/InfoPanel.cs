@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Bravator.Core;
 using Bravator.Core.Domain;
-using Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
