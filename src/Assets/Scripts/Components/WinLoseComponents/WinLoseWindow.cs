@@ -1,7 +1,7 @@
 using System.Collections;
 using Hints.Interfaces;
 using Bravator.Core.Domain;
-using Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
 using Bravator.Core.GameData;
 using Bravator.Core.LocalizationData;
 using SceneMain.Aspects.Analytic;
@@ -13,7 +13,7 @@ using UnityEngine.UI;
 using Utils;
 using Utils.FileSystem;
 using Button = UnityEngine.UI.Button;
-using GlobalGameDataManager = Bravator.Core.Domain.Environments.GlobalScope.GameDataManager;
+using GlobalGameDataManager = Bravator.Core.Domain.Environments.GlobalScope;
 
 public class WinLoseWindow : MonoBehaviour
 {
@@ -110,9 +110,9 @@ public class WinLoseWindow : MonoBehaviour
     private void UpdateImages()
     {
         var fractionCode = CampaignService.Campaign.FractionCode;
-        _winImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.Fractions[fractionCode].MissionWindowWinImage);
-        _draftImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.Fractions[fractionCode].MissionWindowNeutralImage);
-        _loseImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.Fractions[fractionCode].MissionWindowLoseImage);
+        _winImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.GameDataManager.Fractions[fractionCode].MissionWindowWinImage);
+        _draftImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.GameDataManager.Fractions[fractionCode].MissionWindowNeutralImage);
+        _loseImage.sprite = AssetBundleLoader.GetSprite(GlobalGameDataManager.GameDataManager.Fractions[fractionCode].MissionWindowLoseImage);
     }
 
     private void ResetWindow()
