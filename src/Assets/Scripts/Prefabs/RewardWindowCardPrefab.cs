@@ -5,7 +5,7 @@ using Bravator.Core.Domain.Cards;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Helpers;
 using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.SelectableCard;
+using static Bravator.Core.Domain.SelectableCard;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
@@ -114,11 +114,11 @@ namespace SceneMain.Prefabs {
         private void ShowReward(IReward reward, GameObject parentWindow, List<RewardWindowCardPrefab> rewardButtons) {
             SceneMain.Windows.CardSelectWindow.Instance.ShowReward(
                 reward,
-                isPositive: false,
-                isPageLoadingEnabled: true,
+                false,
+                true,
                 parentWindow,
                 rewardButtons,
-                parentWindowCenterTransform: true);
+                true);
             ResetScaleAndShrink();
         }
 

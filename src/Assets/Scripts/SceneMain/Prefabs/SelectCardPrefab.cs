@@ -1,3 +1,4 @@
+using Bravator.Core.Domain;
 using Bravator.Core.Domain.Cards;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Interfaces;

@@ -1,7 +1,7 @@
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.SelectableCard;
+using static Bravator.Core.Domain.SelectableCard;
 using Bravator.Core.GameData;
 using SceneMain.Prefabs;
 using SceneMain.Windows.Enchant;
