@@ -1,6 +1,6 @@
 using Bravator.Core;
 using Bravator.Core.Domain;
-using Bravator.Core.Domain.Environments.CampaignScope;
+using static Bravator.Core.Domain.Environments.CampaignScope;
 using Bravator.Core.LocalizationData;
 using TMPro;
 using UnityEngine;
@@ -66,7 +66,7 @@ namespace SelectMenu
             LevelSelector.Instance.LoadAct(act);
         }
 
-        public void Init(NodeCase nodeCase, bool initForTransition = false)
+        public void Init(NodeCase nodeCase = null, bool initForTransition = false)
         {
             _nodeCase = nodeCase;
             _initForTransition = initForTransition;
