@@ -8,7 +8,7 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain
 {
-    public class Building : BaseBuilding, IEntityCanTradeCard
+    public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider
     {
         public const string TradeGoldSetting = "TradeGold";
 
@@ -17,6 +17,22 @@ namespace Bravator.Core.Domain
         }
 
         public int? SilverOnUnloadAmount { get; set; }
+
+        public AreaEffect AreaEffect
+        {
+            get
+            {
+                var perkCode = BuildingModel?.AreaEffectPerkCode;
+                var buffCode = BuildingModel?.AreaEffectBuffCode;
+                Perk perk = null;
+                if (!string.IsNullOrEmpty(perkCode) && GameDataManager.Instance != null
+                    && GameDataManager.Instance.Perks.TryGetItem(perkCode, out var perkModel))
+                {
+                    perk = new Perk(perkModel);
+                }
+                return perk == null && string.IsNullOrEmpty(buffCode) ? null : new AreaEffect(perk, buffCode);
+            }
+        }
 
         public int TradeGold
         {

@@ -6,10 +6,14 @@ namespace Bravator.Core.Domain
 {
     public class CastlePart : BaseBuilding
     {
-        public CastlePart(IBuildingModel buildingModel, Point location, TileBuilding tileBuilding, Direction[] castleSides)
+        public CastlePart(IBuildingModel buildingModel, Point location, TileBuilding tileBuilding, Direction[] castleSides, bool isMainBuilding = false)
             : base(buildingModel, location, tileBuilding)
         {
             CastleSides = castleSides;
+            if (isMainBuilding)
+            {
+                Tags = new[] { BuildingCastle.MainBuildingTag };
+            }
         }
 
         public override EntityType EntityType => EntityType.CastleBuilding;

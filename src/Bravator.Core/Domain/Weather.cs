@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
@@ -19,7 +20,7 @@ namespace Bravator.Core.Domain
         public WeatherType Type { get; }
         public WeatherIntensity Intensity { get; }
         public Dictionary<string, string> Settings { get; }
-        public string SoundEventId => Settings.TryGetValue("SoundEventId", out var id) ? id : null;
+        public Guid SoundEventId => Settings.TryGetValue("SoundEventId", out var id) && Guid.TryParse(id, out var guid) ? guid : Guid.Empty;
         public string TitleTranslation => Code + "_title";
         public string DescriptionTranslation => Code + "_description";
         public string Image => Code;

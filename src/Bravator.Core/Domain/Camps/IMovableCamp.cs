@@ -1,10 +1,7 @@
-using Bravator.Core.Common;
-
 namespace Bravator.Core.Domain.Camps
 {
-    public interface IMovableCamp
+    public interface IMovableCamp : ICamp
     {
-        Point Location { get; }
         CampMoveLocation[] GetMoveLocations();
     }
 }

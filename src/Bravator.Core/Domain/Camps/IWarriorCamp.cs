@@ -4,7 +4,7 @@ using Bravator.Core.Domain.Interfaces;
 
 namespace Bravator.Core.Domain.Camps
 {
-    public interface IWarriorCamp : ICamp, IEntityWithRunes
+    public interface IWarriorCamp : ICamp, IEntityWithRunes, IMovableCamp
     {
         string Prefab { get; }
         string DictateFlagpolePrefab { get; }

@@ -29,6 +29,11 @@ namespace Bravator.Core.Domain.Camps
         public List<Perk> RunePerks { get; } = new List<Perk>();
         public int RuneSlotCount => 0;
 
+        public CampMoveLocation[] GetMoveLocations()
+        {
+            return new CampMoveLocation[0];
+        }
+
         public bool CanAddRune(string runeCode)
         {
             return false;

@@ -20,7 +20,17 @@ namespace Bravator.Core.Domain.Helpers
             return ConvertToMap(position.x, position.y, 0f);
         }
 
-        public static Vector3 ConvertToMapPoint(Point location)
+        public static Vector3 ConvertToMap3D(this Vector3 position)
+        {
+            return new Vector3((position.x - position.z) * 0.712f, (position.z + position.x + position.y) * 0.414f);
+        }
+
+        public static Vector2 ConvertV3ToV2(Vector3 position)
+        {
+            return new Vector2(position.x, position.z);
+        }
+
+        public static Vector3 ConvertToMapPoint(this Point location)
         {
             return ConvertToMap(location);
         }

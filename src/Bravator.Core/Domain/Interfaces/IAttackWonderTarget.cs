@@ -2,7 +2,7 @@ using Bravator.Core.Domain.Wonders;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IAttackWonderTarget
+    public interface IAttackWonderTarget : IWonderTarget
     {
         IAttackWonder AttackWonder { get; }
     }

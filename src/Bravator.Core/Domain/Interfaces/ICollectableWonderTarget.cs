@@ -2,7 +2,7 @@ using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface ICollectableWonderTarget
+    public interface ICollectableWonderTarget : IWonderTarget
     {
         WonderType WonderType { get; }
     }

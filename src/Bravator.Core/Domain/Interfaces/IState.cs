@@ -2,6 +2,5 @@ namespace Bravator.Core.Domain.Interfaces
 {
     public interface IState
     {
-        bool IsFrozen { get; }
     }
 }

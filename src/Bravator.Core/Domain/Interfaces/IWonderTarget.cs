@@ -1,9 +1,6 @@
-using Bravator.Core.Domain.Wonders;
-
 namespace Bravator.Core.Domain.Interfaces
 {
     public interface IWonderTarget
     {
-        IWonder Wonder { get; }
     }
 }

@@ -22,11 +22,12 @@ namespace Bravator.Core.Domain.Services
 
         public HashSet<Point> BlockedLocations { get; } = new HashSet<Point>();
 
-        public HashSet<Point> GetPotentiallyBlockedLocations(TileModel tileModel, Rotation rotation, Point location, MissionCard missionCard)
+        public List<Point> GetPotentiallyBlockedLocations(TileModel tileModel, Rotation rotation, Point location, MissionCard missionCard)
         {
             var settled = new HashSet<Point>(_missionDataManager.Tiles.Keys) { location };
-            return new HashSet<Point>(location.GetNeighboursHashSet()
-                .Where(x => IsFree(x, settled) && !BlockedLocations.Contains(x) && IsEnclosed(x, settled)));
+            return location.GetNeighboursHashSet()
+                .Where(x => IsFree(x, settled) && !BlockedLocations.Contains(x) && IsEnclosed(x, settled))
+                .ToList();
         }
 
         public void UpdateBlockedLocations()

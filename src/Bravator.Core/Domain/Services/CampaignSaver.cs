@@ -57,6 +57,8 @@ namespace Bravator.Core.Domain.Services
                 save.NodeRewards.Add(ToSave(rewards[i], keys[i]));
             }
 
+            save.NodeRewards.AddRange((service.LoadedSave?.NodeRewards ?? new List<RewardStateSaveModel>()).Where(x => !keys.Contains(x.Key)));
+
             return save;
         }
 

@@ -32,6 +32,7 @@ namespace Bravator.Core.Domain.Services
 
         public Campaign Campaign { get; private set; }
         internal IGameDataManager GameData => _gameDataManager;
+        internal CampaignSaveModel LoadedSave => _loadedSave;
         public CrownShop CrownShop { get; private set; }
         public ActNodeResult LastNodeResult { get; private set; }
         public bool ValidationSuccess { get; private set; } = true;
@@ -79,7 +80,7 @@ namespace Bravator.Core.Domain.Services
 
                 Restore(save);
             }
-            catch (Exception e) when (e is KeyNotFoundException || e is ArgumentException || e is NullReferenceException || e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e)
             {
                 UnityEngine.Debug.LogError($"CampaignService - Load: invalid campaign save. {e.Message}");
                 Campaign = null;

@@ -6,7 +6,7 @@ namespace Bravator.Core.Domain.Services
     public interface IPlayerDeckService
     {
         int CurrentHandCardCount { get; }
-        MissionCard AddCardToDrawDeck(string cardCode, bool shuffle, Point? location);
+        MissionCard AddCardToDrawDeck(string cardCode, bool destroyUnit, Point? point);
         void DiscardCard(MissionCard missionCard);
         void TradeCard(MissionCard missionCard, IEntityCanTradeCard tradingEntity);
     }

@@ -58,13 +58,22 @@ namespace Bravator.Core.Domain.Services
             _missionDataManager.DeckCards.AddRange(deck);
         }
 
-        public MissionCard AddCardToDrawDeck(string cardCode, bool shuffle, Point? location)
+        public MissionCard AddCardToDrawDeck(string cardCode, bool destroyUnit, Point? point)
         {
             var card = CreateCard(Guid.NewGuid(), _gameDataManager.Cards.GetItem(cardCode));
             var deck = _missionDataManager.DeckCards;
-            var index = shuffle ? _random.Next(deck.Count + 1) : 0;
-            deck.Insert(index, card.Id);
-            _messenger.CardAdded(card.Id, location, true);
+            deck.Insert(_random.Next(deck.Count + 1), card.Id);
+            _messenger.CardAdded(card.Id, point, true);
+            return card;
+        }
+
+        public MissionCard AddCardToHand(string cardCode, Point? point)
+        {
+            var card = CreateCard(Guid.NewGuid(), _gameDataManager.Cards.GetItem(cardCode));
+            _missionDataManager.HandCards.Add(card.Id);
+            _messenger.CardAdded(card.Id, point, false);
+            UpdateCanPlay();
+            _messenger.HandCardCountChanged();
             return card;
         }
 

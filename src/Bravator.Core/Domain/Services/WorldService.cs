@@ -48,22 +48,26 @@ namespace Bravator.Core.Domain.Services
             return Math.Abs(location.X) <= map.XLength && Math.Abs(location.Y) <= map.YLength;
         }
 
-        public BuildingCastle CreateStartCastle()
+        public CastlePart CreateStartCastle()
         {
             var location = World.StartLocation;
             var tile = new Tile(location);
             tile.Settle(null, Rotation.Rotation0, new[] { GroundType.Field, GroundType.Field, GroundType.Field, GroundType.Field });
             _missionDataManager.Tiles[location] = tile;
             var castleModel = _gameDataManager.Buildings.Values.FirstOrDefault(x => x.Type == BuildingType.Castle);
-            if (castleModel == null)
+            CastlePart mainPart = null;
+            if (castleModel != null)
             {
-                return null;
+                mainPart = new CastlePart(castleModel, location, null, new Direction[0], true);
+                _missionDataManager.CastleParts.Add(mainPart.Id, mainPart);
+                var castle = new Castle();
+                castle.AddPart(mainPart);
+                _castleService.Castles.Add(castle.Id, castle);
+                _messenger.Send<IOnMissionCastleAddedConsumer>(x => x.OnMissionCastleAdded(castle));
+                _messenger.Invoke(new CastlePartAddedEventArgs(mainPart));
             }
-            var castle = new BuildingCastle(castleModel, location, true);
-            _missionDataManager.BuildingCastles.Add(castle.Id, castle);
-            _missionDataManager.Buildings.Add(castle.Id, castle);
             AfterTileSettled(location);
-            return castle;
+            return mainPart;
         }
 
         public Vault AddVault(VaultSpawnPoint spawnPoint)

@@ -4,15 +4,12 @@ namespace Bravator.Core.Domain.Units
 {
     public class UnitState<TCode> : IState<TCode>
     {
-        public UnitState(TCode code, bool isFrozen = false)
+        public UnitState(TCode code)
         {
             Code = code;
-            IsFrozen = isFrozen;
         }
 
         public TCode Code { get; }
-
-        public bool IsFrozen { get; }
 
         public override string ToString() => Code.ToString();
     }

@@ -12,6 +12,8 @@ namespace Bravator.Core.GameData.Interfaces
         string Description { get; }
         bool IsHoliday { get; }
         bool HasBoreal { get; }
+        string DeathAnimationWithEventName { get; }
+        string RestoreSpriteAnimationName { get; }
         string AreaEffectPerkCode { get; }
         string AreaEffectBuffCode { get; }
         string AntiDecorationFieldCode { get; }

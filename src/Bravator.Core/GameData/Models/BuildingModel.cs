@@ -14,6 +14,8 @@ namespace Bravator.Core.GameData.Models
         public string Description { get; set; }
         public bool IsHoliday { get; set; }
         public bool HasBoreal { get; set; }
+        public string DeathAnimationWithEventName { get; set; }
+        public string RestoreSpriteAnimationName { get; set; }
         public string AreaEffectPerkCode { get; set; }
         public string AreaEffectBuffCode { get; set; }
         public string AntiDecorationFieldCode { get; set; }

@@ -6,5 +6,6 @@ namespace Bravator.Core.GameData.Models
         public string TowerElementalImageName { get; set; }
         public string NeutralAnimation { get; set; }
         public string ElementalAnimation { get; set; }
+        public System.Guid ShotSoundEventId { get; set; }
     }
 }

@@ -18,7 +18,8 @@ namespace Bravator.Core.Domain.Buildings.TowerBuilding
         public override EntityType EntityType => EntityType.Building;
         public Castle Castle { get; set; }
         public Corner Corner { get; set; }
-        public TowerModel TowerModel => (TowerModel)BuildingModel;
+        public new TowerModel BuildingModel => (TowerModel)base.BuildingModel;
+        public TowerModel TowerModel => BuildingModel;
         public DamageType DamageType => GetAttributeBasicValue<DamageType>(AttributeEnum.DamageType);
         public Element Element => new Element(GetAttributeBasicValue<ElementCode>(AttributeEnum.Element), 1);
 

@@ -128,8 +128,7 @@ namespace Bravator.Core.Domain.Transactions.Cards
                 case SpellType.BuySpellCard:
                     if (TryGetSetting(spell, CardCodeSetting, out var cardCode) && service.GameDataManager.Cards.HasItem(cardCode))
                     {
-                        service.PlayerDeckService.AddCardToDrawDeck(cardCode, false, Location);
-                        service.PlayerDeckService.DrawCards(1);
+                        service.PlayerDeckService.AddCardToHand(cardCode, Location);
                     }
                     break;
             }

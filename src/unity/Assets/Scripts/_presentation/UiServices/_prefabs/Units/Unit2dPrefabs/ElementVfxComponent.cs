@@ -1,4 +1,4 @@
-using Bravator.Core.Domain.Units;
+using Bravator.Core.Domain;
 using Bravator.VisualEffects.SO;
 using UnityEngine;
 

@@ -1,7 +1,8 @@
+using Bravator.Core.Domain.Units.DefaultWarriorBehaviour;
 using Bravator.Core.GameData.Models;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultWarriorBehaviour
+namespace Bravator.Core.Domain
 {
     public class IllusionaryWarrior : BaseWarrior
     {

@@ -1,0 +1,7 @@
+namespace Bravator.Core.Domain.Interfaces
+{
+    public interface IAreaEffectProvider
+    {
+        AreaEffect AreaEffect { get; }
+    }
+}
