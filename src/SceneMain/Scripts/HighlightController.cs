@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Constants;
+using static Constants;
 using Enums;
 using Core;
 using Bravator.Core.Common;
