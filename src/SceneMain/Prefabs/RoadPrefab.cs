@@ -38,7 +38,7 @@ namespace SceneMain.Prefabs
 
         public void OnGlobalSelect()
         {
-            HighlightController.Instance.HighlightOutlineRoad(_structure, OutlineChannels.Yellow);
+            HighlightController.Instance.HighlightOutlineRoad(_structure, OutlineChannels.Yellow, false);
             MainController.Instance.WindowController.TryShowInfoWindow(_structure);
         }
 

@@ -21,7 +21,7 @@ using static SceneMain.UiConstants;
 namespace SceneMain.Prefabs
 {
     public abstract class CampPrefabBase : EntityPrefab, IEntityPrefab, IRayCastHoverable,
-        IAddRuneDropObject, ICastTargetSpellDropObject, ITooltipVictim
+        IAddRuneDropObject, ICastTargetSpellDropObject, ITooltipVictim, IHighlight
     {
         public event EventHandler<EventArgs> OnMouseEnterEvent;
         public event EventHandler<EventArgs> OnMouseExitEvent;
@@ -121,7 +121,7 @@ namespace SceneMain.Prefabs
                 ? GameDataManager.Instance.UiSettings.OutlineSelectableItemColor
                 : GameDataManager.Instance.UiSettings.OutlineNotSelectableItemColor;
 
-            HighlightController.Instance.TurnSelectedEffectOn(this, UiConstants.OutlineLayers.HoverOutlineChannelCode, ignoreRayCastActive: true, color);
+            HighlightController.Instance.TurnSelectedEffectOn(this, UiConstants.OutlineLayers.HoverOutlineChannelCode, true, color);
             OnMouseEnterEvent?.Invoke(this, EventArgs.Empty);
         }
 

@@ -21,7 +21,7 @@ using Utils.UtilComponents;
 
 namespace SceneMain.Prefabs
 {
-    public class CirclePlatformPrefab : EntityPrefab, IRayCastHoverable, IRayCastProvider, ITooltipVictim, IGlobalSelectable, ICastTargetSpellDropObject
+    public class CirclePlatformPrefab : EntityPrefab, IRayCastHoverable, IRayCastProvider, ITooltipVictim, IGlobalSelectable, ICastTargetSpellDropObject, IHighlight
     {
         [SerializeField] private SpriteRenderer _circlePlatformImage;
         [SerializeField] private SpriteRenderer _circleImage;
