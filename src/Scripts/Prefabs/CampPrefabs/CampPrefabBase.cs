@@ -21,7 +21,7 @@ using static SceneMain.UiConstants;
 namespace SceneMain.Prefabs
 {
     public abstract class CampPrefabBase : EntityPrefab, IEntityPrefab, IRayCastHoverable,
-        IAddRuneDropObject, ICastTargetSpellDropObject, ITooltipVictim, IHighlight
+        IAddRuneDropObject, ICastTargetSpellDropObject, ITooltipVictim, IHighlight, IGlobalSelectable, IRayCastProvider, ILocalSelectable<int>
     {
         public event EventHandler<EventArgs> OnMouseEnterEvent;
         public event EventHandler<EventArgs> OnMouseExitEvent;
