@@ -180,10 +180,6 @@ namespace Common.Extensions
 {
 }
 
-namespace Constants
-{
-}
-
 namespace Core.Camera
 {
 }

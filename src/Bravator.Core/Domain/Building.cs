@@ -8,7 +8,7 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain
 {
-    public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider
+    public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider, IEntityCanStashCards
     {
         public const string TradeGoldSetting = "TradeGold";
 
@@ -16,7 +16,26 @@ namespace Bravator.Core.Domain
         {
         }
 
+        public event System.EventHandler OnStashedCardsReturned;
+
         public int? SilverOnUnloadAmount { get; set; }
+        public System.Collections.Generic.HashSet<System.Guid> StashedCards { get; } = new System.Collections.Generic.HashSet<System.Guid>();
+
+        public void StashCard(System.Guid missionCardId)
+        {
+            StashedCards.Add(missionCardId);
+        }
+
+        public System.Guid[] ReturnStashedCards()
+        {
+            var cards = StashedCards.ToArray();
+            StashedCards.Clear();
+            if (cards.Length > 0)
+            {
+                OnStashedCardsReturned?.Invoke(this, System.EventArgs.Empty);
+            }
+            return cards;
+        }
 
         public AreaEffect AreaEffect
         {

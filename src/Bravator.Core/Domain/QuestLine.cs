@@ -7,7 +7,7 @@ namespace Bravator.Core.Domain
 {
     public class QuestLine : IQuestLine
     {
-        private readonly IReward[] _rewards;
+        private IReward[] _rewards;
         private QuestKeeperState _state = QuestKeeperState.Available;
         private int _questCurrentCount;
 
@@ -63,6 +63,11 @@ namespace Bravator.Core.Domain
         public IReward[] GetRewards()
         {
             return _rewards.ToArray();
+        }
+
+        public void SetRewards(IReward[] rewards)
+        {
+            _rewards = rewards ?? new IReward[0];
         }
 
         public void AddProgress(int count)

@@ -4,5 +4,6 @@ namespace Bravator.Core.Domain
     {
         public bool IsHidden { get; set; }
         public int[] QuestSteps { get; set; } = { 3 };
+        public string[] RewardCodes { get; set; }
     }
 }

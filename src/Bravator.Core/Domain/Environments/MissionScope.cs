@@ -72,7 +72,14 @@ namespace Bravator.Core.Domain.Environments
 
             foreach (var vaultSpawnPoint in mission.VaultSpawnPoints)
             {
-                worldService.AddVault(vaultSpawnPoint);
+                var vault = worldService.AddVault(vaultSpawnPoint);
+                if (vault != null && vaultSpawnPoint.VaultSettings?.RewardCodes != null)
+                {
+                    vault.QuestLine.SetRewards(vaultSpawnPoint.VaultSettings.RewardCodes
+                        .Where(x => gameDataManager.Rewards.HasItem(x))
+                        .Select(x => (Interfaces.IReward)new Reward(x, playerDeckService, missionDataManager, CampaignScope.CampaignService, gameDataManager, null))
+                        .ToArray());
+                }
             }
             var mainCastle = worldService.CreateStartCastle();
             if (mainCastle != null)

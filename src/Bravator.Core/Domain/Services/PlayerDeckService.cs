@@ -40,6 +40,7 @@ namespace Bravator.Core.Domain.Services
             _world = world;
             _random = random;
             _goldService.OnGoldChanged += UpdateCanPlay;
+            _messenger.OnDayStarted += (_, _) => ReturnStashedCards();
         }
 
         public int CurrentHandCardCount => _missionDataManager.HandCards.Count;
@@ -127,6 +128,28 @@ namespace Bravator.Core.Domain.Services
             _messenger.Send<IOnMissionCardDiscardedConsumer>(x => x.OnMissionCardDiscarded(missionCard.Id));
             _messenger.HandCardCountChanged();
             FillHand();
+        }
+
+        public bool StashCard(MissionCard missionCard, Building building)
+        {
+            if (missionCard == null || building == null
+                || !(_missionDataManager.HandCards.Remove(missionCard.Id)
+                     || _missionDataManager.DeckCards.Remove(missionCard.Id)
+                     || _missionDataManager.DiscardedCards.Remove(missionCard.Id)))
+            {
+                return false;
+            }
+            building.StashCard(missionCard.Id);
+            _messenger.HandCardCountChanged();
+            return true;
+        }
+
+        public void ReturnStashedCards()
+        {
+            foreach (var building in _missionDataManager.Buildings.Values.OfType<Building>())
+            {
+                _missionDataManager.DiscardedCards.AddRange(building.ReturnStashedCards());
+            }
         }
 
         public void CardPlayed(MissionCard missionCard)

@@ -1,3 +1,4 @@
+using Bravator.Core.Domain.Cards;
 using Bravator.Core.GameData.Interfaces;
 using Bravator.Core.LocalizationData;
 
@@ -16,6 +17,18 @@ namespace Bravator.Core.GameData.Models.DescriptionBuilders.Helpers
             }
 
             holidayPower = LocalizationDataManager.Translate(HolidayPowerTranslation);
+            return true;
+        }
+
+        public static bool TryGetHolidayPower(ICardData cardData, ref string holidayPower)
+        {
+            if (cardData == null || !(cardData.HasHolidayPower || cardData.IsHoliday)
+                || !TryGetHolidayPower(cardData.SpawnObjectBuildingModel, out var power))
+            {
+                return false;
+            }
+
+            holidayPower = power;
             return true;
         }
     }

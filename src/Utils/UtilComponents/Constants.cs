@@ -1,0 +1,6 @@
+using Bravator.Core.Common;
+
+public static class Constants
+{
+    public static readonly Point DefaultBravatorTargetLocation = Point.Center;
+}
