@@ -23,7 +23,7 @@ namespace Bravator.Tests
     {
         private const float FrameSec = 0.1f;
 
-        private static MissionEnvironmentVariables StartTestMission()
+        internal static MissionEnvironmentVariables StartTestMission()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-unit-tests");
             PlayerPrefs.DeleteAll();

@@ -10,7 +10,14 @@ namespace Bravator.Core.Domain
             BravatorClanSpawnInfo = bravatorClanSpawnInfo;
         }
 
+        public BravatorSpawnPoint(Point location, BravatorClanSpawnInfo bravatorClanSpawnInfo, BravatorClanSpawnInfo supportBravatorClanSpawnInfo)
+            : this(location, bravatorClanSpawnInfo)
+        {
+            SupportBravatorClanSpawnInfo = supportBravatorClanSpawnInfo;
+        }
+
         public Point Location { get; }
         public BravatorClanSpawnInfo BravatorClanSpawnInfo { get; }
+        public BravatorClanSpawnInfo SupportBravatorClanSpawnInfo { get; }
     }
 }

@@ -11,7 +11,8 @@ namespace Bravator.Core.Domain
             OrderedBravatorSpawnPoints = waves
                 .OrderBy(x => x.SpawnTimeSec)
                 .SelectMany(x => x.Parts ?? new List<WavePartModel>())
-                .Select(x => new BravatorSpawnPoint(x.SpawnLocation, new BravatorClanSpawnInfo(x.BravatorClanCode)))
+                .Select(x => new BravatorSpawnPoint(x.SpawnLocation, new BravatorClanSpawnInfo(x.BravatorClanCode),
+                    string.IsNullOrEmpty(x.SupportBravatorClanCode) ? null : new BravatorClanSpawnInfo(x.SupportBravatorClanCode)))
                 .ToList();
         }
 

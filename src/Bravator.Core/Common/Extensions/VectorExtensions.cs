@@ -25,6 +25,12 @@ namespace Bravator.Core.Common.Extensions
             return new Vector3(position.y, 0, position.x);
         }
 
+        public static Vector3 UnityForwardFromAngle(this Vector3 position, float angle)
+        {
+            var radians = angle * Mathf.Deg2Rad;
+            return new Vector3(Mathf.Sin(radians), 0, Mathf.Cos(radians));
+        }
+
         public static Direction GetDirection(this Vector2 from, Vector2 to)
         {
             return (to - from).ToVector3().GetDirection();

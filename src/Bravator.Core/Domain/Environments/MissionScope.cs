@@ -57,10 +57,11 @@ namespace Bravator.Core.Domain.Environments
                 GoldService = new GoldService(messenger, world)
             };
             v.BlockedLocationService = new BlockedLocationService(missionDataManager, messenger);
-            var worldService = new WorldService(world, missionDataManager, gameDataManager, messenger, v.CastleService, v.FogService, v.BlockedLocationService);
-            v.WorldService = worldService;
             var targetObserver = new TargetObserver();
             v.TargetObserver = targetObserver;
+            var worldService = new WorldService(world, missionDataManager, gameDataManager, messenger, v.CastleService, v.FogService,
+                v.BlockedLocationService, targetObserver);
+            v.WorldService = worldService;
             var playerDeckService = new PlayerDeckService(missionDataManager, gameDataManager, messenger, v.GoldService, world, random);
             v.PlayerDeckService = playerDeckService;
             var redrawService = new RedrawService(missionDataManager, messenger, playerDeckService, world);

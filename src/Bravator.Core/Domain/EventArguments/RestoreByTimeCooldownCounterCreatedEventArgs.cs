@@ -9,10 +9,10 @@ namespace Bravator.Core.Domain.EventArguments
     {
         public MissionEvent EventCode => MissionEvent.RestoreByTimeCooldownCounterCreated;
 
-        public IEntity RestoreProvider { get; }
+        public IBuilding RestoreProvider { get; }
         public IRestorable RestorableEntity { get; }
 
-        public RestoreByTimeCooldownCounterCreatedEventArgs(IEntity restoreProvider, IRestorable restorableEntity)
+        public RestoreByTimeCooldownCounterCreatedEventArgs(IBuilding restoreProvider, IRestorable restorableEntity)
         {
             RestoreProvider = restoreProvider;
             RestorableEntity = restorableEntity;

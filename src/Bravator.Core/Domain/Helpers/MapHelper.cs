@@ -40,6 +40,11 @@ namespace Bravator.Core.Domain.Helpers
             return ConvertToMap(position);
         }
 
+        public static Vector3 ConvertV2ToV3(Vector2 position, float height = 0f)
+        {
+            return ConvertToMap(position.x, position.y, height);
+        }
+
         public static Point ConvertV3ToPoint(Vector3 position)
         {
             return new Point(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.z));

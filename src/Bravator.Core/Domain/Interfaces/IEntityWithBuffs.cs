@@ -2,5 +2,6 @@ namespace Bravator.Core.Domain.Interfaces
 {
     public interface IEntityWithBuffs
     {
+        string[] AreaBuffCodes { get; }
     }
 }

@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Bravator.Core.Domain.Interfaces
 {
-    public interface IUnit : IEntity, IAttackTarget, IHealTarget, IAliveEntity, IEntityWithPerks, IEntityWithAttributes
+    public interface IUnit : IEntity, IAttackTarget, IHealTarget, IAliveEntity, IEntityWithPerks, IEntityWithAttributes, IContractTarget
     {
         new Guid Id { get; }
         Point Location { get; }

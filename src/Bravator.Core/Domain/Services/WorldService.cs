@@ -27,9 +27,10 @@ namespace Bravator.Core.Domain.Services
         private readonly CastleService _castleService;
         private readonly FogService _fogService;
         private readonly BlockedLocationService _blockedLocationService;
+        private readonly TargetObserver _targetObserver;
 
         public WorldService(World world, IMissionDataManager missionDataManager, IGameDataManager gameDataManager, MissionMessenger messenger,
-            CastleService castleService, FogService fogService, BlockedLocationService blockedLocationService)
+            CastleService castleService, FogService fogService, BlockedLocationService blockedLocationService, TargetObserver targetObserver)
         {
             World = world;
             _missionDataManager = missionDataManager;
@@ -38,6 +39,7 @@ namespace Bravator.Core.Domain.Services
             _castleService = castleService;
             _fogService = fogService;
             _blockedLocationService = blockedLocationService;
+            _targetObserver = targetObserver;
         }
 
         public World World { get; }
@@ -147,6 +149,16 @@ namespace Bravator.Core.Domain.Services
         }
 
         private ITileBuilding CreateTileBuilding(Tile tile, TileBuilding tileBuilding, IBuildingModel model = null)
+        {
+            var building = CreateBuilding(tile, tileBuilding, model);
+            if (building is BaseBuilding target)
+            {
+                _targetObserver.AddTarget(target);
+            }
+            return building;
+        }
+
+        private ITileBuilding CreateBuilding(Tile tile, TileBuilding tileBuilding, IBuildingModel model)
         {
             model ??= _gameDataManager.Buildings.TryGetItem(tileBuilding.BuildingCode ?? string.Empty, out var buildingModel)
                 ? buildingModel

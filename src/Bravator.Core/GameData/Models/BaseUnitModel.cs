@@ -12,5 +12,10 @@ namespace Bravator.Core.GameData.Models
         public UnitType UnitType { get; set; }
         public string AnimationPresetCode { get; set; }
         public List<EntityAttributeModel> Attributes { get; set; }
+        public string PrefabEntity2DName { get; set; }
+        public string PrefabEntity3DName { get; set; }
+        public string Icon { get; set; }
+        public List<DamageElementType> DeathAnimationTypes { get; set; }
+        public Dictionary<ElementCode, ElementEffectModel> ElementEffects { get; set; } = new Dictionary<ElementCode, ElementEffectModel>();
     }
 }

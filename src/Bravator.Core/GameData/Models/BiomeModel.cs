@@ -8,6 +8,6 @@ namespace Bravator.Core.GameData.Models
         public string[] BasicSpriteName { get; set; }
         public string[] SettledSpriteName { get; set; }
         public string[] DecorationName { get; set; }
-        public string DaySoundEventId { get; set; }
+        public System.Guid DaySoundEventId { get; set; }
     }
 }

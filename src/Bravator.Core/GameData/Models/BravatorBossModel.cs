@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Bravator.Core.GameData.Enums;
 
 namespace Bravator.Core.GameData.Models
 {
@@ -7,8 +8,11 @@ namespace Bravator.Core.GameData.Models
         public string Code { get; set; }
         public string TitleTranslation { get; set; }
         public string CampaignResultImage { get; set; }
-        public int Type { get; set; }
+        public BossType Type { get; set; }
         public Dictionary<string, string> Settings { get; set; }
         public string ActNodeInfoIcon { get; set; }
+        public string SpawnPlacePrefabName { get; set; }
+        public string CastAlertLocationPrefabName { get; set; }
+        public string PreparingBlockedLocationPrefabName { get; set; }
     }
 }

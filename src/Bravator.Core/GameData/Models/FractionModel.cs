@@ -6,7 +6,7 @@ namespace Bravator.Core.GameData.Models
     {
         public string Code { get; set; }
         public string TitleKey { get; set; }
-        public string FactionFmodId { get; set; }
+        public int FactionFmodId { get; set; }
         public string CardBackImageCode { get; set; }
         public string CardBottomImage { get; set; }
         public string AdviserIconName { get; set; }

@@ -7,7 +7,7 @@ namespace Bravator.Core.GameData.Models
     {
         public string Code { get; set; }
         public SpellType SpellType { get; set; }
-        public float AddFlat { get; set; }
+        public float? AddFlat { get; set; }
         public Dictionary<string, string> Settings { get; set; }
     }
 }

@@ -52,7 +52,7 @@ namespace Bravator.Core.GameData.Models
         public float StoryPageEntryCardStandardSize { get; set; }
         public float TooltipMouseModeCursorOffset { get; set; }
         public float TooltipsVictimDelaySec { get; set; }
-        public float WaveScreenIndicatorTimeShiftSec { get; set; }
+        public int WaveScreenIndicatorTimeShiftSec { get; set; }
         public float WaveScreenIndicatorTimerTextEndSize { get; set; }
         public float WaveScreenIndicatorTimerTextStartSize { get; set; }
         public float WaveViewerIndicatorStartingMovementSec { get; set; }

@@ -1,0 +1,7 @@
+namespace Bravator.Core.GameData.Models
+{
+    public class ElementEffectModel
+    {
+        public string ColorSwapOutputPreset { get; set; }
+    }
+}
