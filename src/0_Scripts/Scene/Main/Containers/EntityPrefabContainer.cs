@@ -8,8 +8,8 @@ namespace SceneMain.Containers
     public class EntityPrefabContainer<T> : BaseObjectContainer<T> 
         where T : MonoBehaviour, IEntity 
     { 
-        public EntityPrefabContainer() 
-        : base(GameObjectActivationMode.SettingActive)
+        public EntityPrefabContainer(Transform container = null) 
+        : base(container)
         {
         }
     }

@@ -189,7 +189,7 @@ namespace SceneMain
 
             var spawnedPrefab = Instantiate(prefab, position, Quaternion.identity);
             spawnedPrefab.transform.SetParent(this.Container.transform);
-            spawnedPrefab.Init(building, prefab.name, isDraft: false);
+            spawnedPrefab.Init(building, prefab.name, false);
 
             var aliveObstacleActivation = this.InstantiateObstacle(building, building.BuildingModel.Type);
             if (aliveObstacleActivation != null)
