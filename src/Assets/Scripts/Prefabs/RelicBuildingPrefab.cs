@@ -50,12 +50,12 @@ namespace SceneMain.Prefabs {
             _sphereSpriteInitialLocalPosition = _sphereSpriteRenderer.transform.localPosition;
             
             var animation = MainController.Instance.SpriteAnimationCache.GetAnimation(_relicBuilding.Relic.SphereSpriteAnimationCode);
-            _sphereSpriteAnimator.Init(animation.Sprites, loop:false, speed: 1f/animation.Fps);
+            _sphereSpriteAnimator.Init(animation.Sprites, false, 1f/animation.Fps);
 
             ElementModel element = GameDataManager.Instance.Elements.GetItem(_relicBuilding.Relic.Element);
             _sphereLight.color = (Color)element.Color;
             
-            _pillarDestroyAnimator.Init(_pillarFieldDestroySpriteAnimation.Sprites, speed: 1f/_pillarFieldDestroySpriteAnimation.Fps, isDeactivateAfterAnimation:false);
+            _pillarDestroyAnimator.Init(_pillarFieldDestroySpriteAnimation.Sprites, true, 1f/_pillarFieldDestroySpriteAnimation.Fps);
             _pillarDestroyAnimator.AddAnimationEndListener(this);
 
             _relicBuilding.OnStateChanged += OnRelicBuildingStateChanged;

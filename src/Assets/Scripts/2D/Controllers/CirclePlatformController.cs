@@ -70,7 +70,7 @@ namespace SceneMain
         public TileImagePrefab ActivateRelicPlatformTileImagePrefab()
         {
             var tileImagePrefab = this._relicPlatformTileImagePrefabsContainer.ActivateItem();
-            tileImagePrefab.Init(RelicPlatformImageName, Color.white, sortingLayer: "Road", localPosition: this._relicPlatformImageLocalPosition);
+            tileImagePrefab.Init(RelicPlatformImageName, Color.white, "Road", this._relicPlatformImageLocalPosition);
 
             return tileImagePrefab;
         }
