@@ -15,7 +15,7 @@ public class OverFogRendererComponent : IDisposable
     private const string UnFoggedLayerName = "Units";
     private const int UnFoggedSortingOrder = 0;
 
-    public OverFogRendererComponent(Renderer renderer, IFoggedEntity entity, bool showInFogOnly)
+    public OverFogRendererComponent(Renderer renderer, IFoggedEntity entity, bool showInFogOnly = false)
     {
         _renderer = renderer;
         _showInFogOnly = showInFogOnly;
