@@ -20,7 +20,7 @@ using Bravator.Core.Domain.Cards;
 
 namespace SceneMain.Prefabs
 {
-    public abstract class BaseBuildingPrefab : Global.EntityPrefab, Buildings.ISelectableBuildingPrefab
+    public abstract class BaseBuildingPrefab : Global.EntityPrefab, Buildings.ISelectableBuildingPrefab, ITooltipVictim
     {
         [SerializeField] private List<UnityEngine.Rendering.Universal.Light2D> _lightSources;
 

@@ -12,7 +12,7 @@ using ColorExtensions = Extensions.ColorExtensions;
 
 namespace SceneMain.Prefabs
 {
-    public class CastlePrefab : BaseEntity, IGlobalSelectable, IRayCastHoverable, ITooltipVictim
+    public class CastlePrefab : BaseEntity, IGlobalSelectable, IRayCastHoverable, ITooltipVictim, IHighlight
     {
         public event EventHandler<EventArgs> OnMouseEnterEvent;
         public event EventHandler<EventArgs> OnMouseExitEvent;
