@@ -28,7 +28,7 @@ namespace SceneMain.ObjectInfos
         public override Tuple<string, string>[] OtherStats { get; }
 
 
-        public BuildingObjectInfo(ITileBuilding building) : base(building, shopProductInfos: GetShopProductInfos(building))
+        public BuildingObjectInfo(ITileBuilding building) : base(building, productInfos: GetShopProductInfos(building))
         {
             Title = LocalizationDataManager.Translate(building.BuildingModel.TitleTranslation);
             if (!string.IsNullOrEmpty(building.BuildingModel.Description))
@@ -112,7 +112,7 @@ namespace SceneMain.ObjectInfos
                 var perk = GameDataManager.Instance.Perks.GetItem(buildingModel.Perks[0]);
                 formatParameters = PerkViewHelper.GetStringFormatParameters(perk);
             }
-            else if (buildingModel.Plugins?.Length == 1 &&
+            else if (buildingModel.Plugins?.Count == 1 &&
                      GameDataManager.Instance.Plugins.TryGetItem(buildingModel.Plugins[0], out var plugin))
             {
                 formatParameters = SettingsViewHelper.GetStringFormatParameters(plugin.Settings);
