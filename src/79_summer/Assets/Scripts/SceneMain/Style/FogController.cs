@@ -77,6 +77,29 @@ namespace SceneMain
             }
         }
 
+        private void OnLocationFogged(Point location)
+        {
+            if (!_isFogInitialized)
+            {
+                return;
+            }
+
+            var fogService = Core.MissionEnvironment.FogService;
+            foreach (var p in location.GetCircleRange(SemiFoggedDistance).Where(fogService.PointIsFog))
+            {
+                _faintFogContainer.TryDeactivateItem(p);
+                _fullFogContainer.TryDeactivateItem(p);
+                if (fogService.PointIsFullFog(p))
+                {
+                    AddFullFog(p);
+                }
+                else
+                {
+                    AddFaintFog(p);
+                }
+            }
+        }
+
         private void InitFog(System.Collections.Generic.HashSet<Point> unfoggedLocations)
         {
             var mapModel = Core.MissionEnvironment.MissionDataManager.Mission.Map;
