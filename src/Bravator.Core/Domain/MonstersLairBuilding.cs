@@ -1,3 +1,4 @@
+using System;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Contracts;
 using Bravator.Core.Domain.Interfaces;
@@ -6,7 +7,7 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain
 {
-    public class MonstersLairBuilding : BaseBuilding, IContractTarget
+    public class MonstersLairBuilding : BaseBuilding, IContractTarget, IFoggedEntity
     {
         public MonstersLairBuilding(IBuildingModel buildingModel, Point location, IAttackWonder attackWonder) : base(buildingModel, location, null)
         {
@@ -15,6 +16,21 @@ namespace Bravator.Core.Domain
 
         public IAttackWonder AttackWonder { get; }
         public IContract Contract { get; set; }
+
+        public event Action<bool> OnIsFoggedChanged;
+
+        public bool IsFogged { get; private set; } = true;
+
+        public void UpdateFog(bool isFogged)
+        {
+            if (IsFogged == isFogged)
+            {
+                return;
+            }
+
+            IsFogged = isFogged;
+            OnIsFoggedChanged?.Invoke(isFogged);
+        }
 
         public IContract GetContract()
         {

@@ -1,3 +1,4 @@
+using System;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Contracts;
 using Bravator.Core.Domain.Interfaces;
@@ -6,7 +7,7 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain
 {
-    public class TreasureBuilding : BaseBuilding, IContractTarget
+    public class TreasureBuilding : BaseBuilding, IContractTarget, IFoggedEntity
     {
         public TreasureBuilding(IBuildingModel buildingModel, Point location, ICollectableWonder collectableWonder) : base(buildingModel, location, null)
         {
@@ -16,6 +17,21 @@ namespace Bravator.Core.Domain
         public ICollectableWonder CollectableWonder { get; }
         public IContract Contract { get; set; }
         public string Title => BuildingModel.TitleTranslation;
+
+        public event Action<bool> OnIsFoggedChanged;
+
+        public bool IsFogged { get; private set; } = true;
+
+        public void UpdateFog(bool isFogged)
+        {
+            if (IsFogged == isFogged)
+            {
+                return;
+            }
+
+            IsFogged = isFogged;
+            OnIsFoggedChanged?.Invoke(isFogged);
+        }
 
         public IContract GetContract()
         {

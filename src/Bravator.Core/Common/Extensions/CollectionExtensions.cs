@@ -16,6 +16,11 @@ namespace Bravator.Core.Common.Extensions
             return array != null && Array.IndexOf(array, element) >= 0;
         }
 
+        public static T GetRandomElement<T>(this ICollection<T> collection, Random random)
+        {
+            return collection.ElementAt(random.Next(collection.Count));
+        }
+
         public static T[] RotateSides<T>(this T[] sides, int rotationIndex)
         {
             var length = sides.Length;

@@ -8,7 +8,7 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain.Relics
 {
-    public class RelicBuilding : BaseBuilding, IContractTarget
+    public class RelicBuilding : BaseBuilding, IContractTarget, IFoggedEntity
     {
         private RelicBuildingState _state = RelicBuildingState.Disactivated;
 
@@ -38,6 +38,21 @@ namespace Bravator.Core.Domain.Relics
                 _state = value;
                 OnStateChanged?.Invoke();
             }
+        }
+
+        public event Action<bool> OnIsFoggedChanged;
+
+        public bool IsFogged { get; private set; } = true;
+
+        public void UpdateFog(bool isFogged)
+        {
+            if (IsFogged == isFogged)
+            {
+                return;
+            }
+
+            IsFogged = isFogged;
+            OnIsFoggedChanged?.Invoke(isFogged);
         }
 
         public IContract GetContract()

@@ -58,7 +58,9 @@ namespace Bravator.Core.Domain.Services
 
             if (units.Count > 0)
             {
+                var portal = OpenPortal(wavePart.Location);
                 _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, wavePart.Location));
+                portal.Activate();
             }
 
             units.AddRange(awakenedBosses);
@@ -68,7 +70,16 @@ namespace Bravator.Core.Domain.Services
         public void SpawnOnCurse(BaseUnitModel model, int count, Point location)
         {
             var units = Spawn(model, count, location, new Squad());
+            var portal = OpenPortal(location);
             _missionMessenger?.BravatorGroupSpawned(new BravatorGroupSpawnedEventArgs(units, location));
+            portal.Activate();
+        }
+
+        private BravatorPortal OpenPortal(Point location)
+        {
+            var portal = new BravatorPortal(location);
+            _missionMessenger?.Invoke(new BravatorPortalSpawnedEventArgs(portal));
+            return portal;
         }
 
         public void KillAllBravator()

@@ -21,7 +21,7 @@ namespace Bravator.Core.GameData.Interfaces
         string ObstacleCode { get; }
         List<string> Perks { get; }
         List<string> Plugins { get; }
-        GroundType[] Sides { get; }
+        Direction[] Sides { get; }
         string[] Spells { get; }
 
         BuildingPrefabModel GetBuildingPrefabModel(string buildingPrefabCode);

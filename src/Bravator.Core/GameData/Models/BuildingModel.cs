@@ -23,7 +23,7 @@ namespace Bravator.Core.GameData.Models
         public string ObstacleCode { get; set; }
         public List<string> Perks { get; set; }
         public List<string> Plugins { get; set; }
-        public GroundType[] Sides { get; set; }
+        public Direction[] Sides { get; set; }
         public string[] Spells { get; set; }
         public List<EntityAttributeModel> Attributes { get; set; }
         public List<BuildingPrefabModel> BuildingPrefabs { get; set; }
