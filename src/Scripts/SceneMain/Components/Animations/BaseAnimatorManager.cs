@@ -109,6 +109,20 @@ namespace SceneMain.Components.Animations
             _animator.SwapAnimation();
         }
 
+        public void Destroyed()
+        {
+            if (!_haveDeadState)
+            {
+                _entityPrefab.OnDeathAnimationEnds();
+                return;
+            }
+
+            var element = _haveElementalDeaths ? Bravator.Core.Domain.Helpers.DamageHelper.GetDamageElementType((_entity as BaseUnit)?.LastDamageSender) : DamageElementType.Default;
+            Activate();
+            _animator.UnFreeze();
+            _animator.PlayAnimation(GetDeathAnimationCode(element));
+        }
+
         public void Consume(AnimationSpeedChangedEventArgs eventArgs)
         {
             UpdateAnimatorSpeed();
