@@ -7,6 +7,14 @@ namespace SceneMain.Components.Animations.BorealDruidUnit
 {
     public sealed class BorealDruidUnitAnimatorManager : BaseBorealUnitAnimatorManager
     {
+        public BorealDruidUnitAnimatorManager(IBorealUnit entity, UnityEngine.SpriteRenderer spriteRenderer, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)BorealDruidUnitAnimationCode.IdleFront, false, true, (int)BorealDruidUnitAnimationCode.InsideHouse)
+        {
+        }
+
+        protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.Default) =>
+            IsFrontFaced ? (int)BorealDruidUnitAnimationCode.DeathFront : (int)BorealDruidUnitAnimationCode.DeathBack;
+
         protected override void GetStateInfo(IState state, out bool isIdle, out bool isCollectingTreasure)
         {
             var stateCode = ((IState<BorealDruidUnitStateCode>)state).Code;

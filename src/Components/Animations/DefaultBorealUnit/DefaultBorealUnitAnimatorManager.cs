@@ -7,6 +7,14 @@ namespace SceneMain.Components.Animations.DefaultBorealUnit
 {
     public sealed class DefaultBorealUnitAnimatorManager : BaseBorealUnitAnimatorManager
     {
+        public DefaultBorealUnitAnimatorManager(IBorealUnit entity, UnityEngine.SpriteRenderer spriteRenderer, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)DefaultBorealUnitAnimationCode.IdleFront, false, true, (int)DefaultBorealUnitAnimationCode.InsideHouse)
+        {
+        }
+
+        protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.Default) =>
+            IsFrontFaced ? (int)DefaultBorealUnitAnimationCode.DeathFront : (int)DefaultBorealUnitAnimationCode.DeathBack;
+
         protected override void GetStateInfo(IState state, out bool isIdle, out bool isCollectingTreasure)
         {
             var stateCode = ((IState<DefaultBorealUnitStateCode>)state).Code;

@@ -10,6 +10,11 @@ namespace SceneMain.Components.Animations.DefaultBravator
 	/// <typeparam name="TUnit">Can be any unit that implements the default Bravator behaviour</typeparam>
 	public sealed class DefaultBravatorAnimatorManager<TUnit> : BaseAnimatorManager<TUnit> where TUnit : IBaseBravatorUnit
     {
+        public DefaultBravatorAnimatorManager(IUnit entity, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab, UnityEngine.SpriteRenderer spriteRenderer)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)DefaultBravatorUnitAnimationCode.WalkFront, false, true)
+        {
+        }
+
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
             DefaultBravatorUnitAnimationCode animationCode = element switch

@@ -11,14 +11,19 @@ namespace SceneMain.Components.Animations.DefaultWarrior
 	/// </summary>
     public class IllusionaryWarriorAnimationManager : BaseAnimatorManager<IllusionaryWarrior>
     {
+        public IllusionaryWarriorAnimationManager(IllusionaryWarrior entity, UnityEngine.SpriteRenderer spriteRenderer, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)DefaultWarriorAnimationCode.IdleFront, false, true)
+        {
+        }
+
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
             if (!IsFrontFaced)
             {
-                return (int)DefaultWarriorUnitAnimationCode.BackDead;
+                return (int)DefaultWarriorAnimationCode.DeathBack;
             }
 
-            return (int)DefaultWarriorUnitAnimationCode.FrontDead;
+            return (int)DefaultWarriorAnimationCode.DeathFront;
         }
 		
 		protected override int GetAnimationForState(out bool isFrozen)
@@ -49,10 +54,10 @@ namespace SceneMain.Components.Animations.DefaultWarrior
 
             if (!isFrontFaced)
             {
-                return (int) DefaultWarriorUnitAnimationCode.BackIdle;
+                return (int) DefaultWarriorAnimationCode.IdleBack;
             }
 
-            return (int) DefaultWarriorUnitAnimationCode.FrontIdle;
+            return (int) DefaultWarriorAnimationCode.IdleFront;
         }
 	}
 }

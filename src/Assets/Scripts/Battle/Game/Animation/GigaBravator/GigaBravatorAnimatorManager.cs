@@ -11,6 +11,11 @@ using Utils.Animator;
 
     public class GigaBravatorAnimatorManager : BaseAnimatorManager<GigaBravatorUnit>
     {
+        public GigaBravatorAnimatorManager(GigaBravatorUnit entity, UnityEngine.SpriteRenderer spriteRenderer, SceneMain.Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)GigaBravatorAnimationCode.WalkFront, false, true)
+        {
+        }
+
         protected override int GetAnimationForState(out bool isFrozen)
         {
             if (Entity.StateSet != StateSet.GigaBravator)

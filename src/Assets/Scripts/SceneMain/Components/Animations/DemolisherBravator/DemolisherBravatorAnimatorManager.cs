@@ -1,6 +1,7 @@
 using System;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Units.DemolisherBravatorBehaviour;
+using SceneMain.Components.Animations.TrojanBravator;
 
 namespace SceneMain.Components.Animations.DemolisherBravator
 {
@@ -9,14 +10,19 @@ namespace SceneMain.Components.Animations.DemolisherBravator
     /// </summary>
 	public sealed class DemolisherBravatorAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.DemolisherBravatorBehaviour.DemolisherBravatorUnit>
     {
+        public DemolisherBravatorAnimatorManager(IUnit entity, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab, UnityEngine.SpriteRenderer spriteRenderer)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)DemolisherBravatorAnimationCode.RunFront, false, true)
+        {
+        }
+
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
             if (!IsFrontFaced)
             {
-                return (int)DemolisherBravatorUnitAnimationCode.BackDead;
+                return (int)DemolisherBravatorAnimationCode.DeathBack;
             }
 
-            return (int)DemolisherBravatorUnitAnimationCode.FrontDead;
+            return (int)DemolisherBravatorAnimationCode.DeathFront;
         }
 
         protected override int GetAnimationForState(out bool isFrozen)
@@ -36,9 +42,9 @@ namespace SceneMain.Components.Animations.DemolisherBravator
 				case DemolisherBravatorUnitStateCode.Chasing:
 				case DemolisherBravatorUnitStateCode.Escaping:
 				case DemolisherBravatorUnitStateCode.Frozen:
-					return isFrontFaced ? (int)DemolisherBravatorUnitAnimationCode.FrontMove : (int)DemolisherBravatorUnitAnimationCode.BackMove;
+					return isFrontFaced ? (int)DemolisherBravatorAnimationCode.RunFront : (int)DemolisherBravatorAnimationCode.RunBack;
 				case DemolisherBravatorUnitStateCode.Destroying:
-					return (int)DemolisherBravatorUnitAnimationCode.Destroy;
+					return (int)DemolisherBravatorAnimationCode.Destroy;
 				default:
 					throw new NotSupportedException($"{nameof(DemolisherBravatorAnimatorManager)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
 			}

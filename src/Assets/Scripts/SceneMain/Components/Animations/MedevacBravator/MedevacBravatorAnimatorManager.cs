@@ -1,6 +1,7 @@
 using System;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Units.MedevacBravatorBehaviour;
+using SceneMain.Components.Animations.TrojanBravator;
 
 namespace SceneMain.Components.Animations.MedevacBravator
 {
@@ -9,14 +10,19 @@ namespace SceneMain.Components.Animations.MedevacBravator
     /// </summary>
 	public class MedevacBravatorAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.MedevacBravatorBehaviour.MedevacBravatorUnit>
     {
+        public MedevacBravatorAnimatorManager(IUnit entity, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab, UnityEngine.SpriteRenderer spriteRenderer)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)MedevacBravatorAnimationCode.FlyFront, false, true)
+        {
+        }
+
 		protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
 		{
 			if (!IsFrontFaced)
 			{
-				return (int)MedevacBravatorUnitAnimationCode.BackDead;
+				return (int)MedevacBravatorAnimationCode.DeathBack;
 			}
 
-			return (int)MedevacBravatorUnitAnimationCode.FrontDead;
+			return (int)MedevacBravatorAnimationCode.DeathFront;
 		}
 
         protected override int GetAnimationForState(out bool isFrozen)
@@ -33,12 +39,12 @@ namespace SceneMain.Components.Animations.MedevacBravator
 		        case MedevacBravatorUnitStateCode.Idle:
 		        case MedevacBravatorUnitStateCode.Fighting:
 		        case MedevacBravatorUnitStateCode.Frozen:
-			        return isFrontFaced ? (int) MedevacBravatorUnitAnimationCode.FrontIdle : (int) MedevacBravatorUnitAnimationCode.BackIdle;
+			        return isFrontFaced ? (int) MedevacBravatorAnimationCode.FlyFront : (int) MedevacBravatorAnimationCode.FlyBack;
 		        case MedevacBravatorUnitStateCode.AccumulatingHealAmount:
-			        return (int) MedevacBravatorUnitAnimationCode.Cast;
+			        return (int) MedevacBravatorAnimationCode.HealFront;
 		        case MedevacBravatorUnitStateCode.Following:
 		        case MedevacBravatorUnitStateCode.Escaping:
-			        return isFrontFaced ? (int) MedevacBravatorUnitAnimationCode.FrontMove : (int) MedevacBravatorUnitAnimationCode.BackMove;
+			        return isFrontFaced ? (int) MedevacBravatorAnimationCode.FlyFront : (int) MedevacBravatorAnimationCode.FlyBack;
 		        default:
 			        throw new NotSupportedException($"{nameof(MedevacBravatorAnimatorManager)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
 	        }

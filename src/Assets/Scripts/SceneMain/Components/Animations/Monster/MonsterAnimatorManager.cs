@@ -10,6 +10,11 @@ namespace SceneMain.Components.Animations.Monster
     /// </summary>
 	public sealed class MonsterAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.Monster.MonsterUnit>
 	{
+        public MonsterAnimatorManager(IUnit entity, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab, UnityEngine.SpriteRenderer spriteRenderer)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)MonsterAnimationCode.IdleFront, false, true)
+        {
+        }
+
 		protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
             if (!IsFrontFaced)

@@ -11,25 +11,30 @@ namespace SceneMain.Components.Animations.TrojanBravator
     /// </summary>
     public sealed class TrojanBravatorAnimatorManager : BaseAnimatorManager<Bravator.Core.Domain.Units.TrojanBravatorBehaviour.TrojanBravatorUnit>
     {
+        public TrojanBravatorAnimatorManager(IUnit entity, Prefabs.Units.Unit2dPrefabs.BaseUnitPrefab2D entityPrefab, UnityEngine.SpriteRenderer spriteRenderer)
+            : base(entity, spriteRenderer, entityPrefab, AnimationHelper.GetAnimationPreset(entity), (int)TrojanBravatorAnimationCode.WalkFront, false, true)
+        {
+        }
+
         protected override void AnimationEndedEvent(IAnimationData endedAnimationData)
         {
             base.AnimationEndedEvent(endedAnimationData);
-            switch ((TrojanBravatorUnitAnimationCode)endedAnimationData.Code)
+            switch ((TrojanBravatorAnimationCode)endedAnimationData.Code)
             {
-                case TrojanBravatorUnitAnimationCode.BackAttackDead:
-                case TrojanBravatorUnitAnimationCode.FrontAttackDead:
-                case TrojanBravatorUnitAnimationCode.BackDeadFall:
-                case TrojanBravatorUnitAnimationCode.FrontDeadFall:
-                    PlayAnimation((int)TrojanBravatorUnitAnimationCode.TrojanHorse);
+                case TrojanBravatorAnimationCode.DeathAfterCastBack:
+                case TrojanBravatorAnimationCode.DeathAfterCastFront:
+                case TrojanBravatorAnimationCode.DeathBeforeCastBack:
+                case TrojanBravatorAnimationCode.DeathBeforeCastFront:
+                    PlayAnimation((int)TrojanBravatorAnimationCode.Explosion);
                     break;
-                case TrojanBravatorUnitAnimationCode.BackTrojanHorseCast:
+                case TrojanBravatorAnimationCode.DisembarkationBack:
                     {
-                        PlayAnimation((int)TrojanBravatorUnitAnimationCode.BackTrojanHorseMove);
+                        PlayAnimation((int)TrojanBravatorAnimationCode.WaitingToDeathBack);
                         break;
                     }
-                case TrojanBravatorUnitAnimationCode.FrontTrojanHorseCast:
+                case TrojanBravatorAnimationCode.DisembarkationFront:
                     {
-                        PlayAnimation((int)TrojanBravatorUnitAnimationCode.FrontTrojanHorseMove);
+                        PlayAnimation((int)TrojanBravatorAnimationCode.WaitingToDeathFront);
                         break;
                     }
             }
@@ -37,23 +42,23 @@ namespace SceneMain.Components.Animations.TrojanBravator
 
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
-            if (CurrentAnimationCode is (int)TrojanBravatorUnitAnimationCode.BackTrojanHorseCast
-                or (int)TrojanBravatorUnitAnimationCode.FrontTrojanHorseCast)
+            if (CurrentAnimationCode is (int)TrojanBravatorAnimationCode.DisembarkationBack
+                or (int)TrojanBravatorAnimationCode.DisembarkationFront)
             {
                 if (!IsFrontFaced)
                 {
-                    return (int)TrojanBravatorUnitAnimationCode.BackAttackDead;
+                    return (int)TrojanBravatorAnimationCode.DeathAfterCastBack;
                 }
 
-                return (int)TrojanBravatorUnitAnimationCode.FrontAttackDead;
+                return (int)TrojanBravatorAnimationCode.DeathAfterCastFront;
             }
 
             if (!IsFrontFaced)
             {
-                return (int)TrojanBravatorUnitAnimationCode.BackDeadFall;
+                return (int)TrojanBravatorAnimationCode.DeathBeforeCastBack;
             }
 
-            return (int)TrojanBravatorUnitAnimationCode.FrontDeadFall;
+            return (int)TrojanBravatorAnimationCode.DeathBeforeCastFront;
         }
 
         protected override int GetAnimationForState(out bool isFrozen)
@@ -73,11 +78,11 @@ namespace SceneMain.Components.Animations.TrojanBravator
 				case TrojanBravatorUnitStateCode.Fighting:
 				case TrojanBravatorUnitStateCode.Escaping:
 				case TrojanBravatorUnitStateCode.Frozen:
-					return isFrontFaced ? (int)TrojanBravatorUnitAnimationCode.FrontMove : (int)TrojanBravatorUnitAnimationCode.BackMove;
+					return isFrontFaced ? (int)TrojanBravatorAnimationCode.WalkFront : (int)TrojanBravatorAnimationCode.WalkBack;
 				case TrojanBravatorUnitStateCode.HidingInTrojanHorse:
-					return isFrontFaced ? (int)TrojanBravatorUnitAnimationCode.FrontTrojanHorseCast : (int)TrojanBravatorUnitAnimationCode.BackTrojanHorseCast;
+					return isFrontFaced ? (int)TrojanBravatorAnimationCode.DisembarkationFront : (int)TrojanBravatorAnimationCode.DisembarkationBack;
 				case TrojanBravatorUnitStateCode.Inside:
-					return (int)TrojanBravatorUnitAnimationCode.TrojanHorseIdle;
+					return (int)TrojanBravatorAnimationCode.WaitingToResurrect;
 				default:
 					throw new NotSupportedException($"{nameof(TrojanBravatorAnimatorManager)} - {nameof(GetAnimationForState)}: Unsupported state {stateCode}!");
 			}

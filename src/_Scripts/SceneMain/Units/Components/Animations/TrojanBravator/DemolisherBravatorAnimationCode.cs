@@ -6,6 +6,7 @@ namespace SceneMain.Components.Animations.TrojanBravator
         DeathFront = 1,
         RunBack = 2,
         RunFront = 3,
-        WaitingToResurrect = 4
+        WaitingToResurrect = 4,
+        Destroy = 5
     }
 }
