@@ -30,7 +30,7 @@ public abstract class BaseBossAnimator : EntityPrefab
         _canInterruptTrigger = true;
     }
 
-    public void SetTrigger(string triggerName, bool canInterrupt)
+    public void SetTrigger(string triggerName, bool canInterrupt = true)
     {
         if (_canInterruptTrigger == false)
         {
