@@ -19,7 +19,7 @@ namespace Utils
             }
         }
 
-        public static void Deactivate(GameObject item, GameObjectActivationMode activationMode)
+        public static void Deactivate(this GameObject item, GameObjectActivationMode activationMode)
         {
             switch (activationMode)
             {

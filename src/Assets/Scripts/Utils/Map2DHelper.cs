@@ -17,7 +17,7 @@ namespace Utils
             return ConvertToMapPoint(backPosition.x, backPosition.y);
         }
 
-        public static Point Convert2DPositionToPoint(Vector3 position)
+        public static Point Convert2DPositionToPoint(this Vector3 position)
         {
             var distance = position.x / 0.712f + (position.y + TilePositionShiftY) / 0.414f;
             var y = (position.y + TilePositionShiftY) / 0.414f - position.x / 0.712f;
@@ -34,7 +34,7 @@ namespace Utils
             return ConvertToMapPoint(corner.X, corner.Y, yOffset);
         }
 
-        public static Vector2 ConvertToMap(Vector3 transformPosition)
+        public static Vector2 ConvertToMap(this Vector3 transformPosition)
         {
             float xMap = (transformPosition.x - transformPosition.z) * 0.712f;
             float yMap = (transformPosition.z + transformPosition.x) * 0.414f;

@@ -11,7 +11,7 @@ namespace SceneMain.Helpers
 {
     public static class SpiralSpawner
     {
-        public static Dictionary<Guid, T> Spawn<T>(IBaseUnitContainer<T> container, IEnumerable<IUnit> units, Vector2 spawnPosition) where T : class, IEntity3dPrefab
+        public static Dictionary<Guid, T> Spawn<T>(this IBaseUnitContainer<T> container, IEnumerable<IUnit> units, Vector2 spawnPosition) where T : class, IEntity3dPrefab
         {
             var dictionary = new Dictionary<Guid, T>();
             var iterationCounter = 0;

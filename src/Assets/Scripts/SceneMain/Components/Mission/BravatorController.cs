@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Bravator.Core.Common.Extensions;
 using Bravator.Core.Domain.BorealProducts;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Helpers;
@@ -49,7 +50,7 @@ namespace SceneMain
                 in MainController
                     .Instance
                     .BravatorContainer
-                    .Spawn<BaseUnitPrefab>(eventArgs.NewUnits, eventArgs.Location))
+                    .Spawn<BaseUnitPrefab>(eventArgs.NewUnits, eventArgs.Location.ToV2()))
             {
                 _waveBravator.Add(spawnedBravator.Key, spawnedBravator.Value);
             }
