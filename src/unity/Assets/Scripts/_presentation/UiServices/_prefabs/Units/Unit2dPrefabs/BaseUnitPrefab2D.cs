@@ -45,7 +45,7 @@ using SpellRepository = SceneMain.SpellRepositories.SpellRepository;
 
 namespace SceneMain.Prefabs.Units.Unit2dPrefabs
 {
-    public abstract class BaseUnitPrefab2D : EntityPrefab, IBaseUnitPrefab2D
+    public abstract class BaseUnitPrefab2D : EntityPrefab, IBaseUnitPrefab2D, IRayCastProvider, IGlobalSelectable, IRayCastHoverable, ITooltipVictim, IPrefabWithContract, ICastTargetSpellDropObject, IConsumer<MouseLocationChangedEventArgs, UiEvent>
     {
         private readonly Dictionary<string, GameObject> _currentBuffEffects = new Dictionary<string, GameObject>();
 
@@ -427,7 +427,7 @@ namespace SceneMain.Prefabs.Units.Unit2dPrefabs
             switch (_entity)
             {
                 case IInvisibleEntity invisibleEntity:
-                    Image.color = Image.color.WithAlpha(invisibleEntity.IsInvisible ? .6f : 1);
+                    Image.ChangeSpriteRendererAlpha(invisibleEntity.IsInvisible ? .6f : 1);
                     break;
             }
         }
