@@ -13,7 +13,7 @@ namespace SceneMain.Helpers
 {
     public static class PrefabHelper
     {
-        public static EntityPrefabType GetPrefabType(UnitType unitType, bool is3dPrefab)
+        public static EntityPrefabType GetPrefabType(UnitType unitType, bool is3dPrefab = false)
         {
             switch (unitType)
             {
@@ -25,6 +25,7 @@ namespace SceneMain.Helpers
                 case UnitType.BorealStaff:
                 case UnitType.BorealWowan:
                 case UnitType.BorealWowanVeteran:
+                case UnitType.Infantry:
                     return is3dPrefab ? EntityPrefabType.Warrior3d : EntityPrefabType.Warrior2d;
 
                 case UnitType.TriangularOrk:
@@ -40,6 +41,9 @@ namespace SceneMain.Helpers
                 case UnitType.W2Medevak:
                 case UnitType.W2MaceOrk:
                 case UnitType.W2TriangularOrk:
+                case UnitType.RegularBravator:
+                case UnitType.EliteBravator:
+                case UnitType.BravatorFinal:
                     return is3dPrefab ? EntityPrefabType.Bravator3d : EntityPrefabType.Bravator2d;
 
                 case UnitType.Summon:
@@ -102,6 +106,7 @@ namespace SceneMain.Helpers
                 case UnitType.BorealStaff:
                 case UnitType.BorealWowan:
                 case UnitType.BorealWowanVeteran:
+                case UnitType.Infantry:
                     containerPrefabs = MainController.Instance.WarriorContainer.ActiveEntities;
                     break;
                 case UnitType.TriangularOrk:
@@ -117,6 +122,9 @@ namespace SceneMain.Helpers
                 case UnitType.W2MaceOrk:
                 case UnitType.W2Medevak:
                 case UnitType.W2TriangularOrk:
+                case UnitType.RegularBravator:
+                case UnitType.EliteBravator:
+                case UnitType.BravatorFinal:
                     containerPrefabs = MainController.Instance.BravatorContainer.ActiveEntities;
                     break;
                 case UnitType.Summon:

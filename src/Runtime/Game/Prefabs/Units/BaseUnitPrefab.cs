@@ -56,6 +56,7 @@ namespace SceneMain.Prefabs.Units
                     gameObject.layer = UiConstants.Layers.Fly3D;
                     break;
                 case UnitType.RegularBravator:
+                case UnitType.EliteBravator:
                 case UnitType.BravatorFinal:
                 case UnitType.BravatorTreeFinalPhase2:
                 case UnitType.BravatorDark:
