@@ -48,7 +48,7 @@ namespace SceneMain.Components
         }
 
     #region Functions
-        public NightLightComponent(List<Light2D> lightSources2D, GameObject nightContainer, IBuilding building)
+        public NightLightComponent(List<Light2D> lightSources2D, GameObject nightContainer, IBuilding building = null)
         {
             _nightContainer = nightContainer;
             _building = building;

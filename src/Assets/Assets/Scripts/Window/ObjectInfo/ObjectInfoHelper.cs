@@ -138,9 +138,9 @@ namespace SceneMain.Windows.ObjectInfo
             return expandedDescription.ToString();
         }
 
-        private static string GetParticipantSlotTitleName(IBorealUnit unit)
+        private static string GetParticipantSlotTitleName(IUnit unit)
         {
-            return unit.UnitName + " (" + unit.Title + ")";
+            return ((IBorealUnit)unit).UnitName + " (" + unit.Title + ")";
         }
     }
 }
