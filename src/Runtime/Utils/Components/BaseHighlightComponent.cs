@@ -60,6 +60,14 @@ public abstract class BaseHighlightComponent<T> : Global.EntityPrefab, IHighligh
         }
     }
 
+    public void EnableCollider2D()
+    {
+        if (Collider2D != null)
+        {
+            Collider2D.enabled = true;
+        }
+    }
+
     public void DisableCollider2D()
     {
         if (Collider2D != null)

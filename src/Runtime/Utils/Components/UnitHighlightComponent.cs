@@ -6,6 +6,12 @@ public partial class UnitHighlightComponent : BaseHighlightComponent<BoxCollider
 {
     private const float WidthColliderRatio = 0.175f;
 
+    public void Init(Bravator.Core.Domain.Interfaces.IUnit unit)
+    {
+        Init();
+        DisableCollider2D();
+    }
+
     public void UpdateCollider2D(Point location)
     {
         if (Image == null)

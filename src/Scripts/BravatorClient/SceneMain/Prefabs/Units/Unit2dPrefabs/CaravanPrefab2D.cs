@@ -25,6 +25,18 @@ namespace SceneMain.Prefabs.Units.Unit2dPrefabs
             UnitUpdateOnStateChanged(e.State);
         }
 
+        private void UnitUpdateOnStateChanged(IState state)
+        {
+            if (state is IState<Bravator.Core.Domain.Units.DefaultBravator.DefaultBravatorUnitStateCode> { Code: Bravator.Core.Domain.Units.DefaultBravator.DefaultBravatorUnitStateCode.Idle })
+            {
+                IdleState();
+            }
+            else
+            {
+                ActionState();
+            }
+        }
+
         public override void Restored()
         {
             base.Restored();
