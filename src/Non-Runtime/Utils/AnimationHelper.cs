@@ -230,7 +230,8 @@ public static class AnimationHelper
                 break;
 
             default:
-                throw new ArgumentOutOfRangeException();
+                swapAnimationCode = null;
+                break;
         }
 
         return swapAnimationCode != null;
