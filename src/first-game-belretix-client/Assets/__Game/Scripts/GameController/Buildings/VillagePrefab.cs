@@ -1,4 +1,5 @@
 using Bravator.Core.Domain;
+using Bravator.Core.Domain.Interfaces;
 using UnityEngine;
 
 namespace SceneMain.Prefabs.Buildings
