@@ -83,7 +83,7 @@ namespace Bravator.Tests
 
             Assert.False(campaign.HasFinishedNodes());
             Assert.Single(campaign.Rewards);
-            Assert.False(campaign.CanActivateNode(firstNode));
+            Assert.True(campaign.CanActivateNode(firstNode));
             Assert.False(Service.TryActivateNode(firstNode.Id));
 
             var reward = campaign.Rewards[0];

@@ -73,8 +73,7 @@ namespace Bravator.Core.Domain
             return node != null
                    && node.ActCode == ActiveActIndex
                    && node.State == ActNodeState.Available
-                   && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete)
-                   && !HasPendingModal();
+                   && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete);
         }
 
         private bool IsReachable(ActNode node)

@@ -29,6 +29,7 @@ namespace Bravator.Core.Domain.Services
         private readonly Dictionary<int, Shop> _shops = new Dictionary<int, Shop>();
         private readonly Dictionary<int, UnlockableShop> _unlockableShops = new Dictionary<int, UnlockableShop>();
         private CampaignSaveModel _loadedSave;
+        private int? _targetNodeId;
 
         public Campaign Campaign { get; private set; }
         internal IGameDataManager GameData => _gameDataManager;
@@ -165,9 +166,12 @@ namespace Bravator.Core.Domain.Services
             var campaign = Campaign;
             if (campaign == null || CrownShop != null || campaign.HasPendingModal())
             {
+                _targetNodeId = nodeId ?? _targetNodeId;
                 return false;
             }
 
+            nodeId ??= _targetNodeId;
+            _targetNodeId = null;
             if (!nodeId.HasValue)
             {
                 return campaign.ActiveNode != null && campaign.ActiveNode.State == ActNodeState.Current;
