@@ -556,9 +556,9 @@ namespace SceneMain.Prefabs
 			{
 				if (!string.IsNullOrEmpty(_model.UniversalCardTag))
 				{
-					return GetCardDescriptionStrategies.UniversalCardDescriptionStrategy.GetDescription(_model, _card);
+					return Bravator.Core.Domain.Helpers.GetCardDescriptionStrategies.UniversalCardDescriptionStrategy.GetDescription(_model, _card);
 				}
-				return GetCardDescriptionStrategies.DefaultCardDescriptionStrategy.GetDescription(_model, _card, _playableCard, _hasMissionDescription, GameDataManager.Instance);
+				return Bravator.Core.Domain.Helpers.GetCardDescriptionStrategies.DefaultCardDescriptionStrategy.GetDescription(_model, _card, _playableCard, _hasMissionDescription, GameDataManager.Instance);
 			}
 			catch (FormatException)
 			{
