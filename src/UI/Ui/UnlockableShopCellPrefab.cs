@@ -144,7 +144,7 @@ public class UnlockableShopCellPrefab : CampaignMonoBehaviour, IOnCampaignCorrup
     {
         CardModel card = GameDataManager.Instance.Cards.GetItem(cardCode);
         
-        _card.Init(card, onClickEvent, showDescription: false, isReadonly: true);
+        _card.Init(card, onClickEvent);
 
         _card.gameObject.SetActive(true);
     }

@@ -56,12 +56,9 @@ namespace SceneMain.Windows {
             _offer = offer;
             _cardPrefab.Init(
                 cardData: offer.CardModel,
-                buttonOnClick: BuyCard,
-                recommendationState: SelectableCard.RecommendationState.Normal, 
-                showDetails: false,
-                showDescription: true,
-                showFlavor: false,
-                showDraft: false);
+                actionOnClick: BuyCard,
+                recommendation: SelectableCard.RecommendationState.Normal, 
+                showUpgradeDraft: false);
             _cardPrefab.SetCustomScaleData(
                 GameDataManager.Instance.UiSettings.CrownShopWindowStandartCardSize,
                 GameDataManager.Instance.UiSettings.CrownShopWindowSelectCardSize);

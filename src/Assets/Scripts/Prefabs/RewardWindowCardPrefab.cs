@@ -59,7 +59,7 @@ namespace SceneMain.Prefabs {
                 CardPrefab.Init(campaignCard);
             } else {
                 CardModel cardModel = GameDataManager.Instance.Cards.GetItem(Reward.SelectedCardCode);
-                CardPrefab.Init(cardModel, isFrameActive: true, displayLevel: false);
+                CardPrefab.Init(cardModel);
             }
             CardPrefab.gameObject.SetActive(true);
             _cardBack.gameObject.SetActive(false);

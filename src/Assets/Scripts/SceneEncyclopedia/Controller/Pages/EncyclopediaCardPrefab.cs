@@ -42,7 +42,7 @@ namespace SceneEncyclopedia
 				GlobalScope.FractionCardsProgressService,
 				GlobalScope.AdviserCardsProgressService);
 
-			CardPrefab.Init(model, null, showSelectEffect: false, useScaleEffect: true, isSealed: isSealed, showPriceContainer: true);
+			CardPrefab.Init(model, null, isSealed: isSealed);
 			CardPrefab.SetCustomScaleData(_standardCardSize, _selectCardSize);
 
 			gameObject.SetActive(true);
