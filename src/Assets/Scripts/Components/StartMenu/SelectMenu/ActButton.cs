@@ -32,11 +32,11 @@ public class ActButton : EntityPrefab, ITooltipVictim, IPointerEnterHandler, IPo
     public void Init(Bravator.Core.Domain.Act act)
     {
         _act = act;
-        var actModel = GameDataManager.Instance.Acts[act.ActCode];
+        var actModel = GameDataManager.Instance.Acts[act.Code];
         _actModel = actModel;
         Tooltips = new[]
         {
-                new TooltipInfo(Bravator.Core.LocalizationData.LocalizationDataManager.Translate(_actModel.TitleTranslation)),
+                new TooltipInfo(Bravator.Core.LocalizationData.LocalizationDataManager.Translate(_actModel.TitleTranslation), null),
         };
         TooltipsWindowController.Instance.RegisterVictim(this);
     }

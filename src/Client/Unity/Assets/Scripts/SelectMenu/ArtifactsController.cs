@@ -86,7 +86,7 @@ namespace SelectMenu
             var statusPrefab = _artifactStatusContainer.ActivateItem(
                 () => Instantiate(_artifactStatusPrefab)
             );
-            statusPrefab.Init(image, title, description);
+            statusPrefab.Init(image, title, description, 1);
             
             _artifactPrefabs.Add(code, statusPrefab);
         }

@@ -141,7 +141,7 @@ namespace SelectMenu
             _icon.sprite = AssetBundleLoader.GetSprite(imageName);
             
             var titleTranslate = LocalizationDataManager.Translate("ActTransitionTitle");
-            var currentActTitle = LocalizationDataManager.TryTranslate(GameDataManager.Instance.Acts[currentAct.ActCode].TitleTranslation);
+            var currentActTitle = LocalizationDataManager.TryTranslate(GameDataManager.Instance.Acts[currentAct.Code].TitleTranslation);
             _titleMissionText.text = string.Format(titleTranslate, currentActTitle);
 
             string objectiveTextKey;
@@ -154,7 +154,7 @@ namespace SelectMenu
             else
             {
                 var nextActCode = currentAct.ActCode + 1;
-                objectiveTextKey = GameDataManager.Instance.Acts[nextActCode].TitleTranslation;
+                objectiveTextKey = CampaignService.Campaign.Acts[nextActCode].TitleTranslation;
                 descriptionKey = CampaignService.Campaign.Acts[nextActCode].Description;                
             }
             
@@ -352,7 +352,7 @@ namespace SelectMenu
                 _infoBravatorIconsContainer
             );
             
-            statusPrefab.Init(iconImage, title, description);
+            statusPrefab.Init(iconImage, title, description, 1);
         }
 
         private void UpdateBossIcon(ActNode actNode)
