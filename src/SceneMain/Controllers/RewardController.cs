@@ -26,7 +26,7 @@ namespace SceneMain
             var defaultWaveRewardCode = GameDataManager.Instance.Settings.DefaultWaveRewardCode;
             ICampaignService campaignService = CampaignEnvironment.CampaignService;
             var reward = new Reward(defaultWaveRewardCode, MissionEnvironment.PlayerDeckService, MissionEnvironment.MissionDataManager, campaignService, GameDataManager.Instance, null);
-            CardSelectWindow.Instance.Show(reward, true);
+            CardSelectWindow.Instance.Show(reward, true, true);
         }
     }
 }
