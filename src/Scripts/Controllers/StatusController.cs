@@ -3,6 +3,7 @@ using Bravator.Core.Common.Extensions;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Messengers.CampaignConsumers;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
 using Bravator.Core.GameData;
@@ -17,7 +18,7 @@ using UnityEngine;
 
 namespace SceneMain
 {
-    public class StatusController : Global.EntityPrefab, IOnMissionInitConsumer, IOnMissionStatusAddedConsumer, IOnMissionStatusUpdatedConsumer, IOnMissionItemAddedConsumer, IOnMissionItemRemovedConsumer, IOnCampaignCorruptionValueUpdatedConsumer
+    public class StatusController : Global.EntityPrefab, IOnMissionInitConsumer, IOnMissionStatusAddedConsumer, IOnMissionStatusUpdatedConsumer, IOnMissionItemAddedConsumer, IOnMissionItemRemovedConsumer, IOnCampaignCorruptionValueUpdatedConsumer, IMissionEventConsumer<MissionPerkAddedEventArgs>, IMissionEventConsumer<MissionPerkRemovedEventArgs>, IMissionEventConsumer<MissionPerkReplacedEventArgs>
     {
         private List<StatusPrefab> _perkStatusPrefabs;
         private readonly Dictionary<string, StatusPrefab> _statusPrefabs = new Dictionary<string, StatusPrefab>();
