@@ -67,25 +67,24 @@ namespace Bravator.Core.Domain
         public ISquad Squad => _squad ?? (_squad = new Squad(this));
         public virtual bool IsOnPlayerSide => true;
         public bool CanBeAttacked => AliveState == AliveState.Alive;
-        public AliveState AliveState => CurrentBuildingState == BuildingState.Destroyed ? AliveState.Dead : AliveState.Alive;
+        public AliveState AliveState => IsDestroyed ? AliveState.Dead : AliveState.Alive;
+        public bool IsDestroyed => _currentBuildingState == BuildingState.Destroyed;
         public int Health => (int)GetAttributeBasicValue<float>(AttributeEnum.Health);
         public int CurrentHealth { get; private set; }
         public int Shield => (int)GetAttributeBasicValue<float>(AttributeEnum.Shield);
         public int CurrentShield { get; private set; }
 
-        public BuildingState CurrentBuildingState
+        public virtual BuildingState CurrentBuildingState => _currentBuildingState;
+
+        private void SetBuildingState(BuildingState state)
         {
-            get => _currentBuildingState;
-            protected set
+            if (_currentBuildingState == state)
             {
-                if (_currentBuildingState == value)
-                {
-                    return;
-                }
-                var oldState = _currentBuildingState;
-                _currentBuildingState = value;
-                (_mediator as IBaseBuildingMediator)?.OnBuildingStateChanged(oldState);
+                return;
             }
+            var oldState = CurrentBuildingState;
+            _currentBuildingState = state;
+            (_mediator as IBaseBuildingMediator)?.OnBuildingStateChanged(oldState);
         }
 
         protected IBaseEntityEventsMediator Mediator => _mediator;
@@ -162,25 +161,25 @@ namespace Bravator.Core.Domain
 
         public void Destroy()
         {
-            if (CurrentBuildingState == BuildingState.Destroyed)
+            if (IsDestroyed)
             {
                 return;
             }
             CurrentHealth = 0;
-            CurrentBuildingState = BuildingState.Destroyed;
+            SetBuildingState(BuildingState.Destroyed);
             _mediator?.OnDestroyed();
             OnDestroyed?.Invoke(this, EventArgs.Empty);
         }
 
         public void Restore()
         {
-            if (CurrentBuildingState != BuildingState.Destroyed)
+            if (!IsDestroyed)
             {
                 return;
             }
             CurrentHealth = Health;
             CurrentShield = Shield;
-            CurrentBuildingState = BuildingState.Normal;
+            SetBuildingState(BuildingState.Normal);
             _mediator?.OnRestored();
             OnRestored?.Invoke(this, EventArgs.Empty);
             OnCurrentHealthChanged?.Invoke(this, EventArgs.Empty);

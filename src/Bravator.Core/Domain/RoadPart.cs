@@ -1,4 +1,5 @@
 using Bravator.Core.Common;
+using Bravator.Core.Domain.Enums;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Interfaces;
@@ -16,5 +17,9 @@ namespace Bravator.Core.Domain
         public override EntityType EntityType => EntityType.Road;
         public Direction[] RoadSides { get; }
         public Road Structure { get; set; }
+
+        public override BuildingState CurrentBuildingState => IsDestroyed
+            ? BuildingState.DESTROYED
+            : Structure != null && Structure.IsCompleted ? BuildingState.COMPLETED : BuildingState.Default;
     }
 }

@@ -17,6 +17,7 @@ namespace Bravator.Core.Domain.Buildings.TowerBuilding
 
         public override EntityType EntityType => EntityType.Building;
         public Castle Castle { get; set; }
+        public override Enums.BuildingState CurrentBuildingState => IsDestroyed ? Enums.BuildingState.Destroyed : Enums.BuildingState.Active;
         public Corner Corner { get; set; }
         public new TowerModel BuildingModel => (TowerModel)base.BuildingModel;
         public TowerModel TowerModel => BuildingModel;
