@@ -224,9 +224,7 @@ namespace Bravator.Core.Domain.Services
 
             if (!isWin)
             {
-                var corruption = Campaign.CorruptionValue;
-                var result = FinishCampaign(false);
-                LastNodeResult = new ActNodeResult(node, false, corruption, 0, result);
+                LastNodeResult = new ActNodeResult(node, false, Campaign.CorruptionValue, 0, null);
                 return;
             }
 
