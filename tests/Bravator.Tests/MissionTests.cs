@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain;
+using Bravator.Core.Domain.Environments;
+using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Services;
+using Bravator.Core.Domain.Transactions;
+using Bravator.Core.Domain.Transactions.Cards;
+using Bravator.Core.Environments;
+using Bravator.Core.GameData;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.LocalizationData;
+using UnityEngine;
+using Utils;
+using Xunit;
+using MissionEnvironment = Core.MissionEnvironment;
+
+namespace Bravator.Tests
+{
+    public class MissionTests
+    {
+        private sealed class ResultConsumer : IConsumer<WinEventArgs, MissionEvent>, IConsumer<LoseEventArgs, MissionEvent>
+        {
+            public bool IsDisposing => false;
+            public int Wins { get; private set; }
+            public int Loses { get; private set; }
+            public void Consume(WinEventArgs eventArgs) => Wins++;
+            public void Consume(LoseEventArgs eventArgs) => Loses++;
+        }
+
+        private static MissionEnvironmentVariables StartMission(params string[] extraCards)
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-tests");
+            PlayerPrefs.DeleteAll();
+            CampaignScope.End();
+            ApplicationEnvironment.Start(false, null);
+            YamlLoader.Instance ??= new YamlLoader();
+            GameDataManager.Instance = new GameDataManager(YamlLoader.Instance);
+            GlobalScope.TryInit(new LocalStorage(), GameDataManager.Instance);
+            CampaignScope.Start();
+            var campaign = CampaignScope.CampaignService;
+            campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", extraCards.ToList(), true);
+            campaign.Campaign.Rewards[0].PreSelectCard("spell_fireball");
+            campaign.RewardFinish();
+            Assert.True(campaign.TryActivateNode(campaign.Campaign.ActiveAct.Nodes[0][0].Id));
+            MissionScope.Start(out var variables);
+            MissionEnvironment.Start(variables);
+            variables.MissionMessenger.SendInitialMessages();
+            return variables;
+        }
+
+        private static PlayerDeckService Deck(MissionEnvironmentVariables v) => (PlayerDeckService)v.PlayerDeckService;
+
+        private static MissionCard Draw(MissionEnvironmentVariables v, string code)
+        {
+            for (var i = 0; i < 30; i++)
+            {
+                var id = v.MissionDataManager.HandCards.FirstOrDefault(x => v.MissionDataManager.MissionCards[x].CardData.Code == code);
+                if (id != Guid.Empty)
+                {
+                    return v.MissionDataManager.MissionCards[id];
+                }
+                Deck(v).Redraw();
+            }
+            throw new InvalidOperationException(code + " never drawn");
+        }
+
+        private static bool Play(MissionEnvironmentVariables v, ITransaction transaction)
+        {
+            return v.TransactionService.Process(transaction, new TransactionContext(transaction.MissionCard));
+        }
+
+        [Fact]
+        public void MissionStartsWithMainCastleDealtHandAndGold()
+        {
+            var v = StartMission();
+
+            Assert.True(MissionEnvironment.IsActive);
+            Assert.True(Assert.IsType<CastlePart>(Assert.Single(v.TargetObserver.MissionObjectives)).Tags.Contains(BuildingCastle.MainBuildingTag));
+            Assert.True(v.MissionDataManager.Tiles.ContainsKey(Point.Center));
+            Assert.Equal(World.DefaultHandSize, v.MissionDataManager.HandCards.Count);
+            Assert.Equal(9 - World.DefaultHandSize, v.MissionDataManager.DeckCards.Count);
+            Assert.Equal(new HashSet<Point> { new Point(0, 1), new Point(1, 0), new Point(0, -1), new Point(-1, 0) }, v.MissionDataManager.AvailableLocations);
+            Assert.Equal(World.DefaultStartGold, v.GoldService.CurrentGold);
+        }
+
+        [Fact]
+        public void TileCardGoesBesideTheMapWithMatchingSidesOnly()
+        {
+            var v = StartMission();
+            var road = Draw(v, "tile_road");
+            var added = new List<Tile>();
+            v.MissionMessenger.Register<TileAddedEventArgs>(MissionEvent.TileAdded, new TileConsumer(added));
+
+            var far = new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(2, 2), null);
+            Assert.False(Play(v, far));
+            var wrongSides = new PlayTileCardTransaction(road, Rotation.Rotation90, new Point(1, 0), null);
+            Assert.False(Play(v, wrongSides));
+            Assert.Contains(road.Id, v.MissionDataManager.HandCards);
+
+            Assert.True(Play(v, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
+
+            Assert.Equal(new Point(1, 0), Assert.Single(added).Location);
+            Assert.DoesNotContain(road.Id, v.MissionDataManager.HandCards);
+            Assert.Contains(road.Id, v.MissionDataManager.DiscardedCards);
+            Assert.Single(v.MissionDataManager.Roads);
+            Assert.Contains(new Point(2, 0), v.MissionDataManager.AvailableLocations);
+        }
+
+        [Fact]
+        public void BuildingAndSpellCardsArePlayed()
+        {
+            var v = StartMission();
+            var field = Draw(v, "tile_field");
+            Assert.True(Play(v, new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null)));
+            var tower = Draw(v, "card_tower_archer");
+            Assert.True(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, new Point(0, 1))));
+            var fireball = Draw(v, "spell_fireball");
+            Assert.True(Play(v, new PlayCardTransaction(fireball, null)));
+            var camps = new List<Point>();
+            v.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp.Location);
+            var barracks = Draw(v, "card_barracks");
+            Assert.True(Play(v, new PlayCampCardTransaction(barracks, new Point(0, 1))));
+            Assert.Equal(new[] { new Point(0, 1) }, camps);
+
+            Assert.Contains(v.MissionDataManager.Buildings.Values, x => x.Location == new Point(0, 1) && x.BuildingModel.Type == BuildingType.Tower);
+            Assert.Contains(v.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
+        }
+
+        [Fact]
+        public void DiscardRedrawAndTradeMoveCardsAndGold()
+        {
+            var v = StartMission("tile_market");
+            var hand = v.MissionDataManager.HandCards;
+            var discarded = hand[0];
+            v.PlayerDeckService.DiscardCard(v.MissionDataManager.MissionCards[discarded]);
+            Assert.Contains(discarded, v.MissionDataManager.DiscardedCards);
+            Assert.Equal(World.DefaultHandSize, hand.Count);
+
+            var redraws = v.RedrawService.RedrawsLeft;
+            var before = hand.ToList();
+            Assert.True(v.TransactionService.Process(new RedrawTransaction(), null));
+            Assert.Equal(redraws - 1, v.RedrawService.RedrawsLeft);
+            Assert.Equal(World.DefaultHandSize, hand.Count);
+            Assert.Equal(10, hand.Count + v.MissionDataManager.DeckCards.Count + v.MissionDataManager.DiscardedCards.Count);
+
+            var market = Draw(v, "tile_market");
+            var gold = v.GoldService.CurrentGold;
+            Assert.True(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(-1, 0), null)));
+            Assert.Equal(gold - 2, v.GoldService.CurrentGold);
+            var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(-1, 0));
+            var traded = v.MissionDataManager.MissionCards[hand[0]];
+            v.PlayerDeckService.TradeCard(traded, building);
+            Assert.Equal(gold - 2 + 3, v.GoldService.CurrentGold);
+            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards);
+        }
+
+        [Fact]
+        public void GoldGrowsWithTheTickAndBlocksCardsItCannotPay()
+        {
+            var v = StartMission("tile_market");
+            var changes = new List<int>();
+            v.MissionMessenger.OnGoldChanged += (_, e) => changes.Add(e.AmountAdded);
+
+            v.MonoService.Tick(1f, World.DefaultGoldTickSec);
+
+            Assert.Equal(World.DefaultStartGold + World.DefaultGoldPerTick, v.GoldService.CurrentGold);
+            Assert.Equal(new[] { World.DefaultGoldPerTick }, changes);
+            var market = Draw(v, "tile_market");
+            Assert.True(v.GoldService.Pay(v.GoldService.CurrentGold - 1));
+            Assert.False(market.CanPlay);
+            Assert.Equal(LocalizationDataManager.TryTranslate(PlayerDeckService.NotEnoughGoldError), market.CanPlayErrorMessage);
+            Assert.False(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(0, 1), null)));
+        }
+
+        [Fact]
+        public void WinAndLostMainBuildingReachTheMissionConsumers()
+        {
+            var v = StartMission();
+            var consumer = new ResultConsumer();
+            v.MissionMessenger.Register<WinEventArgs>(MissionEvent.Win, consumer);
+            v.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, consumer);
+            v.MissionService.Win();
+            Assert.Equal(1, consumer.Wins);
+
+            v = StartMission();
+            consumer = new ResultConsumer();
+            v.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, consumer);
+            var main = (CastlePart)v.TargetObserver.MissionObjectives[0];
+            main.Damage(main.Health);
+            Assert.Equal(1, consumer.Loses);
+            Assert.True(v.MissionService.IsFinished);
+        }
+
+        private sealed class TileConsumer : IConsumer<TileAddedEventArgs, MissionEvent>
+        {
+            private readonly List<Tile> _tiles;
+            public TileConsumer(List<Tile> tiles) => _tiles = tiles;
+            public bool IsDisposing => false;
+            public void Consume(TileAddedEventArgs eventArgs) => _tiles.Add(eventArgs.Tile);
+        }
+    }
+}
