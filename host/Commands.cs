@@ -11,6 +11,7 @@ using Object = UnityEngine.Object;
 namespace Host
 {
     // The host's commands, one a line: frames N, call Type.Method [args], key KeyCode, click X Y, gui Text, show, quit.
+    // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows.
     public static class Commands
     {
         public static bool Run(string line, TextWriter output)
@@ -38,7 +39,14 @@ namespace Host
                     EngineLoop.Frame();
                     break;
                 case "click":
-                    Input.Click(new Vector3(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), 0f));
+                    if (args.Count == 1)
+                    {
+                        ClickObject(args[0], output);
+                    }
+                    else
+                    {
+                        Input.Click(new Vector3(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), 0f));
+                    }
                     EngineLoop.Frames(2);
                     break;
                 case "gui":
@@ -95,6 +103,33 @@ namespace Host
                 parts.Add(current.ToString());
             }
             return parts;
+        }
+
+        public static GameObject FindActiveObject(string path)
+        {
+            return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).FirstOrDefault(g => PathOf(g).EndsWith("/" + path));
+        }
+
+        private static string PathOf(GameObject go)
+        {
+            var path = "";
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                path = "/" + t.gameObject.name + path;
+            }
+            return path;
+        }
+
+        private static void ClickObject(string path, TextWriter output)
+        {
+            var target = FindActiveObject(path);
+            if (target == null)
+            {
+                output.WriteLine("click: no active object " + path);
+                return;
+            }
+            var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target, data, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
         }
 
         public static Component FindActive(string typeName)

@@ -27,6 +27,7 @@ namespace Host
         public static void Start(IList<string> rootTypes)
         {
             EngineLoop.Reset();
+            Resources.Loaded = SceneBuilder.FillAsset;
             EngineLoop.SceneLoader = scene =>
             {
                 Console.WriteLine("Loading scene " + scene);

@@ -14,15 +14,99 @@ namespace Host
     // - A field of a root component gets a new root object; deeper fields get a child of the holder's object.
     // - The object is named after the field; a component type gets an object with that component, filled in turn.
     // - Along one path each type is made once; a field whose type is already on the path stays null, so filling ends.
-    // - A field whose name contains "prefab" gets an asset (outside the scene, never woken), as prefabs are.
-    // - A null array or list of a Unity object type gets one new element; a non-null one (even empty) is kept.
-    // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders.
+    // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
+    //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
+    //   encyclopedia pages, the map's corruption bar) stay in the scene.
+    // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
+    //   element (or as many as Counts gives: the map's grid of node slots); an empty list made with a capacity gets that
+    //   many (named "x", "x (1)"...); other non-null ones are kept.
+    // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
+    //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
+    // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
+    //   so do the fields of the types that SceneStateController's own fields name (one WindowController, one PlayerBar...).
+    // - The controllers that sit behind the state roots (Placed) and the scene-wide singletons (SceneWide, and every
+    //   window with a static Instance, which the states share) are put in the scene as jobs.md Q1 lists them; each
+    //   scene-wide one gets a root of its own, and every field of its type points at it (one NotifyWindow and one
+    //   crown shop, which the tutorial, the menu, the map and the player bar share).
+    // - An object whose parent the code switches on and off (Boxed) sits in a box of its own under its holder.
+    // - A component that the code looks up beside a filled object (GetComponent*) or by its static Instance, rather than
+    //   through a field, is added to it (Attached); its own fields of the types already on that object point at them.
+    // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
+    //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
+    //   or one in Hidden); a window that shows a panel of its own (a GameObject field _window) stays active and its
+    //   panel starts hidden. A window with a static Instance starts active: it registers itself and hides itself in Awake.
+    //   The logo window sits under the Logo root (Parents).
+    // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
+    //   singletons, then the other roots. Start runs in the order the components were made, so the scene-wide ones
+    //   (made first) start before SceneStateController: the fade screen has its duration before the first fade.
+    // - A prefab that the code loads (Resources.Load of a component type) is filled the same way, as its asset would be;
+    //   a loaded GameObject prefab (a model) holds one child, which the code opens with GetChild(0).
     // - The scene gets a main camera and an EventSystem if the filled objects bring none.
     public static class SceneBuilder
     {
         public const string MainScene = "SceneMain.SceneStateController";
 
         private static readonly Assembly StandIns = typeof(Object).Assembly;
+
+        private static readonly Dictionary<string, string[]> Placed = new Dictionary<string, string[]>
+        {
+            ["Menu"] = new[] { "SceneLobby.MenuController" },
+            ["Select"] = new[] { "SelectMenu.LevelSelector" },
+            ["Main"] = new[] { "SceneMain.MainController", "SceneMain.MonoController", "CursorController", "SceneMain.InGameLogController",
+                "SceneMain.Windows.MissionSpeechWindow", "SceneMain.TileHintController", "SceneMain.ScreenIndicatorsController", "SceneMain.FogController",
+                "SceneMain.DecorationController", "SceneMain.WeatherController", "SceneMain.BossHealthBarController", "SceneMain.Prefabs.Ui.MiniMap.MiniMap",
+                "QuestWatcherController", "TileBorderController", "NearWavePartSpawnPlaceController", "WaveViewerController", "ObjectivesController" },
+            ["Loading"] = new[] { "TipsPrefab" },
+            ["Encyclopedia"] = new[] { "SceneEncyclopedia.EncyclopediaController" },
+        };
+
+        private static readonly string[] SceneWide =
+        {
+            "InputController", "BlockMouseClickPrefab", "TooltipsWindowController", "ShowCardsWindow", "OverlayButtonWindow",
+            "ErrorMessageWindow", "UpgradeCardPreviewPrefab", "TooltipCardPrefab", "PatchNotesWindow", "CreditsWindow", "ShowPlayerData",
+            "SceneMain.Windows.NotifyWindow", "SceneMain.Windows.CrownShopWindow", "AudioSettingsController", "FadeScreen",
+        };
+
+        private static readonly Dictionary<string, string> Attached = new Dictionary<string, string>
+        {
+            ["LevelSelector._returnButton"] = "HideIfBackgroundComponent",
+            ["PlayerBarController._changeGameSpeedButton"] = "SelectMenu.TimeButton",
+            ["PlayerBarController._pauseButton"] = "SelectMenu.PauseButton",
+        };
+
+        private static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
+        {
+            ["LevelSelector._stages"] = 3,
+            ["ActStage.Nodes"] = 2,
+        };
+
+        private static readonly string[] Boxed =
+        {
+            "CardSelectWindow._skipButton", "VaultInfoWindow._stepOneDescription", "VaultInfoWindow._stepTwoDescription",
+            "VaultInfoWindow._stepThreeDescription", "GoldGeneratorPrefab._coinsProgressBar",
+        };
+
+        private static readonly string[] Switched = { "PlayerBar", "CanvasCamera" };
+
+        private static readonly string[] Hidden = { "SceneTutorial.TutorialController", "SceneMain.DemoFinController", "SceneMain.OverallElementsBarController",
+            "SceneEncyclopedia.LeaderboardsPrefab" };
+
+        private static readonly string[] InScene =
+        {
+            "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
+            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab",
+        };
+
+        private static readonly string[] Templates =
+        {
+            "worldTextWithIcon", "screenTextWithIcon", "_runeIndicator", "_questStateWatcher", "_questProgressBarWatcher",
+            "WaveSpawnedIndicator", "WavePreparingScreenIndicator", "WaveIndicatorItem", "GridPoint",
+        };
+
+        private static readonly Dictionary<string, string> Parents = new Dictionary<string, string> { ["LogoWindow"] = "Logo" };
+
+        private static Dictionary<Type, Component> _singletons = new Dictionary<Type, Component>();
+        private static readonly HashSet<GameObject> _assets = new HashSet<GameObject>();
 
         public static Type FindType(string name)
         {
@@ -33,7 +117,12 @@ namespace Host
 
         public static List<GameObject> Build(IEnumerable<string> rootTypes)
         {
+            _singletons = new Dictionary<Type, Component>();
+            _assets.Clear();
             var roots = new List<GameObject>();
+            var first = new List<GameObject>();
+            var sceneWide = new List<GameObject>();
+            var switched = new HashSet<GameObject>();
             foreach (var name in rootTypes)
             {
                 var type = FindType(name);
@@ -42,9 +131,77 @@ namespace Host
                     Debug.LogError("Scene: no component type " + name);
                     continue;
                 }
+                if (type.FullName == MainScene)
+                {
+                    var wideTypes = SceneWide.Select(FindType).Concat(Assembly.Load("Bravator").GetTypes()
+                        .Where(t => t.Name.EndsWith("Window") && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && Singleton(t)));
+                    foreach (var wide in wideTypes.Where(t => t != null).Distinct())
+                    {
+                        if (!_singletons.ContainsKey(wide))
+                        {
+                            var holder = NewObject(wide.Name, null, false, roots);
+                            sceneWide.Add(holder);
+                            var one = AddComponent(holder, wide);
+                            _singletons[wide] = one;
+                            Fill(one, holder, new HashSet<Type> { wide }, roots, false);
+                        }
+                    }
+                }
                 var go = NewObject(type.Name, null, false, roots);
+                first.Add(go);
                 var component = go.AddComponent(type);
                 Fill(component, go, new HashSet<Type> { type }, roots, true);
+                if (type.FullName != MainScene)
+                {
+                    continue;
+                }
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (field.GetValue(component) is Component named && named.GetType().Assembly != StandIns && !_singletons.ContainsKey(named.GetType()))
+                    {
+                        _singletons[named.GetType()] = named;
+                    }
+                }
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    var value = field.GetValue(component);
+                    var holder = value is GameObject g ? g : (value as Component)?.gameObject;
+                    if (holder == null)
+                    {
+                        continue;
+                    }
+                    if (value is GameObject || Switched.Contains(field.Name))
+                    {
+                        switched.Add(holder);
+                    }
+                    if (Placed.TryGetValue(field.Name, out var placed))
+                    {
+                        foreach (var (typeName, index) in placed.Select((t, i) => (t, i)))
+                        {
+                            var placedType = FindType(typeName);
+                            if (placedType == null)
+                            {
+                                continue;
+                            }
+                            if (_singletons.ContainsKey(placedType))
+                            {
+                                continue;
+                            }
+                            var target = index == 0 ? holder : NewObject(placedType.Name, holder, false, roots);
+                            Fill(AddComponent(target, placedType), target, new HashSet<Type> { placedType }, roots, false);
+                            if (target != holder && StartsHidden(placedType))
+                            {
+                                target.SetActive(false);
+                            }
+                        }
+                    }
+                    if (Parents.TryGetValue(field.Name, out var parentField) && type.GetField(parentField)?.GetValue(component) is GameObject parent)
+                    {
+                        holder.transform.SetParent(parent.transform, false);
+                        roots.Remove(holder);
+                        holder.SetActive(true);
+                    }
+                }
             }
             if (Object.FindObjectsOfType<Camera>(true).Length == 0)
             {
@@ -59,17 +216,66 @@ namespace Host
                 eventObject.AddComponent<EventSystem>();
                 eventObject.AddComponent(FindType("CustomInputModule") ?? typeof(StandaloneInputModule));
             }
-            foreach (var root in roots)
+            foreach (var root in first.Concat(sceneWide).Concat(roots.Except(first).Except(sceneWide).Except(switched)).Where(r => !r.GetComponents<Component>().Any(c => StartsHidden(c.GetType()))).ToList())
             {
                 root.SetActive(true);
             }
             return roots;
         }
 
+        public static void FillAsset(Object asset)
+        {
+            if (asset is Component component && component.GetType().Assembly != StandIns)
+            {
+                _assets.Add(component.gameObject);
+                Fill(component, component.gameObject, new HashSet<Type> { component.GetType() }, new List<GameObject>(), false);
+            }
+            else if (asset is GameObject model && model.transform.childCount == 0)
+            {
+                new GameObject(model.name + "_model").transform.SetParent(model.transform, false);
+            }
+        }
+
+        private static GameObject RootOf(GameObject go)
+        {
+            var transform = go.transform;
+            while (transform.parent != null)
+            {
+                transform = transform.parent;
+            }
+            return transform.gameObject;
+        }
+
+        private static Component AddComponent(GameObject go, Type type)
+        {
+            var component = go.AddComponent(type);
+            if (Singleton(type))
+            {
+                _singletons[type] = component;
+            }
+            return component;
+        }
+
+        private static bool Singleton(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+            return type.Assembly != StandIns && (type.GetProperty("Instance", flags) != null || type.GetField("Instance", flags) != null);
+        }
+
+        private static bool StartsHidden(Type type)
+        {
+            return type.Assembly != StandIns && !Singleton(type) && (type.Name.EndsWith("Window") || Hidden.Contains(type.FullName))
+                && type.GetField("_window", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null;
+        }
+
         private static GameObject NewObject(string name, GameObject holder, bool asset, List<GameObject> roots)
         {
             var go = asset ? GameObject.CreateAsset(name) : new GameObject(name);
-            if (holder != null)
+            if (asset)
+            {
+                _assets.Add(go);
+            }
+            else if (holder != null)
             {
                 go.transform.SetParent(holder.transform, false);
             }
@@ -90,6 +296,12 @@ namespace Host
         private static void Fill(object holder, GameObject holderObject, HashSet<Type> path, List<GameObject> roots, bool atRoot)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            if (holder.GetType().Assembly == StandIns && holder.GetType().GetField("_clip", flags) is FieldInfo clip && clip.GetValue(holder) as Object == null)
+            {
+                clip.SetValue(holder, Resources.Placeholder(clip.FieldType, "clip"));
+            }
+            var window = holder.GetType().Name.EndsWith("Window");
+            var inAssetTree = holderObject != null && _assets.Contains(RootOf(holderObject));
             for (var type = holder.GetType(); type != null && type.Assembly != StandIns && type != typeof(object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(flags).Where(Serialized))
@@ -101,57 +313,132 @@ namespace Host
                     {
                         if (value as Object == null)
                         {
-                            field.SetValue(holder, Make(fieldType, field.Name, parent, field.Name, path, roots));
+                            if (parent != null && Boxed.Contains(type.Name + "." + field.Name))
+                            {
+                                parent = NewObject(field.Name + "Box", parent, false, roots);
+                            }
+                            var made = Make(fieldType, field.Name, parent, field.Name, path, roots);
+                            field.SetValue(holder, made);
+                            if (window && field.Name == "_window" && made is GameObject panel && !atRoot)
+                            {
+                                panel.SetActive(false);
+                            }
+                            var madeObject = made as GameObject ?? (made as Component)?.gameObject;
+                            if (madeObject != null && Attached.TryGetValue(type.Name + "." + field.Name, out var attachedName) && FindType(attachedName) is Type attached)
+                            {
+                                var added = inAssetTree ? madeObject.AddComponent(attached) : AddComponent(madeObject, attached);
+                                foreach (var own in attached.GetFields(flags | BindingFlags.FlattenHierarchy).Where(Serialized))
+                                {
+                                    if (own.GetValue(added) as Object == null && typeof(Component).IsAssignableFrom(own.FieldType) && madeObject.GetComponent(own.FieldType) is Component beside)
+                                    {
+                                        own.SetValue(added, beside);
+                                    }
+                                }
+                                Fill(added, madeObject, new HashSet<Type>(path) { attached }, roots, false);
+                            }
                         }
                     }
                     else if (value == null && ElementType(fieldType) is Type element)
                     {
-                        var item = Make(element, field.Name, parent, field.Name, path, roots);
-                        if (item != null)
+                        var items = Enumerable.Range(0, Count(type, field))
+                            .Select(i => Make(element, i == 0 ? field.Name : field.Name + " (" + i + ")", parent, field.Name, path, roots))
+                            .Where(x => x != null).Cast<object>().ToList();
+                        if (items.Count > 0)
                         {
-                            var list = fieldType.IsArray ? (IList)Array.CreateInstance(element, 1) : (IList)Activator.CreateInstance(fieldType);
-                            if (fieldType.IsArray)
-                            {
-                                list[0] = item;
-                            }
-                            else
-                            {
-                                list.Add(item);
-                            }
-                            field.SetValue(holder, list);
+                            field.SetValue(holder, NewList(fieldType, element, items));
                         }
                     }
-                    else if (fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute), false) && fieldType.Assembly != StandIns
-                        && fieldType.Assembly != typeof(object).Assembly && !path.Contains(fieldType))
+                    else if (value is IList empty && empty.Count == 0 && !fieldType.IsArray && ElementType(fieldType) is Type listed
+                        && fieldType.GetProperty("Capacity")?.GetValue(value) is int capacity)
+                    {
+                        for (var i = 0; i < capacity; i++)
+                        {
+                            var name = i == 0 ? field.Name : field.Name + " (" + i + ")";
+                            if (Make(listed, name, parent, field.Name, path, roots) is Object item)
+                            {
+                                empty.Add(item);
+                            }
+                        }
+                    }
+                    else if (value == null && ItemType(fieldType) is Type itemType && GameSerializable(itemType, path) && (itemType.IsValueType || itemType.GetConstructor(Type.EmptyTypes) != null))
+                    {
+                        var items = new List<object>();
+                        for (var i = 0; i < Count(type, field); i++)
+                        {
+                            var item = Activator.CreateInstance(itemType);
+                            Fill(item, holderObject, new HashSet<Type>(path) { itemType }, roots, atRoot);
+                            items.Add(item);
+                        }
+                        field.SetValue(holder, NewList(fieldType, itemType, items));
+                    }
+                    else if (GameSerializable(fieldType, path))
                     {
                         if (value == null && fieldType.GetConstructor(Type.EmptyTypes) != null)
                         {
                             value = Activator.CreateInstance(fieldType);
-                            field.SetValue(holder, value);
                         }
                         if (value != null)
                         {
                             Fill(value, holderObject, new HashSet<Type>(path) { fieldType }, roots, atRoot);
+                            field.SetValue(holder, value);
                         }
                     }
                 }
             }
         }
 
+        private static bool GameSerializable(Type type, HashSet<Type> path)
+        {
+            return (type.IsClass || type.IsValueType && !type.IsPrimitive && !type.IsEnum) && type.IsDefined(typeof(SerializableAttribute), false)
+                && type.Assembly != StandIns && type.Assembly != typeof(object).Assembly && !path.Contains(type);
+        }
+
+        private static int Count(Type holderType, FieldInfo field)
+        {
+            return Counts.TryGetValue(holderType.Name + "." + field.Name, out var count) ? count : 1;
+        }
+
+        private static IList NewList(Type listType, Type itemType, IList<object> items)
+        {
+            var list = listType.IsArray ? (IList)Array.CreateInstance(itemType, items.Count) : (IList)Activator.CreateInstance(listType);
+            for (var i = 0; i < items.Count; i++)
+            {
+                if (listType.IsArray)
+                {
+                    list[i] = items[i];
+                }
+                else
+                {
+                    list.Add(items[i]);
+                }
+            }
+            return list;
+        }
+
+        private static Type ItemType(Type type)
+        {
+            return type.IsArray ? type.GetElementType()
+                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+        }
+
         private static Type ElementType(Type type)
         {
-            var element = type.IsArray ? type.GetElementType()
-                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            var element = ItemType(type);
             return element != null && typeof(Object).IsAssignableFrom(element) ? element : null;
         }
 
         private static Object Make(Type type, string name, GameObject holder, string fieldName, HashSet<Type> path, List<GameObject> roots)
         {
+            var asset = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !InScene.Contains(fieldName) || Templates.Contains(fieldName) || holder == null && path.Any(t => typeof(ScriptableObject).IsAssignableFrom(t));
+            var inAsset = asset || holder != null && _assets.Contains(RootOf(holder));
+            if (!inAsset && _singletons.TryGetValue(type, out var single))
+            {
+                return single;
+            }
             if (path.Contains(type) || type.IsAbstract || type.IsInterface || type == typeof(Object) || type == typeof(Component))
             {
                 return null;
             }
-            var asset = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || holder == null && path.Any(t => typeof(ScriptableObject).IsAssignableFrom(t));
             if (type == typeof(GameObject))
             {
                 return NewObject(name, holder, asset, roots);
@@ -168,8 +455,12 @@ namespace Host
                 {
                     go.AddComponent<UnityEngine.UI.Image>();
                 }
-                var component = go.AddComponent(type);
+                var component = inAsset ? go.AddComponent(type) : AddComponent(go, type);
                 Fill(component, go, new HashSet<Type>(path) { type }, roots, false);
+                if (!inAsset && holder != null && StartsHidden(type))
+                {
+                    go.SetActive(false);
+                }
                 return component;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))

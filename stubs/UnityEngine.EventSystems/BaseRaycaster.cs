@@ -40,8 +40,25 @@ namespace UnityEngine.EventSystems
 
         internal static int CompareTopmostFirst(GameObject a, GameObject b)
         {
-            var pa = DrawPath(a);
-            var pb = DrawPath(b);
+            return ComparePaths(DrawPath(a), DrawPath(b));
+        }
+
+        internal static void SortTopmostFirst<T>(List<T> items, System.Func<T, GameObject> objectOf)
+        {
+            var paths = new Dictionary<GameObject, List<int>>();
+            foreach (var item in items)
+            {
+                var go = objectOf(item);
+                if (go != null && !paths.ContainsKey(go))
+                {
+                    paths[go] = DrawPath(go);
+                }
+            }
+            items.Sort((a, b) => ComparePaths(paths[objectOf(a)], paths[objectOf(b)]));
+        }
+
+        private static int ComparePaths(List<int> pa, List<int> pb)
+        {
             for (var i = 0; i < pa.Count && i < pb.Count; i++)
             {
                 if (pa[i] != pb[i])

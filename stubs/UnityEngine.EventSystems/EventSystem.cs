@@ -39,7 +39,7 @@ namespace UnityEngine.EventSystems
             {
                 raycaster.Raycast(eventData, raycastResults);
             }
-            raycastResults.Sort((a, b) => BaseRaycaster.CompareTopmostFirst(a.gameObject, b.gameObject));
+            BaseRaycaster.SortTopmostFirst(raycastResults, r => r.gameObject);
         }
 
         protected override void OnEnable()

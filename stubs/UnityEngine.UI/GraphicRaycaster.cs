@@ -33,7 +33,7 @@ namespace UnityEngine.UI
                     hits.Add(graphic);
                 }
             }
-            hits.Sort((a, b) => CompareTopmostFirst(a.gameObject, b.gameObject));
+            SortTopmostFirst(hits, h => h.gameObject);
             foreach (var hit in hits)
             {
                 resultAppendList.Add(new RaycastResult { gameObject = hit.gameObject, module = this });

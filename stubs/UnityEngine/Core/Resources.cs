@@ -11,6 +11,9 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(string, Type), Object> _loaded = new Dictionary<(string, Type), Object>();
 
+        // Set by the host: fills a loaded prefab's references as the prefab asset would hold them.
+        public static Action<Object> Loaded;
+
         public static Object Load(string path)
         {
             return Load(path, typeof(GameObject));
@@ -31,6 +34,7 @@ namespace UnityEngine
             {
                 asset = Placeholder(type, Path.GetFileName(path));
                 _loaded[(path, type)] = asset;
+                Loaded?.Invoke(asset);
             }
             return asset;
         }

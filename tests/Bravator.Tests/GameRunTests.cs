@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Bravator.Core.Domain.Environments;
+using Bravator.Core.Environments;
+using Bravator.Core.GameData;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Bravator.Tests
+{
+    public class GameRunTests
+    {
+        private readonly List<string> _log = new List<string>();
+        private readonly List<string> _exceptions = new List<string>();
+
+        // What a new process starts without: the other tests leave the game's statics set.
+        private static void FreshProcess()
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            typeof(ApplicationEnvironment).GetProperty(nameof(ApplicationEnvironment.IsStarted)).SetValue(null, false);
+            typeof(SceneMain.SceneStateController).GetField("_localStorage", flags).SetValue(null, null);
+            typeof(SceneMain.SceneStateController).GetField("_startScene", flags).SetValue(null, Enums.SceneState.Logo);
+            MissionScope.End();
+            CampaignScope.End();
+            GameDataManager.Instance = null;
+            Utils.PlayerOptionsManager.Instance = null;
+        }
+
+        private string Run(params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                Commands.Run(line, TextWriter.Null);
+            }
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void MenuCampaignWonAndLostMissionResultAndSettings()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-gamerun-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.DeleteAll();
+            FreshProcess();
+            Action<string, LogType> logged = (text, type) =>
+            {
+                _log.Add(text);
+                if (type == LogType.Exception)
+                {
+                    _exceptions.Add(text);
+                }
+            };
+            Debug.Logged += logged;
+            Program.Start(new[] { SceneBuilder.MainScene });
+
+            Assert.Contains(_log, x => x.Contains("Loading... GameDataManager"));
+            Assert.Contains("LogoWindow", Run("frames 10"));
+
+            var menu = Run("click _skipButton", "frames 60");
+            Assert.Contains("_kingImage [image: king_medieval]", menu);
+            Assert.Contains("PatchNotesWindow", menu);
+            Assert.Contains("_newGameButton", menu);
+
+            menu = Run("key F11", "gui <<< Start Medieval Test Campaign>>>", "frames 120");
+            Assert.Contains("_continueButton", menu);
+
+            var map = Run("call SceneStateController.StartOrContinueGame", "frames 60");
+            Assert.Contains("_titleMissionText [text: \"First battle\"]", map);
+            Assert.Contains("RewardButtonPrefab(Clone)", map);
+
+            var mission = Run("click _rewardWindow/SkipButton", "click _activateNodeButton/_button", "frames 240");
+            Assert.Contains("HandCardPrefab(Clone)", mission);
+            Assert.Contains("TimerText [text: \"", mission);
+
+            Assert.Contains("_titleText [text: \"Victory\"]", Run("gui <<< WIN >>>", "frames 240"));
+
+            map = Run("click _continieButton", "frames 180");
+            Assert.Contains("_crownsCountText [text: \"60\"]", map);
+            Assert.Contains("_completedMark", map);
+
+            var cards = Run("click RewardButtonPrefab(Clone)/_button", "click NotifyWindow/_continueButton");
+            Assert.Contains("CardSelectWindow", cards);
+            map = Run("click _cardPrefab(Clone)/_card/Button", "click _rewardWindow/SkipButton");
+            Assert.Contains("_cardCountText [text: \"9\"]", map);
+            Assert.Contains("_title [text: \"The scout\"]", map);
+
+            map = Run("click _answerButtons/_button", "click RewardButtonPrefab(Clone)/_button", "click _cardPrefab(Clone)/_card/Button",
+                "click _rewardWindow/SkipButton", "click CrownShopWindow/_continueButton");
+            Assert.Contains("_titleMissionText [text: \"Second battle\"]", map);
+
+            var lost = Run("click _activateNodeButton/_button", "frames 180", "gui <<< LOSE >>>", "frames 240");
+            Assert.Contains("_titleText [text: \"Defeat\"]", lost);
+
+            menu = Run("call WindowController.OnCLick_Quit", "frames 180");
+            Assert.Contains("_continueButton", menu);
+            Assert.Contains("EscMenuWindow", Run("key Escape"));
+            Assert.DoesNotContain("EscMenuWindow", Run("key Escape"));
+
+            _log.Clear();
+            Run("click Menu/_settingsButton", "click EnableVsync", "click SaveButton", "click ConfirmWindow_ConfirmButton", "frames 180");
+            Assert.Contains(_log, x => x.Contains("VSync Enabled: False"));
+            Assert.Equal("False", PlayerPrefs.GetString("EnableVsync"));
+
+            var result = Run("click Menu/_abandonRunButton", "click ConfirmWindow/_confirmButton", "frames 180");
+            Assert.Contains("_victoryTitle [text: \"Kingdom Defeat\"]", result);
+            Assert.Contains("_scoreText [text: \"100\"]", result);
+            Debug.Logged -= logged;
+            Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
+        }
+    }
+}
