@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
@@ -14,6 +15,7 @@ using Bravator.Core.Environments;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.LocalizationData;
+using Host;
 using UnityEngine;
 using Utils;
 using Xunit;
@@ -194,6 +196,89 @@ namespace Bravator.Tests
             main.Damage(main.Health);
             Assert.Equal(1, consumer.Loses);
             Assert.True(v.MissionService.IsFinished);
+        }
+
+        private static SceneMain.MainController StartMissionScene()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
+            PlayerPrefs.DeleteAll();
+            var storage = typeof(SceneMain.SceneStateController).GetField("_localStorage", BindingFlags.NonPublic | BindingFlags.Static);
+            if (storage.GetValue(null) == null)
+            {
+                storage.SetValue(null, new LocalStorage());
+            }
+            Program.Start(new[] { SceneBuilder.MainScene });
+            Commands.Run("frames 900", TextWriter.Null);
+            var campaign = CampaignScope.CampaignService;
+            campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", new List<string>(), true);
+            campaign.Campaign.Rewards[0].PreSelectCard("spell_fireball");
+            campaign.RewardFinish();
+            Assert.True(campaign.TryActivateNode(campaign.Campaign.ActiveAct.Nodes[0][0].Id));
+            Commands.Run("call SceneStateController.StartOrContinueGame", TextWriter.Null);
+            Commands.Run("frames 900", TextWriter.Null);
+            return (SceneMain.MainController)Commands.FindActive("MainController");
+        }
+
+        private static MissionCard DrawInScene(string code)
+        {
+            var data = MissionEnvironment.MissionDataManager;
+            for (var i = 0; i < 30; i++)
+            {
+                var id = data.HandCards.FirstOrDefault(x => data.MissionCards[x].CardData.Code == code);
+                if (id != Guid.Empty)
+                {
+                    return data.MissionCards[id];
+                }
+                Commands.Run("key Q", TextWriter.Null);
+                Commands.Run("frames 2", TextWriter.Null);
+            }
+            throw new InvalidOperationException(code + " never drawn");
+        }
+
+        [Fact]
+        public void MissionScenePlaysASpellDiscardsRedrawsAndWins()
+        {
+            var main = StartMissionScene();
+            Assert.True(main.MainSceneIsReady);
+            Assert.Equal(World.DefaultHandSize, main.HandController.GetComponentsInChildren<SceneMain.Prefabs.HandCardPrefab>().Length);
+
+            var fireball = DrawInScene("spell_fireball");
+            main.OnHandCardSelected(fireball.Id);
+            main.PlayCard(null);
+            Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
+
+            var gold = MissionEnvironment.GoldService.CurrentGold;
+            Commands.Run("frames 200", TextWriter.Null);
+            Assert.True(MissionEnvironment.GoldService.CurrentGold > gold);
+            Assert.Equal(MissionEnvironment.GoldService.CurrentGold.ToString(), main.GoldController.GoldLabel.text);
+
+            var discarded = MissionEnvironment.MissionDataManager.HandCards[0];
+            main.OnHandCardSelected(discarded);
+            main.DiscardCurrentSelectedCard();
+            Assert.Contains(discarded, MissionEnvironment.MissionDataManager.DiscardedCards);
+
+            var redraws = MissionEnvironment.RedrawService.RedrawsLeft;
+            var hand = MissionEnvironment.MissionDataManager.HandCards.ToList();
+            Commands.Run("key Q", TextWriter.Null);
+            Commands.Run("frames 2", TextWriter.Null);
+            Assert.Equal(Math.Max(0, redraws - 1), MissionEnvironment.RedrawService.RedrawsLeft);
+            Assert.NotEqual(hand, MissionEnvironment.MissionDataManager.HandCards);
+
+            MissionEnvironment.MissionService.Win();
+            Commands.Run("frames 60", TextWriter.Null);
+            Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
+            Assert.False(MissionEnvironment.IsActive);
+        }
+
+        [Fact]
+        public void MissionSceneShowsDefeatWhenTheMainBuildingFalls()
+        {
+            var main = StartMissionScene();
+            var castle = (CastlePart)MissionEnvironment.TargetObserver.MissionObjectives[0];
+            castle.Destroy();
+            Commands.Run("frames 60", TextWriter.Null);
+            Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
+            Assert.False(MissionEnvironment.IsActive);
         }
 
         private sealed class TileConsumer : IConsumer<TileAddedEventArgs, MissionEvent>
