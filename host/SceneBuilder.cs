@@ -18,8 +18,11 @@ namespace Host
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
     //   encyclopedia pages, the map's corruption bar) stay in the scene.
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
-    //   element (or as many as Counts gives: the map's grid of node slots); an empty list made with a capacity gets that
-    //   many (named "x", "x (1)"...); other non-null ones are kept.
+    //   element (or as many as Counts gives: the map's grid of node slots, a tile border sprite a direction); an empty list
+    //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
+    //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
+    //   type deriving from it, named after it.
+    // - A RectTransform field named after its type (RectTransform, _rectTransform) is its holder's own.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
     //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
     // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
@@ -72,12 +75,18 @@ namespace Host
             ["LevelSelector._returnButton"] = "HideIfBackgroundComponent",
             ["PlayerBarController._changeGameSpeedButton"] = "SelectMenu.TimeButton",
             ["PlayerBarController._pauseButton"] = "SelectMenu.PauseButton",
+            ["BaseUnitPrefab2D.HighlightComponent"] = "SpriteRenderer",
         };
 
         private static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
             ["LevelSelector._stages"] = 3,
             ["ActStage.Nodes"] = 2,
+            ["TileHintController._innerBorders"] = 4,
+            ["TileHintController._castleBorders"] = 4,
+            ["TileHintController._nomadLandBorders"] = 4,
+            ["TileHintController._roadBorders"] = 4,
+            ["TileHintController._fieldBorders"] = 4,
         };
 
         private static readonly string[] Boxed =
@@ -309,7 +318,11 @@ namespace Host
                     var value = field.GetValue(holder);
                     var parent = atRoot ? null : holderObject;
                     var fieldType = field.FieldType;
-                    if (typeof(Object).IsAssignableFrom(fieldType))
+                    if (fieldType == typeof(RectTransform) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals("RectTransform", StringComparison.OrdinalIgnoreCase))
+                    {
+                        field.SetValue(holder, holderObject.AddComponent<RectTransform>());
+                    }
+                    else if (typeof(Object).IsAssignableFrom(fieldType))
                     {
                         if (value as Object == null)
                         {
@@ -340,9 +353,12 @@ namespace Host
                     }
                     else if (value == null && ElementType(fieldType) is Type element)
                     {
-                        var items = Enumerable.Range(0, Count(type, field))
-                            .Select(i => Make(element, i == 0 ? field.Name : field.Name + " (" + i + ")", parent, field.Name, path, roots))
-                            .Where(x => x != null).Cast<object>().ToList();
+                        var kinds = element.IsAbstract && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
+                            ? element.Assembly.GetTypes().Where(t => element.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
+                                .Select(t => Make(t, t.Name, parent, field.Name, path, roots))
+                            : Enumerable.Range(0, Count(type, field))
+                                .Select(i => Make(element, i == 0 ? field.Name : field.Name + " (" + i + ")", parent, field.Name, path, roots));
+                        var items = kinds.Where(x => x != null).Cast<object>().ToList();
                         if (items.Count > 0)
                         {
                             field.SetValue(holder, NewList(fieldType, element, items));

@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Bravator.Core.Common;
+using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Environments;
 using Bravator.Core.GameData;
 using Host;
+using Core;
 using UnityEngine;
+using Utils;
 using Xunit;
 
 namespace Bravator.Tests
@@ -37,6 +42,37 @@ namespace Bravator.Tests
                 Commands.Run(line, TextWriter.Null);
             }
             return Commands.Show();
+        }
+
+        private static IMissionDataManager Data => MissionEnvironment.MissionDataManager;
+
+        private static Guid HandCard(Func<string, bool> code)
+        {
+            return Data.HandCards.First(x => code(Data.MissionCards[x].CardData.Code));
+        }
+
+        // The hand card's pointer events as its prefab wires them: over, drag begun, the mouse over the tile, released.
+        private void Drag(Guid card, Point location)
+        {
+            SceneMain.Prefabs.HandCardPrefab prefab = null;
+            for (var i = 0; prefab == null; i++)
+            {
+                // The hand controller shows drawn cards one after another.
+                try
+                {
+                    prefab = SceneMain.MainController.Instance.HandController.GetHandCard(card);
+                }
+                catch (Exception) when (i < 300)
+                {
+                    Run("frames 1");
+                }
+            }
+            var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(location));
+            prefab.Event_OnMouseOver();
+            prefab.Event_BeginDrag();
+            Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y));
+            prefab.Event_EndDrag();
+            Run("frames 2");
         }
 
         [Fact]
@@ -74,6 +110,20 @@ namespace Bravator.Tests
             var mission = Run("click _rewardWindow/SkipButton", "click _activateNodeButton/_button", "frames 240");
             Assert.Contains("HandCardPrefab(Clone)", mission);
             Assert.Contains("TimerText [text: \"", mission);
+
+            // A tile card is dragged onto a free tile beside the castle and confirmed with its key (J29); five of the deck's
+            // eight cards are in hand and four are tiles, so one is.
+            var tile = HandCard(x => x.StartsWith("tile_"));
+            var place = Data.MissionCards[tile].CardData.Code == "tile_road" ? new Point(1, 0) : new Point(0, 1);
+            Drag(tile, place);
+            Run("key Return", "frames 30");
+            Assert.True(Data.Tiles.ContainsKey(place));
+            Assert.DoesNotContain(tile, Data.HandCards);
+
+            // At triple speed the two waves of the first mission come (J45).
+            var waves = Run("key Alpha3", "frames 540");
+            Assert.Equal(2, MissionEnvironment.WaveService.SpawnedWaves.Count);
+            Assert.Contains("DefaultBravatorPrefab2D(Clone)", waves);
 
             Assert.Contains("_titleText [text: \"Victory\"]", Run("gui <<< WIN >>>", "frames 240"));
 

@@ -35,7 +35,11 @@ namespace UnityEngine
 
     public class PolygonCollider2D : Collider2D
     {
-        private readonly List<Vector2[]> _paths = new List<Vector2[]>();
+        // As Unity gives a new polygon collider with no sprite: a pentagon of radius 0.5 around its object.
+        private readonly List<Vector2[]> _paths = new List<Vector2[]>
+        {
+            Enumerable.Range(0, 5).Select(i => new Vector2(0.5f * Mathf.Sin(i * 2f * Mathf.PI / 5f), 0.5f * Mathf.Cos(i * 2f * Mathf.PI / 5f))).ToArray(),
+        };
 
         public void SetPath(int index, List<Vector2> points)
         {

@@ -53,7 +53,11 @@ namespace UnityEngine
             }
             else if (typeof(Component).IsAssignableFrom(type))
             {
-                asset = GameObject.CreateAsset(name).AddComponent(type);
+                // A prefab asked for by an abstract type holds the component its name gives (DefaultBravatorPrefab2D for BaseUnitPrefab2D),
+                // else the plain one that derives from it (BaseDestructibleBuildingPrefab for BaseBuildingPrefab).
+                var kinds = type.IsAbstract ? type.Assembly.GetTypes().Where(t => !t.IsAbstract && !t.IsGenericTypeDefinition && type.IsAssignableFrom(t)).OrderBy(t => t.Name).ToList() : null;
+                var held = kinds?.FirstOrDefault(t => t.Name == name) ?? kinds?.FirstOrDefault(t => t.BaseType == type);
+                asset = GameObject.CreateAsset(name).AddComponent(held ?? type);
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(type))
             {

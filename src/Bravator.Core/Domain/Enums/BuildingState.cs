@@ -7,12 +7,12 @@ namespace Bravator.Core.Domain.Enums
         Alive,
         Active,
         Build,
-        Draft,
         Demo,
         InConstruction,
         Destroyed,
         Restoring,
         Default,
+        Draft = Default,
         COMPLETED,
         DESTROYED
     }
