@@ -40,7 +40,7 @@ namespace SceneMain.Prefabs.Ui.ScreenIndicators
         
         public void UpdateQuestState(QuestKeeperState state)
         {
-            if (state == QuestKeeperState.Closed || state == QuestKeeperState.Cured)
+            if (state == QuestKeeperState.Closed || state == QuestKeeperState.Cured || state == QuestKeeperState.Done)
             {
                 ScreenIndicatorsController.Instance.RemoveIndicator(this);
                 OnUsed.Invoke(this, EventArgs.Empty);
@@ -50,8 +50,8 @@ namespace SceneMain.Prefabs.Ui.ScreenIndicators
             var icon = state switch
             {
                 QuestKeeperState.Ignore => null,
-                QuestKeeperState.Helped => "QuestionGrayIcon",
-                QuestKeeperState.Initial => "QuestionIcon",
+                QuestKeeperState.Helped or QuestKeeperState.Progress => "QuestionGrayIcon",
+                QuestKeeperState.Initial or QuestKeeperState.Available => "QuestionIcon",
                 QuestKeeperState.Requested => "Lock",
                 QuestKeeperState.Rejected => "Lock",
                 _ => throw new Exception($"Неизвесное состояние ({state}) для отображение VaultScreenIndicator")
@@ -59,7 +59,7 @@ namespace SceneMain.Prefabs.Ui.ScreenIndicators
             _questStateIcon.sprite = string.IsNullOrEmpty(icon) ? null : AssetBundleLoader.GetSprite(icon);
             _questStateIcon.enabled = _questStateIcon.sprite != null;
 
-            CanShowIndicator = state is QuestKeeperState.Ignore or QuestKeeperState.Initial or QuestKeeperState.Requested or QuestKeeperState.Rejected;
+            CanShowIndicator = state is QuestKeeperState.Ignore or QuestKeeperState.Initial or QuestKeeperState.Available or QuestKeeperState.Requested or QuestKeeperState.Rejected;
         }
 
         private void Vault_OnVaultUnfogged(object sender, EventArgs e)
