@@ -36,7 +36,7 @@ namespace Host
     //   through a field, is added to it (Attached); its own fields of the types already on that object point at them.
     // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
     //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
-    //   or one in Hidden); a window that shows a panel of its own (a GameObject field _window) stays active and its
+    //   or one in Hidden); a window that shows a panel of its own (a GameObject field _window or _container) stays active and its
     //   panel starts hidden. A window with a static Instance starts active: it registers itself and hides itself in Awake.
     //   The logo window sits under the Logo root (Parents).
     // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
@@ -111,6 +111,8 @@ namespace Host
             "worldTextWithIcon", "screenTextWithIcon", "_runeIndicator", "_questStateWatcher", "_questProgressBarWatcher",
             "WaveSpawnedIndicator", "WavePreparingScreenIndicator", "WaveIndicatorItem", "GridPoint",
         };
+
+        private static readonly string[] PanelFields = { "_window", "_container" };
 
         private static readonly Dictionary<string, string> Parents = new Dictionary<string, string> { ["LogoWindow"] = "Logo" };
 
@@ -274,7 +276,7 @@ namespace Host
         private static bool StartsHidden(Type type)
         {
             return type.Assembly != StandIns && !Singleton(type) && (type.Name.EndsWith("Window") || Hidden.Contains(type.FullName))
-                && type.GetField("_window", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null;
+                && !PanelFields.Any(name => type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType == typeof(GameObject));
         }
 
         private static GameObject NewObject(string name, GameObject holder, bool asset, List<GameObject> roots)
@@ -332,7 +334,7 @@ namespace Host
                             }
                             var made = Make(fieldType, field.Name, parent, field.Name, path, roots);
                             field.SetValue(holder, made);
-                            if (window && field.Name == "_window" && made is GameObject panel && !atRoot)
+                            if (window && PanelFields.Contains(field.Name) && made is GameObject panel && !atRoot)
                             {
                                 panel.SetActive(false);
                             }

@@ -198,7 +198,7 @@ namespace Bravator.Tests
             Assert.True(v.MissionService.IsFinished);
         }
 
-        private static SceneMain.MainController StartMissionScene()
+        private static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
@@ -209,6 +209,10 @@ namespace Bravator.Tests
             }
             Program.Start(new[] { SceneBuilder.MainScene });
             Commands.Run("frames 900", TextWriter.Null);
+            foreach (var mission in GameDataManager.Instance.Missions.Values)
+            {
+                mission.Vaults = vaults ?? mission.Vaults;
+            }
             var campaign = CampaignScope.CampaignService;
             campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", new List<string>(), true);
             campaign.Campaign.Rewards[0].PreSelectCard("spell_fireball");
@@ -279,6 +283,39 @@ namespace Bravator.Tests
             Commands.Run("frames 60", TextWriter.Null);
             Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
             Assert.False(MissionEnvironment.IsActive);
+        }
+
+        [Fact]
+        public void VaultOpenedByATileBesideItShowsInTheInGameLog()
+        {
+            var vault = new VaultSpawnPoint { BuildingCode = "vault_small", Location = new Point(1, 1), VaultSettings = { QuestSteps = new[] { 1 } } };
+            StartMissionScene(new List<VaultSpawnPoint> { vault });
+            var road = DrawInScene("tile_road");
+
+            var play = new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null);
+            Assert.True(MissionEnvironment.TransactionService.Process(play, new TransactionContext(road)));
+            Commands.Run("frames 10", TextWriter.Null);
+
+            var entry = Assert.Single(SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>());
+            Assert.Contains(LocalizationDataManager.Translate("LogVaultOpening"), entry.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+        }
+
+        [Fact]
+        public void EscapeClosesTheOpenWindowsElseTogglesTheEscMenu()
+        {
+            StartMissionScene();
+            var escMenu = SceneMain.SceneStateController.Instance.EscMenu;
+
+            Commands.Run("key Escape", TextWriter.Null);
+            Assert.True(escMenu.gameObject.activeSelf);
+            Commands.Run("key Escape", TextWriter.Null);
+            Assert.False(escMenu.gameObject.activeSelf);
+
+            SceneMain.Windows.ShowCardsWindow.Instance.ShowDeckCards();
+            Assert.True(SceneMain.Windows.ShowCardsWindow.Instance.gameObject.activeSelf);
+            Commands.Run("key Escape", TextWriter.Null);
+            Assert.False(SceneMain.Windows.ShowCardsWindow.Instance.gameObject.activeSelf);
+            Assert.False(escMenu.gameObject.activeSelf);
         }
 
         private sealed class TileConsumer : IConsumer<TileAddedEventArgs, MissionEvent>

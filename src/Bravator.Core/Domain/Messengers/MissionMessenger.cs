@@ -4,6 +4,7 @@ using Bravator.Core.Common;
 using Bravator.Core.Domain.Buildings.TowerBuilding;
 using Bravator.Core.Domain.Camps;
 using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.InGameEventParameters;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
 using Bravator.Core.Domain.Pathfinding.FlowFields;
@@ -147,6 +148,11 @@ namespace Bravator.Core.Domain.Messengers
         public void EntityDamaged(EntityDamagedEventArgs eventArgs) => OnEntityDamaged?.Invoke(this, eventArgs);
 
         public void PathNotFound(IFlowField flowField) => OnPathNotFound?.Invoke(flowField);
+
+        public void InGameEventAppeared(InGameEventCode code, IInGameEventParameters parameters)
+        {
+            OnInGameEventAppeared?.Invoke(this, new InGameEventAppearedEventArgs(code, parameters));
+        }
 
         public void CardAdded(Guid missionCardId, Point? location, bool toDeck)
         {

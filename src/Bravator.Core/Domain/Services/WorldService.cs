@@ -6,6 +6,7 @@ using Bravator.Core.Domain.Buildings.TowerBuilding;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Helpers;
+using Bravator.Core.Domain.InGameEventParameters;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
@@ -81,7 +82,11 @@ namespace Bravator.Core.Domain.Services
                 return null;
             }
             var vault = new Vault(vaultModel, spawnPoint.Location, spawnPoint.VaultSettings?.QuestSteps);
-            vault.QuestLine.OnAllQuestsCompleted += () => _messenger.Send<IOnMissionVaultOpenedConsumer>(x => x.OnMissionVaultOpened(vault));
+            vault.QuestLine.OnAllQuestsCompleted += () =>
+            {
+                _messenger.Send<IOnMissionVaultOpenedConsumer>(x => x.OnMissionVaultOpened(vault));
+                _messenger.InGameEventAppeared(InGameEventCode.VaultOpening, new VaultInGameEventParameters(vault));
+            };
             _missionDataManager.Vaults.Add(vault.Location, vault);
             _missionDataManager.ReservedLocations[vault.Location] = vault.Id;
             _missionDataManager.AvailableLocations.Remove(vault.Location);
