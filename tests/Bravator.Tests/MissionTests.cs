@@ -318,6 +318,25 @@ namespace Bravator.Tests
             Assert.False(escMenu.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void ABravatorsDeathPlaysTheDeathAnimationOfItsPrefab()
+        {
+            StartMissionScene();
+            for (var i = 0; i < 100 && MissionEnvironment.BravatorService.Bravators.Count == 0; i++)
+            {
+                Commands.Run("frames 60", TextWriter.Null);
+            }
+            var unit = MissionEnvironment.BravatorService.Bravators[0];
+            Commands.Run("frames 2", TextWriter.Null);
+            var prefab = UnityEngine.Object.FindObjectsOfType<SceneMain.Prefabs.Units.Unit2dPrefabs.DefaultBravatorPrefab2D>(true).Single(x => x.Unit == unit);
+            Assert.DoesNotContain("death", prefab.Image.sprite.name);
+
+            MissionEnvironment.BravatorService.KillAllBravator();
+            Commands.Run("frames 2", TextWriter.Null);
+
+            Assert.Contains("death", prefab.Image.sprite.name);
+        }
+
         private sealed class TileConsumer : IConsumer<TileAddedEventArgs, MissionEvent>
         {
             private readonly List<Tile> _tiles;
