@@ -53,7 +53,7 @@ namespace Bravator.Tests
         }
 
         // The hand card's pointer events as its prefab wires them: over, drag begun, the mouse over the tile, released.
-        private void Drag(Guid card, Point location)
+        internal static void Drag(Guid card, Point location)
         {
             SceneMain.Prefabs.HandCardPrefab prefab = null;
             for (var i = 0; prefab == null; i++)
@@ -65,15 +65,22 @@ namespace Bravator.Tests
                 }
                 catch (Exception) when (i < 300)
                 {
-                    Run("frames 1");
+                    Commands.Run("frames 1", TextWriter.Null);
                 }
             }
             var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(location));
             prefab.Event_OnMouseOver();
             prefab.Event_BeginDrag();
-            Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y));
+            for (var i = 0; !prefab.InPlay && i < 300; i++)
+            {
+                // A card still flying into the hand takes no drag yet.
+                Commands.Run("frames 1", TextWriter.Null);
+                prefab.Event_OnMouseOver();
+                prefab.Event_BeginDrag();
+            }
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y), TextWriter.Null);
             prefab.Event_EndDrag();
-            Run("frames 2");
+            Commands.Run("frames 2", TextWriter.Null);
         }
 
         [Fact]

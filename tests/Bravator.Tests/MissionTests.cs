@@ -120,7 +120,8 @@ namespace Bravator.Tests
             var field = Draw(v, "tile_field");
             Assert.True(Play(v, new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null)));
             var tower = Draw(v, "card_tower_archer");
-            Assert.True(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, new Point(0, 1))));
+            Assert.False(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, new Point(0, 1))));
+            Assert.True(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, Point.Center)));
             var fireball = Draw(v, "spell_fireball");
             Assert.True(Play(v, new PlayCardTransaction(fireball, null)));
             var camps = new List<Point>();
@@ -129,7 +130,7 @@ namespace Bravator.Tests
             Assert.True(Play(v, new PlayCampCardTransaction(barracks, new Point(0, 1))));
             Assert.Equal(new[] { new Point(0, 1) }, camps);
 
-            Assert.Contains(v.MissionDataManager.Buildings.Values, x => x.Location == new Point(0, 1) && x.BuildingModel.Type == BuildingType.Tower);
+            Assert.NotNull(Assert.Single(v.MissionDataManager.Buildings.Values.OfType<Bravator.Core.Domain.Buildings.TowerBuilding.Tower>()).Castle);
             Assert.Contains(v.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
         }
 
@@ -247,8 +248,7 @@ namespace Bravator.Tests
             Assert.Equal(World.DefaultHandSize, main.HandController.GetComponentsInChildren<SceneMain.Prefabs.HandCardPrefab>().Length);
 
             var fireball = DrawInScene("spell_fireball");
-            main.OnHandCardSelected(fireball.Id);
-            main.PlayCard(null);
+            GameRunTests.Drag(fireball.Id, new Point(0, -1));
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
 
             var gold = MissionEnvironment.GoldService.CurrentGold;
@@ -272,6 +272,23 @@ namespace Bravator.Tests
             Commands.Run("frames 60", TextWriter.Null);
             Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
             Assert.False(MissionEnvironment.IsActive);
+        }
+
+        [Fact]
+        public void TowerCardDraggedOntoTheCastleBuildsThere()
+        {
+            StartMissionScene();
+            var field = DrawInScene("tile_field");
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null), new TransactionContext(field)));
+            var tower = DrawInScene("card_tower_archer");
+
+            GameRunTests.Drag(tower.Id, new Point(0, 1));
+            Assert.Contains(tower.Id, MissionEnvironment.MissionDataManager.HandCards);
+            GameRunTests.Drag(tower.Id, Point.Center);
+
+            Assert.DoesNotContain(tower.Id, MissionEnvironment.MissionDataManager.HandCards);
+            Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
+            Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
         }
 
         [Fact]

@@ -85,18 +85,13 @@ namespace Bravator.Tests
         public void AnArcherTowerFromTheDeckDefeatsTheWavesAndWins()
         {
             var variables = StartTestMission();
-            var location = new Point(0, 1);
-            for (var i = 0; i < 20 && !(HasInHand(variables, x => x.CardData.TileModel != null) && HasInHand(variables, x => x.CardData.Code == "card_tower_archer")); i++)
+            for (var i = 0; i < 20 && !HasInHand(variables, x => x.CardData.Code == "card_tower_archer"); i++)
             {
                 ((PlayerDeckService)variables.PlayerDeckService).Redraw();
             }
 
-            var tile = HandCard(variables, x => x.CardData.TileModel != null);
-            var placed = Enum.GetValues(typeof(Rotation)).Cast<Rotation>()
-                .Any(rotation => variables.TransactionService.Process(new PlayTileCardTransaction(tile, rotation, location, null), new TransactionContext(tile)));
             var towerCard = HandCard(variables, x => x.CardData.Code == "card_tower_archer");
-            Assert.True(placed);
-            Assert.True(variables.TransactionService.Process(new PlaySpawnBuildingCardTransaction(towerCard, null, location), new TransactionContext(towerCard)));
+            Assert.True(variables.TransactionService.Process(new PlaySpawnBuildingCardTransaction(towerCard, null, Point.Center), new TransactionContext(towerCard)));
             var defeated = 0;
             variables.MissionMessenger.OnWaveDefeated += (sender, args) => defeated++;
 

@@ -15,6 +15,7 @@ namespace Bravator.Core.Extensions
                 case CardType.TowerCardMelee:
                 case CardType.TowerCardRanged:
                 case CardType.RiverTower:
+                case CardType.EntityToSpawn:
                     return CardSuperType.Tile;
                 case CardType.Adviser:
                     return CardSuperType.Adviser;

@@ -91,7 +91,7 @@ namespace Bravator.Core.GameData
             PlayerKeys = DataDictionary<string, PlayerKeyModel>.Create(data.PlayerKeys, x => x.Code);
             Cards = DataDictionary<string, CardModel>.Create(data.Cards, x => x.Code);
             Tiles = DataDictionary<string, TileModel>.Create(data.Tiles, x => x.Code);
-            Buildings = DataDictionary<string, BuildingModel>.Create(data.Buildings.Concat<BuildingModel>(data.Vaults ?? new List<VaultModel>()), x => x.Code);
+            Buildings = DataDictionary<string, BuildingModel>.Create(data.Buildings.Concat<BuildingModel>(data.Vaults ?? new List<VaultModel>()).Concat(data.Towers ?? new List<TowerModel>()), x => x.Code);
             Obstacles = DataDictionary<string, ObstacleModel>.Create(data.Obstacles, x => x.Code);
             AntiDecorationFields = DataDictionary<string, AntiDecorationFieldModel>.Create(data.AntiDecorationFields, x => x.Code);
             Towers = DataDictionary<string, TowerModel>.Create(data.Towers, x => x.Code);

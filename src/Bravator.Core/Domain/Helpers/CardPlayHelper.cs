@@ -70,6 +70,14 @@ namespace Bravator.Core.Domain.Helpers
             var tileModel = cardData.TileModel;
             if (tileModel == null)
             {
+                if (cardData.SpawnObjectBuildingModel is TowerModel)
+                {
+                    result.UnionWith(missionDataManager.CastleParts.Values.Select(x => x.Location));
+                }
+                else if (cardData.SpawnObjectBuildingModel != null)
+                {
+                    result.UnionWith(missionDataManager.Tiles.Where(x => !x.Value.IsNeutral).Select(x => x.Key));
+                }
                 return result;
             }
             foreach (var location in missionDataManager.AvailableLocations)

@@ -1,4 +1,5 @@
 using Bravator.Core.Common;
+using Bravator.Core.Domain.Helpers;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.LocalizationData;
 
@@ -20,7 +21,7 @@ namespace Bravator.Core.Domain.Transactions.Cards
         public bool Process(TransactionService service, TransactionContext context)
         {
             var buildingModel = MissionCard?.CardData.SpawnObjectBuildingModel;
-            if (buildingModel == null || !service.MissionDataManager.Tiles.TryGetValue(Location, out var tile) || tile.IsNeutral)
+            if (buildingModel == null || !CardPlayHelper.GetSuitableLocations(MissionCard.CardData, service.MissionDataManager, null).Contains(Location))
             {
                 context.Fail(LocalizationDataManager.TryTranslate("CardPlayError_NoPlace"));
                 return false;
