@@ -11,6 +11,7 @@ using Object = UnityEngine.Object;
 namespace Host
 {
     // The host's commands, one a line: frames N, call Type.Method [args], key KeyCode, click X Y, gui Text, show, quit.
+    // `call Type[Shown].Method` calls it on the active Type whose objects show that text or image (one hand card of several).
     // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows.
     public static class Commands
     {
@@ -132,12 +133,18 @@ namespace Host
             UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target, data, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
         }
 
-        public static Component FindActive(string typeName)
+        public static Component FindActive(string typeName, string shown = null)
         {
             return EngineLoop.AllObjects()
                 .Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.GetComponents<Component>())
-                .FirstOrDefault(c => Named(c.GetType(), typeName) && (!(c is Behaviour b) || b.enabled));
+                .FirstOrDefault(c => Named(c.GetType(), typeName) && (!(c is Behaviour b) || b.enabled) && (shown == null || Shows(c.gameObject, shown)));
+        }
+
+        private static bool Shows(GameObject go, string shown)
+        {
+            return go.GetComponents<Component>().Any(c => Read(c, "text") as string == shown || (Read(c, "sprite") as Sprite)?.name == shown)
+                || go.transform.Cast<Transform>().Any(child => Shows(child.gameObject, shown));
         }
 
         private static bool Named(Type type, string name)
@@ -157,10 +164,12 @@ namespace Host
             var dot = target.LastIndexOf('.');
             var typeName = target.Substring(0, dot);
             var methodName = target.Substring(dot + 1);
-            var component = FindActive(typeName);
+            var shown = typeName.EndsWith("]") ? typeName.Substring(typeName.IndexOf('[') + 1).TrimEnd(']') : null;
+            typeName = shown != null ? typeName.Substring(0, typeName.IndexOf('[')) : typeName;
+            var component = FindActive(typeName, shown);
             if (component == null)
             {
-                Debug.LogError("call: no active component " + typeName);
+                Debug.LogError("call: no active component " + target);
                 return null;
             }
             var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)

@@ -16,12 +16,13 @@ namespace Host
     // - Along one path each type is made once; a field whose type is already on the path stays null, so filling ends.
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
-    //   encyclopedia pages, the map's corruption bar) stay in the scene.
+    //   encyclopedia pages, the map's corruption bar, a hand card's own card view) stay in the scene.
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
     //   element (or as many as Counts gives: the map's grid of node slots, a tile border sprite a direction); an empty list
     //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
     //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
     //   type deriving from it, named after it.
+    // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A RectTransform field named after its type (RectTransform, _rectTransform) is its holder's own.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
     //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
@@ -103,7 +104,7 @@ namespace Host
         private static readonly string[] InScene =
         {
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
-            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab",
+            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "HandCardPrefab.CardPrefab",
         };
 
         private static readonly string[] Templates =
@@ -332,7 +333,8 @@ namespace Host
                             {
                                 parent = NewObject(field.Name + "Box", parent, false, roots);
                             }
-                            var made = Make(fieldType, field.Name, parent, field.Name, path, roots);
+                            var qualified = type.Name + "." + field.Name;
+                            var made = Make(fieldType, field.Name, parent, InScene.Contains(qualified) ? qualified : field.Name, path, roots);
                             field.SetValue(holder, made);
                             if (window && PanelFields.Contains(field.Name) && made is GameObject panel && !atRoot)
                             {
@@ -388,6 +390,10 @@ namespace Host
                             items.Add(item);
                         }
                         field.SetValue(holder, NewList(fieldType, itemType, items));
+                    }
+                    else if (value == null && fieldType == typeof(Gradient))
+                    {
+                        field.SetValue(holder, Activator.CreateInstance(fieldType));
                     }
                     else if (GameSerializable(fieldType, path))
                     {
