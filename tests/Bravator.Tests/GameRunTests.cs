@@ -128,8 +128,24 @@ namespace Bravator.Tests
             Assert.True(Data.Tiles.ContainsKey(place));
             Assert.DoesNotContain(tile, Data.HandCards);
 
+            // Redrawn with Q until both are dealt, the archer tower is dragged onto the castle (J31) and the fireball cast (J30).
+            for (var i = 0; i < 30 && !(Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code == "card_tower_archer")
+                && Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code == "spell_fireball")); i++)
+            {
+                Run("key Q", "frames 2");
+            }
+            Drag(HandCard(x => x == "card_tower_archer"), Point.Center);
+            Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
+            Drag(HandCard(x => x == "spell_fireball"), Point.Center);
+            Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
+
             // At triple speed the two waves of the first mission come (J45).
-            var waves = Run("key Alpha3", "frames 540");
+            Run("key Alpha3");
+            for (var i = 0; i < 60 && MissionEnvironment.WaveService.SpawnedWaves.Count < 2; i++)
+            {
+                Run("frames 60");
+            }
+            var waves = Run("frames 1");
             Assert.Equal(2, MissionEnvironment.WaveService.SpawnedWaves.Count);
             Assert.Contains("DefaultBravatorPrefab2D(Clone)", waves);
 

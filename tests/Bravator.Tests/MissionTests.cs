@@ -248,7 +248,8 @@ namespace Bravator.Tests
             Assert.Equal(World.DefaultHandSize, main.HandController.GetComponentsInChildren<SceneMain.Prefabs.HandCardPrefab>().Length);
 
             var fireball = DrawInScene("spell_fireball");
-            GameRunTests.Drag(fireball.Id, new Point(0, -1));
+            main.OnHandCardSelected(fireball.Id);
+            main.PlayCard(null);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
 
             var gold = MissionEnvironment.GoldService.CurrentGold;
