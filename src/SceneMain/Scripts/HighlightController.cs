@@ -115,7 +115,7 @@ namespace SceneMain
                     HighlightOutlineCastle(castle, OutlineChannels.Green, false);
                 }
             }
-            else if (card.CardType == CardType.EntityToSpawn)
+            else if (card.CardType == CardType.EntityToSpawn || card.CardType == CardType.Creature)
             {
                 HighlightOnSpawnCardSelected(card.CardSpawnTargets.ToList());
             }
