@@ -276,7 +276,7 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void TowerCardDraggedOntoTheCastleBuildsThere()
+        public void TowerCardGoesOntoTheCastleAndCampCardOntoATile()
         {
             StartMissionScene();
             var field = DrawInScene("tile_field");
@@ -290,6 +290,11 @@ namespace Bravator.Tests
             Assert.DoesNotContain(tower.Id, MissionEnvironment.MissionDataManager.HandCards);
             Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
+
+            var camps = new List<Point>();
+            MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp.Location);
+            GameRunTests.Drag(DrawInScene("card_barracks").Id, new Point(0, 1));
+            Assert.Equal(new[] { new Point(0, 1) }, camps);
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace Bravator.Core.Extensions
                 case CardType.TowerCardRanged:
                 case CardType.RiverTower:
                 case CardType.EntityToSpawn:
+                case CardType.Creature:
                     return CardSuperType.Tile;
                 case CardType.Adviser:
                     return CardSuperType.Adviser;

@@ -78,6 +78,10 @@ namespace Bravator.Core.Domain.Helpers
                 {
                     result.UnionWith(missionDataManager.Tiles.Where(x => !x.Value.IsNeutral).Select(x => x.Key));
                 }
+                else if (cardData.SpawnObjectCampData != null)
+                {
+                    result.UnionWith(missionDataManager.Tiles.Keys);
+                }
                 return result;
             }
             foreach (var location in missionDataManager.AvailableLocations)
