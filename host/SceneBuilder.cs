@@ -393,7 +393,7 @@ namespace Host
                     }
                     else if (value == null && fieldType == typeof(Gradient))
                     {
-                        field.SetValue(holder, Activator.CreateInstance(fieldType));
+                        field.SetValue(holder, new Gradient());
                     }
                     else if (GameSerializable(fieldType, path))
                     {

@@ -168,10 +168,6 @@ namespace Bravator.Core.Domain.Services
             model ??= _gameDataManager.Buildings.TryGetItem(tileBuilding.BuildingCode ?? string.Empty, out var buildingModel)
                 ? buildingModel
                 : null;
-            if (model == null && tileBuilding.BuildingCode != null && _gameDataManager.Towers.TryGetItem(tileBuilding.BuildingCode, out var towerModel))
-            {
-                model = towerModel;
-            }
             if (model == null)
             {
                 return null;
