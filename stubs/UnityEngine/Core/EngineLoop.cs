@@ -13,6 +13,7 @@ namespace UnityEngine
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+        private static readonly List<MonoBehaviour> _unstarted = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Invocation> _invokes = new List<Invocation>();
         private static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -20,6 +21,8 @@ namespace UnityEngine
         private static string _pendingScene;
         private static GameObject _mouseOver;
         private static readonly List<Component> _tracked = new List<Component>();
+        private static List<GameObject> _roots;
+        private static Dictionary<GameObject, int> _rootIndex;
 
         public static Action<string> SceneLoader { get; set; }
 
@@ -28,9 +31,33 @@ namespace UnityEngine
             get { return _pendingScene; }
         }
 
+        // The roots in registration order, kept until an object is added, moved in the hierarchy or destroyed.
         public static IEnumerable<GameObject> Roots()
         {
-            return _objects.Where(g => !g.Destroyed && g.transform.parent == null).ToList();
+            return RootList();
+        }
+
+        private static List<GameObject> RootList()
+        {
+            if (_roots == null)
+            {
+                _roots = _objects.Where(g => !g.Destroyed && g.transform.parent == null).ToList();
+                _rootIndex = new Dictionary<GameObject, int>(ReferenceEqualityComparer.Instance);
+                for (var i = 0; i < _roots.Count; i++)
+                {
+                    _rootIndex[_roots[i]] = i;
+                }
+            }
+            return _roots;
+        }
+
+        // Raised on every change of a parent, an active flag or a destroyed object: cached roots and activeInHierarchy are renewed.
+        internal static int HierarchyVersion { get; private set; }
+
+        internal static void HierarchyChanged()
+        {
+            _roots = null;
+            HierarchyVersion++;
         }
 
         public static IEnumerable<GameObject> AllObjects()
@@ -49,7 +76,9 @@ namespace UnityEngine
                 }
             }
             _objects.Clear();
+            HierarchyChanged();
             _behaviours.Clear();
+            _unstarted.Clear();
             _coroutines.Clear();
             _invokes.Clear();
             _destroyQueue.Clear();
@@ -130,16 +159,19 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             _objects.Add(go);
+            HierarchyChanged();
         }
 
         internal static int RootIndex(GameObject go)
         {
-            return Roots().ToList().IndexOf(go);
+            RootList();
+            return _rootIndex.TryGetValue(go, out var index) ? index : -1;
         }
 
         internal static void SetRootIndex(GameObject go, int index)
         {
             _objects.Remove(go);
+            HierarchyChanged();
             var roots = Roots().ToList();
             if (index >= roots.Count)
             {
@@ -149,6 +181,7 @@ namespace UnityEngine
             {
                 _objects.Insert(_objects.IndexOf(roots[Math.Max(index, 0)]), go);
             }
+            HierarchyChanged();
         }
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
@@ -257,11 +290,12 @@ namespace UnityEngine
 
         private static void RunStarts()
         {
-            foreach (var b in _behaviours.ToList())
+            foreach (var b in _unstarted.ToList())
             {
                 if (!b.Started && b.Awoken && b.isActiveAndEnabled)
                 {
                     b.Started = true;
+                    _unstarted.Remove(b);
                     Send(b, "Start");
                 }
             }
@@ -274,6 +308,7 @@ namespace UnityEngine
                 return;
             }
             _behaviours.Add(mb);
+            _unstarted.Add(mb);
             if (mb.gameObject.activeInHierarchy)
             {
                 Wake(mb);
@@ -283,6 +318,7 @@ namespace UnityEngine
         internal static void RegisterClone(MonoBehaviour mb)
         {
             _behaviours.Add(mb);
+            _unstarted.Add(mb);
         }
 
         private static void Wake(MonoBehaviour mb)
@@ -526,6 +562,7 @@ namespace UnityEngine
                         Forget(c);
                     }
                 }
+                HierarchyChanged();
                 return;
             }
             if (obj is Transform)
@@ -561,6 +598,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 _behaviours.Remove(mb);
+                _unstarted.Remove(mb);
                 StopCoroutines(mb, x => true);
                 CancelInvoke(mb, null);
             }

@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool KeepOnLoad;
         private bool _activeSelf = true;
         private Transform _transform;
+        private int _activeVersion = -1;
+        private bool _activeInHierarchy;
 
         public GameObject() : this("New Game Object")
         {
@@ -82,8 +84,13 @@ namespace UnityEngine
         {
             get
             {
-                var parent = _transform.parent;
-                return _activeSelf && !Destroyed && (parent == null ? !IsAsset : parent.gameObject.activeInHierarchy);
+                if (_activeVersion != EngineLoop.HierarchyVersion)
+                {
+                    var parent = _transform.parent;
+                    _activeInHierarchy = _activeSelf && !Destroyed && (parent == null ? !IsAsset : parent.gameObject.activeInHierarchy);
+                    _activeVersion = EngineLoop.HierarchyVersion;
+                }
+                return _activeInHierarchy;
             }
         }
 
@@ -95,6 +102,7 @@ namespace UnityEngine
             }
             var before = activeInHierarchy;
             _activeSelf = value;
+            EngineLoop.HierarchyChanged();
             if (before != activeInHierarchy)
             {
                 EngineLoop.ActivationChanged(this, !before);
@@ -104,6 +112,7 @@ namespace UnityEngine
         internal void SetActiveQuiet(bool value)
         {
             _activeSelf = value;
+            EngineLoop.HierarchyChanged();
         }
 
         internal void Attach(Component component)
@@ -175,9 +184,9 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (var c in Alive())
+            foreach (var c in Components)
             {
-                if (c is T t)
+                if (!c.Destroyed && c is T t)
                 {
                     return t;
                 }
@@ -187,7 +196,14 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
-            return Alive().FirstOrDefault(type.IsInstanceOfType);
+            foreach (var c in Components)
+            {
+                if (!c.Destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
         }
 
         public bool TryGetComponent<T>(out T component)
@@ -217,17 +233,6 @@ namespace UnityEngine
             }
         }
 
-        private IEnumerable<GameObject> SelfAndAncestors(bool includeInactive)
-        {
-            for (var t = _transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    yield return t.gameObject;
-                }
-            }
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -240,12 +245,41 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
-            return GetComponentsInParent<T>(includeInactive).FirstOrDefault();
+            for (var t = _transform; t != null; t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (var c in t.gameObject.Components)
+                {
+                    if (!c.Destroyed && c is T found)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return default;
         }
 
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
-            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive()).OfType<T>().ToArray();
+            var found = new List<T>();
+            for (var t = _transform; t != null; t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (var c in t.gameObject.Components)
+                {
+                    if (!c.Destroyed && c is T item)
+                    {
+                        found.Add(item);
+                    }
+                }
+            }
+            return found.ToArray();
         }
 
         public void SendMessage(string methodName, SendMessageOptions options)

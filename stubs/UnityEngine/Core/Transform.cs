@@ -28,6 +28,7 @@ namespace UnityEngine
         {
             _parent = parent;
             parent.Children.Add(this);
+            EngineLoop.HierarchyChanged();
         }
 
         internal void CopyFrom(Transform other)
@@ -43,6 +44,7 @@ namespace UnityEngine
             {
                 child._parent = this;
             }
+            EngineLoop.HierarchyChanged();
         }
 
         public Transform parent
@@ -166,6 +168,7 @@ namespace UnityEngine
             _parent?.Children.Remove(this);
             _parent = parent;
             _parent?.Children.Add(this);
+            EngineLoop.HierarchyChanged();
             if (worldPositionStays)
             {
                 position = pos;
