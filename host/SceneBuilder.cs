@@ -23,7 +23,8 @@ namespace Host
     //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
     //   type deriving from it, named after it.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
-    // - A RectTransform field named after its type (RectTransform, _rectTransform) is its holder's own.
+    // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own) named after its type
+    //   (RectTransform, _rectTransform, Rigidbody) is its holder's own, as in a prefab: a unit's body moves the unit.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
     //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
     // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
@@ -112,6 +113,8 @@ namespace Host
             "worldTextWithIcon", "screenTextWithIcon", "_runeIndicator", "_questStateWatcher", "_questProgressBarWatcher",
             "WaveSpawnedIndicator", "WavePreparingScreenIndicator", "WaveIndicatorItem", "GridPoint",
         };
+
+        private static readonly Type[] Own = { typeof(RectTransform), typeof(Rigidbody), typeof(CanvasGroup) };
 
         private static readonly string[] PanelFields = { "_window", "_container" };
 
@@ -321,9 +324,9 @@ namespace Host
                     var value = field.GetValue(holder);
                     var parent = atRoot ? null : holderObject;
                     var fieldType = field.FieldType;
-                    if (fieldType == typeof(RectTransform) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals("RectTransform", StringComparison.OrdinalIgnoreCase))
+                    if (Own.Contains(fieldType) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase))
                     {
-                        field.SetValue(holder, holderObject.AddComponent<RectTransform>());
+                        field.SetValue(holder, holderObject.GetComponent(fieldType) ?? holderObject.AddComponent(fieldType));
                     }
                     else if (typeof(Object).IsAssignableFrom(fieldType))
                     {
