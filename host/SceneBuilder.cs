@@ -25,6 +25,8 @@ namespace Host
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own) named after its type
     //   (RectTransform, _rectTransform, Rigidbody) is its holder's own, as in a prefab: a unit's body moves the unit.
+    // - A text the host makes (Text, TMP_Text) is one unit square: the code sizes texts by their scale (a wave timer's text
+    //   is 24 to 36 times its size, UiSettings), so the engine's default of 100 would cover the screen and take every click.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
     //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
     // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
@@ -483,6 +485,10 @@ namespace Host
                     go.AddComponent<UnityEngine.UI.Image>();
                 }
                 var component = inAsset ? go.AddComponent(type) : AddComponent(go, type);
+                if (component is UnityEngine.UI.Text || component is TMPro.TMP_Text)
+                {
+                    ((RectTransform)go.transform).sizeDelta = Vector2.one;
+                }
                 Fill(component, go, new HashSet<Type>(path) { type }, roots, false);
                 if (!inAsset && holder != null && StartsHidden(type))
                 {
