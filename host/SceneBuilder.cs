@@ -16,7 +16,7 @@ namespace Host
     // - Along one path each type is made once; a field whose type is already on the path stays null, so filling ends.
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
-    //   encyclopedia pages, the map's corruption bar, a hand card's own card view) stay in the scene.
+    //   encyclopedia pages and the story's two pages, the map's corruption bar, a hand card's own card view) stay in the scene.
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
     //   element (or as many as Counts gives: the map's grid of node slots, a tile border sprite a direction); an empty list
     //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
@@ -108,6 +108,7 @@ namespace Host
         {
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
             "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "HandCardPrefab.CardPrefab",
+            "StoryPagesPrefab._leftStoryPagePrefab", "StoryPagesPrefab._rightStoryPagePrefab",
         };
 
         private static readonly string[] Templates =
