@@ -48,10 +48,15 @@ namespace Bravator.Core.Domain.Helpers
 
         public static bool SidesMatch(TileModel tileModel, Rotation rotation, Point location, IMissionDataManager missionDataManager)
         {
+            return SidesMatch(tileModel, rotation, location, missionDataManager.Tiles);
+        }
+
+        public static bool SidesMatch(TileModel tileModel, Rotation rotation, Point location, IDictionary<Point, Tile> tiles)
+        {
             var sides = tileModel.Sides ?? new GroundType[0];
             foreach (var direction in SideDirections)
             {
-                if (!missionDataManager.Tiles.TryGetValue(location.GetNeighbour(direction), out var neighbour) || neighbour.Sides == null)
+                if (!tiles.TryGetValue(location.GetNeighbour(direction), out var neighbour) || neighbour.Sides == null)
                 {
                     continue;
                 }

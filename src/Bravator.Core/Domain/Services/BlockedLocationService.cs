@@ -1,14 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Environments;
+using Bravator.Core.Domain.Helpers;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
+using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
 
 namespace Bravator.Core.Domain.Services
 {
+    // A free location beside the land is blocked when no tile of the game's tile cards fits the sides around it.
     public class BlockedLocationService
     {
         private readonly IMissionDataManager _missionDataManager;
@@ -22,20 +26,22 @@ namespace Bravator.Core.Domain.Services
 
         public HashSet<Point> BlockedLocations { get; } = new HashSet<Point>();
 
+        // The free neighbours that the draft tile, at this location and rotation, would leave without a fitting tile.
         public List<Point> GetPotentiallyBlockedLocations(TileModel tileModel, Rotation rotation, Point location, MissionCard missionCard)
         {
-            var settled = new HashSet<Point>(_missionDataManager.Tiles.Keys) { location };
+            var draft = new Tile(location);
+            draft.Settle(tileModel, rotation);
+            var tiles = new Dictionary<Point, Tile>(_missionDataManager.Tiles) { [location] = draft };
             return location.GetNeighboursHashSet()
-                .Where(x => IsFree(x, settled) && !BlockedLocations.Contains(x) && IsEnclosed(x, settled))
+                .Where(x => IsFree(x, tiles) && !BlockedLocations.Contains(x) && !CanBeFilled(x, tiles))
                 .ToList();
         }
 
         public void UpdateBlockedLocations()
         {
-            var settled = new HashSet<Point>(_missionDataManager.Tiles.Keys);
             foreach (var location in _missionDataManager.AvailableLocations.ToArray())
             {
-                if (IsEnclosed(location, settled) && BlockedLocations.Add(location))
+                if (!CanBeFilled(location, _missionDataManager.Tiles) && BlockedLocations.Add(location))
                 {
                     _missionDataManager.AvailableLocations.Remove(location);
                     _messenger.Send<IOnMissionLocationBlockedConsumer>(x => x.OnLocationBlocked(location));
@@ -43,14 +49,16 @@ namespace Bravator.Core.Domain.Services
             }
         }
 
-        private bool IsFree(Point location, HashSet<Point> settled)
+        private static bool CanBeFilled(Point location, IDictionary<Point, Tile> tiles)
         {
-            return IsInsideMap(location) && !settled.Contains(location);
+            var tileModels = GameDataManager.Instance.Cards.Values.Select(x => x.TileModel).Where(x => x != null).Distinct();
+            return tileModels.Any(model => Enum.GetValues(typeof(Rotation)).Cast<Rotation>()
+                .Any(rotation => CardPlayHelper.SidesMatch(model, rotation, location, tiles)));
         }
 
-        private bool IsEnclosed(Point location, HashSet<Point> settled)
+        private bool IsFree(Point location, IDictionary<Point, Tile> tiles)
         {
-            return location.GetNeighboursHashSet().All(x => !IsInsideMap(x) || settled.Contains(x));
+            return IsInsideMap(location) && !tiles.ContainsKey(location);
         }
 
         private bool IsInsideMap(Point location)
