@@ -23,9 +23,9 @@ namespace Bravator.Core.Domain.Pathfinding
                 return false;
             }
 
-            if (!_fields.TryGetValue(target, out field))
+            if (!_fields.TryGetValue(target, out field) || field.Mode != mode)
             {
-                field = new CellFlowField(_costField, target);
+                field = new CellFlowField(_costField, target, mode);
                 _fields[target] = field;
             }
 
@@ -54,7 +54,7 @@ namespace Bravator.Core.Domain.Pathfinding
         {
             if (!_fields.TryGetValue(target, out var field) && _costField.IsPassable(target))
             {
-                field = new CellFlowField(_costField, target);
+                field = new CellFlowField(_costField, target, PathfindingMode.Full);
                 _fields[target] = field;
             }
 

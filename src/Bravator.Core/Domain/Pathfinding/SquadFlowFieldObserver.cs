@@ -27,9 +27,9 @@ namespace Bravator.Core.Domain.Pathfinding
                 return false;
             }
 
-            if (!_fields.TryGetValue(squad, out field))
+            if (!_fields.TryGetValue(squad, out field) || field.Mode != mode)
             {
-                field = new SquadFlowField(_costField, squad, location);
+                field = new SquadFlowField(_costField, squad, location, mode);
                 _fields[squad] = field;
             }
 

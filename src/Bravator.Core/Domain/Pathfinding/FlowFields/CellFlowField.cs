@@ -15,12 +15,15 @@ namespace Bravator.Core.Domain.Pathfinding.FlowFields
         private readonly CostField _costField;
         private readonly Dictionary<Point, int> _distances = new Dictionary<Point, int>();
 
-        public CellFlowField(CostField costField, Point target)
+        public CellFlowField(CostField costField, Point target, PathfindingMode mode)
         {
             _costField = costField;
             Target = target;
+            Mode = mode;
             Build();
         }
+
+        public PathfindingMode Mode { get; }
 
         public int MaxX => _costField.MaxX;
         public int MaxY => _costField.MaxY;
@@ -72,12 +75,19 @@ namespace Bravator.Core.Domain.Pathfinding.FlowFields
                 for (var i = 0; i < 4; i++)
                 {
                     var neighbour = new Point(current.X + Steps[i].X, current.Y + Steps[i].Y);
-                    if (_distances.ContainsKey(neighbour) || !_costField.IsPassable(neighbour))
+                    if (!_costField.IsPassable(neighbour))
                     {
                         continue;
                     }
 
-                    _distances[neighbour] = distance + 1;
+                    // A full path weighs each step by the cost of the location it enters, a simple one counts the steps.
+                    var next = distance + (Mode == PathfindingMode.Full ? _costField.GetCost(neighbour) : 1);
+                    if (_distances.TryGetValue(neighbour, out var known) && known <= next)
+                    {
+                        continue;
+                    }
+
+                    _distances[neighbour] = next;
                     queue.Enqueue(neighbour);
                 }
             }

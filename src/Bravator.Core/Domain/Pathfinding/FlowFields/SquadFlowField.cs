@@ -5,7 +5,7 @@ namespace Bravator.Core.Domain.Pathfinding.FlowFields
 {
     public class SquadFlowField : CellFlowField
     {
-        public SquadFlowField(CostField costField, ISquad squad, Point target) : base(costField, target)
+        public SquadFlowField(CostField costField, ISquad squad, Point target, PathfindingMode mode) : base(costField, target, mode)
         {
             Squad = squad;
         }
