@@ -102,7 +102,9 @@ namespace Host
         private static readonly string[] Switched = { "PlayerBar", "CanvasCamera" };
 
         private static readonly string[] Hidden = { "SceneTutorial.TutorialController", "SceneMain.DemoFinController", "SceneMain.OverallElementsBarController",
-            "SceneEncyclopedia.LeaderboardsPrefab" };
+            "SceneEncyclopedia.LeaderboardsPrefab", "SceneEncyclopedia.CardsPagesPrefab", "SceneEncyclopedia.CardDetailsPagesPrefab",
+            "SceneEncyclopedia.StoryPagesPrefab", "SceneEncyclopedia.StoryPartDetailsPagesPrefab", "SceneEncyclopedia.ElementsPagesPrefab",
+            "SceneEncyclopedia.CampaignResultPagesPrefab" };
 
         private static readonly string[] InScene =
         {
