@@ -23,7 +23,7 @@ namespace Bravator.Tests
         private readonly List<string> _exceptions = new List<string>();
 
         // What a new process starts without: the other tests leave the game's statics set.
-        private static void FreshProcess()
+        internal static void FreshProcess()
         {
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
             typeof(ApplicationEnvironment).GetProperty(nameof(ApplicationEnvironment.IsStarted)).SetValue(null, false);

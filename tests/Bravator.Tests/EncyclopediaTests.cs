@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Bravator.Core.Domain.Environments;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Bravator.Tests
+{
+    public class EncyclopediaTests
+    {
+        private static string Run(params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                Commands.Run(line, TextWriter.Null);
+            }
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void MenuOpensTheCardsACardStoryPartElementsAndLeaderboards()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-encyclopedia-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.DeleteAll();
+            GameRunTests.FreshProcess();
+            var exceptions = new List<string>();
+            Action<string, LogType> logged = (text, type) =>
+            {
+                if (type == LogType.Exception)
+                {
+                    exceptions.Add(text);
+                }
+            };
+            Debug.Logged += logged;
+            Program.Start(new[] { SceneBuilder.MainScene });
+
+            // A started campaign unseals its deck's cards; a finished act unseals its story part.
+            Run("frames 10", "click _skipButton", "frames 60", "key F11", "gui <<< Start Medieval Test Campaign>>>", "frames 120");
+            GlobalScope.StoryProgressService.Unseal("story_part_test_1");
+
+            var cards = Run("click _encyclopediaButton", "frames 30");
+            Assert.Contains("_neutralTypeBookmark", cards);
+            Assert.Contains("_artifactTypeBookmark", cards);
+            var card = Run("call EncyclopediaController.ChangeStateToCardDetails tile_field 0", "frames 2");
+            Assert.Contains("_cardInfoTitleText [text: \"Field\"]", card);
+
+            var story = Run("click _storyModeBookmark/Toggle", "frames 2");
+            Assert.Contains("_title [text: \"The dark keep\"]", story);
+            var part = Run("click _entryStoryPartPrefab(Clone)/_showDetailsButton", "frames 2");
+            Assert.Contains("_storyPartDetailsTitle [text: \"The first raid\"]", part);
+            Assert.Contains("_storyPartDetailsLore [text: \"They came at dusk", part);
+
+            var elements = Run("click _elementsModeBookmark/Toggle", "frames 2");
+            Assert.Contains("_attackerLevelText [text: \"Attacker level: 1\"]", elements);
+            Assert.Contains("_elementCodeText [text: \"Element aether\"]", elements);
+
+            var leaderboards = Run("click _backToMenuButton", "frames 60", "click _leaderboardsButton", "frames 30");
+            Assert.Contains("_rightTitle [text: \"Global\"]", leaderboards);
+            Assert.Contains("_loadingContainer", leaderboards);
+            Debug.Logged -= logged;
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+    }
+}
