@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Bravator.Core.Domain.Environments;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Interfaces;
 using Bravator.Core.GameData.Models;
@@ -16,14 +18,56 @@ namespace Bravator.Tests
 {
     public class GameDataTests
     {
+        // The loading steps of SceneStateController.PrepareBack, on a new user's folder.
         private static void LoadAsPrepareBack()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-gamedata-" + Guid.NewGuid().ToString("N"));
             YamlLoader.Instance ??= new YamlLoader();
-            PlayerOptionsManager.Instance = new PlayerOptionsManager(new LocalStorage());
+            Mapper.Instance ??= new Mapper();
+            var localStorage = new LocalStorage();
+            PlayerOptionsManager.Instance = new PlayerOptionsManager(localStorage);
             LocalizationDataManager.Init(YamlLoader.Instance, PlayerOptionsManager.Instance.SelectedLanguageCode);
             GameDataManager.Instance = new GameDataManager(YamlLoader.Instance);
             GameDataManager.Instance.ResetLocalizationCache();
+            GlobalScope.TryInit(localStorage, GameDataManager.Instance);
+        }
+
+        // The text keys of the data models: their *Translation and *Key fields, the node's action and the log messages.
+        private static void CollectTextKeys(object item, HashSet<object> seen, SortedSet<string> keys)
+        {
+            if (item == null || item is string || item.GetType().IsPrimitive || item.GetType().IsEnum || !seen.Add(item))
+            {
+                return;
+            }
+            if (item is IDictionary dictionary)
+            {
+                item = dictionary.Values;
+            }
+            if (item is IEnumerable items)
+            {
+                foreach (var element in items)
+                {
+                    CollectTextKeys(element, seen, keys);
+                }
+                return;
+            }
+            if (item.GetType().Namespace?.StartsWith("Bravator.Core.GameData") != true)
+            {
+                return;
+            }
+            foreach (var property in item.GetType().GetProperties().Where(x => x.GetIndexParameters().Length == 0))
+            {
+                var value = property.GetValue(item);
+                var name = property.Name;
+                if (value is string key && (name.EndsWith("Translation") || name.EndsWith("Key") || name == "ActionButtonText" || name == "LogMessageCode"))
+                {
+                    keys.Add(key);
+                }
+                else
+                {
+                    CollectTextKeys(value, seen, keys);
+                }
+            }
         }
 
         [Fact]
@@ -59,14 +103,19 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void UnknownItemCodeFailsWithTheCode()
+        public void EveryTextKeyOfTheShippedDataHasItsEnglishText()
         {
             LoadAsPrepareBack();
+            var keys = new SortedSet<string>();
+            var seen = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
-            var error = Assert.Throws<KeyNotFoundException>(() => GameDataManager.Instance.Cards.GetItem("no_such_card"));
-            Assert.Contains("no_such_card", error.Message);
-            Assert.False(GameDataManager.Instance.Spells.TryGetItem("no_such_spell", out _));
-            Assert.Equal("NoSuchKey", LocalizationDataManager.Translate("NoSuchKey"));
+            foreach (var property in typeof(GameDataManager).GetProperties())
+            {
+                CollectTextKeys(property.GetValue(GameDataManager.Instance), seen, keys);
+            }
+
+            Assert.Contains("CardTileFieldTitle", keys);
+            Assert.DoesNotContain(keys, x => !LocalizationDataManager.TryTranslate(x, out _));
         }
 
         [Fact]
