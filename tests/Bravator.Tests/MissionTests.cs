@@ -360,6 +360,39 @@ namespace Bravator.Tests
             Assert.Contains("death", prefab.Image.sprite.name);
         }
 
+        [Fact]
+        public void ADraftTileShowsTheLocationsItsSidesLeaveWithoutAFittingTile()
+        {
+            var v = StartMission();
+            var road = Draw(v, "tile_road");
+            Assert.True(Play(v, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
+            var model = GameDataManager.Instance.Tiles.GetItem("tile_road");
+
+            // Turned across, the draft's road meets the road below (1, 1) in a corner, which no tile card of the data has.
+            var across = v.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation90, new Point(0, 1), road);
+            var along = v.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation0, new Point(0, 1), road);
+
+            Assert.Equal(new Point(1, 1), Assert.Single(across));
+            Assert.Empty(along);
+            Assert.Empty(v.BlockedLocationService.BlockedLocations);
+        }
+
+        [Fact]
+        public void AFullFlowFieldGoesAroundCostlyGroundThatASimpleOneCrosses()
+        {
+            var costField = new Bravator.Core.Domain.Pathfinding.CostField(new[] { new Point(2, 0) });
+            costField.Costs[Cell.CellsPerTileSide + costField.MaxX, costField.MaxY].ApproachingBravatorCost = 50;
+            var observer = new Bravator.Core.Domain.Pathfinding.CellFlowFieldObserver(costField);
+
+            Assert.True(observer.TrySubscribe(new Point(2, 0), out var full, Bravator.Core.Domain.Pathfinding.PathfindingMode.Full));
+            Assert.True(full.TryGetNextLocation(Point.Center, out var fullStep));
+            Assert.True(observer.TrySubscribe(new Point(2, 0), out var simple, Bravator.Core.Domain.Pathfinding.PathfindingMode.Simple));
+            Assert.True(simple.TryGetNextLocation(Point.Center, out var simpleStep));
+
+            Assert.Equal(new Point(1, 1), fullStep);
+            Assert.Equal(new Point(1, 0), simpleStep);
+        }
+
         private sealed class TileConsumer : IConsumer<TileAddedEventArgs, MissionEvent>
         {
             private readonly List<Tile> _tiles;
