@@ -30,6 +30,7 @@ namespace Bravator.Tests
             typeof(SceneMain.SceneStateController).GetField("_localStorage", flags).SetValue(null, null);
             typeof(SceneMain.SceneStateController).GetField("_startScene", flags).SetValue(null, Enums.SceneState.Logo);
             typeof(SceneLobby.MenuController).GetField("_patchNotesWindowAppeared", flags).SetValue(null, false);
+            typeof(ShowPlayerData).GetField("_isActive", flags).SetValue(null, false);
             MissionScope.End();
             CampaignScope.End();
             GameDataManager.Instance = null;
