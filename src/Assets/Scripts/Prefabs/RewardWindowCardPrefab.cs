@@ -92,7 +92,9 @@ namespace SceneMain.Prefabs {
                 case RewardTypeCode.Card:
                 case RewardTypeCode.RevealMap:
                 case RewardTypeCode.BuyHero:
-                case RewardTypeCode.CampaignCard: {
+                case RewardTypeCode.CampaignCard:
+                case RewardTypeCode.RemoveCard:
+                case RewardTypeCode.SelectCardOpportunity: {
                     _button.onClick.AddListener(() => ShowReward(reward, parentWindow, rewardButtons));
                     break;
                 }
