@@ -13,7 +13,7 @@ using Utils;
 
 namespace SceneMain.Prefabs.Ui
 {
-    public class SelectEnchantPrefab : EntityPrefab, ILocalSelectable<int>, ITooltipVictim
+    public class SelectEnchantPrefab : EntityPrefab, ILocalSelectable<int>, ITooltipVictim, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
     {
         private const int TooltipOffsetY = -40;
 
