@@ -655,6 +655,7 @@ namespace Bravator.Core.Domain.Services
             }
 
             Campaign.Rewards.Add(answer.Reward);
+            Campaign.CurrentQuestion = null;
             Save();
         }
 
