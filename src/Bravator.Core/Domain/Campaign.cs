@@ -78,14 +78,14 @@ namespace Bravator.Core.Domain
 
         private bool IsReachable(ActNode node)
         {
-            if (node.State == ActNodeState.Available || node.State == ActNodeState.Current)
+            if (node.State == ActNodeState.Available || node.State == ActNodeState.Current || node.State == ActNodeState.Completable)
             {
                 return true;
             }
 
             return node.State == ActNodeState.Locked
                    && node.ActCode >= ActiveActIndex
-                   && !Acts[node.ActCode].Nodes[node.StageIndex].Any(x => x.State == ActNodeState.Complete || x.State == ActNodeState.Current);
+                   && !Acts[node.ActCode].Nodes[node.StageIndex].Any(x => x.State != ActNodeState.Locked && x.State != ActNodeState.Available);
         }
 
         public string[] GetAllNodeBravatorCards(ActNode node)

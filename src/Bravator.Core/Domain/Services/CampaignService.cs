@@ -204,7 +204,7 @@ namespace Bravator.Core.Domain.Services
             }
 
             campaign.ActiveNode = node;
-            node.State = ActNodeState.Current;
+            node.State = node.Type == ActNodeType.Battle ? ActNodeState.Current : ActNodeState.Completable;
             if (node.Type == ActNodeType.Shop || node.Type == ActNodeType.Unlockable)
             {
                 CompleteNode(node);
@@ -668,7 +668,7 @@ namespace Bravator.Core.Domain.Services
         private bool EnchantNodeCard(Guid campaignCardId, EnchantCode enchantCode)
         {
             var node = Campaign?.ActiveNode;
-            if (node == null || node.Type != ActNodeType.Enchant || node.State != ActNodeState.Current
+            if (node == null || node.Type != ActNodeType.Enchant || node.State != ActNodeState.Completable
                 || !EnchantCard(campaignCardId, enchantCode))
             {
                 return false;
@@ -680,7 +680,7 @@ namespace Bravator.Core.Domain.Services
 
         private void OnNodeActionDone(ActNode node)
         {
-            if (Campaign == null || node.State != ActNodeState.Current)
+            if (Campaign == null || node.State != ActNodeState.Completable)
             {
                 return;
             }
