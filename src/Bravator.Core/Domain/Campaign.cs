@@ -39,6 +39,7 @@ namespace Bravator.Core.Domain
         public CampaignStatistic Statistic { get; internal set; } = new CampaignStatistic();
         public HashSet<string> UnsealedCards { get; } = new HashSet<string>();
         public int StartExp { get; internal set; }
+        internal int RewardOffersCount { get; set; }
 
         internal Action<QuestionModel> PostQuestionAdder { get; set; }
         internal IDictionary<string, ArtifactModel> ArtifactModels { get; set; }
@@ -97,6 +98,8 @@ namespace Bravator.Core.Domain
 
             return Cards.Values.Where(x => x.CardData.IsBravatorCard).Select(x => x.CardCode).ToArray();
         }
+
+        internal int NextRewardSeed() => Seed + RewardOffersCount++;
 
         public void TryAddPostQuestionDebug(QuestionModel question)
         {

@@ -56,7 +56,7 @@ namespace Bravator.Core.Domain
             OfferedCards = offeredCards ?? (RewardHelper.SelectsDeckCard(model.RewardTypeCode)
                 ? new string[0]
                 : RewardHelper.GetOfferedCards(model, campaignService?.Campaign?.FractionCode, gameDataManager,
-                    (campaignService?.Campaign?.Seed ?? 0) + (model.Code ?? string.Empty).Length));
+                    campaignService?.Campaign?.NextRewardSeed() ?? 0));
         }
 
         public void PreSelectCard(string cardCode, Guid? campaignCardId = null)

@@ -16,6 +16,7 @@ namespace Bravator.Core.Domain.Saves
         public int CrownsCount { get; set; }
         public int CorruptionValue { get; set; }
         public int StartExp { get; set; }
+        public int RewardOffersCount { get; set; }
         public List<NodeSaveModel> Nodes { get; set; } = new List<NodeSaveModel>();
         public List<CampaignCardSaveModel> Cards { get; set; } = new List<CampaignCardSaveModel>();
         public List<RewardStateSaveModel> Rewards { get; set; } = new List<RewardStateSaveModel>();

@@ -25,6 +25,7 @@ namespace Bravator.Core.Domain.Services
                 CrownsCount = campaign.CrownsCount,
                 CorruptionValue = campaign.CorruptionValue,
                 StartExp = campaign.StartExp,
+                RewardOffersCount = campaign.RewardOffersCount,
                 Nodes = campaign.AllNodes.Select(x => new NodeSaveModel { Id = x.Id, State = x.State, IsReopened = x.IsReopened }).ToList(),
                 Cards = campaign.Cards.Values.Select(x => new CampaignCardSaveModel
                 {
@@ -79,6 +80,7 @@ namespace Bravator.Core.Domain.Services
             campaign.CrownsCount = save.CrownsCount;
             campaign.CorruptionValue = save.CorruptionValue;
             campaign.StartExp = save.StartExp;
+            campaign.RewardOffersCount = save.RewardOffersCount;
             campaign.Statistic = save.Statistic ?? new CampaignStatistic();
             campaign.Ascensions = (save.Ascensions ?? new List<string>()).ToArray();
             campaign.Artifacts.AddRange(save.Artifacts ?? new List<string>());

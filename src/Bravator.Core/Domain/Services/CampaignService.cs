@@ -465,7 +465,7 @@ namespace Bravator.Core.Domain.Services
                     }
 
                     var id = node.Id * 1000 + i;
-                    var reward = RestoreReward(new Reward(model, null, null, this, _gameDataManager, null), id);
+                    var reward = CreateNodeReward(model, node.Seed + i, id);
                     products[id] = model.RewardTypeCode == RewardTypeCode.Enchant
                         ? new EnchantUnlockableProduct(id, reward, Campaign, unlocked.Contains(id))
                         : new UnlockableProduct(id, reward, Campaign, unlocked.Contains(id));
@@ -488,7 +488,7 @@ namespace Bravator.Core.Domain.Services
                     RewardTypeCode = node.Type == ActNodeType.Upgrade ? RewardTypeCode.UpgradeCampaignCard : RewardTypeCode.Card,
                     Cards = node.Model.Cards
                 };
-                var reward = RestoreReward(new Reward(model, null, null, this, _gameDataManager, null), -(node.Id + 1));
+                var reward = CreateNodeReward(model, node.Seed, -(node.Id + 1));
                 if (node.State == ActNodeState.Complete)
                 {
                     reward.Skip();
@@ -623,8 +623,12 @@ namespace Bravator.Core.Domain.Services
             return new CampaignQuestion(model, answers, isPassed, OnQuestionFinished);
         }
 
-        private Reward RestoreReward(Reward reward, int key)
+        private Reward CreateNodeReward(RewardModel model, int seed, int key)
         {
+            var offeredCards = RewardHelper.SelectsDeckCard(model.RewardTypeCode)
+                ? null
+                : RewardHelper.GetOfferedCards(model, Campaign.FractionCode, _gameDataManager, seed);
+            var reward = new Reward(model, null, null, this, _gameDataManager, offeredCards);
             var state = _loadedSave?.NodeRewards?.FirstOrDefault(x => x.Key == key);
             if (state != null)
             {
