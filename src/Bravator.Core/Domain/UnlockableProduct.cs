@@ -14,7 +14,7 @@ namespace Bravator.Core.Domain
         public int CorruptionRequirement => Reward.Model.CorruptionRequirement;
         public bool IsLocked => _campaign.CorruptionValue < CorruptionRequirement;
         public bool IsUnlocked { get; private set; }
-        public bool IsAvailable => !IsUnlocked;
+        public bool IsAvailable => IsUnlocked;
         public bool IsFinished => Reward.IsReceived;
 
         public event EventHandler OnUnlocked;

@@ -36,14 +36,13 @@ namespace Bravator.Core.Domain.Services
         {
             var product = GetProduct(productId);
             var campaign = _campaignService.Campaign;
-            if (product == null || !product.IsAvailable || product.IsLocked || !campaign.CanPay(product.Price))
+            if (product == null || product.IsUnlocked || product.IsLocked || !campaign.CanPay(product.Price))
             {
                 return false;
             }
 
             _campaignService.PayCorruption(product.Price);
             product.Unlock();
-            product.Reward.GetReward();
             _campaignService.Save();
             return true;
         }
