@@ -35,6 +35,7 @@ namespace Bravator.Core.Domain.Messengers
 
         public void ShopOpened()
         {
+            OnInGameEventAppeared?.Invoke(this, new InGameEventAppearedEventArgs(InGameEventCode.ShopOpened, null));
         }
 
         public void CrownsCountChanged()

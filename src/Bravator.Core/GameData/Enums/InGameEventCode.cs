@@ -8,6 +8,7 @@ namespace Bravator.Core.GameData.Enums
         BuffOfferAdded,
         FatigueChanged,
         QuestKeeperChapterFinished,
+        ShopOpened,
         SpaceWaveFinished,
         SupplyWaveFinished,
         TowerWaveFinished,
