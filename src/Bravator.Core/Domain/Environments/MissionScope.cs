@@ -48,7 +48,7 @@ namespace Bravator.Core.Domain.Environments
                 ItemService = new ItemService(messenger),
                 PerkService = new PerkService(gameDataManager, messenger),
                 DayNightService = new DayNightService(messenger, world),
-                MissionStatisticService = new MissionStatisticService(messenger),
+                MissionStatisticService = new MissionStatisticService(messenger, campaign.Statistic),
                 NomadLandService = new NomadLandService(messenger),
                 VillageService = new VillageService(),
                 WonderService = new WonderService(),

@@ -1,5 +1,6 @@
 using System;
 using Bravator.Core.Domain.Buildings.TowerBuilding;
+using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.GameData.Enums;
 
@@ -7,10 +8,19 @@ namespace Bravator.Core.Domain.Services
 {
     public class MissionStatisticService
     {
-        public MissionStatisticService(MissionMessenger messenger)
+        private readonly CampaignStatistic _campaignStatistic;
+
+        public MissionStatisticService(MissionMessenger messenger, CampaignStatistic campaignStatistic)
         {
+            _campaignStatistic = campaignStatistic;
             messenger.OnTowerAdded += OnTowerAdded;
-            messenger.OnCardPlayed += (_, _) => PlayedCardsCount++;
+            messenger.OnCardPlayed += (_, _) =>
+            {
+                PlayedCardsCount++;
+                _campaignStatistic.CardsPlayedByPlayer++;
+            };
+            messenger.OnBravatorGroupSpawned += OnBravatorGroupSpawned;
+            messenger.OnInGameEventAppeared += OnInGameEventAppeared;
         }
 
         public DefenceStatistic DefenceStatistic { get; } = new DefenceStatistic();
@@ -19,6 +29,22 @@ namespace Bravator.Core.Domain.Services
         private void OnTowerAdded(Tower tower)
         {
             DefenceStatistic.AddDefence(tower.Location, Math.Max(1, tower.GetAttributeBasicValue<int>(AttributeEnum.Damage)));
+        }
+
+        private void OnBravatorGroupSpawned(object sender, BravatorGroupSpawnedEventArgs eventArgs)
+        {
+            foreach (var unit in eventArgs.NewUnits)
+            {
+                unit.OnDestroyed += (_, _) => _campaignStatistic.BravatorKilled++;
+            }
+        }
+
+        private void OnInGameEventAppeared(object sender, InGameEventAppearedEventArgs eventArgs)
+        {
+            if (eventArgs.InGameEventCode == InGameEventCode.VaultOpening)
+            {
+                _campaignStatistic.VaultsOpened++;
+            }
         }
     }
 }
