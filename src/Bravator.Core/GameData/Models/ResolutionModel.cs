@@ -17,5 +17,7 @@ namespace Bravator.Core.GameData.Models
 
         public override bool Equals(object obj) => obj is ResolutionModel other && Width == other.Width && Hight == other.Hight;
         public override int GetHashCode() => (Width * 397) ^ Hight;
+        public static bool operator ==(ResolutionModel left, ResolutionModel right) => Equals(left, right);
+        public static bool operator !=(ResolutionModel left, ResolutionModel right) => !Equals(left, right);
     }
 }
