@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Bravator.Core.Domain.Enums;
 using Bravator.Core.SaveData;
+using Bravator.Core.SaveData.Models;
 
 namespace Bravator.Core.Domain.Saves
 {
@@ -17,12 +18,13 @@ namespace Bravator.Core.Domain.Saves
         public int CorruptionValue { get; set; }
         public int StartExp { get; set; }
         public int RewardOffersCount { get; set; }
-        public List<NodeSaveModel> Nodes { get; set; } = new List<NodeSaveModel>();
+        public List<ActSaveModel> Acts { get; set; } = new List<ActSaveModel>();
         public List<CampaignCardSaveModel> Cards { get; set; } = new List<CampaignCardSaveModel>();
+        public List<string> AvailableCampaignCards { get; set; }
         public List<RewardStateSaveModel> Rewards { get; set; } = new List<RewardStateSaveModel>();
         public List<RewardStateSaveModel> NodeRewards { get; set; } = new List<RewardStateSaveModel>();
-        public string QuestionCode { get; set; }
-        public bool QuestionPassed { get; set; }
+        public QuestionSaveModel PostQuestionSaveModel { get; set; }
+        public List<string> EncounteredNewAdviserCards { get; set; }
         public List<string> Artifacts { get; set; } = new List<string>();
         public List<string> Ascensions { get; set; } = new List<string>();
         public List<string> UnsealedCards { get; set; } = new List<string>();

@@ -4,7 +4,7 @@ namespace Bravator.Core.Domain.Saves
 {
     public class RewardStateSaveModel
     {
-        public string Code { get; set; }
+        public string RewardCode { get; set; }
         public int Key { get; set; }
         public List<string> OfferedCards { get; set; } = new List<string>();
         public string SelectedCardCode { get; set; }

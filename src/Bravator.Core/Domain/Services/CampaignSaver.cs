@@ -5,6 +5,7 @@ using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Saves;
 using Bravator.Core.Domain.Shops;
 using Bravator.Core.GameData.Enums;
+using Bravator.Core.SaveData.Models;
 
 namespace Bravator.Core.Domain.Services
 {
@@ -26,7 +27,10 @@ namespace Bravator.Core.Domain.Services
                 CorruptionValue = campaign.CorruptionValue,
                 StartExp = campaign.StartExp,
                 RewardOffersCount = campaign.RewardOffersCount,
-                Nodes = campaign.AllNodes.Select(x => new NodeSaveModel { Id = x.Id, State = x.State, IsReopened = x.IsReopened }).ToList(),
+                Acts = campaign.Acts.Select(x => new ActSaveModel
+                {
+                    Nodes = x.Nodes.Select(stage => stage.Select(node => new NodeSaveModel { State = node.State, IsReopened = node.IsReopened }).ToList()).ToList()
+                }).ToList(),
                 Cards = campaign.Cards.Values.Select(x => new CampaignCardSaveModel
                 {
                     Id = x.Id.ToString(),
@@ -35,8 +39,9 @@ namespace Bravator.Core.Domain.Services
                     UseCountLeft = x.RememberUseCountDuringCampaign ? x.UseCountLeft : null
                 }).ToList(),
                 Rewards = campaign.Rewards.OfType<Reward>().Select(x => ToSave(x, 0)).ToList(),
-                QuestionCode = campaign.CurrentQuestion?.Code,
-                QuestionPassed = campaign.CurrentQuestion?.IsPassed ?? false,
+                PostQuestionSaveModel = campaign.CurrentQuestion == null
+                    ? null
+                    : new QuestionSaveModel { Code = campaign.CurrentQuestion.Code, IsPassed = campaign.CurrentQuestion.IsPassed },
                 Artifacts = campaign.Artifacts.ToList(),
                 Ascensions = campaign.Ascensions.ToList(),
                 UnsealedCards = campaign.UnsealedCards.ToList(),
@@ -66,12 +71,14 @@ namespace Bravator.Core.Domain.Services
         public static void Restore(CampaignService service, Campaign campaign, CampaignSaveModel save)
         {
             campaign.ActiveActIndex = Math.Max(0, Math.Min(save.ActiveActIndex, campaign.Acts.Length - 1));
-            foreach (var nodeSave in save.Nodes ?? new List<NodeSaveModel>())
+            foreach (var node in campaign.AllNodes)
             {
-                var node = campaign.GetNode(nodeSave.Id);
-                if (node != null)
+                var stage = campaign.Acts[node.ActCode].Nodes[node.StageIndex];
+                var nodeSave = save.Acts?.ElementAtOrDefault(node.ActCode)?.Nodes?.ElementAtOrDefault(node.StageIndex)
+                    ?.ElementAtOrDefault(Array.IndexOf(stage, node));
+                if (nodeSave?.State != null)
                 {
-                    node.State = nodeSave.State;
+                    node.State = nodeSave.State.Value;
                     node.IsReopened = nodeSave.IsReopened;
                 }
             }
@@ -89,9 +96,9 @@ namespace Bravator.Core.Domain.Services
                 campaign.UnsealedCards.Add(code);
             }
 
-            foreach (var cardSave in save.Cards ?? new List<CampaignCardSaveModel>())
+            foreach (var cardSave in (save.Cards ?? new List<CampaignCardSaveModel>()).Where(x => service.GameData.Cards.HasItem(x.Code ?? string.Empty)))
             {
-                var card = new CampaignCard(Guid.Parse(cardSave.Id), cardSave.Code, service.GameData);
+                var card = new CampaignCard(ParseId(cardSave.Id) ?? Guid.NewGuid(), cardSave.Code, service.GameData);
                 if (cardSave.Enchant != EnchantCode.None)
                 {
                     card.Enchant(cardSave.Enchant);
@@ -107,7 +114,7 @@ namespace Bravator.Core.Domain.Services
 
             foreach (var rewardSave in save.Rewards ?? new List<RewardStateSaveModel>())
             {
-                var reward = service.CreateReward(rewardSave.Code, rewardSave.OfferedCards?.ToArray());
+                var reward = service.CreateReward(rewardSave.RewardCode, rewardSave.OfferedCards?.ToArray());
                 if (reward != null)
                 {
                     reward.Restore(rewardSave.SelectedCardCode, ParseId(rewardSave.SelectedCampaignCardId), rewardSave.IsReceived);
@@ -115,9 +122,10 @@ namespace Bravator.Core.Domain.Services
                 }
             }
 
-            if (!string.IsNullOrEmpty(save.QuestionCode) && service.GameData.Questions.TryGetItem(save.QuestionCode, out var question))
+            var questionSave = save.PostQuestionSaveModel;
+            if (questionSave != null && !questionSave.IsPassed && service.GameData.Questions.TryGetItem(questionSave.Code ?? string.Empty, out var question))
             {
-                campaign.CurrentQuestion = service.CreateQuestion(question, save.QuestionPassed);
+                campaign.CurrentQuestion = service.CreateQuestion(question, false);
             }
 
             if (save.CrownShopOffers != null)
@@ -134,7 +142,7 @@ namespace Bravator.Core.Domain.Services
         {
             return new RewardStateSaveModel
             {
-                Code = reward.RewardCode,
+                RewardCode = reward.RewardCode,
                 Key = key,
                 OfferedCards = reward.OfferedCards.ToList(),
                 SelectedCardCode = reward.SelectedCardCode,

@@ -588,10 +588,16 @@ namespace Bravator.Core.Domain.Services
 
         internal void Restore(CampaignSaveModel save)
         {
-            var campaignModel = _gameDataManager.Campaigns.GetItem(save.CampaignCode);
+            var campaignModel = string.IsNullOrEmpty(save.CampaignCode)
+                ? _gameDataManager.Campaigns.Values.First(x => x.FractionCode == save.FractionCode)
+                : _gameDataManager.Campaigns.GetItem(save.CampaignCode);
             Campaign = CreateCampaign(campaignModel, save.FractionCode, save.SubFractionCode, save.CampaignMode, save.Seed);
             _loadedSave = save;
             CampaignSaver.Restore(this, Campaign, save);
+            if (Campaign.ActiveAct.AllNodes.All(x => x.State == ActNodeState.Locked))
+            {
+                OpenAct(Campaign.ActiveActIndex);
+            }
         }
 
         internal Reward AddReward(string rewardCode)
