@@ -40,7 +40,7 @@ namespace Host
     //   through a field, is added to it (Attached); its own fields of the types already on that object point at them.
     // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
     //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
-    //   or one in Hidden); a window that shows a panel of its own (a GameObject field _window or _container) stays active and its
+    //   or one in Hidden); a window that shows a panel of its own (a GameObject or Transform field _window or _container) stays active and its
     //   panel starts hidden. A window with a static Instance starts active: it registers itself and hides itself in Awake.
     //   The logo window sits under the Logo root (Parents).
     // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
@@ -58,7 +58,7 @@ namespace Host
         private static readonly Dictionary<string, string[]> Placed = new Dictionary<string, string[]>
         {
             ["Menu"] = new[] { "SceneLobby.MenuController" },
-            ["Select"] = new[] { "SelectMenu.LevelSelector" },
+            ["Select"] = new[] { "SelectMenu.LevelSelector", "CampaignSpeechWindow" },
             ["Main"] = new[] { "SceneMain.MainController", "SceneMain.MonoController", "CursorController", "SceneMain.InGameLogController",
                 "SceneMain.Windows.MissionSpeechWindow", "SceneMain.TileHintController", "SceneMain.ScreenIndicatorsController", "SceneMain.FogController",
                 "SceneMain.DecorationController", "SceneMain.WeatherController", "SceneMain.BossHealthBarController", "SceneMain.Prefabs.Ui.MiniMap.MiniMap",
@@ -84,7 +84,7 @@ namespace Host
 
         private static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
-            ["LevelSelector._stages"] = 3,
+            ["LevelSelector._stages"] = 7,
             ["ActStage.Nodes"] = 2,
             ["TileHintController._innerBorders"] = 4,
             ["TileHintController._castleBorders"] = 4,
@@ -285,7 +285,8 @@ namespace Host
         private static bool StartsHidden(Type type)
         {
             return type.Assembly != StandIns && !Singleton(type) && (type.Name.EndsWith("Window") || Hidden.Contains(type.FullName))
-                && !PanelFields.Any(name => type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType == typeof(GameObject));
+                && !PanelFields.Any(name => type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType is Type panel
+                    && (panel == typeof(GameObject) || panel == typeof(Transform)));
         }
 
         private static GameObject NewObject(string name, GameObject holder, bool asset, List<GameObject> roots)
@@ -344,7 +345,7 @@ namespace Host
                             var qualified = type.Name + "." + field.Name;
                             var made = Make(fieldType, field.Name, parent, InScene.Contains(qualified) ? qualified : field.Name, path, roots);
                             field.SetValue(holder, made);
-                            if (window && PanelFields.Contains(field.Name) && made is GameObject panel && !atRoot)
+                            if (window && PanelFields.Contains(field.Name) && (made as GameObject ?? (made as Transform)?.gameObject) is GameObject panel && !atRoot)
                             {
                                 panel.SetActive(false);
                             }
