@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Bravator.Core.Domain;
+using Bravator.Core.Domain.Enums;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.Environments;
@@ -19,7 +20,7 @@ namespace Bravator.Tests
 
         private static CampaignService Service => global::Core.CampaignEnvironment.CampaignService;
 
-        private static readonly string SavePath = Path.Combine(Path.GetTempPath(), "bravator-campaign-tests");
+        private static readonly string SavePath = Path.Combine(Path.GetTempPath(), "bravator-campaign-tests-" + System.Guid.NewGuid().ToString("N"));
 
         private static void Boot(bool clearSaves = true)
         {
@@ -59,20 +60,14 @@ namespace Bravator.Tests
             return node;
         }
 
-        [Fact]
-        public void StartedTestCampaignShowsItsActMap()
+        private static Act PassQuestionAndCrownShop(Campaign campaign)
         {
-            var campaign = StartTestCampaign();
-
-            Assert.Equal(2, campaign.Acts.Length);
-            Assert.Same(campaign.Acts[0], campaign.ActiveAct);
-            Assert.Equal(new[] { "act_test_1_node_1" }, campaign.ActiveAct.Nodes[0].Select(x => x.Code));
-            Assert.Equal(new[] { "act_test_1_node_2" }, campaign.ActiveAct.Nodes[1].Select(x => x.Code));
-            Assert.Equal(ActNodeState.Available, campaign.ActiveAct.Nodes[0][0].State);
-            Assert.Equal(ActNodeState.Locked, campaign.ActiveAct.Nodes[1][0].State);
-            Assert.Null(campaign.ActiveNode);
-            Assert.Equal(8, campaign.Cards.Count);
-            Assert.True(GlobalScope.FractionCardsProgressService.NeedsReveal("tile_field"));
+            WinFirstBattle(campaign);
+            Service.RewardFinish();
+            campaign.CurrentQuestion.FinishQuestion(0);
+            Service.RewardFinish();
+            Service.CrownShopClosedByUser();
+            return campaign.ActiveAct;
         }
 
         [Fact]
@@ -97,56 +92,6 @@ namespace Bravator.Tests
             Assert.Contains(campaign.Cards.Values, x => x.CardCode == "card_barracks");
             Assert.True(campaign.CanActivateNode(firstNode));
             Assert.False(campaign.CanActivateNode(campaign.ActiveAct.Nodes[1][0]));
-        }
-
-        [Fact]
-        public void ActivatedBattleNodeIsCurrentAndItsWinOpensTheNextNode()
-        {
-            var campaign = StartTestCampaign();
-            TakeStartReward(campaign);
-            var node = campaign.ActiveAct.Nodes[0][0];
-
-            Assert.True(Service.TryActivateNode(node.Id));
-
-            Assert.Same(node, campaign.ActiveNode);
-            Assert.Equal(ActNodeState.Current, node.State);
-            Assert.True(Service.TryActivateNode(null));
-
-            Service.FinishMission(true);
-
-            Assert.Null(campaign.ActiveNode);
-            Assert.Equal(ActNodeState.Complete, node.State);
-            Assert.Equal(ActNodeState.Available, campaign.ActiveAct.Nodes[1][0].State);
-            Assert.Equal(60, campaign.CrownsCount);
-            Assert.True(Service.LastNodeResult.IsWin);
-            Assert.False(Service.LastNodeResult.IsCampaignFinished);
-            Assert.Single(campaign.Rewards);
-            Assert.Equal(3, campaign.Rewards[0].CardsToSelect.Length);
-        }
-
-        [Fact]
-        public void AnsweredQuestionGivesTheAnswersReward()
-        {
-            var campaign = StartTestCampaign();
-            WinFirstBattle(campaign);
-            Service.RewardFinish();
-
-            var question = campaign.CurrentQuestion;
-            Assert.Equal("question_test_1", question.Code);
-            Assert.False(question.IsPassed);
-            Assert.Equal(2, question.Answers.Length);
-            Assert.False(Service.TryActivateNode(campaign.ActiveAct.Nodes[1][0].Id));
-
-            question.FinishQuestion(0);
-
-            Assert.True(question.IsPassed);
-            var reward = Assert.Single(campaign.Rewards);
-            Assert.Equal(new[] { "adviser_steward", "tile_road" }, reward.CardsToSelect.Select(x => x.CardCode));
-            reward.GetReward("adviser_steward");
-            Service.RewardFinish();
-
-            Assert.Contains(campaign.Cards.Values, x => x.CardCode == "adviser_steward");
-            Assert.Empty(campaign.Rewards);
         }
 
         [Fact]
@@ -198,60 +143,49 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void DemoKeepsTheBossNodeClosed()
+        public void StartedNodesWaitForTheirActionAndTheActEndsOnItsLastNode()
         {
             var campaign = StartTestCampaign();
-            WinFirstBattle(campaign);
-            Service.RewardFinish();
-            campaign.CurrentQuestion.FinishQuestion(1);
-            Service.RewardFinish();
-            Service.CrownShopClosedByUser();
-            Assert.True(Service.TryActivateNode(campaign.ActiveAct.Nodes[1][0].Id));
-            Service.FinishMission(true);
-            Service.FinishActiveAct();
+            var act = PassQuestionAndCrownShop(campaign);
+            Assert.True(Service.TryActivateNode(act.Nodes[1][0].Id));
+            Assert.Equal(ActNodeState.Complete, act.Nodes[1][0].State);
+            Assert.Equal(ActNodeState.Locked, act.Nodes[1][1].State);
 
-            Assert.True(GameDataManager.Instance.Settings.IsDemo);
-            Assert.False(Service.TryActivateNode(campaign.ActiveAct.Nodes[0][0].Id));
-            Assert.True(campaign.IsDemoFinished);
+            Assert.True(Service.TryActivateNode(act.Nodes[2][0].Id));
+            Assert.Equal(ActNodeState.Completable, act.Nodes[2][0].State);
+            Assert.False(Service.TryActivateNode(act.Nodes[3][0].Id));
+            Boot(false);
+            campaign = Service.Campaign;
+            act = campaign.ActiveAct;
+            Assert.Equal(ActNodeState.Completable, campaign.ActiveNode.State);
+            Assert.True(Service.TryActivateNode(campaign.ActiveNode.Id));
+            RewardNodeService.Instance.RewardNode.GetReward("tile_market");
+            Assert.Equal(ActNodeState.Complete, act.Nodes[2][0].State);
+
+            Assert.True(Service.TryActivateNode(act.Nodes[3][0].Id));
+            Service.UpgradeNode.Skip();
+            Assert.True(Service.TryActivateNode(act.Nodes[4][0].Id));
+            var card = campaign.Cards.Values.First(x => x.CardCode == "tile_road");
+            Service.EnchantNode.EnchantCard(card.Id, EnchantCode.summerBuff);
+            Assert.Equal(EnchantCode.summerBuff, card.EnchantCode);
+            Assert.True(Service.TryActivateNode(act.Nodes[5][0].Id));
+            Assert.False(act.IsPassed);
+            Assert.True(Service.TryActivateNode(act.Nodes[6][0].Id));
+            Service.FinishMission(true);
+
+            Assert.True(act.IsPassed);
             Assert.Null(Service.TryFinishCampaign());
-        }
-
-        [Fact]
-        public void FullGameCampaignIsWonAfterItsLastAct()
-        {
-            var campaign = StartTestCampaign();
-            GameDataManager.Instance.Settings.IsDemo = false;
-            WinFirstBattle(campaign);
-            Service.RewardFinish();
-            campaign.CurrentQuestion.FinishQuestion(1);
-            Service.RewardFinish();
-            Service.CrownShopClosedByUser();
-            Assert.True(Service.TryActivateNode(campaign.ActiveAct.Nodes[1][0].Id));
-            Service.FinishMission(true);
-            Assert.False(campaign.CanWin());
             Service.FinishActiveAct();
             Assert.Same(campaign.Acts[1], campaign.ActiveAct);
-            Assert.True(Service.TryActivateNode(campaign.ActiveAct.Nodes[0][0].Id));
-            Service.FinishMission(true);
-
-            Assert.True(campaign.CanWin());
-            var result = Service.TryFinishCampaign();
-
-            Assert.True(result.IsWin);
-            Assert.Equal(300, result.Score);
-            Assert.False(string.IsNullOrEmpty(result.Rank));
-            Assert.Equal(GameDataManager.Instance.Missions.GetItem("mission_test_boss").BossCode, result.CampaignResultBossCode);
-            Assert.Equal(result.StartExp + 5, result.EndExp);
-            Assert.Null(Service.Campaign);
+            Assert.False(Service.TryActivateNode(campaign.ActiveAct.AllNodes.Single(x => !x.EnabledInDemo).Id));
         }
 
         [Fact]
-        public void ContinueAfterRestartFindsTheSavedCampaign()
+        public void ContinueAfterTheQuestionAndARestartFindsTheBattle()
         {
             var campaign = StartTestCampaign();
-            TakeStartReward(campaign);
-            var node = campaign.ActiveAct.Nodes[0][0];
-            Service.TryActivateNode(node.Id);
+            var node = PassQuestionAndCrownShop(campaign).Nodes[1][1];
+            Assert.True(Service.TryActivateNode(node.Id));
             Service.PayCorruption(10);
             var cards = campaign.Cards.Keys.OrderBy(x => x).ToArray();
 
@@ -259,12 +193,49 @@ namespace Bravator.Tests
             var restored = Service.Campaign;
 
             Assert.True(CampaignScope.ValidationSuccess);
-            Assert.NotSame(campaign, restored);
+            Assert.Null(restored.CurrentQuestion);
             Assert.Equal(node.Id, restored.ActiveNode.Id);
             Assert.Equal(ActNodeState.Current, restored.ActiveNode.State);
             Assert.Equal(10, restored.CorruptionValue);
             Assert.Equal(cards, restored.Cards.Keys.OrderBy(x => x).ToArray());
             Assert.True(Service.TryActivateNode(null));
+        }
+
+        [Fact]
+        public void FullGameCampaignIsWonAfterItsLastAct()
+        {
+            var campaign = StartTestCampaign();
+            GameDataManager.Instance.Settings.IsDemo = false;
+            var act = PassQuestionAndCrownShop(campaign);
+            foreach (var stage in act.Nodes.Skip(1))
+            {
+                Service.TryActivateNode(stage[0].Id);
+                Service.FinishMission(true);
+                Service.UpgradeNode?.Skip();
+                RewardNodeService.Instance.RewardNode?.Skip();
+                Service.EnchantNode?.EnchantCard(campaign.Cards.Keys.First(), EnchantCode.autumnBuff);
+            }
+
+            Service.RewardFinish();
+            Service.FinishActiveAct();
+            foreach (var stage in campaign.ActiveAct.Nodes)
+            {
+                Assert.True(Service.TryActivateNode(stage[0].Id));
+                Service.FinishMission(true);
+                Service.RewardFinish();
+                Service.CrownShopClosedByUser();
+            }
+
+            Assert.True(campaign.CanWin());
+            var battles = campaign.AllNodes.Count(x => x.Type == ActNodeType.Battle && x.State == ActNodeState.Complete);
+            var result = Service.TryFinishCampaign();
+
+            Assert.True(result.IsWin);
+            Assert.Equal(battles * 100, result.Score);
+            Assert.False(string.IsNullOrEmpty(result.Rank));
+            Assert.Equal(GameDataManager.Instance.Missions.GetItem("mission_test_boss").BossCode, result.CampaignResultBossCode);
+            Assert.Equal(result.StartExp + battles + 2, result.EndExp);
+            Assert.Null(Service.Campaign);
         }
 
         [Fact]

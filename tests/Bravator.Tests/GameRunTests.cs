@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
@@ -164,9 +165,9 @@ namespace Bravator.Tests
 
             map = Run("click _answerButtons/_button", "click RewardButtonPrefab(Clone)/_button", "click _cardPrefab(Clone)/_card/Button",
                 "click _rewardWindow/SkipButton", "click CrownShopWindow/_continueButton");
-            Assert.Contains("_titleMissionText [text: \"Second battle\"]", map);
+            Assert.Contains("_rightTitleText [text: \"Objective\"]", map);
 
-            var lost = Run("click _activateNodeButton/_button", "frames 180", "gui <<< LOSE >>>", "frames 240");
+            var lost = Run("click _activateRightNodeButton/_button", "frames 180", "gui <<< LOSE >>>", "frames 240");
             Assert.Contains("_titleText [text: \"Defeat\"]", lost);
 
             menu = Run("call WindowController.OnCLick_Quit", "frames 180");
@@ -181,7 +182,10 @@ namespace Bravator.Tests
 
             var result = Run("click Menu/_abandonRunButton", "click ConfirmWindow/_confirmButton", "frames 180");
             Assert.Contains("_victoryTitle [text: \"Kingdom Defeat\"]", result);
-            Assert.Contains("_scoreText [text: \"100\"]", result);
+            // The result counts what the run did (J62): three cards played, and a point a bravator banished beside a battle's 100.
+            Assert.Matches("Cards played\"\\]\\s+_value \\[text: \"3\"", result);
+            var banished = int.Parse(Regex.Match(result, "Bravators banished\"\\]\\s+_value \\[text: \"(\\d+)\"").Groups[1].Value);
+            Assert.Contains("_scoreText [text: \"" + (100 + banished) + "\"]", result);
             Debug.Logged -= logged;
             Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
         }

@@ -35,7 +35,7 @@ namespace Bravator.Tests
 
         private static Campaign StartCampaignAtQuestion()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-window-tests");
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-window-tests-" + System.Guid.NewGuid().ToString("N"));
             PlayerPrefs.DeleteAll();
             CampaignScope.End();
             ApplicationEnvironment.Start(false, null);
@@ -135,15 +135,17 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void FirstAnswerGivesTheCardRewardAndAnAnsweredQuestionTakesNoSecondAnswer()
+        public void AnsweredQuestionIsNoLongerPendingAndTakesNoSecondAnswer()
         {
             var campaign = StartCampaignAtQuestion();
+            var question = campaign.CurrentQuestion;
             var scene = BuildQuestionWindow();
             scene.Window.ShowQuestion();
 
             scene.Buttons[0].Button.onClick.Invoke();
-            campaign.CurrentQuestion.FinishQuestion(1);
+            question.FinishQuestion(1);
 
+            Assert.Null(campaign.CurrentQuestion);
             var reward = Assert.Single(campaign.Rewards);
             Assert.Equal(new[] { "adviser_steward", "tile_road" }, reward.CardsToSelect.Select(x => x.CardCode));
         }
