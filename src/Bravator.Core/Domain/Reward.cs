@@ -67,7 +67,7 @@ namespace Bravator.Core.Domain
             }
 
             SelectedCardCode = cardCode;
-            SelectedCampaignCardId = campaignCardId;
+            SelectedCampaignCardId = RewardHelper.SelectsDeckCard(RewardTypeCode) ? campaignCardId : null;
         }
 
         public void GetReward(string cardCode, Guid? campaignCardId = null)
