@@ -8,6 +8,7 @@ using Bravator.Core.Domain.Services;
 using Bravator.Core.Environments;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
+using Host;
 using UnityEngine;
 using Utils;
 using Xunit;
@@ -68,6 +69,94 @@ namespace Bravator.Tests
             Service.RewardFinish();
             Service.CrownShopClosedByUser();
             return campaign.ActiveAct;
+        }
+
+        private static void PassActAfterItsFirstStage(Campaign campaign, Act act, int stageCount = int.MaxValue)
+        {
+            foreach (var stage in act.Nodes.Skip(1).Take(stageCount))
+            {
+                Service.TryActivateNode(stage[0].Id);
+                Service.FinishMission(true);
+                Service.UpgradeNode?.Skip();
+                RewardNodeService.Instance.RewardNode?.Skip();
+                Service.EnchantNode?.EnchantCard(campaign.Cards.Keys.First(), EnchantCode.autumnBuff);
+            }
+
+            Service.RewardFinish();
+        }
+
+        // The game started anew, as the host does, on the campaign the core saved; Continue opens its map.
+        private static string ContinueInTheGame()
+        {
+            GameRunTests.FreshProcess();
+            Program.Start(new[] { SceneBuilder.MainScene });
+            return GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "call SceneStateController.StartOrContinueGame", "frames 60");
+        }
+
+        private static string SavedCampaign => PlayerPrefs.GetString("Save_Campaign");
+
+        [Fact]
+        public void MapNodesOpenTheirWindowsAndTheStartedRewardNodeIsOfferedAgain()
+        {
+            PassQuestionAndCrownShop(StartTestCampaign());
+
+            var map = ContinueInTheGame();
+            Assert.Contains("_leftTitleText [text: \"Event\"]", map);
+            Assert.Contains("_rightTitleText [text: \"Objective\"]", map);
+            Assert.Contains("_titleText [text: \"Market\"]", GameRunTests.Run("click _activateLeftNodeButton/_button"));
+
+            map = GameRunTests.Run("click ShopWindow/_closeButton", "click _activateNodeButton/_button", "click CardSelectWindow/_backButton");
+            Assert.Contains("_activateNodeButtonText [text: \"Take the reward\"]", map);
+            Assert.DoesNotContain("Finish campaign", map);
+            map = GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
+            Assert.Contains("_activateNodeButtonText [text: \"Upgrade a card\"]", map);
+            Assert.Contains("_cardCountText [text: \"10\"]", map);
+
+            GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
+            Assert.Contains("Code: tile_field_2", SavedCampaign);
+            map = GameRunTests.Run("click _activateNodeButton/_button", "click _selectEnchantPrefab(Clone)", "click _openSelectCardWindowButtons",
+                "click _cardPrefab(Clone)/_card/Button", "click _enchantButton");
+            Assert.Contains("Enchant: summerBuff", SavedCampaign);
+            Assert.Contains("_activateNodeButtonText [text: \"Open the vault\"]", map);
+
+            var shop = GameRunTests.Run("click _activateNodeButton/_button", "click NotifyWindow/_continueButton", "frames 60");
+            Assert.Contains("_descriptionText [text: \"Unlock a cell for corruption and take what it holds.\"]", shop);
+            Assert.Contains("_text [text: \"Spend your corruption wisely.\"]", shop);
+            shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_unlockButton", "click _cellPrefabPrefab(Clone)/_selectButton",
+                "click _cardPrefab(Clone)/_card/Button");
+            Assert.Contains("_corruptionCount [text: \"10 / 100\"]", shop);
+            Assert.Contains("_cardCountText [text: \"11\"]", shop);
+            Assert.Contains("_activateNodeButtonText [text: \"Battle\"]", GameRunTests.Run("click UnlockableShopWindow/_continueButton"));
+        }
+
+        [Fact]
+        public void RemoveCardAnswerRemovesTheChosenCard()
+        {
+            var campaign = StartTestCampaign();
+            WinFirstBattle(campaign);
+            Service.RewardFinish();
+
+            Assert.Contains("_title [text: \"The scout\"]", ContinueInTheGame());
+            var rewards = GameRunTests.Run("click \"_answerButtons (1)/_button\"");
+            Assert.Contains("_titleText [text: \"Remove a card from your deck\"]", rewards);
+            Assert.Contains("_cardCountText [text: \"9\"]", rewards);
+
+            var map = GameRunTests.Run("click RewardButtonPrefab(Clone)/_button", "click _cardPrefab(Clone)/_card/Button", "click _rewardWindow/SkipButton");
+            Assert.Contains("_cardCountText [text: \"8\"]", map);
+        }
+
+        [Fact]
+        public void ContinueOnAPassedActOpensTheNextAct()
+        {
+            var campaign = StartTestCampaign();
+            var act = PassQuestionAndCrownShop(campaign);
+            PassActAfterItsFirstStage(campaign, act);
+
+            var map = ContinueInTheGame();
+            Assert.Contains("_activateNodeButtonText [text: \"Continue\"]", map);
+            map = GameRunTests.Run("click _activateNodeButton/_button");
+            Assert.Contains("Image [image: act_2_select]", map);
+            Assert.Contains("ActiveActIndex: 1", SavedCampaign);
         }
 
         [Fact]
@@ -202,21 +291,42 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void UnlockableCellsOpenForCorruptionThenTakeTheChosenCard()
+        {
+            var campaign = StartTestCampaign();
+            var act = PassQuestionAndCrownShop(campaign);
+            PassActAfterItsFirstStage(campaign, act, 4);
+            Assert.True(Service.TryActivateNode(act.Nodes[5][0].Id));
+            var shop = UnlockableShopService.Instance;
+            var products = shop.Shop.Products.Values.ToArray();
+            var card = products[0];
+            var enchant = products[1];
+            var chosen = campaign.Cards.Values.First(x => x.CardCode == "spell_fireball");
+            var count = campaign.Cards.Count;
+
+            Assert.True(enchant.IsLocked);
+            Assert.False(shop.Buy(enchant.Id));
+            Assert.True(shop.Buy(card.Id));
+            Assert.False(shop.Buy(card.Id));
+            Assert.Equal(10, campaign.CorruptionValue);
+            Assert.True(card.IsAvailable);
+            Assert.False(card.IsFinished);
+            shop.CardOnProductSelected(card.Id, chosen.CardCode, chosen.Id);
+            Assert.True(card.IsFinished);
+            Assert.Equal(count + 1, campaign.Cards.Count);
+
+            Assert.True(shop.Buy(enchant.Id));
+            shop.CardOnProductSelected(enchant.Id, chosen.CardCode, chosen.Id);
+            Assert.Equal(EnchantCode.summerBuff, chosen.EnchantCode);
+            Assert.Equal(30, campaign.CorruptionValue);
+        }
+
+        [Fact]
         public void FullGameCampaignIsWonAfterItsLastAct()
         {
             var campaign = StartTestCampaign();
             GameDataManager.Instance.Settings.IsDemo = false;
-            var act = PassQuestionAndCrownShop(campaign);
-            foreach (var stage in act.Nodes.Skip(1))
-            {
-                Service.TryActivateNode(stage[0].Id);
-                Service.FinishMission(true);
-                Service.UpgradeNode?.Skip();
-                RewardNodeService.Instance.RewardNode?.Skip();
-                Service.EnchantNode?.EnchantCard(campaign.Cards.Keys.First(), EnchantCode.autumnBuff);
-            }
-
-            Service.RewardFinish();
+            PassActAfterItsFirstStage(campaign, PassQuestionAndCrownShop(campaign));
             Service.FinishActiveAct();
             foreach (var stage in campaign.ActiveAct.Nodes)
             {

@@ -38,7 +38,7 @@ namespace Bravator.Tests
             Utils.PlayerOptionsManager.Instance = null;
         }
 
-        private string Run(params string[] lines)
+        internal static string Run(params string[] lines)
         {
             foreach (var line in lines)
             {

@@ -11,6 +11,7 @@ using Bravator.Core.SaveData.Models.ContentVersion1;
 using Bravator.Core.SaveData.Models.ContentVersion5;
 using Bravator.Core.SaveData.Models.ContentVersion6;
 using Bravator.Core.SaveData.Models.ContentVersion10;
+using Host;
 using UnityEngine;
 using Utils;
 using Utils.Migrations;
@@ -358,6 +359,25 @@ namespace Bravator.Tests
             MigrationToV15.Migrate(storage);
             Assert.Equal(15, storage.GetContentVersion());
             Assert.Equal("arabian_default", storage.Load<CampaignSaveModelv10>(SaveModelCode.Campaign).SubFractionCode);
+        }
+
+        [Fact]
+        public void AMigratedCampaignIsContinuedOnItsMap()
+        {
+            var storage = StorageAt(6);
+            var campaign = CampaignV6();
+            campaign.Cards = Cards("tile_field", "tile_road", "building_mine");
+            storage.Save(SaveModelCode.Campaign, campaign);
+            storage.Save(SaveModelCode.Fraction, Fractions(("medieval", true, 0)));
+            storage.Save(SaveModelCode.FractionCards, new FractionCardsProgressSaveModel { UnsealedCodes = new List<string> { "tile_field" } });
+
+            GameRunTests.FreshProcess();
+            Program.Start(new[] { SceneBuilder.MainScene });
+            var map = GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "call SceneStateController.StartOrContinueGame", "frames 60");
+
+            Assert.Contains("_titleMissionText [text: \"First battle\"]", map);
+            Assert.Contains("_crownsCountText [text: \"3\"]", map);
+            Assert.Contains("_cardCountText [text: \"2\"]", map);
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using Bravator.Core.Environments;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.LocalizationData;
+using Host;
 using SceneMain.Prefabs;
 using SceneMain.Windows;
 using TMPro;
@@ -148,6 +149,20 @@ namespace Bravator.Tests
             Assert.Null(campaign.CurrentQuestion);
             var reward = Assert.Single(campaign.Rewards);
             Assert.Equal(new[] { "adviser_steward", "tile_road" }, reward.CardsToSelect.Select(x => x.CardCode));
+        }
+
+        [Fact]
+        public void PickingTheSavedResolutionAgainOpensNoConfirm()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-window-tests-" + System.Guid.NewGuid().ToString("N"));
+            PlayerPrefs.DeleteAll();
+            GameRunTests.FreshProcess();
+            Program.Start(new[] { SceneBuilder.MainScene });
+
+            var settings = GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "click Menu/_settingsButton",
+                "call OptionsController.TempApplyResolution", "frames 5");
+
+            Assert.Contains("ConfirmWindowTitleText [text: \"\"]", settings);
         }
 
         [Fact]
