@@ -109,7 +109,7 @@ namespace Host
         private static readonly string[] InScene =
         {
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
-            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "HandCardPrefab.CardPrefab",
+            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "HandCardPrefab.CardPrefab", "ShopCardPrefab._cardPrefab",
             "StoryPagesPrefab._leftStoryPagePrefab", "StoryPagesPrefab._rightStoryPagePrefab",
         };
 
