@@ -104,13 +104,14 @@ namespace Bravator.Tests
             Assert.Contains("_leftTitleText [text: \"Event\"]", map);
             Assert.Contains("_rightTitleText [text: \"Objective\"]", map);
             Assert.Contains("_titleText [text: \"Market\"]", GameRunTests.Run("click _activateLeftNodeButton/_button"));
+            Assert.Contains("_isSoldSign", GameRunTests.Run("click _shopCardPrefab(Clone)/_cardPrefab/Button"));
 
             map = GameRunTests.Run("click ShopWindow/_closeButton", "click _activateNodeButton/_button", "click CardSelectWindow/_backButton");
             Assert.Contains("_activateNodeButtonText [text: \"Take the reward\"]", map);
             Assert.DoesNotContain("Finish campaign", map);
             map = GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("_activateNodeButtonText [text: \"Upgrade a card\"]", map);
-            Assert.Contains("_cardCountText [text: \"10\"]", map);
+            Assert.Contains("_cardCountText [text: \"11\"]", map);
 
             GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("Code: tile_field_2", SavedCampaign);
@@ -124,8 +125,8 @@ namespace Bravator.Tests
             Assert.Contains("_text [text: \"Spend your corruption wisely.\"]", shop);
             shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_unlockButton", "click _cellPrefabPrefab(Clone)/_selectButton",
                 "click _cardPrefab(Clone)/_card/Button");
-            Assert.Contains("_corruptionCount [text: \"10 / 100\"]", shop);
-            Assert.Contains("_cardCountText [text: \"11\"]", shop);
+            Assert.Contains("_corruptionCount [text: \"20 / 100\"]", shop);
+            Assert.Contains("_cardCountText [text: \"12\"]", shop);
             Assert.Contains("_activateNodeButtonText [text: \"Battle\"]", GameRunTests.Run("click UnlockableShopWindow/_continueButton"));
         }
 
