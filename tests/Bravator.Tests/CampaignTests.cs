@@ -292,6 +292,18 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void RewardsOfOneCodeOfferDifferentCards()
+        {
+            StartTestCampaign();
+
+            var offers = Enumerable.Range(0, 5)
+                .Select(_ => string.Join(",", new Reward("reward_battle_card", null, null, Service, GameDataManager.Instance, null).OfferedCards))
+                .ToList();
+
+            Assert.True(offers.Distinct().Count() > 1, string.Join(" | ", offers));
+        }
+
+        [Fact]
         public void UnlockableCellsOpenForCorruptionThenTakeTheChosenCard()
         {
             var campaign = StartTestCampaign();
