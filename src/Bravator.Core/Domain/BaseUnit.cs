@@ -23,6 +23,7 @@ namespace Bravator.Core.Domain
         private const float DefaultAttackSpeed = 1f;
 
         private readonly Dictionary<AttributeEnum, float> _attributes = new Dictionary<AttributeEnum, float>();
+        private readonly List<Buff> _buffs = new List<Buff>();
         private IUnitEventsMediator _eventsMediator;
         private IAttackTarget _target;
         private UnitActivity _activity = UnitActivity.Idle;
@@ -213,6 +214,17 @@ namespace Bravator.Core.Domain
             _eventsMediator?.OnHealed();
         }
 
+        public void AddBuff(Buff buff)
+        {
+            if (buff == null || AliveState != AliveState.Alive)
+            {
+                return;
+            }
+
+            _buffs.Add(buff);
+            OnBuffAdded?.Invoke(buff);
+        }
+
         public void UpdateFog(bool isFogged)
         {
             if (IsFogged == isFogged)
@@ -306,7 +318,19 @@ namespace Bravator.Core.Domain
 
         protected float GetAttribute(AttributeEnum attribute, float defaultValue)
         {
-            return _attributes.TryGetValue(attribute, out var value) ? value : defaultValue;
+            var value = _attributes.TryGetValue(attribute, out var basic) ? basic : defaultValue;
+            foreach (var buff in _buffs)
+            {
+                foreach (var upgrade in buff.Upgrades)
+                {
+                    if (upgrade.AttributeCode == attribute)
+                    {
+                        value = value * (1f + (upgrade.AddPercent ?? 0f) / 100f) + (upgrade.AddFlat ?? 0f);
+                    }
+                }
+            }
+
+            return value;
         }
 
         private void SetTarget(IAttackTarget target)
@@ -329,6 +353,12 @@ namespace Bravator.Core.Domain
             SetTarget(null);
             _moveDirection = Vector3.zero;
             AliveState = AliveState.MarkedToDie;
+            foreach (var buff in _buffs.ToArray())
+            {
+                _buffs.Remove(buff);
+                OnBuffRemoved?.Invoke(buff);
+            }
+
             OnDestroyed?.Invoke(this, EventArgs.Empty);
             _eventsMediator?.OnDestroyed();
             AliveState = AliveState.Dead;
