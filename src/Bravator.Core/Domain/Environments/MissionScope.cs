@@ -93,11 +93,13 @@ namespace Bravator.Core.Domain.Environments
                 missionDataManager.CurrentCampaignCards.Add(campaignCard.Id, campaignCard);
             }
             playerDeckService.InitDeck(campaign.Cards.Values
+                .Where(x => !x.CardData.IsBravatorCard)
                 .Select(x => playerDeckService.CreateCard(x.Id, x.CardData, x.CampaignBorealUnitData))
                 .ToList());
             playerDeckService.FillHand();
 
             StartUnitServices(v, mission, missionDataManager, messenger, world);
+            v.BravatorDeckService.InitDeck(campaign.Cards.Values.Where(x => x.CardData.IsBravatorCard));
 
             monoService.Register(v.GoldService);
             monoService.Register(v.DayNightService);
@@ -122,7 +124,7 @@ namespace Bravator.Core.Domain.Environments
             v.BossService = new BossService(mission.BossModel, mission.BossSpawnLocation, messenger, unitWorld);
             v.BravatorService = new BravatorService(messenger, unitWorld, missionDataManager, v.BossService);
             v.WaveService = new WaveService(mission.Waves, messenger, v.BravatorService);
-            v.BravatorDeckService = new BravatorDeckService(missionDataManager, v.WaveService);
+            v.BravatorDeckService = new BravatorDeckService(missionDataManager, v.WaveService, messenger, GameDataManager.Instance);
             v.WaveService.OnAllWavesDefeated += v.MissionService.Win;
             v.RedrawService.OnWaveSpawnPenalty += penalty => v.WaveService.ShiftWaves(penalty);
             v.MonoService.Register(v.DamageService);

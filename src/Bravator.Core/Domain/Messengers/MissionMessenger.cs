@@ -164,6 +164,11 @@ namespace Bravator.Core.Domain.Messengers
             OnCardPlayed?.Invoke(this, new CardPlayedEventArgs(missionCard));
         }
 
+        public void BravatorCardPlayed(MissionCard missionCard)
+        {
+            OnBravatorCardPlayed?.Invoke(this, new CardPlayedEventArgs(missionCard));
+        }
+
         public void HandCardCountChanged()
         {
             OnHandCardCountChanged?.Invoke(this, EventArgs.Empty);
