@@ -6,6 +6,7 @@ using Bravator.Core.Domain.EventArguments;
 using Bravator.Core.Domain.InGameEventParameters;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Messengers.MissionConsumers;
 using Bravator.Core.Domain.Transactions.Cards;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
@@ -77,6 +78,7 @@ namespace Bravator.Core.Domain.Services
                 }
             }
 
+            _messenger.Send<IOnMissionCardRemovedConsumer>(x => x.OnCardRemove());
             _messenger.BravatorCardPlayed(card);
             _messenger.InGameEventAppeared(InGameEventCode.BravatorCardPlayed, new BravatorCardPlayedInGameEventParameters(card.CardData));
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Buildings.TowerBuilding;
+using Bravator.Core.Domain.InGameEventParameters;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.Domain.Transactions.Spells;
@@ -98,7 +99,19 @@ namespace Bravator.Core.Domain.Transactions.Cards
                 case SpellType.Buff:
                     if (TryGetSetting(spell, BuffCodeSetting, out var buffCode) && service.GameDataManager.Buffs.TryGetItem(buffCode, out var buff))
                     {
-                        service.PerkService.AddMissionPerk(service.PerkService.GetPerk(buff.PerkCode));
+                        if (SpellTarget is BaseUnit unit)
+                        {
+                            var unitBuff = Buffs.Buff.Create(buffCode, service.GameDataManager);
+                            foreach (var squadUnit in unit.Squad?.Units.OfType<BaseUnit>() ?? new[] { unit })
+                            {
+                                squadUnit.AddBuff(unitBuff);
+                            }
+                        }
+                        else
+                        {
+                            service.PerkService.AddMissionPerk(service.PerkService.GetPerk(buff.PerkCode));
+                        }
+                        service.Messenger.InGameEventAppeared(InGameEventCode.BuffBonusChanged, new BuffInGameEventParameters(buff));
                     }
                     break;
                 case SpellType.GoldUpgradeGoldRate:
