@@ -34,7 +34,7 @@ namespace Bravator.Tests
             public void Consume(LoseEventArgs eventArgs) => Loses++;
         }
 
-        private static MissionEnvironmentVariables StartMission(params string[] extraCards)
+        internal static MissionEnvironmentVariables StartMission(params string[] extraCards)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-tests");
             PlayerPrefs.DeleteAll();
@@ -199,7 +199,7 @@ namespace Bravator.Tests
             Assert.True(v.MissionService.IsFinished);
         }
 
-        private static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null)
+        internal static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
@@ -224,7 +224,7 @@ namespace Bravator.Tests
             return (SceneMain.MainController)Commands.FindActive("MainController");
         }
 
-        private static MissionCard DrawInScene(string code)
+        internal static MissionCard DrawInScene(string code)
         {
             var data = MissionEnvironment.MissionDataManager;
             for (var i = 0; i < 30; i++)

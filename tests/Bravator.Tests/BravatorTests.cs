@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Bravator.Core.Domain.Interfaces;
+using Host;
+using SceneMain.Prefabs;
+using SceneMain.Prefabs.Units.Unit2dPrefabs;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using MissionEnvironment = Core.MissionEnvironment;
+
+namespace Bravator.Tests
+{
+    public class BravatorTests
+    {
+        private static string Text(Component holder, string name)
+        {
+            return holder.GetComponentsInChildren<TextMeshProUGUI>(true).First(x => x.name == name).text;
+        }
+
+        private static string[] Titles(Component container)
+        {
+            return container.GetComponentsInChildren<CardPrefab>().Select(x => Text(x, "_title")).ToArray();
+        }
+
+        private static BaseUnitPrefab2D Prefab(IUnit unit)
+        {
+            return Object.FindObjectsOfType<BaseUnitPrefab2D>(true).Single(x => x.Unit == unit);
+        }
+
+        private static bool ShowsEffect(IUnit unit, string effect)
+        {
+            return Prefab(unit).GetComponentsInChildren<Transform>().Any(x => x.name == effect + "(Clone)");
+        }
+
+        [Fact]
+        public void BShowsTheBravatorCardsByTheWaveTheyArePlayedWith()
+        {
+            MissionTests.StartMissionScene();
+            var button = Object.FindObjectsOfType<PlayerBar.ShowBravatorCardsButton>().Single();
+            Assert.Equal("2", Text(button, "_cardCountText"));
+
+            Commands.Run("key B", TextWriter.Null);
+
+            var window = SceneMain.Windows.ShowCardsWindow.Instance;
+            Assert.True(window.gameObject.activeSelf);
+            Assert.Equal(new[] { "Rage", "Iron skin" }, Titles(window));
+            Assert.Equal(new[] { "1", "2" }, window.GetComponentsInChildren<CardPrefab>().Select(x => Text(x, "_waveNumberText")));
+            Assert.DoesNotContain(MissionEnvironment.MissionDataManager.DeckCards.Concat(MissionEnvironment.MissionDataManager.HandCards),
+                x => MissionEnvironment.MissionDataManager.MissionCards[x].CardData.IsBravatorCard);
+        }
+
+        [Fact]
+        public void AWavePlaysTheBravatorsCardOnItsUnitsAndABuffCardShowsOnTheUnitsItIsPlayedOn()
+        {
+            var main = MissionTests.StartMissionScene();
+            var battleCry = MissionTests.DrawInScene("spell_battle_cry");
+            for (var i = 0; i < 100 && MissionEnvironment.BravatorService.Bravators.Count == 0; i++)
+            {
+                Commands.Run("frames 60", TextWriter.Null);
+            }
+            Commands.Run("frames 2", TextWriter.Null);
+
+            Assert.Equal(new[] { "Rage", "Iron skin" }, Titles(main.BravatorScreenCardContainer));
+            var log = SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>();
+            Assert.Equal(new[] { "Bravators played Rage", "Bravators played Iron skin" }, log.Select(x => Text(x, "_message")));
+            var bravators = MissionEnvironment.BravatorService.Bravators;
+            Assert.All(bravators, x => Assert.True(ShowsEffect(x, "rage_effect") != ShowsEffect(x, "iron_skin_effect")));
+
+            var target = bravators[0];
+            main.OnHandCardSelected(battleCry.Id);
+            main.PlayCard(target.Location, target);
+            Commands.Run("frames 2", TextWriter.Null);
+
+            Assert.All(target.Squad.Units, x => Assert.True(ShowsEffect(x, "battle_cry_effect")));
+            Assert.Contains("Battle cry: Damage +50%.", SceneMain.InGameLogController.Instance
+                .GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>().Select(x => Text(x, "_message")));
+        }
+
+        [Fact]
+        public void TheBravatorPlaysOneHandCardAWaveInOrderAndItsBuffLastsWhileTheUnitLives()
+        {
+            var v = MissionTests.StartMission();
+            var data = v.MissionDataManager;
+            var cards = data.BravatorHandCards.Select(x => data.BravatorMissionCards[x]).ToArray();
+            Assert.Equal(new[] { "bravator_card_rage", "bravator_card_iron_skin" }, cards.Select(x => x.CardData.Code));
+            Assert.Equal(new[] { 0, 1 }, cards.Select(v.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed));
+            var played = new List<string>();
+            v.MissionMessenger.OnBravatorCardPlayed += (_, e) => played.Add(e.MissionCard.CardData.Code);
+
+            v.WaveService.WavesToSpawn[1].SpawnTimeFromStartSec = 60;
+            v.WaveService.Tick(30);
+
+            Assert.Equal(new[] { "bravator_card_rage" }, played);
+            Assert.Equal(new[] { cards[1].Id }, data.BravatorMissionCards.Keys);
+            Assert.Equal(1, v.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed(cards[1]));
+            var unit = v.BravatorService.Bravators[0];
+            Assert.Equal(1.25f, unit.AttackSpeed, 3);
+            var removed = new List<string>();
+            unit.OnBuffRemoved += x => removed.Add(x.Code);
+            unit.Kill();
+            Assert.Equal(new[] { "buff_rage" }, removed);
+            Assert.Equal(1f, unit.AttackSpeed, 3);
+        }
+    }
+}
