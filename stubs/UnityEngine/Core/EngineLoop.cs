@@ -86,6 +86,7 @@ namespace UnityEngine
             _pendingScene = null;
             _mouseOver = null;
             Time.Reset();
+            Resources.Reset();
             Input.Reset();
             GUI.Reset();
         }

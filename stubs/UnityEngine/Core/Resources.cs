@@ -14,6 +14,11 @@ namespace UnityEngine
         // Set by the host: fills a loaded prefab's references as the prefab asset would hold them.
         public static Action<Object> Loaded;
 
+        internal static void Reset()
+        {
+            _loaded.Clear();
+        }
+
         public static Object Load(string path)
         {
             return Load(path, typeof(GameObject));
