@@ -11,6 +11,7 @@ namespace Bravator.Core.Domain
         public Mission(MissionModel model, IGameDataManager gameDataManager)
         {
             Model = model;
+            CorruptionIncrement = model.CorruptionIncrement;
             Map = model.Map;
             SubBiome = new MissionSubBiome(gameDataManager.Biomes.TryGetItem(model.Biome, out var biome) ? biome : new BiomeModel { Code = model.Biome });
             Weather = new Weather(model);
@@ -40,7 +41,7 @@ namespace Bravator.Core.Domain
         public List<WaveModel> Waves { get; }
         public string StartLocationCode => Model.StartLocationCode;
         public string BravatorCommanderCode => Model.BravatorCommanderCode;
-        public int CorruptionIncrement => Model.CorruptionIncrement;
+        public int CorruptionIncrement { get; set; }
         public BravatorBossModel BossModel { get; }
         public Point BossSpawnLocation { get; }
         public List<MissionDecoration> Decorations { get; }

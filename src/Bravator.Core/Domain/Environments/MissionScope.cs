@@ -28,6 +28,7 @@ namespace Bravator.Core.Domain.Environments
             }
 
             var mission = node.Mission ?? new Mission(missionModel, gameDataManager);
+            mission.CorruptionIncrement = missionModel.CorruptionIncrement;
             var random = new Random(node.Seed);
             var messenger = new MissionMessenger();
             var missionDataManager = new MissionDataManager(mission);

@@ -169,6 +169,11 @@ namespace Bravator.Core.Domain.Messengers
             OnBravatorCardPlayed?.Invoke(this, new CardPlayedEventArgs(missionCard));
         }
 
+        public void CorruptionIncrementUpdated()
+        {
+            OnCorruptionIncrementUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
         public void HandCardCountChanged()
         {
             OnHandCardCountChanged?.Invoke(this, EventArgs.Empty);

@@ -78,6 +78,12 @@ namespace Bravator.Core.Domain.Services
                 }
             }
 
+            if (card.CardData.CorruptionPrice != 0)
+            {
+                _missionDataManager.Mission.CorruptionIncrement += card.CardData.CorruptionPrice;
+                _messenger.CorruptionIncrementUpdated();
+            }
+
             _messenger.Send<IOnMissionCardRemovedConsumer>(x => x.OnCardRemove());
             _messenger.BravatorCardPlayed(card);
             _messenger.InGameEventAppeared(InGameEventCode.BravatorCardPlayed, new BravatorCardPlayedInGameEventParameters(card.CardData));

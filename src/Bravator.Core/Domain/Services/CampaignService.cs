@@ -229,7 +229,7 @@ namespace Bravator.Core.Domain.Services
             }
 
             var corruptionBefore = Campaign.CorruptionValue;
-            var increment = node.MissionModel?.CorruptionIncrement ?? 0;
+            var increment = node.Mission?.CorruptionIncrement ?? 0;
             PayCorruption(increment);
             if (node.Model.Crowns != 0)
             {
