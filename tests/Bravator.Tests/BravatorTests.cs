@@ -45,7 +45,7 @@ namespace Bravator.Tests
 
             var window = SceneMain.Windows.ShowCardsWindow.Instance;
             Assert.True(window.gameObject.activeSelf);
-            Assert.Equal(new[] { "Rage", "Iron skin" }, Titles(window));
+            Assert.Equal(new[] { "Rage", "Dark tithe" }, Titles(window));
             Assert.Equal(new[] { "1", "2" }, window.GetComponentsInChildren<CardPrefab>().Select(x => Text(x, "_waveNumberText")));
             Assert.DoesNotContain(MissionEnvironment.MissionDataManager.DeckCards.Concat(MissionEnvironment.MissionDataManager.HandCards),
                 x => MissionEnvironment.MissionDataManager.MissionCards[x].CardData.IsBravatorCard);
@@ -54,19 +54,16 @@ namespace Bravator.Tests
         [Fact]
         public void AWavePlaysTheBravatorsCardOnItsUnitsAndABuffCardShowsOnTheUnitsItIsPlayedOn()
         {
-            var main = MissionTests.StartMissionScene();
+            var main = MissionTests.StartMissionScene(startCard: "spell_battle_cry");
             var battleCry = MissionTests.DrawInScene("spell_battle_cry");
-            for (var i = 0; i < 100 && MissionEnvironment.BravatorService.Bravators.Count == 0; i++)
-            {
-                Commands.Run("frames 60", TextWriter.Null);
-            }
+            MissionEnvironment.WaveService.SpeedUpNextWave();
             Commands.Run("frames 2", TextWriter.Null);
 
-            Assert.Equal(new[] { "Rage", "Iron skin" }, Titles(main.BravatorScreenCardContainer));
+            Assert.Equal(new[] { "Rage", "Dark tithe" }, Titles(main.BravatorScreenCardContainer));
             var log = SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>();
-            Assert.Equal(new[] { "Bravators played Rage", "Bravators played Iron skin" }, log.Select(x => Text(x, "_message")));
+            Assert.Equal(new[] { "Bravators played Rage", "Bravators played Dark tithe" }, log.Select(x => Text(x, "_message")));
             var bravators = MissionEnvironment.BravatorService.Bravators;
-            Assert.All(bravators, x => Assert.True(ShowsEffect(x, "rage_effect") != ShowsEffect(x, "iron_skin_effect")));
+            Assert.Equal(3, bravators.Count(x => ShowsEffect(x, "rage_effect")));
 
             var target = bravators[0];
             main.OnHandCardSelected(battleCry.Id);
@@ -79,12 +76,12 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void TheBravatorPlaysOneHandCardAWaveInOrderAndItsBuffLastsWhileTheUnitLives()
+        public void TheBravatorPlaysOneHandCardAWaveInOrderItsBuffLastsWhileTheUnitLivesAndItsPriceIsCorruption()
         {
             var v = MissionTests.StartMission();
             var data = v.MissionDataManager;
             var cards = data.BravatorHandCards.Select(x => data.BravatorMissionCards[x]).ToArray();
-            Assert.Equal(new[] { "bravator_card_rage", "bravator_card_iron_skin" }, cards.Select(x => x.CardData.Code));
+            Assert.Equal(new[] { "bravator_card_rage", "bravator_card_dark_tithe" }, cards.Select(x => x.CardData.Code));
             Assert.Equal(new[] { 0, 1 }, cards.Select(v.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed));
             var played = new List<string>();
             v.MissionMessenger.OnBravatorCardPlayed += (_, e) => played.Add(e.MissionCard.CardData.Code);
@@ -102,6 +99,10 @@ namespace Bravator.Tests
             unit.Kill();
             Assert.Equal(new[] { "buff_rage" }, removed);
             Assert.Equal(1f, unit.AttackSpeed, 3);
+
+            Assert.Equal(0, data.Mission.CorruptionIncrement);
+            v.WaveService.Tick(30);
+            Assert.Equal(1, data.Mission.CorruptionIncrement);
         }
     }
 }

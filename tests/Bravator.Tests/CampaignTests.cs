@@ -172,13 +172,13 @@ namespace Bravator.Tests
             Assert.False(Service.TryActivateNode(firstNode.Id));
 
             var reward = campaign.Rewards[0];
-            Assert.Equal(new[] { "spell_fireball", "card_tower_archer", "card_barracks" }, reward.CardsToSelect.Select(x => x.CardCode));
+            Assert.Equal(new[] { "spell_fireball", "card_tower_archer", "card_barracks", "spell_battle_cry" }, reward.CardsToSelect.Select(x => x.CardCode));
             reward.PreSelectCard("card_barracks");
             Assert.True(reward.RewardIsSelected);
             Service.RewardFinish();
 
             Assert.Empty(campaign.Rewards);
-            Assert.Equal(9, campaign.Cards.Count);
+            Assert.Equal(11, campaign.Cards.Count);
             Assert.Contains(campaign.Cards.Values, x => x.CardCode == "card_barracks");
             Assert.True(campaign.CanActivateNode(firstNode));
             Assert.False(campaign.CanActivateNode(campaign.ActiveAct.Nodes[1][0]));

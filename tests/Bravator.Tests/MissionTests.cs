@@ -199,7 +199,7 @@ namespace Bravator.Tests
             Assert.True(v.MissionService.IsFinished);
         }
 
-        internal static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null)
+        internal static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null, string startCard = "spell_fireball")
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
@@ -216,7 +216,7 @@ namespace Bravator.Tests
             }
             var campaign = CampaignScope.CampaignService;
             campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", new List<string>(), true);
-            campaign.Campaign.Rewards[0].PreSelectCard("spell_fireball");
+            campaign.Campaign.Rewards[0].PreSelectCard(startCard);
             campaign.RewardFinish();
             Assert.True(campaign.TryActivateNode(campaign.Campaign.ActiveAct.Nodes[0][0].Id));
             Commands.Run("call SceneStateController.StartOrContinueGame", TextWriter.Null);
