@@ -141,7 +141,12 @@ namespace Bravator.Core.Domain.Transactions.Cards
                 case SpellType.BuySpellCard:
                     if (TryGetSetting(spell, CardCodeSetting, out var cardCode) && service.GameDataManager.Cards.HasItem(cardCode))
                     {
-                        service.PlayerDeckService.AddCardToHand(cardCode, Location);
+                        var added = service.PlayerDeckService.AddCardToHand(cardCode, Location);
+                        if (MissionCard.CardData.CardType == CardType.Adviser)
+                        {
+                            service.Messenger.InGameEventAppeared(InGameEventCode.AdviserPlayCard,
+                                new AdviserPlayCardInGameEventParameters(MissionCard.CardData, added.CardData));
+                        }
                     }
                     break;
             }
