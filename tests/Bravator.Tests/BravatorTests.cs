@@ -104,5 +104,19 @@ namespace Bravator.Tests
             v.WaveService.Tick(30);
             Assert.Equal(1, data.Mission.CorruptionIncrement);
         }
+    
+        [Fact]
+        public void AnAdviserDroppedOnTheFieldAddsItsCardToTheHandAndTheLogSaysSo()
+        {
+            MissionTests.StartMissionScene();
+            var adviser = MissionTests.DrawInScene("adviser_steward");
+            var fields = MissionEnvironment.MissionDataManager.HandCards.Count(x => MissionEnvironment.MissionDataManager.MissionCards[x].CardData.Code == "tile_field");
+
+            GameRunTests.Drag(adviser.Id, new Bravator.Core.Common.Point(3, 3));
+
+            Assert.Equal(fields + 1, MissionEnvironment.MissionDataManager.HandCards.Count(x => MissionEnvironment.MissionDataManager.MissionCards[x].CardData.Code == "tile_field"));
+            var log = SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>();
+            Assert.Equal("Steward added Field to your hand", Text(Assert.Single(log), "_message"));
+        }
     }
 }
