@@ -118,5 +118,23 @@ namespace Bravator.Tests
             var log = SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>();
             Assert.Equal("Steward added Field to your hand", Text(Assert.Single(log), "_message"));
         }
+    
+        [Fact]
+        public void ABuffCardPlayedOnAUnitStrengthensItsSquadOnly()
+        {
+            var v = MissionTests.StartMission("spell_battle_cry");
+            v.WaveService.Tick(30);
+            var target = v.BravatorService.Bravators[0];
+            var squad = target.Squad.Units.Cast<Bravator.Core.Domain.BaseUnit>().ToList();
+            var others = v.BravatorService.Bravators.Except(squad).ToList();
+            var damage = others[0].AttackDamage;
+            var card = MissionTests.Draw(v, "spell_battle_cry");
+
+            var play = new Bravator.Core.Domain.Transactions.Cards.PlayCardTransaction(card, target.Location, target);
+            Assert.True(v.TransactionService.Process(play, new Bravator.Core.Domain.Transactions.TransactionContext(card)));
+
+            Assert.All(squad, x => Assert.Equal(damage * 1.5f, x.AttackDamage, 3));
+            Assert.All(others, x => Assert.Equal(damage, x.AttackDamage, 3));
+        }
     }
 }

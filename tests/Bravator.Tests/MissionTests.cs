@@ -57,7 +57,7 @@ namespace Bravator.Tests
 
         private static PlayerDeckService Deck(MissionEnvironmentVariables v) => (PlayerDeckService)v.PlayerDeckService;
 
-        private static MissionCard Draw(MissionEnvironmentVariables v, string code)
+        internal static MissionCard Draw(MissionEnvironmentVariables v, string code)
         {
             for (var i = 0; i < 30; i++)
             {
