@@ -13,7 +13,11 @@ namespace Host
     // serialized reference still null (public or [SerializeField] fields of a Unity object type, arrays and lists of them).
     // - A field of a root component gets a new root object; deeper fields get a child of the holder's object.
     // - The object is named after the field; a component type gets an object with that component, filled in turn.
-    // - Along one path each type is made once; a field whose type is already on the path stays null, so filling ends.
+    // - Along one path each type is made once, so filling ends: a field whose type is already on the path points at the
+    //   holder above it of that type, as a part of a prefab refers to its root (a tile's buttons to their TilePrefab), or
+    //   stays null when none is above it.
+    // - An enum field left at its first value takes the member that its object's name names (a tile's _confirmButton is
+    //   in Confirm mode, its _rotateButton in Rotate mode).
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
     //   encyclopedia pages and the story's two pages, the map's corruption bar, a hand card's own card view) stay in the scene.
@@ -256,6 +260,18 @@ namespace Host
             }
         }
 
+        private static Component Above(GameObject holder, Type type)
+        {
+            for (var t = holder != null ? holder.transform : null; t != null; t = t.parent)
+            {
+                if (t.GetComponent(type) is Component above)
+                {
+                    return above;
+                }
+            }
+            return null;
+        }
+
         private static GameObject RootOf(GameObject go)
         {
             var transform = go.transform;
@@ -330,7 +346,12 @@ namespace Host
                     var value = field.GetValue(holder);
                     var parent = atRoot ? null : holderObject;
                     var fieldType = field.FieldType;
-                    if (Own.Contains(fieldType) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase))
+                    if (fieldType.IsEnum && holderObject != null && System.Convert.ToInt64(value) == 0
+                        && Enum.GetNames(fieldType).Where(n => holderObject.name.IndexOf(n, StringComparison.OrdinalIgnoreCase) >= 0).OrderByDescending(n => n.Length).FirstOrDefault() is string member)
+                    {
+                        field.SetValue(holder, Enum.Parse(fieldType, member));
+                    }
+                    else if (Own.Contains(fieldType) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase))
                     {
                         field.SetValue(holder, holderObject.GetComponent(fieldType) ?? holderObject.AddComponent(fieldType));
                     }
@@ -468,7 +489,11 @@ namespace Host
             {
                 return single;
             }
-            if (path.Contains(type) || type.IsAbstract || type.IsInterface || type == typeof(Object) || type == typeof(Component))
+            if (path.Contains(type))
+            {
+                return typeof(Component).IsAssignableFrom(type) ? Above(holder, type) : null;
+            }
+            if (type.IsAbstract || type.IsInterface || type == typeof(Object) || type == typeof(Component))
             {
                 return null;
             }
