@@ -27,8 +27,10 @@ namespace Host
     //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
     //   type deriving from it, named after it.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
-    // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own) named after its type
-    //   (RectTransform, _rectTransform, Rigidbody) is its holder's own, as in a prefab: a unit's body moves the unit.
+    // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
+    //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
+    //   Rigidbody, CurveFly) is its holder's own, as in a prefab: a unit's body moves the unit, a card flies and is
+    //   destroyed itself. A field whose name says "prefab" stays a template.
     // - A text the host makes (Text, TMP_Text) is one unit square: the code sizes texts by their scale (a wave timer's text
     //   is 24 to 36 times its size, UiSettings), so the engine's default of 100 would cover the screen and take every click.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
@@ -260,6 +262,13 @@ namespace Host
             }
         }
 
+        private static bool MovesHolder(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            return Own.Contains(type) || type.Assembly != StandIns && typeof(Component).IsAssignableFrom(type)
+                && type.GetFields(flags).Any(f => f.FieldType == typeof(RectTransform) && Serialized(f) && f.Name.TrimStart('_').Equals("RectTransform", StringComparison.OrdinalIgnoreCase));
+        }
+
         private static Component Above(GameObject holder, Type type)
         {
             for (var t = holder != null ? holder.transform : null; t != null; t = t.parent)
@@ -351,9 +360,16 @@ namespace Host
                     {
                         field.SetValue(holder, Enum.Parse(fieldType, member));
                     }
-                    else if (Own.Contains(fieldType) && value as Object == null && holderObject != null && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase))
+                    else if (value as Object == null && holderObject != null && MovesHolder(fieldType) && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase)
+                        && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0)
                     {
-                        field.SetValue(holder, holderObject.GetComponent(fieldType) ?? holderObject.AddComponent(fieldType));
+                        var own = holderObject.GetComponent(fieldType);
+                        if (own == null)
+                        {
+                            own = holderObject.AddComponent(fieldType);
+                            Fill(own, holderObject, new HashSet<Type>(path) { fieldType }, roots, false);
+                        }
+                        field.SetValue(holder, own);
                     }
                     else if (typeof(Object).IsAssignableFrom(fieldType))
                     {
