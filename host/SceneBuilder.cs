@@ -20,7 +20,9 @@ namespace Host
     //   in Confirm mode, its _rotateButton in Rotate mode).
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
-    //   encyclopedia pages and the story's two pages, the map's corruption bar, a hand card's own card view) stay in the scene.
+    //   encyclopedia pages and the story's two pages, the map's corruption bar) stay in the scene, and so does the card view
+    //   (CardPrefab) of a card holder (a *Card*Prefab: a hand card, a shop card, a crown-shop offer, an encyclopedia card,
+    //   a card preview).
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
     //   element (or as many as Counts gives: the map's grid of node slots, a tile border sprite a direction); an empty list
     //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
@@ -115,7 +117,7 @@ namespace Host
         private static readonly string[] InScene =
         {
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
-            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "HandCardPrefab.CardPrefab", "ShopCardPrefab._cardPrefab",
+            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab",
             "StoryPagesPrefab._leftStoryPagePrefab", "StoryPagesPrefab._rightStoryPagePrefab",
         };
 
@@ -262,6 +264,11 @@ namespace Host
             }
         }
 
+        private static bool CardView(Type holderType, Type fieldType)
+        {
+            return fieldType.FullName == "SceneMain.Prefabs.CardPrefab" && holderType.Name.Contains("Card") && holderType.Name.EndsWith("Prefab");
+        }
+
         private static bool MovesHolder(Type type)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -380,7 +387,7 @@ namespace Host
                                 parent = NewObject(field.Name + "Box", parent, false, roots);
                             }
                             var qualified = type.Name + "." + field.Name;
-                            var made = Make(fieldType, field.Name, parent, InScene.Contains(qualified) ? qualified : field.Name, path, roots);
+                            var made = Make(fieldType, field.Name, parent, InScene.Contains(qualified) || CardView(type, fieldType) ? qualified : field.Name, path, roots);
                             field.SetValue(holder, made);
                             if (window && PanelFields.Contains(field.Name) && (made as GameObject ?? (made as Transform)?.gameObject) is GameObject panel && !atRoot)
                             {
@@ -499,7 +506,7 @@ namespace Host
 
         private static Object Make(Type type, string name, GameObject holder, string fieldName, HashSet<Type> path, List<GameObject> roots)
         {
-            var asset = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !InScene.Contains(fieldName) || Templates.Contains(fieldName) || holder == null && path.Any(t => typeof(ScriptableObject).IsAssignableFrom(t));
+            var asset = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !InScene.Contains(fieldName) && !fieldName.Contains('.') || Templates.Contains(fieldName) || holder == null && path.Any(t => typeof(ScriptableObject).IsAssignableFrom(t));
             var inAsset = asset || holder != null && _assets.Contains(RootOf(holder));
             if (!inAsset && _singletons.TryGetValue(type, out var single))
             {
