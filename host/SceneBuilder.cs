@@ -66,11 +66,12 @@ namespace Host
         private static readonly Dictionary<string, string[]> Placed = new Dictionary<string, string[]>
         {
             ["Menu"] = new[] { "SceneLobby.MenuController" },
-            ["Select"] = new[] { "SelectMenu.LevelSelector", "CampaignSpeechWindow" },
+            ["Select"] = new[] { "SelectMenu.LevelSelector", "SelectMenu.MapViewer", "CampaignSpeechWindow" },
             ["Main"] = new[] { "SceneMain.MainController", "SceneMain.MonoController", "CursorController", "SceneMain.InGameLogController",
                 "SceneMain.Windows.MissionSpeechWindow", "SceneMain.TileHintController", "SceneMain.ScreenIndicatorsController", "SceneMain.FogController",
                 "SceneMain.DecorationController", "SceneMain.WeatherController", "SceneMain.BossHealthBarController", "SceneMain.Prefabs.Ui.MiniMap.MiniMap",
-                "QuestWatcherController", "TileBorderController", "NearWavePartSpawnPlaceController", "WaveViewerController", "ObjectivesController" },
+                "QuestWatcherController", "TileBorderController", "NearWavePartSpawnPlaceController", "WaveViewerController", "ObjectivesController",
+                "RedrawController", "ReshuffleDeckController", "FlowFieldDebugComponent", "Utils.Camera.CameraSwitcher", "HideCanvasComponent" },
             ["Loading"] = new[] { "TipsPrefab" },
             ["Encyclopedia"] = new[] { "SceneEncyclopedia.EncyclopediaController" },
         };
@@ -79,7 +80,8 @@ namespace Host
         {
             "InputController", "BlockMouseClickPrefab", "TooltipsWindowController", "ShowCardsWindow", "OverlayButtonWindow",
             "ErrorMessageWindow", "UpgradeCardPreviewPrefab", "TooltipCardPrefab", "PatchNotesWindow", "CreditsWindow", "ShowPlayerData",
-            "SceneMain.Windows.NotifyWindow", "SceneMain.Windows.CrownShopWindow", "AudioSettingsController", "FadeScreen",
+            "SceneMain.Windows.NotifyWindow", "SceneMain.Windows.CrownShopWindow", "AudioSettingsController", "FadeScreen", "Utils.ShowFps",
+            "Utils.QualityTest",
         };
 
         private static readonly Dictionary<string, string> Attached = new Dictionary<string, string>
