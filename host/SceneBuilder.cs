@@ -28,6 +28,9 @@ namespace Host
     //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
     //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
     //   type deriving from it, named after it.
+    // - An empty list of an abstract type whose plain type (its name without Base: WeatherPrefab for BaseWeatherPrefab) carries
+    //   an enum field named after its enum holds one of that plain type for each member but the first (none), named after
+    //   it: WeatherController.Weathers holds a rain effect in WeatherType.Rain.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
@@ -266,6 +269,11 @@ namespace Host
             }
         }
 
+        private static Type Plain(Type type)
+        {
+            return type.Name.StartsWith("Base") ? type.Assembly.GetTypes().FirstOrDefault(t => t.Name == type.Name.Substring(4) && type.IsAssignableFrom(t) && !t.IsAbstract) : null;
+        }
+
         private static bool CardView(Type holderType, Type fieldType)
         {
             return fieldType.FullName == "SceneMain.Prefabs.CardPrefab" && holderType.Name.Contains("Card") && holderType.Name.EndsWith("Prefab");
@@ -426,6 +434,17 @@ namespace Host
                     else if (value is IList empty && empty.Count == 0 && !fieldType.IsArray && ElementType(fieldType) is Type listed
                         && fieldType.GetProperty("Capacity")?.GetValue(value) is int capacity)
                     {
+                        if (capacity == 0 && listed.IsAbstract && Plain(listed) is Type plain
+                            && plain.GetFields().FirstOrDefault(f => f.FieldType.IsEnum && f.Name == f.FieldType.Name) is FieldInfo kind)
+                        {
+                            foreach (var named in Enum.GetNames(kind.FieldType).Skip(1))
+                            {
+                                if (Make(plain, named, parent, field.Name, path, roots) is Object item)
+                                {
+                                    empty.Add(item);
+                                }
+                            }
+                        }
                         for (var i = 0; i < capacity; i++)
                         {
                             var name = i == 0 ? field.Name : field.Name + " (" + i + ")";
