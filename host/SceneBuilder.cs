@@ -31,6 +31,8 @@ namespace Host
     // - An empty list of an abstract type whose plain type (its name without Base: WeatherPrefab for BaseWeatherPrefab) carries
     //   an enum field named after its enum holds one of that plain type for each member but the first (none), named after
     //   it: WeatherController.Weathers holds a rain effect in WeatherType.Rain.
+    // - A button's container (a GameObject field named *ButtonContainer) holds that button (_wishlistButtonContainer the
+    //   WishListButtonPrefab).
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
@@ -269,6 +271,17 @@ namespace Host
             }
         }
 
+        private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+
+        private static Type CachedType(string name, bool ignoreCase = false)
+        {
+            if (!_types.TryGetValue(name, out var type))
+            {
+                _types[name] = type = ignoreCase ? Assembly.Load("Bravator").GetTypes().FirstOrDefault(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) : FindType(name);
+            }
+            return type;
+        }
+
         private static Type Plain(Type type)
         {
             return type.Name.StartsWith("Base") ? type.Assembly.GetTypes().FirstOrDefault(t => t.Name == type.Name.Substring(4) && type.IsAssignableFrom(t) && !t.IsAbstract) : null;
@@ -404,6 +417,11 @@ namespace Host
                                 panel.SetActive(false);
                             }
                             var madeObject = made as GameObject ?? (made as Component)?.gameObject;
+                            if (made is GameObject container && field.Name.EndsWith("ButtonContainer", StringComparison.OrdinalIgnoreCase)
+                                && CachedType(field.Name.TrimStart('_').Substring(0, field.Name.TrimStart('_').Length - "Container".Length) + "Prefab", true) is Type button)
+                            {
+                                Make(button, button.Name, container, type.Name + "." + field.Name, path, roots);
+                            }
                             if (madeObject != null && Attached.TryGetValue(type.Name + "." + field.Name, out var attachedName) && FindType(attachedName) is Type attached)
                             {
                                 var added = inAssetTree ? madeObject.AddComponent(attached) : AddComponent(madeObject, attached);
