@@ -33,6 +33,8 @@ namespace Host
     //   it: WeatherController.Weathers holds a rain effect in WeatherType.Rain.
     // - A button's container (a GameObject field named *ButtonContainer) holds that button (_wishlistButtonContainer the
     //   WishListButtonPrefab).
+    // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
+    //   share one ToggleGroup on the holder: turning one on turns the others off.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
@@ -500,6 +502,23 @@ namespace Host
                         }
                     }
                 }
+            }
+            if (holder is Component bookmarksHolder && holderObject != null)
+            {
+                GroupBookmarks(bookmarksHolder, holderObject);
+            }
+        }
+
+        private static void GroupBookmarks(Component holder, GameObject holderObject)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var toggles = holder.GetType().GetFields(flags).Where(Serialized)
+                .Select(f => f.GetValue(holder) is Component c && c.GetType().GetField("Toggle")?.GetValue(c) is UnityEngine.UI.Toggle t ? t : null)
+                .Where(t => t != null).ToList();
+            if (toggles.Count > 1)
+            {
+                var group = holderObject.AddComponent<UnityEngine.UI.ToggleGroup>();
+                toggles.ForEach(t => t.group = group);
             }
         }
 
