@@ -44,8 +44,9 @@ namespace Bravator.Tests
             var cards = Run("click _encyclopediaButton", "frames 30");
             Assert.Contains("_neutralTypeBookmark", cards);
             Assert.Contains("_artifactTypeBookmark", cards);
-            var card = Run("call EncyclopediaController.ChangeStateToCardDetails tile_field 0", "frames 2");
+            var card = Run("click _cards/CardPrefab/Button", "frames 2");
             Assert.Contains("_cardInfoTitleText [text: \"Field\"]", card);
+            Assert.Contains("_researchCardPrefab", card);
 
             var story = Run("click _storyModeBookmark/Toggle", "frames 2");
             Assert.Contains("_title [text: \"The dark keep\"]", story);
