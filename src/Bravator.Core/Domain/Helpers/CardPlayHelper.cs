@@ -79,7 +79,7 @@ namespace Bravator.Core.Domain.Helpers
                 {
                     result.UnionWith(missionDataManager.CastleParts.Values.Select(x => x.Location));
                 }
-                else if (cardData.SpawnObjectBuildingModel != null)
+                else if (cardData.SpawnObjectBuildingModel != null || cardData.SpawnObjectUnitModel != null)
                 {
                     result.UnionWith(missionDataManager.Tiles.Where(x => !x.Value.IsNeutral).Select(x => x.Key));
                 }

@@ -87,7 +87,22 @@ namespace Bravator.Core.GameData.Models
             GameDataManager.Instance != null && !string.IsNullOrEmpty(SpawnObjectCode) && GameDataManager.Instance.Camps.TryGetItem(SpawnObjectCode, out var camp) ? camp : null;
 
         [YamlIgnore]
-        public BaseUnitModel SpawnObjectUnitModel =>
-            GameDataManager.Instance != null && !string.IsNullOrEmpty(SpawnObjectCode) && GameDataManager.Instance.Warriors.TryGetItem(SpawnObjectCode, out var unit) ? unit : null;
+        public BaseUnitModel SpawnObjectUnitModel
+        {
+            get
+            {
+                var data = GameDataManager.Instance;
+                if (data == null || string.IsNullOrEmpty(SpawnObjectCode))
+                {
+                    return null;
+                }
+                // A curse's units are bravators (they spawn through the bravator service), a campaign unit is a warrior.
+                if (CardSpawnObject == CardSpawnObject.Units)
+                {
+                    return data.Orxes.TryGetItem(SpawnObjectCode, out var bravator) ? bravator : null;
+                }
+                return data.Warriors.TryGetItem(SpawnObjectCode, out var warrior) ? warrior : null;
+            }
+        }
     }
 }

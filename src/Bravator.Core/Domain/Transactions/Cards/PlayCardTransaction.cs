@@ -39,7 +39,7 @@ namespace Bravator.Core.Domain.Transactions.Cards
                 context.Fail(LocalizationDataManager.TryTranslate("CardPlayError_NotInHand"));
                 return false;
             }
-            if (cardData.CardSpawnTargets != null && cardData.CardSpawnTargets.Count > 0
+            if (MissionCard.SpellPlayStrategy != null && cardData.CardSpawnTargets != null && cardData.CardSpawnTargets.Count > 0
                 && (SpellTarget == null || MissionCard.SpellPlayStrategy?.CanPlayOnTarget(cardData, SpellTarget) == false))
             {
                 context.Fail(LocalizationDataManager.TryTranslate("CardPlayError_NoTarget"));
