@@ -11,6 +11,7 @@ namespace Bravator.Core.Domain
     public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider, IEntityCanStashCards
     {
         public const string TradeGoldSetting = "TradeGold";
+        public const string KeepCardsSetting = "KeepCards";
 
         public Building(IBuildingModel buildingModel, Point location, TileBuilding tileBuilding) : base(buildingModel, location, tileBuilding)
         {
@@ -53,27 +54,28 @@ namespace Bravator.Core.Domain
             }
         }
 
-        public int TradeGold
+        public int TradeGold => TryGetPluginSetting(TradeGoldSetting, out var value) && int.TryParse(value, out var gold) ? gold : 0;
+
+        private bool TryGetPluginSetting(string setting, out string value)
         {
-            get
+            value = null;
+            var plugins = BuildingModel.Plugins;
+            var data = GameDataManager.Instance;
+            if (plugins == null || data == null)
             {
-                var plugins = BuildingModel.Plugins;
-                var data = GameDataManager.Instance;
-                if (plugins == null || data == null)
-                {
-                    return 0;
-                }
-                foreach (var code in plugins)
-                {
-                    if (data.Plugins.TryGetItem(code, out var plugin) && plugin.Settings != null
-                        && plugin.Settings.TryGetValue(TradeGoldSetting, out var value) && int.TryParse(value, out var gold))
-                    {
-                        return gold;
-                    }
-                }
-                return 0;
+                return false;
             }
+            foreach (var code in plugins)
+            {
+                if (data.Plugins.TryGetItem(code, out var plugin) && plugin.Settings != null && plugin.Settings.TryGetValue(setting, out value))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
+
+        public bool KeepsCards => TryGetPluginSetting(KeepCardsSetting, out var value) && bool.TryParse(value, out var keeps) && keeps;
 
         public bool CanTradeCard(MissionCard missionCard)
         {

@@ -119,13 +119,23 @@ namespace Bravator.Core.Domain.Services
 
         public void TradeCard(MissionCard missionCard, IEntityCanTradeCard tradingEntity)
         {
-            if (tradingEntity == null || !tradingEntity.CanTradeCard(missionCard) || !MoveFromHandToDiscard(missionCard))
+            if (tradingEntity == null || !tradingEntity.CanTradeCard(missionCard) || !_missionDataManager.HandCards.Contains(missionCard.Id))
             {
                 return;
             }
             _goldService.Add(tradingEntity.GetTradeGold(missionCard));
+            // A building that keeps cards holds the traded card till dawn; any other one discards it.
+            if (tradingEntity is Building { KeepsCards: true } building)
+            {
+                StashCard(missionCard, building);
+                _messenger.Send<IOnMissionCardRemovedConsumer>(x => x.OnCardRemove());
+            }
+            else
+            {
+                MoveFromHandToDiscard(missionCard);
+                _messenger.Send<IOnMissionCardDiscardedConsumer>(x => x.OnMissionCardDiscarded(missionCard.Id));
+            }
             tradingEntity.CardTraded(missionCard);
-            _messenger.Send<IOnMissionCardDiscardedConsumer>(x => x.OnMissionCardDiscarded(missionCard.Id));
             _messenger.HandCardCountChanged();
             FillHand();
         }
