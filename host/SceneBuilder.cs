@@ -61,7 +61,7 @@ namespace Host
     // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
     //   singletons, then the other roots. Start runs in the order the components were made, so the scene-wide ones
     //   (made first) start before SceneStateController: the fade screen has its duration before the first fade.
-    // - A prefab that the code loads (Resources.Load of a component type) is filled the same way, as its asset would be;
+    // - A prefab or data asset that the code loads (Resources.Load of a component or ScriptableObject type) is filled the same way, as its asset would be;
     //   a loaded GameObject prefab (a model) holds one child, which the code opens with GetChild(0).
     // - The scene gets a main camera and an EventSystem if the filled objects bring none.
     public static class SceneBuilder
@@ -266,6 +266,10 @@ namespace Host
             {
                 _assets.Add(component.gameObject);
                 Fill(component, component.gameObject, new HashSet<Type> { component.GetType() }, new List<GameObject>(), false);
+            }
+            else if (asset is ScriptableObject data && data.GetType().Assembly != StandIns)
+            {
+                Fill(data, null, new HashSet<Type> { data.GetType() }, new List<GameObject>(), false);
             }
             else if (asset is GameObject model && model.transform.childCount == 0)
             {
