@@ -14,7 +14,7 @@ namespace Bravator.Core.Domain
         {
             QuestLine = new QuestLine(this, vaultModel.TitleTranslation, vaultModel.DescriptionTranslation, vaultModel.IndicatorIconName,
                 questSteps, null, null);
-            QuestLine.OnAllQuestsCompleted += () => IsActive = false;
+            QuestLine.OnAllQuestsCompleted += () => IsActive = true;
         }
 
         public event EventHandler OnUnfogged;
@@ -26,7 +26,7 @@ namespace Bravator.Core.Domain
         public string Title => LocalizationDataManager.Translate(BuildingModel.TitleTranslation);
         public string DescriptionTranslation => BuildingModel.DescriptionTranslation;
         public string Icon => BuildingModel.IndicatorIconName;
-        public bool IsActive { get; private set; } = true;
+        public bool IsActive { get; private set; }
         public bool IsFogged => _isFogged;
 
         public void Unfog()
