@@ -1,5 +1,6 @@
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Interfaces.Mediators;
 using Bravator.Core.GameData.Interfaces;
 using Bravator.Core.LocalizationData;
 
@@ -11,6 +12,7 @@ namespace Bravator.Core.Domain
         {
             Element = element ?? Element.Neutral;
             QuestLine = new QuestLine(this, buildingModel.TitleTranslation, buildingModel.DescriptionTranslation, null, questSteps, null, null);
+            QuestLine.OnAllQuestsCompleted += () => (Mediator as IVillageEventsMediator)?.OnConvertToPlayerVillage();
         }
 
         public event System.Action OnElementChanged;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Messengers;
@@ -61,7 +62,7 @@ namespace Bravator.Core.Domain.Environments
             var targetObserver = new TargetObserver();
             v.TargetObserver = targetObserver;
             var worldService = new WorldService(world, missionDataManager, gameDataManager, messenger, v.CastleService, v.FogService,
-                v.BlockedLocationService, targetObserver);
+                v.BlockedLocationService, targetObserver, v.VillageService, v.WonderService);
             v.WorldService = worldService;
             var playerDeckService = new PlayerDeckService(missionDataManager, gameDataManager, messenger, v.GoldService, world, random);
             v.PlayerDeckService = playerDeckService;
@@ -82,6 +83,22 @@ namespace Bravator.Core.Domain.Environments
                         .Select(x => (Interfaces.IReward)new Reward(x, playerDeckService, missionDataManager, CampaignScope.CampaignService, gameDataManager, null))
                         .ToArray());
                 }
+            }
+            foreach (var village in missionModel.Villages ?? new List<VillageSpawnPoint>())
+            {
+                worldService.AddVillage(village);
+            }
+            foreach (var treasure in missionModel.Treasures ?? new List<WonderSpawnPoint>())
+            {
+                worldService.AddTreasure(treasure);
+            }
+            foreach (var lair in missionModel.MonstersLairs ?? new List<WonderSpawnPoint>())
+            {
+                worldService.AddMonstersLair(lair);
+            }
+            foreach (var relic in missionModel.Relics ?? new List<WonderSpawnPoint>())
+            {
+                worldService.AddRelic(relic);
             }
             var mainCastle = worldService.CreateStartCastle();
             if (mainCastle != null)

@@ -10,6 +10,8 @@ using Bravator.Core.Domain.InGameEventParameters;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Messengers.MissionConsumers;
+using Bravator.Core.Domain.Relics;
+using Bravator.Core.Domain.Wonders;
 using Bravator.Core.Extensions;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
@@ -29,9 +31,12 @@ namespace Bravator.Core.Domain.Services
         private readonly FogService _fogService;
         private readonly BlockedLocationService _blockedLocationService;
         private readonly TargetObserver _targetObserver;
+        private readonly IVillageService _villageService;
+        private readonly IWonderService _wonderService;
 
         public WorldService(World world, IMissionDataManager missionDataManager, IGameDataManager gameDataManager, MissionMessenger messenger,
-            CastleService castleService, FogService fogService, BlockedLocationService blockedLocationService, TargetObserver targetObserver)
+            CastleService castleService, FogService fogService, BlockedLocationService blockedLocationService, TargetObserver targetObserver,
+            IVillageService villageService, IWonderService wonderService)
         {
             World = world;
             _missionDataManager = missionDataManager;
@@ -41,6 +46,8 @@ namespace Bravator.Core.Domain.Services
             _fogService = fogService;
             _blockedLocationService = blockedLocationService;
             _targetObserver = targetObserver;
+            _villageService = villageService;
+            _wonderService = wonderService;
         }
 
         public World World { get; }
@@ -97,6 +104,73 @@ namespace Bravator.Core.Domain.Services
             return vault;
         }
 
+        public Village AddVillage(VillageSpawnPoint spawnPoint)
+        {
+            if (!_gameDataManager.Buildings.TryGetItem(spawnPoint.BuildingCode ?? string.Empty, out var model) || !CanReserve(spawnPoint.Location))
+            {
+                return null;
+            }
+            var village = new Village(model, spawnPoint.Location, new Element(spawnPoint.Element, 1), spawnPoint.QuestSteps);
+            // A village is captured when the tiles settled beside it complete its quest line.
+            village.QuestLine.OnAllQuestsCompleted += () => _messenger.Invoke(new VillageOpenedEventArgs(village));
+            _villageService.Villages.Add(village);
+            Reserve(village);
+            return village;
+        }
+
+        private IWonderWithBuilding AddWonder(WonderSpawnPoint spawnPoint, Func<IBuildingModel, IWonderWithBuilding> create)
+        {
+            if (!_gameDataManager.Buildings.TryGetItem(spawnPoint.BuildingCode ?? string.Empty, out var model) || !CanReserve(spawnPoint.Location))
+            {
+                return null;
+            }
+            var wonder = create(model);
+            _wonderService.Wonders.Add(wonder);
+            Reserve(wonder.Building);
+            return wonder;
+        }
+
+        public IWonderWithBuilding AddTreasure(WonderSpawnPoint spawnPoint)
+        {
+            return AddWonder(spawnPoint, model =>
+            {
+                var wonder = new CollectableWonder(spawnPoint.Bounty, null);
+                wonder.Building = new TreasureBuilding(model, spawnPoint.Location, wonder);
+                return wonder;
+            });
+        }
+
+        public IWonderWithBuilding AddRelic(WonderSpawnPoint spawnPoint)
+        {
+            return AddWonder(spawnPoint, model =>
+            {
+                var wonder = new CollectableWonder(spawnPoint.Bounty, null);
+                wonder.Building = new RelicBuilding(model, spawnPoint.Location, spawnPoint.Element, wonder);
+                return wonder;
+            });
+        }
+
+        public IWonderWithBuilding AddMonstersLair(WonderSpawnPoint spawnPoint)
+        {
+            return AddWonder(spawnPoint, model =>
+            {
+                var wonder = new MonstersLairWonder(spawnPoint.Bounty, null);
+                wonder.Building = new MonstersLairBuilding(model, spawnPoint.Location, wonder);
+                return wonder;
+            });
+        }
+
+        private bool CanReserve(Point location)
+        {
+            return IsInsideMap(location) && !_missionDataManager.Tiles.ContainsKey(location) && !_missionDataManager.ReservedLocations.ContainsKey(location);
+        }
+
+        private void Reserve(IBuilding building)
+        {
+            _missionDataManager.ReservedLocations[building.Location] = building.Id;
+            _missionDataManager.AvailableLocations.Remove(building.Location);
+        }
+
         public bool CanPlaceTile(TileModel tileModel, Point location, Rotation rotation, out string errorMessage)
         {
             errorMessage = null;
@@ -138,6 +212,10 @@ namespace Bravator.Core.Domain.Services
                 if (_missionDataManager.Vaults.TryGetValue(neighbour, out var vault))
                 {
                     vault.QuestLine.AddProgress(1);
+                }
+                foreach (var village in _villageService.Villages.Where(x => x.Location == neighbour))
+                {
+                    village.QuestLine.AddProgress(1);
                 }
             }
             _messenger.Invoke(new TileAddedEventArgs(tile, newBuildings));
@@ -322,6 +400,15 @@ namespace Bravator.Core.Domain.Services
                 if (_missionDataManager.Vaults.TryGetValue(point, out var vault))
                 {
                     vault.Unfog();
+                }
+            }
+            foreach (var wonder in _wonderService.Wonders.OfType<IWonderWithBuilding>())
+            {
+                if (unfogged.Contains(wonder.Building.Location))
+                {
+                    (wonder.Building as TreasureBuilding)?.UpdateFog(false);
+                    (wonder.Building as MonstersLairBuilding)?.UpdateFog(false);
+                    (wonder.Building as RelicBuilding)?.UpdateFog(false);
                 }
             }
             _blockedLocationService.UpdateBlockedLocations();

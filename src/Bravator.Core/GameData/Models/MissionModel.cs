@@ -20,6 +20,10 @@ namespace Bravator.Core.GameData.Models
         public WeatherIntensity WeatherIntensity { get; set; } = WeatherIntensity.Normal;
         public Dictionary<string, string> WeatherSettings { get; set; }
         public List<Bravator.Core.Domain.VaultSpawnPoint> Vaults { get; set; }
+        public List<Bravator.Core.Domain.VillageSpawnPoint> Villages { get; set; }
+        public List<Bravator.Core.Domain.WonderSpawnPoint> Treasures { get; set; }
+        public List<Bravator.Core.Domain.WonderSpawnPoint> MonstersLairs { get; set; }
+        public List<Bravator.Core.Domain.WonderSpawnPoint> Relics { get; set; }
 
         [YamlIgnore]
         public MapModel Map { get; set; }

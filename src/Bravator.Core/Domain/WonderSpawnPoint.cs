@@ -1,0 +1,13 @@
+using Bravator.Core.Common;
+using Bravator.Core.GameData.Enums;
+
+namespace Bravator.Core.Domain
+{
+    public class WonderSpawnPoint
+    {
+        public string BuildingCode { get; set; }
+        public Point Location { get; set; }
+        public ElementCode Element { get; set; } = ElementCode.Neutral;
+        public int Bounty { get; set; }
+    }
+}
