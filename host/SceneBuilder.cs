@@ -352,7 +352,9 @@ namespace Host
 
         private static GameObject NewObject(string name, GameObject holder, bool asset, List<GameObject> roots)
         {
-            var go = asset ? GameObject.CreateAsset(name) : new GameObject(name);
+            // An object inside a prefab is part of the asset: a new scene (the engine's reset) leaves it, as it leaves the prefab.
+            var inAsset = holder != null && _assets.Contains(RootOf(holder));
+            var go = asset || inAsset ? GameObject.CreateAsset(name) : new GameObject(name);
             if (asset)
             {
                 _assets.Add(go);
