@@ -111,7 +111,7 @@ namespace Bravator.Tests
             Assert.DoesNotContain("Finish campaign", map);
             map = GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("_activateNodeButtonText [text: \"Upgrade a card\"]", map);
-            Assert.Contains("_cardCountText [text: \"11\"]", map);
+            Assert.Contains("_cardCountText [text: \"18\"]", map);
 
             GameRunTests.Run("click _activateNodeButton/_button", "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("Code: tile_field_2", SavedCampaign);
@@ -126,7 +126,7 @@ namespace Bravator.Tests
             shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_unlockButton", "click _cellPrefabPrefab(Clone)/_selectButton",
                 "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("_corruptionCount [text: \"20 / 100\"]", shop);
-            Assert.Contains("_cardCountText [text: \"12\"]", shop);
+            Assert.Contains("_cardCountText [text: \"19\"]", shop);
             Assert.Contains("_activateNodeButtonText [text: \"Battle\"]", GameRunTests.Run("click UnlockableShopWindow/_continueButton"));
         }
 
@@ -140,10 +140,10 @@ namespace Bravator.Tests
             Assert.Contains("_title [text: \"The scout\"]", ContinueInTheGame());
             var rewards = GameRunTests.Run("click \"_answerButtons (1)/_button\"");
             Assert.Contains("_titleText [text: \"Remove a card from your deck\"]", rewards);
-            Assert.Contains("_cardCountText [text: \"9\"]", rewards);
+            Assert.Contains("_cardCountText [text: \"16\"]", rewards);
 
             var map = GameRunTests.Run("click RewardButtonPrefab(Clone)/_button", "click _cardPrefab(Clone)/_card/Button", "click _rewardWindow/SkipButton");
-            Assert.Contains("_cardCountText [text: \"8\"]", map);
+            Assert.Contains("_cardCountText [text: \"15\"]", map);
         }
 
         [Fact]
@@ -178,7 +178,7 @@ namespace Bravator.Tests
             Service.RewardFinish();
 
             Assert.Empty(campaign.Rewards);
-            Assert.Equal(11, campaign.Cards.Count);
+            Assert.Equal(18, campaign.Cards.Count);
             Assert.Contains(campaign.Cards.Values, x => x.CardCode == "card_barracks");
             Assert.True(campaign.CanActivateNode(firstNode));
             Assert.False(campaign.CanActivateNode(campaign.ActiveAct.Nodes[1][0]));

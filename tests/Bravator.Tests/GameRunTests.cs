@@ -121,8 +121,11 @@ namespace Bravator.Tests
             Assert.Contains("HandCardPrefab(Clone)", mission);
             Assert.Contains("TimerText [text: \"", mission);
 
-            // A tile card is dragged onto a free tile beside the castle and confirmed with its key (J29); five of the deck's
-            // eight cards are in hand and four are tiles, so one is.
+            // A tile card, redrawn with Q until one is dealt, is dragged onto a free tile beside the castle and confirmed with its key (J29).
+            for (var i = 0; i < 30 && !Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code.StartsWith("tile_")); i++)
+            {
+                Run("key Q", "frames 2");
+            }
             var tile = HandCard(x => x.StartsWith("tile_"));
             var place = Data.MissionCards[tile].CardData.Code == "tile_road" ? new Point(1, 0) : new Point(0, 1);
             Drag(tile, place);
@@ -160,7 +163,7 @@ namespace Bravator.Tests
             var cards = Run("click RewardButtonPrefab(Clone)/_button", "click NotifyWindow/_continueButton");
             Assert.Contains("CardSelectWindow", cards);
             map = Run("click _cardPrefab(Clone)/_card/Button", "click _rewardWindow/SkipButton");
-            Assert.Contains("_cardCountText [text: \"9\"]", map);
+            Assert.Contains("_cardCountText [text: \"16\"]", map);
             Assert.Contains("_title [text: \"The scout\"]", map);
 
             map = Run("click _answerButtons/_button", "click RewardButtonPrefab(Clone)/_button", "click _cardPrefab(Clone)/_card/Button",

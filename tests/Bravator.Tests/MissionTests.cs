@@ -85,7 +85,7 @@ namespace Bravator.Tests
             Assert.True(Assert.IsType<CastlePart>(Assert.Single(v.TargetObserver.MissionObjectives)).Tags.Contains(BuildingCastle.MainBuildingTag));
             Assert.True(v.MissionDataManager.Tiles.ContainsKey(Point.Center));
             Assert.Equal(World.DefaultHandSize, v.MissionDataManager.HandCards.Count);
-            Assert.Equal(9 - World.DefaultHandSize, v.MissionDataManager.DeckCards.Count);
+            Assert.Equal(16 - World.DefaultHandSize, v.MissionDataManager.DeckCards.Count);
             Assert.Equal(new HashSet<Point> { new Point(0, 1), new Point(1, 0), new Point(0, -1), new Point(-1, 0) }, v.MissionDataManager.AvailableLocations);
             Assert.Equal(World.DefaultStartGold, v.GoldService.CurrentGold);
         }
@@ -149,17 +149,18 @@ namespace Bravator.Tests
             Assert.True(v.TransactionService.Process(new RedrawTransaction(), null));
             Assert.Equal(redraws - 1, v.RedrawService.RedrawsLeft);
             Assert.Equal(World.DefaultHandSize, hand.Count);
-            Assert.Equal(10, hand.Count + v.MissionDataManager.DeckCards.Count + v.MissionDataManager.DiscardedCards.Count);
+            Assert.Equal(17, hand.Count + v.MissionDataManager.DeckCards.Count + v.MissionDataManager.DiscardedCards.Count);
 
             var market = Draw(v, "tile_market");
             var gold = v.GoldService.CurrentGold;
             Assert.True(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(-1, 0), null)));
             Assert.Equal(gold - 2, v.GoldService.CurrentGold);
             var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(-1, 0));
-            var traded = v.MissionDataManager.MissionCards[hand[0]];
+            var traded = v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)];
             v.PlayerDeckService.TradeCard(traded, building);
             Assert.Equal(gold - 2 + 3, v.GoldService.CurrentGold);
-            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards);
+            // An emptied deck takes the discard pile back at once.
+            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards.Concat(v.MissionDataManager.DeckCards));
         }
 
         [Fact]
@@ -199,7 +200,7 @@ namespace Bravator.Tests
             Assert.True(v.MissionService.IsFinished);
         }
 
-        internal static SceneMain.MainController StartMissionScene(List<VaultSpawnPoint> vaults = null, string startCard = "spell_fireball")
+        internal static SceneMain.MainController StartMissionScene(string startCard = "spell_fireball")
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
@@ -210,10 +211,6 @@ namespace Bravator.Tests
             }
             Program.Start(new[] { SceneBuilder.MainScene });
             Commands.Run("frames 900", TextWriter.Null);
-            foreach (var mission in GameDataManager.Instance.Missions.Values)
-            {
-                mission.Vaults = vaults ?? mission.Vaults;
-            }
             var campaign = CampaignScope.CampaignService;
             campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", new List<string>(), true);
             campaign.Campaign.Rewards[0].PreSelectCard(startCard);
@@ -260,7 +257,8 @@ namespace Bravator.Tests
             var discarded = MissionEnvironment.MissionDataManager.HandCards[0];
             main.OnHandCardSelected(discarded);
             main.DiscardCurrentSelectedCard();
-            Assert.Contains(discarded, MissionEnvironment.MissionDataManager.DiscardedCards);
+            // An emptied deck takes the discard pile back at once.
+            Assert.Contains(discarded, MissionEnvironment.MissionDataManager.DiscardedCards.Concat(MissionEnvironment.MissionDataManager.DeckCards));
 
             var redraws = MissionEnvironment.RedrawService.RedrawsLeft;
             var hand = MissionEnvironment.MissionDataManager.HandCards.ToList();
@@ -276,7 +274,7 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void TowerCardGoesOntoTheCastleAndCampCardOntoATile()
+        public void CardsOfEachKindAreDraggedOntoTheirTargets()
         {
             StartMissionScene();
             var field = DrawInScene("tile_field");
@@ -295,6 +293,14 @@ namespace Bravator.Tests
             MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp.Location);
             GameRunTests.Drag(DrawInScene("card_barracks").Id, new Point(0, 1));
             Assert.Equal(new[] { new Point(0, 1) }, camps);
+
+            // A curse's bravators come out on a settled tile (J31).
+            var spawned = new List<Point>();
+            MissionEnvironment.MissionMessenger.OnBravatorGroupSpawned += (_, e) => spawned.AddRange(e.NewUnits.Select(x => e.Location));
+            var curse = DrawInScene("curse_raiders");
+            GameRunTests.Drag(curse.Id, new Point(0, 1));
+            Assert.Equal(2, spawned.Count(x => x == new Point(0, 1)));
+            Assert.DoesNotContain(curse.Id, MissionEnvironment.MissionDataManager.HandCards);
         }
 
         [Fact]
@@ -309,18 +315,29 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void VaultOpenedByATileBesideItShowsInTheInGameLog()
+        public void TilesBesideTheVaultAndTheVillageOpenAndCaptureThemUnderTheStorm()
         {
-            var vault = new VaultSpawnPoint { BuildingCode = "vault_small", Location = new Point(1, 1), VaultSettings = { QuestSteps = new[] { 1 } } };
-            StartMissionScene(new List<VaultSpawnPoint> { vault });
-            var road = DrawInScene("tile_road");
+            StartMissionScene();
+            Assert.Contains("StatusIcon [image: weather_rain_storm]", Commands.Show());
+            var field = DrawInScene("tile_field");
 
-            var play = new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null);
-            Assert.True(MissionEnvironment.TransactionService.Process(play, new TransactionContext(road)));
-            Commands.Run("frames 10", TextWriter.Null);
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, -1), null), new TransactionContext(field)));
+            Commands.Run("frames 60", TextWriter.Null);
 
             var entry = Assert.Single(SceneMain.InGameLogController.Instance.GetComponentsInChildren<SceneMain.Prefabs.Ui.InGameLogPrefab>());
             Assert.Contains(LocalizationDataManager.Translate("LogVaultOpening"), entry.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+            var shown = Commands.Show();
+            Assert.Contains("_objectiveText [text: \"Open the vaults: 1/1\"]", shown);
+            Assert.Contains(new[] { "SpeechVaultOpenedPhrase1", "SpeechVaultOpenedPhrase2" }, x => shown.Contains("_text [text: \"" + LocalizationDataManager.Translate(x)));
+
+            var road = DrawInScene("tile_road");
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(-1, 0), null), new TransactionContext(road)));
+            Commands.Run("frames 2", TextWriter.Null);
+
+            shown = Commands.Show();
+            Assert.Contains("_titleText [text: \"Village captured\"]", shown);
+            Assert.Contains("_playerContainer", shown);
+            Assert.True(MissionEnvironment.VillageService.Villages.Single().IsOnPlayerSide);
         }
 
         [Fact]
