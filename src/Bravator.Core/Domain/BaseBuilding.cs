@@ -130,7 +130,8 @@ namespace Bravator.Core.Domain
 
         public void Damage(IDamageInfo damageInfo)
         {
-            Damage((int)Math.Ceiling(damageInfo.Damage));
+            var defence = damageInfo is TrueDamageInfo ? 0f : GetAttributeCurrentValue<float>(AttributeEnum.Defence);
+            Damage(Math.Max(1, (int)Math.Ceiling(damageInfo.Damage - defence)));
         }
 
         public void Damage(int damage)
