@@ -7,7 +7,7 @@ namespace Bravator.Core.Domain.Helpers
     {
         public static Vector3 ConvertToMap(float x, float y, float height)
         {
-            return new Vector3(x, height, y);
+            return new Vector3(y, height, x);
         }
 
         public static Vector3 ConvertToMap(Point location)
@@ -27,7 +27,7 @@ namespace Bravator.Core.Domain.Helpers
 
         public static Vector2 ConvertV3ToV2(Vector3 position)
         {
-            return new Vector2(position.x, position.z);
+            return new Vector2(position.z, position.x);
         }
 
         public static Vector3 ConvertToMapPoint(this Point location)
@@ -47,7 +47,7 @@ namespace Bravator.Core.Domain.Helpers
 
         public static Point ConvertV3ToPoint(Vector3 position)
         {
-            return new Point(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.z));
+            return new Point(Mathf.RoundToInt(position.z), Mathf.RoundToInt(position.x));
         }
     }
 }
