@@ -1,16 +1,20 @@
 using System;
 using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Squads;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
 using UnityEngine;
 
 namespace Bravator.Core.Domain.Units.BaseBoss
 {
-    public abstract class BaseBossUnit : BaseUnit, IBravatorBossUnit
+    public abstract class BaseBossUnit : BaseUnit, IBravatorBossUnit, IBravatorUnit
     {
         protected BaseBossUnit(BaseUnitModel data, BravatorBossModel bossModel, Vector2 position) : base(data, position, false)
         {
             BossModel = bossModel;
+            var squad = new Squad();
+            squad.Add(this);
+            Squad = squad;
         }
 
         public event Action<float> OnCastingProgressChanged;
