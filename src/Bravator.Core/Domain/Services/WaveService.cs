@@ -97,6 +97,11 @@ namespace Bravator.Core.Domain.Services
 
                 foreach (var part in wave.Parts)
                 {
+                    if (part.HeadBravator != null && part.HeadBravator.AliveState != Enums.AliveState.Alive)
+                    {
+                        part.HeadBravator = GetHeadBravator(_partUnits[part]);
+                    }
+
                     if (!_defeatedParts.Contains(part) && _partUnits[part].All(x => x.AliveState != Enums.AliveState.Alive))
                     {
                         _defeatedParts.Add(part);
@@ -118,6 +123,11 @@ namespace Bravator.Core.Domain.Services
             }
         }
 
+        private static IUnit GetHeadBravator(List<IUnit> units)
+        {
+            return units.FirstOrDefault(x => x.AliveState == Enums.AliveState.Alive && !(x is IBravatorBossUnit));
+        }
+
         private void Spawn(Wave wave)
         {
             WavesToSpawn.Remove(wave);
@@ -126,7 +136,7 @@ namespace Bravator.Core.Domain.Services
             foreach (var part in wave.Parts)
             {
                 var partUnits = _bravatorService.SpawnWavePart(part);
-                part.HeadBravator = partUnits.FirstOrDefault();
+                part.HeadBravator = GetHeadBravator(partUnits);
                 _partUnits[part] = partUnits;
                 _missionMessenger?.Send<IOnMissionWavePartSpawnedConsumer>(x => x.OnMissionWavePartSpawned(part));
             }
