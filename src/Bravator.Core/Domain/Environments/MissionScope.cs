@@ -139,11 +139,15 @@ namespace Bravator.Core.Domain.Environments
             v.HealService = new HealService(v.DamageService);
             var unitWorld = new UnitWorld(v.DamageService, v.PathService, v.FogService);
             v.WarriorService = new WarriorService(messenger, unitWorld);
-            v.BossService = new BossService(mission.BossModel, mission.BossSpawnLocation, messenger, unitWorld);
+            v.BossService = new BossService(mission.BossModel, mission.BossSpawnLocation, messenger, unitWorld, (TargetObserver)v.TargetObserver);
             v.BravatorService = new BravatorService(messenger, unitWorld, missionDataManager, v.BossService);
             v.WaveService = new WaveService(mission.Waves, messenger, v.BravatorService);
             v.BravatorDeckService = new BravatorDeckService(missionDataManager, v.WaveService, messenger, GameDataManager.Instance);
             v.WaveService.OnAllWavesDefeated += v.MissionService.Win;
+            if (mission.HasBoss)
+            {
+                messenger.OnBossDefeated += v.MissionService.Win;
+            }
             v.RedrawService.OnWaveSpawnPenalty += penalty => v.WaveService.ShiftWaves(penalty);
             v.MonoService.Register(v.DamageService);
             v.MonoService.Register(v.WarriorService);

@@ -143,6 +143,8 @@ namespace Bravator.Core.Domain.Messengers
 
         public void BossDefeated() => OnBossDefeated?.Invoke();
 
+        public void BossCornerReserve(Corner corner) => OnBossCornerReserve?.Invoke(corner);
+
         public void EntityDealingHit() => OnEntityDealingHit?.Invoke();
 
         public void EntityDamaged(EntityDamagedEventArgs eventArgs) => OnEntityDamaged?.Invoke(this, eventArgs);

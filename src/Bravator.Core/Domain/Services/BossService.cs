@@ -17,13 +17,16 @@ namespace Bravator.Core.Domain.Services
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly UnitWorld _world;
+        private readonly TargetObserver _targetObserver;
         private readonly BaseBossUnit _boss;
         private bool _defeated;
 
-        public BossService(BravatorBossModel bossModel, Point spawnLocation, MissionMessenger missionMessenger, UnitWorld world)
+        public BossService(BravatorBossModel bossModel, Point spawnLocation, MissionMessenger missionMessenger, UnitWorld world,
+            TargetObserver targetObserver)
         {
             _missionMessenger = missionMessenger;
             _world = world;
+            _targetObserver = targetObserver;
             BossModel = bossModel;
             SpawnCorner = new Corner(spawnLocation.X, spawnLocation.Y);
             if (bossModel == null || !GameDataManager.Instance.Orxes.TryGetItem(bossModel.Code, out var data))
@@ -50,7 +53,15 @@ namespace Bravator.Core.Domain.Services
                 _boss = new BossBrutalkhUnit(data, bossModel, position);
             }
 
-            _world.DamageService.AddTarget(_boss);
+            if (_boss is RegularBossUnit regularBoss)
+            {
+                regularBoss.OnHided += () =>
+                {
+                    _missionMessenger?.BossCornerReserve(regularBoss.ReservedCorner);
+                    RemoveTarget();
+                };
+                regularBoss.OnUnHided += AddTarget;
+            }
         }
 
         public bool HasBoss => _boss != null;
@@ -68,6 +79,11 @@ namespace Bravator.Core.Domain.Services
             }
 
             _boss.Awake();
+            if (!(_boss is RegularBossUnit))
+            {
+                AddTarget();
+            }
+
             _missionMessenger?.BossAwakened();
         }
 
@@ -82,9 +98,21 @@ namespace Bravator.Core.Domain.Services
             if (_boss.AliveState != Enums.AliveState.Alive)
             {
                 _defeated = true;
-                _world.DamageService.RemoveTarget(_boss);
+                RemoveTarget();
                 _missionMessenger?.BossDefeated();
             }
+        }
+
+        private void AddTarget()
+        {
+            _world.DamageService.AddTarget(_boss);
+            _targetObserver?.AddTarget(_boss);
+        }
+
+        private void RemoveTarget()
+        {
+            _world.DamageService.RemoveTarget(_boss);
+            _targetObserver?.RemoveTarget(_boss);
         }
     }
 }

@@ -32,12 +32,12 @@ namespace Bravator.Core.Domain.Units.BaseBoss
             }
 
             IsAwake = true;
-            ChangeState(CreateState(Activity));
             Awakened();
         }
 
         protected virtual void Awakened()
         {
+            ChangeState(CreateState(Activity));
         }
 
         public void Teleport(Vector2 position)
