@@ -200,7 +200,7 @@ namespace Bravator.Tests
             Assert.True(v.MissionService.IsFinished);
         }
 
-        internal static SceneMain.MainController StartMissionScene(string startCard = "spell_fireball")
+        internal static SceneMain.MainController StartMissionScene(string startCard = "spell_fireball", Func<CampaignService, ActNode> node = null)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
@@ -215,7 +215,7 @@ namespace Bravator.Tests
             campaign.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, "medieval", "medieval_default", new List<string>(), true);
             campaign.Campaign.Rewards[0].PreSelectCard(startCard);
             campaign.RewardFinish();
-            Assert.True(campaign.TryActivateNode(campaign.Campaign.ActiveAct.Nodes[0][0].Id));
+            Assert.True(campaign.TryActivateNode((node?.Invoke(campaign) ?? campaign.Campaign.ActiveAct.Nodes[0][0]).Id));
             Commands.Run("call SceneStateController.StartOrContinueGame", TextWriter.Null);
             Commands.Run("frames 900", TextWriter.Null);
             return (SceneMain.MainController)Commands.FindActive("MainController");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Bravator.Core.Common;
@@ -12,6 +13,7 @@ using Bravator.Core.Domain.Transactions.Cards;
 using Bravator.Core.Environments;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Enums;
+using Host;
 using UnityEngine;
 using Utils;
 using Xunit;
@@ -21,8 +23,6 @@ namespace Bravator.Tests
 {
     public class UnitTests
     {
-        private const float FrameSec = 0.1f;
-
         internal static MissionEnvironmentVariables StartTestMission()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-unit-tests");
@@ -45,62 +45,100 @@ namespace Bravator.Tests
             return variables;
         }
 
-        private static void RunUntilFinished(MissionEnvironmentVariables variables, float maxSec)
+        private static void RunUntil(Func<bool> condition, int frames = 6000)
         {
-            for (var time = 0f; time < maxSec && !variables.MissionService.IsFinished; time += FrameSec)
+            for (var i = 0; i < frames && !condition(); i += 30)
             {
-                MissionEnvironment.MonoService.Tick(1f, FrameSec);
+                Commands.Run("frames 30", TextWriter.Null);
             }
+            Assert.True(condition());
         }
 
-        private static MissionCard HandCard(MissionEnvironmentVariables variables, Func<MissionCard, bool> predicate)
+        private static void Click(Point location)
         {
-            return variables.MissionDataManager.HandCards.Select(x => variables.MissionDataManager.MissionCards[x]).First(predicate);
+            var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(location));
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y), TextWriter.Null);
         }
 
-        private static bool HasInHand(MissionEnvironmentVariables variables, Func<MissionCard, bool> predicate)
+        private static bool WinLoseShown => SceneMain.MainController.Instance.WindowController.WinLoseWindow.gameObject.activeSelf;
+
+        [Fact]
+        public void TheArcherTowerOnTheCastleWinsTheFirstMissionAgainstItsWaves()
         {
-            return variables.MissionDataManager.HandCards.Select(x => variables.MissionDataManager.MissionCards[x]).Any(predicate);
+            var main = MissionTests.StartMissionScene();
+            var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
+            GameRunTests.Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
+            Commands.Run("key Alpha3", TextWriter.Null);
+
+            RunUntil(() => main.BravatorController.AllBravator.Any());
+            var bravator = main.BravatorController.AllBravator.First();
+            var spawnedAt = bravator.transform.position;
+            Assert.NotEqual(Vector3.zero, bravator.transform.localScale);
+            Commands.Run("frames 30", TextWriter.Null);
+            Assert.NotEqual(spawnedAt, bravator.transform.position);
+
+            RunUntil(() => WinLoseShown);
+            Commands.Run("frames 240", TextWriter.Null);
+            Assert.Contains("_titleText [text: \"Victory\"]", Commands.Show());
+            Assert.InRange(castle.CurrentHealth, 1, castle.Health - 1);
+            Assert.Empty(main.BravatorController.AllBravator);
         }
 
         [Fact]
-        public void WithoutDefenceTheWavesComeAndTheMainBuildingFalls()
+        public void TheWavesDestroyTheUndefendedCastleAndTheMissionIsLost()
         {
-            var variables = StartTestMission();
-            var mainBuilding = variables.TargetObserver.MissionObjectives[0];
-            var firstSpawn = variables.WaveService.WavesToSpawn[0].SpawnTimeFromStartSec;
+            MissionTests.StartMissionScene();
+            var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
+            Commands.Run("key Alpha3", TextWriter.Null);
 
-            RunUntilFinished(variables, firstSpawn - 1f);
-            Assert.Empty(variables.WaveService.SpawnedWaves);
+            RunUntil(() => WinLoseShown);
+            Commands.Run("frames 240", TextWriter.Null);
 
-            RunUntilFinished(variables, 300f);
-
-            Assert.Equal(2, variables.WaveService.SpawnedWaves.Count);
-            Assert.Equal(0, mainBuilding.CurrentHealth);
-            Assert.True(variables.MissionService.IsFinished);
-            Assert.False(variables.MissionService.IsWon);
+            Assert.Contains("_titleText [text: \"Defeat\"]", Commands.Show());
+            Assert.Equal(0, castle.CurrentHealth);
         }
 
         [Fact]
-        public void AnArcherTowerFromTheDeckDefeatsTheWavesAndWins()
+        public void TheCastleAndACampAreSelectedAndTheCampMovedBeforeTheFirstWave()
+        {
+            var main = MissionTests.StartMissionScene();
+            var field = MissionTests.DrawInScene("tile_field");
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null), new TransactionContext(field)));
+            GameRunTests.Drag(MissionTests.DrawInScene("card_barracks").Id, new Point(0, 1));
+            var camp = main.CampsContainer.ActiveEntities.Single();
+
+            Click(Point.Center);
+            Assert.True(SceneMain.Windows.ObjectInfoWindow.Instance.gameObject.activeSelf);
+            Assert.Contains("_title [text: \"Castle\"]", Commands.Show());
+            Commands.Run("key Escape", TextWriter.Null);
+
+            Click(new Point(0, 1));
+            Assert.True(main.MovableCampSelected);
+            Assert.Contains("_image [image: tutorial_event_move_camp]", Commands.Show());
+            Commands.Run("click NotifyWindow/_continueButton", TextWriter.Null);
+            var gold = MissionEnvironment.GoldService.CurrentGold;
+            Click(Point.Center);
+
+            Assert.Equal(Point.Center, camp.Location);
+            Assert.Equal(Map2DHelper.ConvertToMapPoint(Point.Center), (Vector2)camp.transform.position);
+            Assert.Equal(gold - 1, MissionEnvironment.GoldService.CurrentGold);
+            Assert.False(main.MovableCampSelected);
+            Assert.Empty(MissionEnvironment.WaveService.SpawnedWaves);
+        }
+
+        [Fact]
+        public void ABuildingsDefenceLessensEachHitButLetsOnePointThrough()
         {
             var variables = StartTestMission();
-            for (var i = 0; i < 20 && !HasInHand(variables, x => x.CardData.Code == "card_tower_archer"); i++)
-            {
-                ((PlayerDeckService)variables.PlayerDeckService).Redraw();
-            }
+            var castle = (CastlePart)variables.TargetObserver.MissionObjectives[0];
+            Assert.Equal(2, castle.GetAttributeValue<int>(AttributeEnum.Defence));
 
-            var towerCard = HandCard(variables, x => x.CardData.Code == "card_tower_archer");
-            Assert.True(variables.TransactionService.Process(new PlaySpawnBuildingCardTransaction(towerCard, null, Point.Center), new TransactionContext(towerCard)));
-            var defeated = 0;
-            variables.MissionMessenger.OnWaveDefeated += (sender, args) => defeated++;
-
-            RunUntilFinished(variables, 300f);
-
-            Assert.Equal(2, defeated);
-            Assert.True(variables.MissionService.IsWon);
-            Assert.Empty(variables.BravatorService.Bravators);
-            Assert.All(variables.MissionDataManager.Bravator.Values, x => Assert.Equal(AliveState.Dead, x.AliveState));
+            castle.Damage(new DamageInfo(null, 5f, DamageType.Missile, null, 0f, Vector2.zero));
+            Assert.Equal(castle.Health - 3, castle.CurrentHealth);
+            castle.Damage(new DamageInfo(null, 1f, DamageType.Area, null, 0f, Vector2.zero));
+            Assert.Equal(castle.Health - 4, castle.CurrentHealth);
+            castle.Damage(new TrueDamageInfo(5));
+            Assert.Equal(castle.Health - 9, castle.CurrentHealth);
         }
     }
 }
