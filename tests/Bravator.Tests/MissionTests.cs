@@ -301,6 +301,21 @@ namespace Bravator.Tests
             GameRunTests.Drag(curse.Id, new Point(0, 1));
             Assert.Equal(2, spawned.Count(x => x == new Point(0, 1)));
             Assert.DoesNotContain(curse.Id, MissionEnvironment.MissionDataManager.HandCards);
+
+            // A spell aimed at the castle, and one that first has a hand card chosen (J30, J34).
+            GameRunTests.Drag(DrawInScene("spell_war_cry").Id, Point.Center);
+            Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_rage");
+            var sacrifice = DrawInScene("spell_sacrifice");
+            GameRunTests.Drag(sacrifice.Id, Point.Center);
+            var window = UnityEngine.Object.FindObjectOfType<SceneMain.Windows.MissionCardSelectWindow>();
+            var chosen = window.GetComponentsInChildren<SceneMain.Prefabs.CardPrefab>().First();
+            chosen.PointerEnterCardEvent();
+            chosen.Button.onClick.Invoke();
+            Commands.Run("key Return", TextWriter.Null);
+            Assert.False(window.gameObject.activeSelf);
+            Assert.DoesNotContain(chosen.MissionId, MissionEnvironment.MissionDataManager.HandCards);
+            Assert.DoesNotContain(sacrifice.Id, MissionEnvironment.MissionDataManager.HandCards);
+            Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
         }
 
         [Fact]
