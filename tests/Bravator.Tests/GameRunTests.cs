@@ -10,6 +10,7 @@ using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Environments;
 using Bravator.Core.GameData;
+using Bravator.Core.LocalizationData;
 using Host;
 using Core;
 using UnityEngine;
@@ -120,6 +121,9 @@ namespace Bravator.Tests
             var mission = Run("click _rewardWindow/SkipButton", "click _activateNodeButton/_button", "frames 240");
             Assert.Contains("HandCardPrefab(Clone)", mission);
             Assert.Contains("TimerText [text: \"", mission);
+            // A new user's first mission opens on the tutorial's steps (J52); skipped, they stay hidden.
+            Assert.Contains("_description [text: \"" + LocalizationDataManager.Translate("TutorialStep1Description"), mission);
+            Assert.DoesNotContain(LocalizationDataManager.Translate("TutorialStep1Description"), Run("click Tutorial/_skipButton"));
 
             // A tile card, redrawn with Q until one is dealt, is dragged onto a free tile beside the castle and confirmed with its key (J29).
             for (var i = 0; i < 30 && !Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code.StartsWith("tile_")); i++)

@@ -218,6 +218,7 @@ namespace Bravator.Tests
             Assert.True(campaign.TryActivateNode((node?.Invoke(campaign) ?? campaign.Campaign.ActiveAct.Nodes[0][0]).Id));
             Commands.Run("call SceneStateController.StartOrContinueGame", TextWriter.Null);
             Commands.Run("frames 900", TextWriter.Null);
+            Commands.Run("click Tutorial/_skipButton", TextWriter.Null);
             return (SceneMain.MainController)Commands.FindActive("MainController");
         }
 
