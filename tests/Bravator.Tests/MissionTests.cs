@@ -164,6 +164,29 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void ACardTradedToThePawnshopIsKeptTillDawn()
+        {
+            var v = StartMission();
+            var pawnshop = Draw(v, "tile_pawnshop");
+            Assert.True(Play(v, new PlayTileCardTransaction(pawnshop, Rotation.Rotation0, new Point(0, 1), null)));
+            var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(0, 1));
+            var data = v.MissionDataManager;
+            var traded = data.MissionCards[data.HandCards.First(x => !data.MissionCards[x].CardData.IsCurse)];
+            var gold = v.GoldService.CurrentGold;
+
+            v.PlayerDeckService.TradeCard(traded, building);
+
+            Assert.Equal(gold + 1, v.GoldService.CurrentGold);
+            Assert.Equal(new[] { traded.Id }, building.StashedCards);
+            Assert.DoesNotContain(traded.Id, data.HandCards.Concat(data.DeckCards).Concat(data.DiscardedCards));
+            v.DayNightService.Tick(World.DefaultDayLengthSec);
+            Assert.Single(building.StashedCards);
+            v.DayNightService.Tick(World.DefaultNightLengthSec);
+            Assert.Empty(building.StashedCards);
+            Assert.Contains(traded.Id, data.DiscardedCards);
+        }
+
+        [Fact]
         public void GoldGrowsWithTheTickAndBlocksCardsItCannotPay()
         {
             var v = StartMission("tile_market");
