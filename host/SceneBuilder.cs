@@ -20,7 +20,7 @@ namespace Host
     //   in Confirm mode, its _rotateButton in Rotate mode).
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
-    //   encyclopedia pages, the story's two pages and the card details' card, the map's corruption bar) stay in the scene, and so does the card view
+    //   encyclopedia pages, the story's two pages and the card details' card, the map's corruption bar, the boss health bar) stay in the scene, and so does the card view
     //   (CardPrefab) of a card holder (a *Card*Prefab: a hand card, a shop card, a crown-shop offer, an encyclopedia card,
     //   a card preview).
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
@@ -121,12 +121,12 @@ namespace Host
         private static readonly string[] Hidden = { "SceneTutorial.TutorialController", "SceneMain.DemoFinController", "SceneMain.OverallElementsBarController",
             "SceneEncyclopedia.LeaderboardsPrefab", "SceneEncyclopedia.CardsPagesPrefab", "SceneEncyclopedia.CardDetailsPagesPrefab",
             "SceneEncyclopedia.StoryPagesPrefab", "SceneEncyclopedia.StoryPartDetailsPagesPrefab", "SceneEncyclopedia.ElementsPagesPrefab",
-            "SceneEncyclopedia.CampaignResultPagesPrefab" };
+            "SceneEncyclopedia.CampaignResultPagesPrefab", "SceneMain.Prefabs.Ui.BossHealthBarPrefab" };
 
         private static readonly string[] InScene =
         {
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
-            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab",
+            "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "_bossHealthBarPrefab",
             "StoryPagesPrefab._leftStoryPagePrefab", "StoryPagesPrefab._rightStoryPagePrefab", "CardDetailsPagesPrefab._researchCardPrefab",
         };
 
