@@ -71,7 +71,7 @@ namespace Bravator.Tests
             return campaign.ActiveAct;
         }
 
-        private static void PassActAfterItsFirstStage(Campaign campaign, Act act, int stageCount = int.MaxValue)
+        internal static void PassActAfterItsFirstStage(Campaign campaign, Act act, int stageCount = int.MaxValue)
         {
             foreach (var stage in act.Nodes.Skip(1).Take(stageCount))
             {

@@ -127,6 +127,42 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void TheBossShowsItsHealthBarAndItsDefeatWinsTheMission()
+        {
+            // The first act passed as its windows pass it, the second act's demo battle is Brutalkh's.
+            var main = MissionTests.StartMissionScene(node: campaign =>
+            {
+                var act = campaign.Campaign.ActiveAct;
+                Assert.True(campaign.TryActivateNode(act.Nodes[0][0].Id));
+                campaign.FinishMission(true);
+                campaign.RewardFinish();
+                campaign.Campaign.CurrentQuestion.FinishQuestion(0);
+                campaign.RewardFinish();
+                campaign.CrownShopClosedByUser();
+                CampaignTests.PassActAfterItsFirstStage(campaign.Campaign, act);
+                campaign.FinishActiveAct();
+                return campaign.Campaign.ActiveAct.Nodes[0][0];
+            });
+            var boss = MissionEnvironment.BossService.BossUnit;
+            var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
+            var lair = main.BravatorController.BossPrefab.transform.position;
+            var bar = UnityEngine.Object.FindObjectOfType<SceneMain.Prefabs.Ui.BossHealthBarPrefab>(true);
+            Assert.False(bar.gameObject.activeInHierarchy);
+            GameRunTests.Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
+            Commands.Run("key Alpha3", TextWriter.Null);
+
+            RunUntil(() => bar.gameObject.activeInHierarchy);
+            Assert.Contains("_bossName [text: \"Brutalkh\"]", Commands.Show());
+            RunUntil(() => WinLoseShown);
+            Commands.Run("frames 240", TextWriter.Null);
+
+            Assert.Contains("_titleText [text: \"Victory\"]", Commands.Show());
+            Assert.Equal(AliveState.Dead, boss.AliveState);
+            Assert.NotEqual(lair, main.BravatorController.BossPrefab.transform.position);
+            Assert.InRange(castle.CurrentHealth, 1, castle.Health - 1);
+        }
+
+        [Fact]
         public void ABuildingsDefenceLessensEachHitButLetsOnePointThrough()
         {
             var variables = StartTestMission();
