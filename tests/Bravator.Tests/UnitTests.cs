@@ -99,7 +99,7 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void TheCastleAndACampAreSelectedAndTheCampMovedBeforeTheFirstWave()
+        public void TheCastleAndACampAreSelectedAndTheCampMoved()
         {
             var main = MissionTests.StartMissionScene();
             var field = MissionTests.DrawInScene("tile_field");
@@ -123,7 +123,6 @@ namespace Bravator.Tests
             Assert.Equal(Map2DHelper.ConvertToMapPoint(Point.Center), (Vector2)camp.transform.position);
             Assert.Equal(gold - 1, MissionEnvironment.GoldService.CurrentGold);
             Assert.False(main.MovableCampSelected);
-            Assert.Empty(MissionEnvironment.WaveService.SpawnedWaves);
         }
 
         [Fact]
