@@ -174,7 +174,7 @@ namespace Bravator.Tests
                 "click _rewardWindow/SkipButton", "click CrownShopWindow/_continueButton");
             Assert.Contains("_rightTitleText [text: \"Objective\"]", map);
 
-            var lost = Run("click _activateRightNodeButton/_button", "frames 180", "gui <<< LOSE >>>", "frames 240");
+            var lost = Run("click _activateRightNodeButton/_button", "frames 180", "key Alpha3", "frames 1440");
             Assert.Contains("_titleText [text: \"Defeat\"]", lost);
 
             menu = Run("call WindowController.OnCLick_Quit", "frames 180");
