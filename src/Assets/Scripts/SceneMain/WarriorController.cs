@@ -40,6 +40,7 @@ namespace SceneMain
             switch (unit.Data.UnitType)
             {
                 case (UnitType.Warrior):
+                case (UnitType.Infantry):
                 case (UnitType.GoblinMedic):
                 case (UnitType.GoblinWarrior):
 
