@@ -26,7 +26,7 @@ namespace Host
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
     //   element (or as many as Counts gives: the map's grid of node slots, a tile border sprite a direction); an empty list
     //   made with a capacity gets that many (named "x", "x (1)"...); other non-null ones are kept. A prefab list of an
-    //   abstract type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
+    //   abstract or base type (the unit containers' Entity3DPrefab, searched by the name the data gives) holds one prefab of each
     //   type deriving from it, named after it.
     // - An empty list of an abstract type whose plain type (its name without Base: WeatherPrefab for BaseWeatherPrefab) carries
     //   an enum field named after its enum holds one of that plain type for each member but the first (none), named after
@@ -446,7 +446,7 @@ namespace Host
                     }
                     else if (value == null && ElementType(fieldType) is Type element)
                     {
-                        var kinds = element.IsAbstract && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
+                        var kinds = (element.IsAbstract || element.Assembly.GetTypes().Any(t => t.BaseType == element)) && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0
                             ? element.Assembly.GetTypes().Where(t => element.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
                                 .Select(t => Make(t, t.Name, parent, field.Name, path, roots))
                             : Enumerable.Range(0, Count(type, field))
