@@ -241,6 +241,11 @@ namespace Bravator.Core.Domain.Messengers
             OnCampMoved?.Invoke(this, new CampMovedEventArgs(camp));
         }
 
+        public void CampRemoved(ICamp camp)
+        {
+            OnCampRemoved?.Invoke(this, new CampRemovedEventArgs(camp));
+        }
+
         protected override int GetIndex(MissionEvent eventEnum) => (int) eventEnum;
 
     }

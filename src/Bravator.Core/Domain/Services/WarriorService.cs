@@ -84,6 +84,12 @@ namespace Bravator.Core.Domain.Services
                     _campLocations.Remove(dead.Location);
                 }
 
+                // A camp leaves the map with its last warrior.
+                if (dead.Squad is Camp camp && !_units.Any(x => x.Squad == camp))
+                {
+                    _missionMessenger?.CampRemoved(camp);
+                }
+
                 dead.Dispose();
             }
         }
