@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Transactions;
+using Bravator.Core.Domain.Transactions.Cards;
+using Bravator.Core.GameData.Enums;
+using Host;
+using SceneMain.Prefabs.Units.Unit2dPrefabs;
+using Xunit;
+using MissionEnvironment = Core.MissionEnvironment;
+
+namespace Bravator.Tests
+{
+    public class EventTests
+    {
+        private static void RunUntil(Func<bool> condition, int frames = 3000)
+        {
+            for (var i = 0; i < frames && !condition(); i += 10)
+            {
+                Commands.Run("frames 10", TextWriter.Null);
+            }
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public void TheBarracksWarriorsShowFightAndDieAndTheCampLeavesWithTheLast()
+        {
+            var main = MissionTests.StartMissionScene();
+            var field = MissionTests.DrawInScene("tile_field");
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null), new TransactionContext(field)));
+            GameRunTests.Drag(MissionTests.DrawInScene("card_barracks").Id, new Point(0, 1));
+            var views = main.WarriorContainer.ActiveEntities.Cast<InfantryPrefab2D>().ToList();
+            Assert.Equal(3, views.Count);
+            Assert.All(views, x => Assert.Equal("warrior_default_0", x.Image.sprite.name));
+            Assert.Single(main.CampsContainer.ActiveEntities);
+
+            Commands.Run("key Alpha3", TextWriter.Null);
+            RunUntil(() => MissionEnvironment.BravatorService.Bravators.Count > 0);
+            var wave = MissionEnvironment.BravatorService.Bravators.ToList();
+            RunUntil(() => views.Any(x => x.Image.sprite.name.Contains("death")));
+            RunUntil(() => !main.CampsContainer.ActiveEntities.Any());
+
+            Assert.Contains(wave, x => x.CurrentHealth < x.Health);
+            Assert.Empty(main.WarriorContainer.ActiveEntities);
+        }
+    }
+}
