@@ -11,8 +11,12 @@ using Object = UnityEngine.Object;
 namespace Host
 {
     // The host's commands, one a line: frames N, call Type.Method [args], key KeyCode, click X Y, gui Text, show, quit.
-    // `call Type[Shown].Method` calls it on the active Type whose objects show that text or image (one hand card of several).
+    // `call Type[Shown].Method` calls it on the active Type whose objects show that text or image (one hand card of several),
+    // or whose object has that name (`call Slider[MusicVolumeSlider].set_value 0.5`).
     // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows.
+    // The mouse: `press X Y` holds the left button down at a screen point, `move X Y [N]` moves it there in N frames,
+    // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
+    // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
     public static class Commands
     {
         public static bool Run(string line, TextWriter output)
@@ -50,6 +54,42 @@ namespace Host
                     }
                     EngineLoop.Frames(2);
                     break;
+                case "press":
+                    Input.MoveMouse(Point(args, 0));
+                    Input.HoldMouseButton(0);
+                    EngineLoop.Frame();
+                    break;
+                case "move":
+                    var from = Input.mousePosition;
+                    var to = Point(args, 0);
+                    var steps = args.Count > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : 1;
+                    for (var i = 1; i <= steps; i++)
+                    {
+                        Input.MoveMouse(Vector3.Lerp(from, to, (float)i / steps));
+                        EngineLoop.Frame();
+                    }
+                    break;
+                case "release":
+                    Input.ReleaseMouseButton(0);
+                    EngineLoop.Frame();
+                    break;
+                case "scroll":
+                    Input.Scroll(float.Parse(args[0], CultureInfo.InvariantCulture));
+                    EngineLoop.Frame();
+                    break;
+                case "hover":
+                    var pointed = args.Count > 0 ? FindActiveObject(args[0]) : null;
+                    if (args.Count > 0 && pointed == null)
+                    {
+                        output.WriteLine("hover: no active object " + args[0]);
+                    }
+                    UnityEngine.EventSystems.StandaloneInputModule.PointedObject = pointed;
+                    EngineLoop.Frame();
+                    break;
+                case "type":
+                    GUI.Type(string.Join(" ", args));
+                    EngineLoop.Frame();
+                    break;
                 case "gui":
                     var text = string.Join(" ", args);
                     GUI.ClickButton(text);
@@ -69,6 +109,11 @@ namespace Host
                     break;
             }
             return !Application.QuitRequested;
+        }
+
+        private static Vector3 Point(IList<string> args, int index)
+        {
+            return new Vector3(float.Parse(args[index], CultureInfo.InvariantCulture), float.Parse(args[index + 1], CultureInfo.InvariantCulture), 0f);
         }
 
         private static List<string> Split(string line)
@@ -138,7 +183,8 @@ namespace Host
             return EngineLoop.AllObjects()
                 .Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.GetComponents<Component>())
-                .FirstOrDefault(c => Named(c.GetType(), typeName) && (!(c is Behaviour b) || b.enabled) && (shown == null || Shows(c.gameObject, shown)));
+                .FirstOrDefault(c => Named(c.GetType(), typeName) && (!(c is Behaviour b) || b.enabled)
+                    && (shown == null || Shows(c.gameObject, shown) || PathOf(c.gameObject).EndsWith("/" + shown)));
         }
 
         private static bool Shows(GameObject go, string shown)

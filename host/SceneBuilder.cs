@@ -35,6 +35,8 @@ namespace Host
     //   WishListButtonPrefab).
     // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
     //   share one ToggleGroup on the holder: turning one on turns the others off.
+    // - A public method that the asset wires to the pointer entering or leaving its object (Event_OnMouseOver, OnMouse_Enter...)
+    //   is called on that event, as the asset's EventTrigger does (PointerHooks).
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
@@ -383,6 +385,10 @@ namespace Host
             if (holder.GetType().Assembly == StandIns && holder.GetType().GetField("_clip", flags) is FieldInfo clip && clip.GetValue(holder) as Object == null)
             {
                 clip.SetValue(holder, Resources.Placeholder(clip.FieldType, "clip"));
+            }
+            if (holder is Component hooked && holderObject != null)
+            {
+                PointerHooks.Wire(hooked);
             }
             var window = holder.GetType().Name.EndsWith("Window");
             var inAssetTree = holderObject != null && _assets.Contains(RootOf(holderObject));

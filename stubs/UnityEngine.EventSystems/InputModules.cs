@@ -1,4 +1,5 @@
 // Stand-in for Unity's input modules: each frame the mouse is raycast into the UI, pointer enter and exit go to the objects under it, and a press and release on the same object is a click.
+// The host can point at a UI object by name (PointedObject), as the mouse over it would; the pointer leaves it when that is cleared.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -119,6 +120,8 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : PointerInputModule
     {
+        public static GameObject PointedObject { get; set; }
+
         public override void Process()
         {
             var system = eventSystem;
@@ -132,6 +135,10 @@ namespace UnityEngine.EventSystems
             data.button = PointerEventData.InputButton.Left;
             system.RaycastAll(data, m_RaycastResultCache);
             var raycast = FindFirstRaycast(m_RaycastResultCache);
+            if (PointedObject != null && PointedObject.activeInHierarchy)
+            {
+                raycast = new RaycastResult { gameObject = PointedObject, module = PointedObject.GetComponentInParent<UnityEngine.UI.GraphicRaycaster>() ?? system.GetComponent<UnityEngine.UI.GraphicRaycaster>() };
+            }
             data.pointerCurrentRaycast = raycast;
             m_RaycastResultCache.Clear();
             var target = raycast.gameObject;

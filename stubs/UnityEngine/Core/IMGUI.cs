@@ -1,4 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, Event): draws nothing; a button reports the host's click on its text.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, Event): draws nothing; a button reports the host's click on its text,
+// and the text field that is drawn first in a frame (the one with the keyboard focus) takes the text the host types.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +9,8 @@ namespace UnityEngine
         private static readonly HashSet<string> _queued = new HashSet<string>();
         private static HashSet<string> _clicked = new HashSet<string>();
         private static readonly List<string> _shown = new List<string>();
+        private static string _queuedText;
+        private static string _typed;
 
         public static IReadOnlyList<string> ShownButtons
         {
@@ -19,8 +22,14 @@ namespace UnityEngine
             _queued.Add(text);
         }
 
+        public static void Type(string text)
+        {
+            _queuedText = text;
+        }
+
         internal static void Reset()
         {
+            _queuedText = _typed = null;
             _queued.Clear();
             _clicked.Clear();
             _shown.Clear();
@@ -30,6 +39,8 @@ namespace UnityEngine
         {
             _clicked = new HashSet<string>(_queued);
             _queued.Clear();
+            _typed = _queuedText;
+            _queuedText = null;
             _shown.Clear();
             Event.current = Event.ForFrame();
         }
@@ -37,6 +48,13 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             _clicked.Clear();
+        }
+
+        internal static string Typed(string text)
+        {
+            var typed = _typed ?? text;
+            _typed = null;
+            return typed;
         }
 
         internal static bool Pressed(string text)
@@ -68,6 +86,7 @@ namespace UnityEngine
 
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options)
         {
+            text = GUI.Typed(text);
             return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text;
         }
     }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input: keys, mouse and scroll as the host sets them, one frame at a time; no touch screen.
+// Stand-in for Unity's Input: keys, mouse and scroll as the host sets them, one frame at a time, and mouse buttons held
+// from a press to a release; no touch screen.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,6 +11,7 @@ namespace UnityEngine
         private static HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _holding = new HashSet<KeyCode>();
         private static Vector3 _mousePosition;
         private static Vector3 _lastMousePosition;
         private static Vector3 _mouseDelta;
@@ -42,6 +44,21 @@ namespace UnityEngine
             _queued.Add(KeyCode.Mouse0 + button);
         }
 
+        public static void MoveMouse(Vector3 screenPosition)
+        {
+            _mousePosition = screenPosition;
+        }
+
+        public static void HoldMouseButton(int button)
+        {
+            _holding.Add(KeyCode.Mouse0 + button);
+        }
+
+        public static void ReleaseMouseButton(int button)
+        {
+            _holding.Remove(KeyCode.Mouse0 + button);
+        }
+
         public static void Scroll(float delta)
         {
             _queuedScroll += delta;
@@ -53,15 +70,16 @@ namespace UnityEngine
             _held.Clear();
             _down.Clear();
             _up.Clear();
+            _holding.Clear();
             _mousePosition = _lastMousePosition = Vector3.zero;
             _queuedScroll = _scroll = 0f;
         }
 
         internal static void BeginFrame()
         {
-            _up = _held;
-            _held = _queued;
-            _down = new HashSet<KeyCode>(_queued);
+            _up = new HashSet<KeyCode>(_held.Where(k => !_holding.Contains(k)));
+            _down = new HashSet<KeyCode>(_queued.Concat(_holding.Where(k => !_held.Contains(k))));
+            _held = new HashSet<KeyCode>(_queued.Concat(_holding));
             _queued = new HashSet<KeyCode>();
             _scroll = _queuedScroll;
             _queuedScroll = 0f;
