@@ -55,6 +55,10 @@ namespace Host
     // - An object whose parent the code switches on and off (Boxed) sits in a box of its own under its holder.
     // - A component that the code looks up beside a filled object (GetComponent*) or by its static Instance, rather than
     //   through a field, is added to it (Attached); its own fields of the types already on that object point at them.
+    //   A type that looks up a component beside itself gets it (Beside: a highlight component's SpriteRenderer, which shows
+    //   a blank sprite named after the prefab, its art); a prefab whose code gathers a component from its children holds
+    //   one child with it (InChildren: the highlight image of a building, tower, castle part, camp or road, whose
+    //   sprite's shape gives the PolygonCollider2D that clicks and drops hit).
     // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
     //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
     //   or one in Hidden); a window that shows a panel of its own (a GameObject or Transform field _window or _container) stays active and its
@@ -98,7 +102,21 @@ namespace Host
             ["LevelSelector._returnButton"] = "HideIfBackgroundComponent",
             ["PlayerBarController._changeGameSpeedButton"] = "SelectMenu.TimeButton",
             ["PlayerBarController._pauseButton"] = "SelectMenu.PauseButton",
-            ["BaseUnitPrefab2D.HighlightComponent"] = "SpriteRenderer",
+        };
+
+        private static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
+        {
+            ["BaseHighlightComponent`1"] = "SpriteRenderer",
+        };
+
+        private static readonly Dictionary<string, string> InChildren = new Dictionary<string, string>
+        {
+            ["BaseBuildingPrefab"] = "Utils.UtilComponents.BuildingHighlightComponent",
+            ["TowerPrefab"] = "Utils.UtilComponents.BuildingHighlightComponent",
+            ["CampPrefabBase"] = "Utils.UtilComponents.BuildingHighlightComponent",
+            ["CampDraftPrefab"] = "Utils.UtilComponents.BuildingHighlightComponent",
+            ["RoadPartPrefab"] = "Utils.UtilComponents.BuildingHighlightComponent",
+            ["TileSoilPrefab"] = "Utils.UtilComponents.BuildingHighlightComponent",
         };
 
         private static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
@@ -279,6 +297,24 @@ namespace Host
             }
         }
 
+        private static void AddParts(Component component, GameObject holderObject, HashSet<Type> path, List<GameObject> roots)
+        {
+            for (var type = component.GetType(); type != null && type.Assembly != StandIns; type = type.BaseType)
+            {
+                if (Beside.TryGetValue(type.Name, out var besideName) && CachedType(besideName) is Type beside && holderObject.GetComponent(beside) == null)
+                {
+                    if (holderObject.AddComponent(beside) is SpriteRenderer image)
+                    {
+                        image.sprite = (Sprite)Resources.Placeholder(typeof(Sprite), RootOf(holderObject).name);
+                    }
+                }
+                if (InChildren.TryGetValue(type.Name, out var childName) && CachedType(childName) is Type child && holderObject.GetComponentsInChildren<Component>(true).All(c => !child.IsInstanceOfType(c)))
+                {
+                    Make(child, "Image", holderObject, "Image", path, roots);
+                }
+            }
+        }
+
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
         private static Type CachedType(string name, bool ignoreCase = false)
@@ -385,6 +421,10 @@ namespace Host
             if (holder.GetType().Assembly == StandIns && holder.GetType().GetField("_clip", flags) is FieldInfo clip && clip.GetValue(holder) as Object == null)
             {
                 clip.SetValue(holder, Resources.Placeholder(clip.FieldType, "clip"));
+            }
+            if (holder is Component part && holderObject != null)
+            {
+                AddParts(part, holderObject, path, roots);
             }
             if (holder is Component hooked && holderObject != null)
             {
