@@ -82,9 +82,13 @@ namespace UnityEngine
     {
         public static Collider2D[] OverlapPointAll(Vector2 point)
         {
+            // Nearest first; at the same depth the one made later, which is drawn over the others (a camp over its field's house).
             return EngineLoop.Tracked<Collider2D>()
-                .Where(c => c.Hit(point))
-                .OrderBy(c => c.transform.position.z)
+                .Select((c, i) => (c, i))
+                .Where(x => x.c.Hit(point))
+                .OrderBy(x => x.c.transform.position.z)
+                .ThenByDescending(x => x.i)
+                .Select(x => x.c)
                 .ToArray();
         }
 
