@@ -79,7 +79,8 @@ namespace Host
         private static readonly Dictionary<string, string[]> Placed = new Dictionary<string, string[]>
         {
             ["Menu"] = new[] { "SceneLobby.MenuController" },
-            ["Select"] = new[] { "SelectMenu.LevelSelector", "SelectMenu.MapViewer", "CampaignSpeechWindow" },
+            ["Select"] = new[] { "SelectMenu.LevelSelector", "CampaignSpeechWindow" },
+            ["PlayerBar"] = new[] { "SelectMenu.MapViewer" },
             ["Main"] = new[] { "SceneMain.MainController", "SceneMain.MonoController", "CursorController", "SceneMain.InGameLogController",
                 "SceneMain.Windows.MissionSpeechWindow", "SceneMain.TileHintController", "SceneMain.ScreenIndicatorsController", "SceneMain.FogController",
                 "SceneMain.DecorationController", "SceneMain.WeatherController", "SceneMain.BossHealthBarController", "SceneMain.Prefabs.Ui.MiniMap.MiniMap",
