@@ -19,7 +19,7 @@ namespace Bravator.Tests
     {
         private const string Fraction = "medieval";
 
-        private static CampaignService Service => global::Core.CampaignEnvironment.CampaignService;
+        internal static CampaignService Service => global::Core.CampaignEnvironment.CampaignService;
 
         private static readonly string SavePath = Path.Combine(Path.GetTempPath(), "bravator-campaign-tests-" + System.Guid.NewGuid().ToString("N"));
 
@@ -39,7 +39,7 @@ namespace Bravator.Tests
             CampaignScope.Start();
         }
 
-        private static Campaign StartTestCampaign()
+        internal static Campaign StartTestCampaign()
         {
             Boot();
             Service.StartCampaign(GameDataManager.Instance.Settings.TestMedievalCampaignCode, Fraction, "medieval_default", new List<string>(), true);
@@ -52,7 +52,7 @@ namespace Bravator.Tests
             Service.RewardFinish();
         }
 
-        private static ActNode WinFirstBattle(Campaign campaign)
+        internal static ActNode WinFirstBattle(Campaign campaign)
         {
             TakeStartReward(campaign);
             var node = campaign.ActiveAct.Nodes[0][0];
@@ -86,7 +86,7 @@ namespace Bravator.Tests
         }
 
         // The game started anew, as the host does, on the campaign the core saved; Continue opens its map.
-        private static string ContinueInTheGame()
+        internal static string ContinueInTheGame()
         {
             GameRunTests.FreshProcess();
             Program.Start(new[] { SceneBuilder.MainScene });

@@ -228,10 +228,7 @@ namespace Bravator.Tests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
             var storage = typeof(SceneMain.SceneStateController).GetField("_localStorage", BindingFlags.NonPublic | BindingFlags.Static);
-            if (storage.GetValue(null) == null)
-            {
-                storage.SetValue(null, new LocalStorage());
-            }
+            storage.SetValue(null, new LocalStorage());
             Program.Start(new[] { SceneBuilder.MainScene });
             Commands.Run("frames 900", TextWriter.Null);
             var campaign = CampaignScope.CampaignService;

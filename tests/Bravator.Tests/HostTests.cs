@@ -1,0 +1,75 @@
+using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Environments;
+using Host;
+using Xunit;
+using MissionEnvironment = Core.MissionEnvironment;
+
+namespace Bravator.Tests
+{
+    public class HostTests
+    {
+        private static IMissionDataManager Data => MissionEnvironment.MissionDataManager;
+
+        [Fact]
+        public void DraftTileIsRotatedAndConfirmedByItsButtons()
+        {
+            MissionTests.StartMissionScene();
+            var tile = MissionTests.DrawInScene("tile_field");
+            var place = new Point(0, 1);
+            GameRunTests.Drag(tile.Id, place);
+
+            var draft = Commands.FindActiveObject("_tilePrefab(Clone)/_rotateButton").GetComponentInParent<SceneMain.Prefabs.TilePrefab>();
+            var first = draft.DraftRotation;
+            GameRunTests.Run("click _tilePrefab(Clone)/_rotateButton");
+            var rotated = draft.DraftRotation;
+            Assert.NotEqual(first, rotated);
+
+            GameRunTests.Run("click _tilePrefab(Clone)/_confirmButton");
+            Assert.Equal(rotated, Data.Tiles[place].Rotation);
+            Assert.DoesNotContain(tile.Id, Data.HandCards);
+            Assert.Null(Commands.FindActiveObject("_tilePrefab(Clone)/_confirmButton"));
+        }
+
+        [Fact]
+        public void CrownShopOfferIsBoughtByClickingItsCard()
+        {
+            var campaign = CampaignTests.StartTestCampaign();
+            CampaignTests.WinFirstBattle(campaign);
+            CampaignTests.Service.RewardFinish();
+            campaign.CurrentQuestion.FinishQuestion(0);
+            CampaignTests.Service.RewardFinish();
+            var shop = CampaignTests.ContinueInTheGame();
+            var cards = CampaignTests.Service.Campaign.Cards.Count;
+            Assert.Contains("_crownsCountText [text: \"60\"]", shop);
+            shop = GameRunTests.Run("click _cardToOfferPrefab(Clone)/_cardPrefab/Button");
+            Assert.Contains("_crownsCountText [text: \"20\"]", shop);
+            Assert.Equal(cards + 1, CampaignTests.Service.Campaign.Cards.Count);
+            Assert.True(CampaignTests.Service.CrownShop.OfferedCards.First().IsSold);
+        }
+
+        [Fact]
+        public void MapOpensWithMInAMissionAndClosesWithEscape()
+        {
+            MissionTests.StartMissionScene();
+            var map = GameRunTests.Run("key M", "frames 2");
+            Assert.Contains("_actButtonsContainer", map);
+            Assert.Contains("PauseWindow", map);
+            Assert.DoesNotContain("_actButtonsContainer", GameRunTests.Run("key Escape", "frames 2"));
+        }
+
+        [Fact]
+        public void CameraPansByDragAndZoomsByTheWheel()
+        {
+            var main = MissionTests.StartMissionScene();
+            var camera = main.Camera2DController;
+            var start = camera.transform.position;
+            GameRunTests.Run("press 960 540", "move 760 440 10", "release", "frames 30");
+            Assert.True(camera.transform.position.x > start.x && camera.transform.position.y > start.y);
+
+            var size = camera.Camera.orthographicSize;
+            GameRunTests.Run("scroll 1", "frames 60");
+            Assert.True(camera.Camera.orthographicSize < size);
+        }
+    }
+}
