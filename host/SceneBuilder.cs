@@ -68,7 +68,8 @@ namespace Host
     //   singletons, then the other roots. Start runs in the order the components were made, so the scene-wide ones
     //   (made first) start before SceneStateController: the fade screen has its duration before the first fade.
     // - A prefab or data asset that the code loads (Resources.Load of a component or ScriptableObject type) is filled the same way, as its asset would be;
-    //   a loaded GameObject prefab (a model) holds one child, which the code opens with GetChild(0).
+    //   a loaded GameObject prefab (a model) holds one child, which the code opens with GetChild(0), or, when the code takes
+    //   a component from it (Holding: the tower range's highlight), that component.
     // - The scene gets a main camera and an EventSystem if the filled objects bring none.
     public static class SceneBuilder
     {
@@ -103,6 +104,11 @@ namespace Host
             ["LevelSelector._returnButton"] = "HideIfBackgroundComponent",
             ["PlayerBarController._changeGameSpeedButton"] = "SelectMenu.TimeButton",
             ["PlayerBarController._pauseButton"] = "SelectMenu.PauseButton",
+        };
+
+        private static readonly Dictionary<string, string> Holding = new Dictionary<string, string>
+        {
+            ["TowerRange"] = "Utils.UtilComponents.BuildingHighlightComponent",
         };
 
         private static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
@@ -291,6 +297,12 @@ namespace Host
             else if (asset is ScriptableObject data && data.GetType().Assembly != StandIns)
             {
                 Fill(data, null, new HashSet<Type> { data.GetType() }, new List<GameObject>(), false);
+            }
+            else if (asset is GameObject held && Holding.TryGetValue(held.name, out var heldName) && held.GetComponent(CachedType(heldName)) == null)
+            {
+                _assets.Add(held);
+                var part = held.AddComponent(CachedType(heldName));
+                Fill(part, held, new HashSet<Type> { part.GetType() }, new List<GameObject>(), false);
             }
             else if (asset is GameObject model && model.transform.childCount == 0)
             {
