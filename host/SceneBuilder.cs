@@ -44,6 +44,8 @@ namespace Host
     //   destroyed itself. A field whose name says "prefab" stays a template.
     // - A text the host makes (Text, TMP_Text) is one unit square: the code sizes texts by their scale (a wave timer's text
     //   is 24 to 36 times its size, UiSettings), so the engine's default of 100 would cover the screen and take every click.
+    // - A field is made of the subtype that its prefab names after itself (BossTrixturghPrefab2D's boss animator is a
+    //   BossTrixturghAnimator), as the prefab asset holds it.
     // - Abstract types and interfaces stay null. Sprites, materials and other assets are blank placeholders; a stand-in
     //   player (VideoPlayer, AudioSource) gets a blank clip, as the scene gives it one.
     // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
@@ -344,6 +346,16 @@ namespace Host
             return type.Name.StartsWith("Base") ? type.Assembly.GetTypes().FirstOrDefault(t => t.Name == type.Name.Substring(4) && type.IsAssignableFrom(t) && !t.IsAbstract) : null;
         }
 
+        // The type that a prefab names for a field: BossTrixturghPrefab2D's RegularBossAnimator is its BossTrixturghAnimator.
+        private static Type Named(Type holderType, Type fieldType)
+        {
+            var stem = holderType.Name.IndexOf("Prefab", StringComparison.Ordinal);
+            var word = fieldType.Name.Substring(Math.Max(0, Array.FindLastIndex(fieldType.Name.ToCharArray(), char.IsUpper)));
+            return stem > 0 && CachedType(holderType.Name.Substring(0, stem) + word) is Type named && named != fieldType && fieldType.IsAssignableFrom(named)
+                ? named
+                : null;
+        }
+
         private static bool CardView(Type holderType, Type fieldType)
         {
             return fieldType.FullName == "SceneMain.Prefabs.CardPrefab" && holderType.Name.Contains("Card") && holderType.Name.EndsWith("Prefab");
@@ -477,7 +489,7 @@ namespace Host
                                 parent = NewObject(field.Name + "Box", parent, false, roots);
                             }
                             var qualified = type.Name + "." + field.Name;
-                            var made = Make(fieldType, field.Name, parent, InScene.Contains(qualified) || CardView(type, fieldType) ? qualified : field.Name, path, roots);
+                            var made = Make(Named(holder.GetType(), fieldType) ?? fieldType, field.Name, parent, InScene.Contains(qualified) || CardView(type, fieldType) ? qualified : field.Name, path, roots);
                             field.SetValue(holder, made);
                             if (window && PanelFields.Contains(field.Name) && (made as GameObject ?? (made as Transform)?.gameObject) is GameObject panel && !atRoot)
                             {
