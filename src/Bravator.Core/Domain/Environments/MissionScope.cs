@@ -139,7 +139,8 @@ namespace Bravator.Core.Domain.Environments
             v.HealService = new HealService(v.DamageService);
             var unitWorld = new UnitWorld(v.DamageService, v.PathService, v.FogService);
             v.WarriorService = new WarriorService(messenger, unitWorld);
-            v.BossService = new BossService(mission.BossModel, mission.BossSpawnLocation, messenger, unitWorld, (TargetObserver)v.TargetObserver);
+            v.BossService = new BossService(mission.BossModel, mission.BossSpawnLocation, messenger, unitWorld, (TargetObserver)v.TargetObserver,
+                (PlayerDeckService)v.PlayerDeckService);
             v.BravatorService = new BravatorService(messenger, unitWorld, missionDataManager, v.BossService);
             v.WaveService = new WaveService(mission.Waves, messenger, v.BravatorService);
             v.BravatorDeckService = new BravatorDeckService(missionDataManager, v.WaveService, messenger, GameDataManager.Instance);

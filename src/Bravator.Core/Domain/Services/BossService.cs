@@ -22,7 +22,7 @@ namespace Bravator.Core.Domain.Services
         private bool _defeated;
 
         public BossService(BravatorBossModel bossModel, Point spawnLocation, MissionMessenger missionMessenger, UnitWorld world,
-            TargetObserver targetObserver)
+            TargetObserver targetObserver, PlayerDeckService playerDeckService)
         {
             _missionMessenger = missionMessenger;
             _world = world;
@@ -42,7 +42,7 @@ namespace Bravator.Core.Domain.Services
             }
             else if (code.Contains("trixturgh"))
             {
-                _boss = new BossTrixturghUnit(data, bossModel, position);
+                _boss = new BossTrixturghUnit(data, bossModel, position, playerDeckService);
             }
             else if (code.Contains("wizdomiac"))
             {

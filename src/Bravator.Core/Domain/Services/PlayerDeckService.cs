@@ -154,6 +154,20 @@ namespace Bravator.Core.Domain.Services
             return true;
         }
 
+        public Guid? StealCard()
+        {
+            if (_missionDataManager.HandCards.Count == 0)
+            {
+                return null;
+            }
+            var id = _missionDataManager.HandCards[_random.Next(_missionDataManager.HandCards.Count)];
+            _missionDataManager.HandCards.Remove(id);
+            _messenger.Send<IOnMissionCardRemovedConsumer>(x => x.OnCardRemove());
+            _messenger.HandCardCountChanged();
+            FillHand();
+            return id;
+        }
+
         public void ReturnStashedCards()
         {
             foreach (var building in _missionDataManager.Buildings.Values.OfType<Building>())
