@@ -2,10 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using Bravator.Core.Common;
+using Bravator.Core.Domain;
 using Bravator.Core.Domain.Transactions;
 using Bravator.Core.Domain.Transactions.Cards;
 using Bravator.Core.GameData.Enums;
+using Bravator.Core.LocalizationData;
 using Host;
+using SceneMain.Prefabs;
 using SceneMain.Prefabs.Units.Unit2dPrefabs;
 using Xunit;
 using MissionEnvironment = Core.MissionEnvironment;
@@ -43,6 +46,28 @@ namespace Bravator.Tests
 
             Assert.Contains(wave, x => x.CurrentHealth < x.Health);
             Assert.Empty(main.WarriorContainer.ActiveEntities);
+        }
+
+        [Fact]
+        public void TrixturghStealsAHandCardWhenItLandsAndItsThiefCarriesItAway()
+        {
+            var main = MissionTests.StartMissionScene(node: campaign => UnitTests.SecondActNode(campaign, 1));
+            var data = MissionEnvironment.MissionDataManager;
+            Func<Guid[]> kept = () => data.HandCards.Concat(data.DeckCards).Concat(data.DiscardedCards).ToArray();
+            var cards = kept();
+            Commands.Run("key Alpha3", TextWriter.Null);
+
+            RunUntil(() => kept().Length < cards.Length);
+            var stolen = cards.Except(kept()).Single();
+            Assert.Equal(World.DefaultHandSize, data.HandCards.Count);
+            RunUntil(() => main.HandController.GetComponentsInChildren<CardPrefab>().All(x => x.MissionId != stolen), 120);
+
+            // The thief event of the boss's cast clip, as the engine fires it.
+            Commands.Run("call BossTrixturghAnimator.ShowBravatorThief", TextWriter.Null);
+            Commands.Run("frames 2", TextWriter.Null);
+            var thief = UnityEngine.Object.FindObjectOfType<BossTrixturghAnimator>().GetComponentInChildren<CardPrefab>();
+            Assert.Equal(LocalizationDataManager.Translate(data.MissionCards[stolen].CardData.TitleTranslation),
+                thief.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(x => x.name == "_title").text);
         }
     }
 }

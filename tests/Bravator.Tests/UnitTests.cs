@@ -125,23 +125,33 @@ namespace Bravator.Tests
             Assert.False(main.MovableCampSelected);
         }
 
+        // The first act passed as its windows pass it, and the second act's battles before the given stage won.
+        internal static ActNode SecondActNode(CampaignService campaign, int stage)
+        {
+            var act = campaign.Campaign.ActiveAct;
+            Assert.True(campaign.TryActivateNode(act.Nodes[0][0].Id));
+            campaign.FinishMission(true);
+            campaign.RewardFinish();
+            campaign.Campaign.CurrentQuestion.FinishQuestion(0);
+            campaign.RewardFinish();
+            campaign.CrownShopClosedByUser();
+            CampaignTests.PassActAfterItsFirstStage(campaign.Campaign, act);
+            campaign.FinishActiveAct();
+            foreach (var battle in campaign.Campaign.ActiveAct.Nodes.Take(stage))
+            {
+                Assert.True(campaign.TryActivateNode(battle[0].Id));
+                campaign.FinishMission(true);
+                campaign.RewardFinish();
+                campaign.CrownShopClosedByUser();
+            }
+            return campaign.Campaign.ActiveAct.Nodes[stage][0];
+        }
+
         [Fact]
         public void TheBossShowsItsHealthBarAndItsDefeatWinsTheMission()
         {
-            // The first act passed as its windows pass it, the second act's demo battle is Brutalkh's.
-            var main = MissionTests.StartMissionScene(node: campaign =>
-            {
-                var act = campaign.Campaign.ActiveAct;
-                Assert.True(campaign.TryActivateNode(act.Nodes[0][0].Id));
-                campaign.FinishMission(true);
-                campaign.RewardFinish();
-                campaign.Campaign.CurrentQuestion.FinishQuestion(0);
-                campaign.RewardFinish();
-                campaign.CrownShopClosedByUser();
-                CampaignTests.PassActAfterItsFirstStage(campaign.Campaign, act);
-                campaign.FinishActiveAct();
-                return campaign.Campaign.ActiveAct.Nodes[0][0];
-            });
+            // The second act's demo battle is Brutalkh's.
+            var main = MissionTests.StartMissionScene(node: campaign => SecondActNode(campaign, 0));
             var boss = MissionEnvironment.BossService.BossUnit;
             var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
             var lair = main.BravatorController.BossPrefab.transform.position;
