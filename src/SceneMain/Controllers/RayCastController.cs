@@ -136,7 +136,7 @@ namespace SceneMain
 
         public void ClearHover()
         {
-            if (_lastHoverableObject != null)
+            if (_lastHoverableObject as UnityEngine.Object != null)
             {
                 var currentSelectedInstanceItem = GlobalSelectObserver.GetCurrentSelectedInstanceItem();
                 if (CursorController.Instance != null && currentSelectedInstanceItem is not CampPrefabBase)
