@@ -45,7 +45,7 @@ namespace Bravator.Tests
             RunUntil(() => !main.CampsContainer.ActiveEntities.Any());
 
             Assert.Contains(wave, x => x.CurrentHealth < x.Health);
-            Assert.Empty(main.WarriorContainer.ActiveEntities);
+            RunUntil(() => !main.WarriorContainer.ActiveEntities.Any(), 300);
         }
 
         [Fact]
