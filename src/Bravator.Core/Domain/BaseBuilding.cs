@@ -104,8 +104,17 @@ namespace Bravator.Core.Domain
 
         public T GetAttributeValue<T>(AttributeEnum code)
         {
-            return GetAttributeBasicValue<T>(code);
+            var upgrades = UpgradePerks.Where(x => x.Model.Upgrades != null).SelectMany(x => x.Model.Upgrades).Where(x => x.AttributeCode == code).ToList();
+            if (upgrades.Count == 0)
+            {
+                return GetAttributeBasicValue<T>(code);
+            }
+            var value = upgrades.Aggregate(GetAttributeBasicValue<float>(code), (current, upgrade) => current * (1f + (upgrade.AddPercent ?? 0f) / 100f) + (upgrade.AddFlat ?? 0f));
+            return (T)Convert.ChangeType(value, typeof(T));
         }
+
+        // The perks whose upgrades change this building's attribute values.
+        protected virtual IEnumerable<Perk> UpgradePerks => Perks;
 
         public T GetAttributeBasicValue<T>(AttributeEnum code)
         {

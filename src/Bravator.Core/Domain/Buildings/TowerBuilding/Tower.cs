@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
@@ -37,6 +39,9 @@ namespace Bravator.Core.Domain.Buildings.TowerBuilding
                 OnAggressionModeChanged?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        // The runes put on its castle upgrade the tower.
+        protected override IEnumerable<Perk> UpgradePerks => Castle == null ? Perks : Perks.Concat(Castle.RunePerks);
 
         public bool CanBeReplaced(string towerCode)
         {
