@@ -89,7 +89,7 @@ namespace Bravator.Core.Domain
 
         protected IBaseEntityEventsMediator Mediator => _mediator;
 
-        public void SetEventsMediator(IBaseEntityEventsMediator mediator)
+        public virtual void SetEventsMediator(IBaseEntityEventsMediator mediator)
         {
             _mediator = mediator;
         }

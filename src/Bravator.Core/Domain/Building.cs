@@ -8,16 +8,20 @@ using Bravator.Core.GameData.Interfaces;
 
 namespace Bravator.Core.Domain
 {
-    public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider, IEntityCanStashCards
+    public class Building : BaseBuilding, IEntityCanTradeCard, IAreaEffectProvider, IEntityCanStashCards, ICounting
     {
         public const string TradeGoldSetting = "TradeGold";
         public const string KeepCardsSetting = "KeepCards";
+        public const string TradeCountSetting = "TradeCount";
+
+        private int _tradedCards;
 
         public Building(IBuildingModel buildingModel, Point location, TileBuilding tileBuilding) : base(buildingModel, location, tileBuilding)
         {
         }
 
         public event System.EventHandler OnStashedCardsReturned;
+        public event System.EventHandler<EventArguments.CounterArgs> OnCounterChanged;
 
         public int? SilverOnUnloadAmount { get; set; }
         public System.Collections.Generic.HashSet<System.Guid> StashedCards { get; } = new System.Collections.Generic.HashSet<System.Guid>();
@@ -77,9 +81,22 @@ namespace Bravator.Core.Domain
 
         public bool KeepsCards => TryGetPluginSetting(KeepCardsSetting, out var value) && bool.TryParse(value, out var keeps) && keeps;
 
+        // A trading building takes as many cards as its plugin's TradeCount; its counter shows the cells they fill.
+        public bool HasCounter => TradeGold > 0;
+        public int CounterMaxValue => TryGetPluginSetting(TradeCountSetting, out var value) && int.TryParse(value, out var count) ? count : 0;
+
+        public override void SetEventsMediator(IBaseEntityEventsMediator mediator)
+        {
+            base.SetEventsMediator(mediator);
+            if (HasCounter)
+            {
+                (mediator as IBaseBuildingMediator)?.TradePluginActivated();
+            }
+        }
+
         public bool CanTradeCard(MissionCard missionCard)
         {
-            return missionCard != null && AliveState == AliveState.Alive && TradeGold > 0 && !missionCard.CardData.IsCurse;
+            return missionCard != null && AliveState == AliveState.Alive && TradeGold > 0 && _tradedCards < CounterMaxValue && !missionCard.CardData.IsCurse;
         }
 
         public int GetTradeGold(MissionCard missionCard)
@@ -89,7 +106,8 @@ namespace Bravator.Core.Domain
 
         public void CardTraded(MissionCard missionCard)
         {
-            (Mediator as IBaseBuildingMediator)?.TradePluginActivated();
+            _tradedCards++;
+            OnCounterChanged?.Invoke(this, new EventArguments.CounterArgs(_tradedCards, CounterMaxValue));
         }
     }
 }
