@@ -461,6 +461,10 @@ namespace SceneMain
             }
             MissionCard missionCard = MissionEnvironment.MissionDataManager.MissionCards[CurrentlySelectedHandCardGuid.Value];
             MissionEnvironment.PlayerDeckService.TradeCard(missionCard, tradingEntity);
+            if (tradingEntity is IEntityCanStashCards { StashedCards: { Count: 1 } } stashed && tradingEntity is IBuilding building)
+            {
+                UiController.InitStashedCardsIcon(building.Id, stashed, building.Location);
+            }
             GlobalSelectObserver.ClearSelection();
             ClearSelectedCard();
         }

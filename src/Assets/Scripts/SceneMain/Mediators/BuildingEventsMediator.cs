@@ -66,10 +66,6 @@ namespace SceneMain.Mediators
         public void TradePluginActivated()
         {
             _prefab.InitCounters();
-            if (_prefab.Building is Bravator.Core.Domain.IEntityCanStashCards { StashedCards: { Count: 1 } } stashed)
-            {
-                MainController.Instance.UiController.InitStashedCardsIcon(_prefab.Building.Id, stashed, _prefab.Location);
-            }
         }
     }
 }
