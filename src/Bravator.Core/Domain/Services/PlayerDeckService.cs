@@ -170,9 +170,13 @@ namespace Bravator.Core.Domain.Services
 
         public void ReturnStashedCards()
         {
-            foreach (var building in _missionDataManager.Buildings.Values.OfType<Building>())
+            foreach (var building in _missionDataManager.Buildings.Values.OfType<Building>().ToList())
             {
-                _missionDataManager.DiscardedCards.AddRange(building.ReturnStashedCards());
+                foreach (var id in building.ReturnStashedCards())
+                {
+                    _missionDataManager.DiscardedCards.Add(id);
+                    _messenger.CardAdded(id, building.Location, false);
+                }
             }
         }
 
