@@ -58,6 +58,19 @@ namespace Bravator.Tests
         // The hand card's pointer events as its prefab wires them: over, drag begun, the mouse over the tile, released.
         internal static void Drag(Guid card, Point location)
         {
+            Release(HoldOver(card, location));
+        }
+
+        internal static void Release(SceneMain.Prefabs.HandCardPrefab prefab)
+        {
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", Input.mousePosition.x, Input.mousePosition.y), TextWriter.Null);
+            prefab.Event_EndDrag();
+            Commands.Run("frames 2", TextWriter.Null);
+        }
+
+        // The card dragged and held over the tile, not yet released: its target shows the hover.
+        internal static SceneMain.Prefabs.HandCardPrefab HoldOver(Guid card, Point location)
+        {
             SceneMain.Prefabs.HandCardPrefab prefab = null;
             for (var i = 0; prefab == null; i++)
             {
@@ -81,9 +94,8 @@ namespace Bravator.Tests
                 prefab.Event_OnMouseOver();
                 prefab.Event_BeginDrag();
             }
-            Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y), TextWriter.Null);
-            prefab.Event_EndDrag();
-            Commands.Run("frames 2", TextWriter.Null);
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", screen.x, screen.y), TextWriter.Null);
+            return prefab;
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using Bravator.Core.Common;
 using Bravator.Core.Domain;
 using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.Domain.Transactions;
@@ -156,34 +158,58 @@ namespace Bravator.Tests
             Assert.True(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(-1, 0), null)));
             Assert.Equal(gold - 2, v.GoldService.CurrentGold);
             var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(-1, 0));
+            var counter = new List<int>();
+            building.OnCounterChanged += (_, e) => counter.Add(e.CurrentValue);
             var traded = v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)];
             v.PlayerDeckService.TradeCard(traded, building);
             Assert.Equal(gold - 2 + 3, v.GoldService.CurrentGold);
-            // An emptied deck takes the discard pile back at once.
-            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards.Concat(v.MissionDataManager.DeckCards));
+            // An emptied deck takes the discard pile back at once, and the hand may draw it again.
+            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards.Concat(v.MissionDataManager.DeckCards).Concat(hand));
+
+            // The market's counter fills a cell a card; full, it takes no more.
+            for (var i = 0; i < 2; i++)
+            {
+                v.PlayerDeckService.TradeCard(v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)], building);
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, counter);
+            var refused = v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)];
+            Assert.False(building.CanTradeCard(refused));
+            v.PlayerDeckService.TradeCard(refused, building);
+            Assert.Contains(refused.Id, hand);
         }
 
         [Fact]
         public void ACardTradedToThePawnshopIsKeptTillDawn()
         {
-            var v = StartMission();
-            var pawnshop = Draw(v, "tile_pawnshop");
-            Assert.True(Play(v, new PlayTileCardTransaction(pawnshop, Rotation.Rotation0, new Point(0, 1), null)));
-            var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(0, 1));
-            var data = v.MissionDataManager;
-            var traded = data.MissionCards[data.HandCards.First(x => !data.MissionCards[x].CardData.IsCurse)];
-            var gold = v.GoldService.CurrentGold;
+            var main = StartMissionScene();
+            var data = MissionEnvironment.MissionDataManager;
+            GameRunTests.Drag(DrawInScene("tile_pawnshop").Id, new Point(0, 1));
+            GameRunTests.Run("click _tilePrefab(Clone)/_confirmButton");
+            var traded = DrawInScene("tile_road");
+            var gold = MissionEnvironment.GoldService.CurrentGold;
 
-            v.PlayerDeckService.TradeCard(traded, building);
-
-            Assert.Equal(gold + 1, v.GoldService.CurrentGold);
-            Assert.Equal(new[] { traded.Id }, building.StashedCards);
+            // Held over the pawnshop, the card shows the gold cursor; dropped, it is paid for and kept there.
+            var held = GameRunTests.HoldOver(traded.Id, new Point(0, 1));
+            Assert.Equal("goldCursor", Cursor.CurrentTexture.name);
+            GameRunTests.Release(held);
+            Assert.Equal(gold + 1, MissionEnvironment.GoldService.CurrentGold);
             Assert.DoesNotContain(traded.Id, data.HandCards.Concat(data.DeckCards).Concat(data.DiscardedCards));
-            v.DayNightService.Tick(World.DefaultDayLengthSec);
-            Assert.Single(building.StashedCards);
-            v.DayNightService.Tick(World.DefaultNightLengthSec);
-            Assert.Empty(building.StashedCards);
+
+            // Its icon on the pawnshop opens the cards kept till dawn.
+            var kept = GameRunTests.Run("click _stashedCardsIconPrefab(Clone)/_button");
+            Assert.Contains("_titleText [text: \"Stashed till dawn\"]", kept);
+            Assert.Contains("_title [text: \"Road\"]", kept);
+            GameRunTests.Run("key Escape");
+
+            // Not at nightfall: at dawn the card comes back to the discard pile and the icon leaves the map.
+            var icon = Commands.FindActiveObject("_stashedCardsIconPrefab(Clone)").transform;
+            MissionEnvironment.DayNightService.Tick(World.DefaultDayLengthSec);
+            Assert.NotEqual(ContainerHelper.HiddenPosition, icon.localPosition);
+            var discarded = int.Parse(main.HandController.DiscardedCardsCount.text);
+            MissionEnvironment.DayNightService.Tick(World.DefaultNightLengthSec);
+            Assert.Equal(ContainerHelper.HiddenPosition, icon.localPosition);
             Assert.Contains(traded.Id, data.DiscardedCards);
+            Assert.Equal((discarded + 1).ToString(), main.HandController.DiscardedCardsCount.text);
         }
 
         [Fact]
@@ -310,10 +336,43 @@ namespace Bravator.Tests
             Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
 
-            var camps = new List<Point>();
-            MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp.Location);
+            var camps = new List<Bravator.Core.Domain.Camps.ICamp>();
+            MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp);
             GameRunTests.Drag(DrawInScene("card_barracks").Id, new Point(0, 1));
-            Assert.Equal(new[] { new Point(0, 1) }, camps);
+            Assert.Equal(new[] { new Point(0, 1) }, camps.Select(x => x.Location));
+
+            // The tower replaced, its draft shown while the card is held over it; all the castle's towers replaced (J32).
+            var replace = GameRunTests.HoldOver(DrawInScene("card_replace_tower_mage").Id, Point.Center);
+            Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
+            Assert.Equal("hammerCursor", Cursor.CurrentTexture.name);
+            GameRunTests.Release(replace);
+            Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
+            // A mage tower is not replaced by the mage tower: the second such card finds no target.
+            var same = MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_replace_tower_mage", true, null);
+            GameRunTests.Drag(DrawInScene("card_replace_tower_mage").Id, Point.Center);
+            Assert.Contains(same.Id, MissionEnvironment.MissionDataManager.HandCards);
+            GameRunTests.Drag(DrawInScene("card_replace_towers_archer").Id, Point.Center);
+            Assert.Contains("Image [image: tower_archer]", GameRunTests.Run("frames 1"));
+
+            // The fire rune on the tower takes the castle's one rune slot, shown on its hover with the tower's damage upgraded.
+            var rune = DrawInScene("card_rune_fire");
+            GameRunTests.Drag(rune.Id, Point.Center);
+            Assert.DoesNotContain(rune.Id, MissionEnvironment.MissionDataManager.HandCards);
+            // The drop's click selects the tower; the pointer leaves the castle and comes back to hover it.
+            var castle = Input.mousePosition;
+            var hovered = GameRunTests.Run(
+                string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", castle.x, castle.y + 160),
+                string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", castle.x, castle.y),
+                "frames 60");
+            Assert.Contains("RuneImage [image: perk_fire_power]", hovered);
+            Assert.Contains("Selected damage: <color=#00FF00>6</color>", hovered);
+            // A second rune finds the castle's slot taken, and goes onto the camp's.
+            var second = MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_rune_fire", true, null);
+            GameRunTests.Drag(DrawInScene("card_rune_fire").Id, Point.Center);
+            Assert.Contains(second.Id, MissionEnvironment.MissionDataManager.HandCards);
+            GameRunTests.Drag(second.Id, new Point(0, 1));
+            Assert.DoesNotContain(second.Id, MissionEnvironment.MissionDataManager.HandCards);
+            Assert.Single(((IEntityWithRunes)camps[0]).RunePerks);
 
             // A curse's bravators come out on a settled tile (J31).
             var spawned = new List<Point>();
