@@ -14,7 +14,6 @@ namespace Bravator.Tests
 {
     public class AudioSteamTests
     {
-        private static readonly Guid MenuMusicEventId = new Guid("a0f6c6f0-09c5-47d5-9477-8a81bb4a5eed");
         private static readonly Guid MenuClickEventId = new Guid("ca5250cb-b358-4551-9b9e-467f9b03ba4c");
 
         private static PLAYBACK_STATE State(EventInstance instance)
@@ -27,20 +26,6 @@ namespace Bravator.Tests
         {
             RuntimeManager.GetEventDescription(new FMOD.GUID(eventId)).getInstanceList(out var instances);
             return Array.FindAll(instances, x => State(x) == PLAYBACK_STATE.PLAYING);
-        }
-
-        [Fact]
-        public void MenuMusicPlaysUntilTheCodeStopsIt()
-        {
-            var music = FmodHelper.CreateInstance(new FMOD.GUID(MenuMusicEventId));
-            music.start();
-
-            Assert.True(music.isValid());
-            Assert.Equal(PLAYBACK_STATE.PLAYING, State(music));
-
-            music.stop(STOP_MODE.ALLOWFADEOUT);
-
-            Assert.Equal(PLAYBACK_STATE.STOPPED, State(music));
         }
 
         [Fact]

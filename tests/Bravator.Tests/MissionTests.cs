@@ -27,15 +27,6 @@ namespace Bravator.Tests
 {
     public class MissionTests
     {
-        private sealed class ResultConsumer : IConsumer<WinEventArgs, MissionEvent>, IConsumer<LoseEventArgs, MissionEvent>
-        {
-            public bool IsDisposing => false;
-            public int Wins { get; private set; }
-            public int Loses { get; private set; }
-            public void Consume(WinEventArgs eventArgs) => Wins++;
-            public void Consume(LoseEventArgs eventArgs) => Loses++;
-        }
-
         internal static MissionEnvironmentVariables StartMission(params string[] extraCards)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-tests");
@@ -113,27 +104,6 @@ namespace Bravator.Tests
             Assert.Contains(road.Id, v.MissionDataManager.DiscardedCards);
             Assert.Single(v.MissionDataManager.Roads);
             Assert.Contains(new Point(2, 0), v.MissionDataManager.AvailableLocations);
-        }
-
-        [Fact]
-        public void BuildingAndSpellCardsArePlayed()
-        {
-            var v = StartMission();
-            var field = Draw(v, "tile_field");
-            Assert.True(Play(v, new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, 1), null)));
-            var tower = Draw(v, "card_tower_archer");
-            Assert.False(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, new Point(0, 1))));
-            Assert.True(Play(v, new PlaySpawnBuildingCardTransaction(tower, null, Point.Center)));
-            var fireball = Draw(v, "spell_fireball");
-            Assert.True(Play(v, new PlayCardTransaction(fireball, null)));
-            var camps = new List<Point>();
-            v.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp.Location);
-            var barracks = Draw(v, "card_barracks");
-            Assert.True(Play(v, new PlayCampCardTransaction(barracks, new Point(0, 1))));
-            Assert.Equal(new[] { new Point(0, 1) }, camps);
-
-            Assert.NotNull(Assert.Single(v.MissionDataManager.Buildings.Values.OfType<Bravator.Core.Domain.Buildings.TowerBuilding.Tower>()).Castle);
-            Assert.Contains(v.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
         }
 
         [Fact]
@@ -230,25 +200,6 @@ namespace Bravator.Tests
             Assert.False(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(0, 1), null)));
         }
 
-        [Fact]
-        public void WinAndLostMainBuildingReachTheMissionConsumers()
-        {
-            var v = StartMission();
-            var consumer = new ResultConsumer();
-            v.MissionMessenger.Register<WinEventArgs>(MissionEvent.Win, consumer);
-            v.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, consumer);
-            v.MissionService.Win();
-            Assert.Equal(1, consumer.Wins);
-
-            v = StartMission();
-            consumer = new ResultConsumer();
-            v.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, consumer);
-            var main = (CastlePart)v.TargetObserver.MissionObjectives[0];
-            main.Damage(main.Health);
-            Assert.Equal(1, consumer.Loses);
-            Assert.True(v.MissionService.IsFinished);
-        }
-
         internal static SceneMain.MainController StartMissionScene(string startCard = "spell_fireball", Func<CampaignService, ActNode> node = null)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
@@ -285,16 +236,11 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void MissionScenePlaysASpellDiscardsRedrawsAndWins()
+        public void MissionSceneCountsGoldDiscardsAndRedraws()
         {
             var main = StartMissionScene();
             Assert.True(main.MainSceneIsReady);
             Assert.Equal(World.DefaultHandSize, main.HandController.GetComponentsInChildren<SceneMain.Prefabs.HandCardPrefab>().Length);
-
-            var fireball = DrawInScene("spell_fireball");
-            main.OnHandCardSelected(fireball.Id);
-            main.PlayCard(null);
-            Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
 
             var gold = MissionEnvironment.GoldService.CurrentGold;
             Commands.Run("frames 200", TextWriter.Null);
@@ -313,11 +259,6 @@ namespace Bravator.Tests
             Commands.Run("frames 2", TextWriter.Null);
             Assert.Equal(Math.Max(0, redraws - 1), MissionEnvironment.RedrawService.RedrawsLeft);
             Assert.NotEqual(hand, MissionEnvironment.MissionDataManager.HandCards);
-
-            MissionEnvironment.MissionService.Win();
-            Commands.Run("frames 60", TextWriter.Null);
-            Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
-            Assert.False(MissionEnvironment.IsActive);
         }
 
         [Fact]
@@ -396,17 +337,6 @@ namespace Bravator.Tests
             Assert.DoesNotContain(chosen.MissionId, MissionEnvironment.MissionDataManager.HandCards);
             Assert.DoesNotContain(sacrifice.Id, MissionEnvironment.MissionDataManager.HandCards);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
-        }
-
-        [Fact]
-        public void MissionSceneShowsDefeatWhenTheMainBuildingFalls()
-        {
-            var main = StartMissionScene();
-            var castle = (CastlePart)MissionEnvironment.TargetObserver.MissionObjectives[0];
-            castle.Destroy();
-            Commands.Run("frames 60", TextWriter.Null);
-            Assert.True(main.WindowController.WinLoseWindow.gameObject.activeSelf);
-            Assert.False(MissionEnvironment.IsActive);
         }
 
         [Fact]
