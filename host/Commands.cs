@@ -17,12 +17,14 @@ namespace Host
     // The mouse: `press X Y` holds the left button down at a screen point, `move X Y [N]` moves it there in N frames,
     // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
     // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
+    // `until Type[Shown] command` runs the command (up to 100 times) until such an active component is there, as a user
+    // redraws until the card is dealt; `show Name` shows only that object; a line starting with # is a comment.
     public static class Commands
     {
         public static bool Run(string line, TextWriter output)
         {
             var parts = Split(line);
-            if (parts.Count == 0)
+            if (parts.Count == 0 || parts[0].StartsWith("#"))
             {
                 return true;
             }
@@ -100,7 +102,19 @@ namespace Host
                     }
                     break;
                 case "show":
-                    output.Write(Show());
+                    output.Write(args.Count > 0 ? ShowNamed(args[0], output) : Show());
+                    break;
+                case "until":
+                    var wanted = args[0];
+                    var command = line.Trim().Substring(line.Trim().IndexOf(wanted, StringComparison.Ordinal) + wanted.Length).Trim();
+                    for (var i = 0; !Present(wanted); i++)
+                    {
+                        if (i == 100 || !Run(command, output))
+                        {
+                            output.WriteLine("until: no active " + wanted + " after " + i + " times " + command);
+                            break;
+                        }
+                    }
                     break;
                 case "quit":
                     return false;
@@ -259,6 +273,25 @@ namespace Host
                 return bool.Parse(text);
             }
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        private static bool Present(string wanted)
+        {
+            var shown = wanted.EndsWith("]") ? wanted.Substring(wanted.IndexOf('[') + 1).TrimEnd(']') : null;
+            return FindActive(shown != null ? wanted.Substring(0, wanted.IndexOf('[')) : wanted, shown) != null;
+        }
+
+        private static string ShowNamed(string path, TextWriter output)
+        {
+            var sb = new StringBuilder();
+            var target = FindActiveObject(path);
+            if (target == null)
+            {
+                output.WriteLine("show: no active object " + path);
+                return "";
+            }
+            ShowObject(target, 0, sb);
+            return sb.ToString();
         }
 
         public static string Show()
