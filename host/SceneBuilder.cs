@@ -31,6 +31,8 @@ namespace Host
     // - An empty list of an abstract type whose plain type (its name without Base: WeatherPrefab for BaseWeatherPrefab) carries
     //   an enum field named after its enum holds one of that plain type for each member but the first (none), named after
     //   it: WeatherController.Weathers holds a rain effect in WeatherType.Rain.
+    // - A field named after a GameObject field of its holder and more (ConfirmWindowTitleText, ConfirmWindow_ConfirmButton after
+    //   ConfirmWindow) is a part of that object and sits in it: the settings' confirm hides its texts and buttons with it.
     // - A button's container (a GameObject field named *ButtonContainer) holds that button (_wishlistButtonContainer the
     //   WishListButtonPrefab).
     // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
@@ -463,6 +465,11 @@ namespace Host
                 {
                     var value = field.GetValue(holder);
                     var parent = atRoot ? null : holderObject;
+                    if (parent != null && type.GetFields(flags).FirstOrDefault(f => f.FieldType == typeof(GameObject) && field.Name.Length > f.Name.Length
+                        && field.Name.StartsWith(f.Name, StringComparison.Ordinal))?.GetValue(holder) is GameObject whole && whole.transform.parent == parent.transform)
+                    {
+                        parent = whole;
+                    }
                     var fieldType = field.FieldType;
                     if (fieldType.IsEnum && holderObject != null && System.Convert.ToInt64(value) == 0
                         && Enum.GetNames(fieldType).Where(n => holderObject.name.IndexOf(n, StringComparison.OrdinalIgnoreCase) >= 0).OrderByDescending(n => n.Length).FirstOrDefault() is string member)

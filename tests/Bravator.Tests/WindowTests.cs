@@ -162,7 +162,7 @@ namespace Bravator.Tests
             var settings = GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "click Menu/_settingsButton",
                 "call OptionsController.TempApplyResolution", "frames 5");
 
-            Assert.Contains("ConfirmWindowTitleText [text: \"\"]", settings);
+            Assert.DoesNotContain("ConfirmWindowTitleText", settings);
         }
 
         [Fact]
