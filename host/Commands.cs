@@ -322,6 +322,18 @@ namespace Host
                     var sprite = Read(component, "sprite") as Sprite;
                     sb.Append(" [image: ").Append(sprite != null ? sprite.name : "none").Append(']');
                 }
+                if (component is UnityEngine.UI.Toggle toggle)
+                {
+                    sb.Append(toggle.isOn ? " [on]" : " [off]");
+                }
+                if (component is UnityEngine.UI.Slider slider)
+                {
+                    sb.Append(" [value: ").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append(']');
+                }
+                if (component is TMPro.TMP_Dropdown dropdown && dropdown.value < dropdown.options.Count)
+                {
+                    sb.Append(" [option: \"").Append(dropdown.options[dropdown.value].text).Append("\"]");
+                }
             }
             sb.AppendLine();
             foreach (Transform child in go.transform)
