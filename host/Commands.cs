@@ -13,12 +13,13 @@ namespace Host
     // The host's commands, one a line: frames N, call Type.Method [args], key KeyCode, click X Y, gui Text, show, quit.
     // `call Type[Shown].Method` calls it on the active Type whose objects show that text or image (one hand card of several),
     // or whose object has that name (`call Slider[MusicVolumeSlider].set_value 0.5`).
-    // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows.
+    // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows;
+    // `click Name[Shown]/Child` the Child of the Name whose objects show that text or image.
     // The mouse: `press X Y` holds the left button down at a screen point, `move X Y [N]` moves it there in N frames,
     // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
     // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
-    // `until Type[Shown] command` runs the command (up to 100 times) until such an active component is there, as a user
-    // redraws until the card is dealt; `show Name` shows only that object; a line starting with # is a comment.
+    // `until Type[Shown] command` runs the command (up to 100 times, each followed by 30 frames, as the hand is dealt) until
+    // such an active component is there, as a user redraws until the card is dealt; `show Name` shows only that object; a line starting with # is a comment.
     public static class Commands
     {
         public static bool Run(string line, TextWriter output)
@@ -114,6 +115,7 @@ namespace Host
                             output.WriteLine("until: no active " + wanted + " after " + i + " times " + command);
                             break;
                         }
+                        EngineLoop.Frames(30);
                     }
                     break;
                 case "quit":
@@ -165,9 +167,36 @@ namespace Host
             return parts;
         }
 
+        // Name[Shown]/Child: the Child of the first active Name whose objects show that text or image (one card of several).
         public static GameObject FindActiveObject(string path)
         {
-            return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).FirstOrDefault(g => PathOf(g).EndsWith("/" + path));
+            var open = path.IndexOf('[');
+            if (open < 0)
+            {
+                return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).FirstOrDefault(g => PathOf(g).EndsWith("/" + path));
+            }
+            var close = path.IndexOf(']', open);
+            var shown = path.Substring(open + 1, close - open - 1);
+            var rest = path.Substring(close + 1);
+            return EngineLoop.AllObjects().Where(g => g.activeInHierarchy && PathOf(g).EndsWith("/" + path.Substring(0, open)) && Shows(g, shown))
+                .Select(g => Below(g, rest)).FirstOrDefault(g => g != null);
+        }
+
+        private static GameObject Below(GameObject holder, string rest)
+        {
+            return EngineLoop.AllObjects().FirstOrDefault(c => c.activeInHierarchy && PathOf(c).EndsWith(rest) && Within(c.transform, holder.transform));
+        }
+
+        private static bool Within(Transform child, Transform holder)
+        {
+            for (; child != null; child = child.parent)
+            {
+                if (child == holder)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static string PathOf(GameObject go)

@@ -65,8 +65,8 @@ namespace Host
     //   sprite's shape gives the PolygonCollider2D that clicks and drops hit).
     // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
     //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
-    //   or one in Hidden); a window that shows a panel of its own (a GameObject or Transform field _window or _container) stays active and its
-    //   panel starts hidden. A window with a static Instance starts active: it registers itself and hides itself in Awake.
+    //   or one in Hidden); a window that shows a panel of its own (a GameObject or Transform field _window or _container) stays active, its
+    //   panel starts hidden and holds the window's other parts. A window with a static Instance starts active: it registers itself and hides itself in Awake.
     //   The logo window sits under the Logo root (Parents).
     // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
     //   singletons, then the other roots. Start runs in the order the components were made, so the scene-wide ones
@@ -459,12 +459,21 @@ namespace Host
             }
             var window = holder.GetType().Name.EndsWith("Window");
             var inAssetTree = holderObject != null && _assets.Contains(RootOf(holderObject));
+            // A window's own panel is made first and holds the window's other parts, which it shows and hides with it.
+            var panelField = window && !atRoot && holderObject != null ? PanelFields.Select(name => holder.GetType().GetField(name, flags))
+                .FirstOrDefault(f => f != null && Serialized(f) && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform)) && f.GetValue(holder) as Object == null) : null;
+            var panelObject = panelField != null ? NewObject(panelField.Name, holderObject, false, roots) : null;
+            if (panelObject != null)
+            {
+                panelField.SetValue(holder, panelField.FieldType == typeof(GameObject) ? (object)panelObject : panelObject.transform);
+                panelObject.SetActive(false);
+            }
             for (var type = holder.GetType(); type != null && type.Assembly != StandIns && type != typeof(object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(flags).Where(Serialized))
                 {
                     var value = field.GetValue(holder);
-                    var parent = atRoot ? null : holderObject;
+                    var parent = atRoot ? null : panelObject ?? holderObject;
                     if (parent != null && type.GetFields(flags).FirstOrDefault(f => f.FieldType == typeof(GameObject) && field.Name.Length > f.Name.Length
                         && field.Name.StartsWith(f.Name, StringComparison.Ordinal))?.GetValue(holder) is GameObject whole && whole.transform.parent == parent.transform)
                     {

@@ -199,7 +199,7 @@ namespace Bravator.Tests
             Assert.Contains(_log, x => x.Contains("VSync Enabled: False"));
             Assert.Equal("False", PlayerPrefs.GetString("EnableVsync"));
 
-            var result = Run("click Menu/_abandonRunButton", "click ConfirmWindow/_confirmButton", "frames 180");
+            var result = Run("click Menu/_abandonRunButton", "click ConfirmWindow/_window/_confirmButton", "frames 180");
             Assert.Contains("_victoryTitle [text: \"Kingdom Defeat\"]", result);
             // The result counts what the run did (J62): three cards played, and a point a bravator banished beside a battle's 100.
             Assert.Matches("Cards played\"\\]\\s+_value \\[text: \"3\"", result);
