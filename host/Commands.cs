@@ -15,6 +15,7 @@ namespace Host
     // or whose object has that name (`call Slider[MusicVolumeSlider].set_value 0.5`).
     // `click Name` (or `click Parent/Name`) clicks the active object of that name, as a click on the button it shows;
     // `click Name[Shown]/Child` the Child of the Name whose objects show that text or image.
+    // `key KeyCode N` holds the key N frames; a camera shows where it looks and its size.
     // The mouse: `press X Y` holds the left button down at a screen point, `move X Y [N]` moves it there in N frames,
     // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
     // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
@@ -43,8 +44,12 @@ namespace Host
                     Call(args[0], args.Skip(1).ToList());
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
-                    EngineLoop.Frame();
+                    var held = args.Count > 1 ? int.Parse(args[1], CultureInfo.InvariantCulture) : 1;
+                    for (var i = 0; i < held; i++)
+                    {
+                        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
+                        EngineLoop.Frame();
+                    }
                     break;
                 case "click":
                     if (args.Count == 1)
@@ -106,8 +111,11 @@ namespace Host
                     output.Write(args.Count > 0 ? ShowNamed(args[0], output) : Show());
                     break;
                 case "until":
-                    var wanted = args[0];
-                    var command = line.Trim().Substring(line.Trim().IndexOf(wanted, StringComparison.Ordinal) + wanted.Length).Trim();
+                    var rest = line.Trim().Substring("until".Length).TrimStart();
+                    var open = rest.IndexOf('[');
+                    var end = open >= 0 && open < rest.IndexOf(' ') ? rest.IndexOf(']') + 1 : rest.IndexOf(' ');
+                    var wanted = rest.Substring(0, end);
+                    var command = rest.Substring(end).Trim();
                     for (var i = 0; !Present(wanted); i++)
                     {
                         if (i == 100 || !Run(command, output))
@@ -341,6 +349,10 @@ namespace Host
                 if (component is Behaviour b && !b.enabled || Read(component, "enabled") is false)
                 {
                     continue;
+                }
+                if (component is Camera camera)
+                {
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, " [view: ({0:F1}, {1:F1}) size {2:F1}]", camera.transform.position.x, camera.transform.position.y, camera.orthographicSize));
                 }
                 if (Read(component, "text") is string text)
                 {
