@@ -39,6 +39,7 @@ namespace Host
     //   share one ToggleGroup on the holder: turning one on turns the others off.
     // - A public method that the asset wires to the pointer entering or leaving its object (Event_OnMouseOver, OnMouse_Enter...)
     //   is called on that event, as the asset's EventTrigger does (PointerHooks).
+    // - A component that takes pointer events (IEventSystemHandler) is on a UI object, with a RectTransform, as in its prefab.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
@@ -683,6 +684,10 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(type))
             {
                 var go = NewObject(name, holder, asset, roots);
+                if (typeof(IEventSystemHandler).IsAssignableFrom(type))
+                {
+                    go.AddComponent<RectTransform>();
+                }
                 if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type))
                 {
                     go.AddComponent<UnityEngine.UI.Image>();
