@@ -4,7 +4,7 @@ namespace Bravator.Core.Domain.Enums
     {
         Unknown,
         Normal,
-        Alive,
+        Alive = Normal,
         Active,
         Build,
         Demo,
