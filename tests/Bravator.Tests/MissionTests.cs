@@ -183,6 +183,24 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void AStandingBuildingsNightLightsComeOnAtNightAndGoAtDawn()
+        {
+            StartMissionScene();
+            GameRunTests.Drag(DrawInScene("tile_pawnshop").Id, new Point(0, 1));
+            GameRunTests.Run("click _tilePrefab(Clone)/_confirmButton");
+            Assert.Null(Commands.FindActiveObject("building_pawnshop(Clone)/NightContainer"));
+
+            MissionEnvironment.DayNightService.Tick(World.DefaultDayLengthSec);
+            Commands.Run("frames 120", TextWriter.Null);
+            Assert.NotNull(Commands.FindActiveObject("building_pawnshop(Clone)/NightContainer"));
+
+            // The day's light comes in three seconds, and the lights go out over three more.
+            MissionEnvironment.DayNightService.Tick(World.DefaultNightLengthSec);
+            Commands.Run("frames 400", TextWriter.Null);
+            Assert.Null(Commands.FindActiveObject("building_pawnshop(Clone)/NightContainer"));
+        }
+
+        [Fact]
         public void GoldGrowsWithTheTickAndBlocksCardsItCannotPay()
         {
             var v = StartMission("tile_market");
