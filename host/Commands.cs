@@ -20,7 +20,8 @@ namespace Host
     // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
     // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
     // `until Type[Shown] command` runs the command (up to 100 times, each followed by 30 frames, as the hand is dealt) until
-    // such an active component is there, as a user redraws until the card is dealt; `show Name` shows only that object; a line starting with # is a comment.
+    // such an active component is there, as a user redraws until the card is dealt; `show Name` shows only that object;
+    // a line starting with # is a comment.
     public static class Commands
     {
         public static bool Run(string line, TextWriter output)
@@ -116,7 +117,7 @@ namespace Host
                     var end = open >= 0 && open < rest.IndexOf(' ') ? rest.IndexOf(']') + 1 : rest.IndexOf(' ');
                     var wanted = rest.Substring(0, end);
                     var command = rest.Substring(end).Trim();
-                    for (var i = 0; !Present(wanted); i++)
+                    for (var i = 0; FindActive(wanted) == null; i++)
                     {
                         if (i == 100 || !Run(command, output))
                         {
@@ -229,6 +230,13 @@ namespace Host
             UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target, data, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
         }
 
+        // Type or Type[Shown].
+        private static Component FindActive(string wanted)
+        {
+            var shown = wanted.EndsWith("]") ? wanted.Substring(wanted.IndexOf('[') + 1).TrimEnd(']') : null;
+            return FindActive(shown != null ? wanted.Substring(0, wanted.IndexOf('[')) : wanted, shown);
+        }
+
         public static Component FindActive(string typeName, string shown = null)
         {
             return EngineLoop.AllObjects()
@@ -261,9 +269,7 @@ namespace Host
             var dot = target.LastIndexOf('.');
             var typeName = target.Substring(0, dot);
             var methodName = target.Substring(dot + 1);
-            var shown = typeName.EndsWith("]") ? typeName.Substring(typeName.IndexOf('[') + 1).TrimEnd(']') : null;
-            typeName = shown != null ? typeName.Substring(0, typeName.IndexOf('[')) : typeName;
-            var component = FindActive(typeName, shown);
+            var component = FindActive(typeName);
             if (component == null)
             {
                 Debug.LogError("call: no active component " + target);
@@ -310,12 +316,6 @@ namespace Host
                 return bool.Parse(text);
             }
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-        }
-
-        private static bool Present(string wanted)
-        {
-            var shown = wanted.EndsWith("]") ? wanted.Substring(wanted.IndexOf('[') + 1).TrimEnd(']') : null;
-            return FindActive(shown != null ? wanted.Substring(0, wanted.IndexOf('[')) : wanted, shown) != null;
         }
 
         private static string ShowNamed(string path, TextWriter output)
