@@ -22,7 +22,7 @@ using Utils;
 
 namespace SceneMain.Prefabs.Ui
 {
-    public class StatusPrefab : EntityPrefab, ITooltipVictim, IConsumer<UiMissionTickEventArgs, UiEvent>
+    public class StatusPrefab : EntityPrefab, ITooltipVictim, IConsumer<UiMissionTickEventArgs, UiEvent>, IPointerEnterHandler, IPointerExitHandler
     {
         public bool TextUpdateNeeded => false;
         public Vector3 ToolTipPositionOnScreen => Vector3.zero;
