@@ -17,7 +17,7 @@ using UnityEngine.UI;
 
 namespace SceneMain.Prefabs.Ui
 {
-    public class OverallElementPrefab : EntityPrefab, ITooltipVictim
+    public class OverallElementPrefab : EntityPrefab, ITooltipVictim, IPointerEnterHandler, IPointerExitHandler
     {
         public bool TextUpdateNeeded { get; } = false;
         public Vector3 ToolTipPositionOnScreen { get; } = Vector3.zero;
