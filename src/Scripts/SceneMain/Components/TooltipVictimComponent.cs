@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace SceneMain.Components
 {
-    public class TooltipVictimComponent : EntityPrefab, ITooltipVictim
+    public class TooltipVictimComponent : EntityPrefab, ITooltipVictim, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField]
         protected string _titleTranslation;
