@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace SceneMain.Prefabs.Ui
 {
-    public class OneEnchantViewPrefab : EntityPrefab, ITooltipVictim
+    public class OneEnchantViewPrefab : EntityPrefab, ITooltipVictim, IPointerEnterHandler, IPointerExitHandler
     {
         private bool _isRegistered;
         
