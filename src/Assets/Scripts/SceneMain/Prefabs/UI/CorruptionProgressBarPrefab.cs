@@ -15,7 +15,7 @@ using TMPro;
 
 namespace SceneMain.Prefabs.Ui
 {
-    public class CorruptionProgressBarPrefab : EntityPrefab, ITooltipVictim, IOnCampaignCorruptionValueUpdatedConsumer
+    public class CorruptionProgressBarPrefab : EntityPrefab, ITooltipVictim, IOnCampaignCorruptionValueUpdatedConsumer, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] private TextMeshProUGUI _corruptionCount;
         [SerializeField] private Slider _progress;
