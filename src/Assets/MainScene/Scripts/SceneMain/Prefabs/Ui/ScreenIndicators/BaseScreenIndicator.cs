@@ -10,7 +10,7 @@ using Utils;
 
 namespace SceneMain.Prefabs.Ui.ScreenIndicators
 {
-    public abstract class BaseScreenIndicator : EntityPrefab, IScreenIndicator, IConsumer<UiTickEventArgs, UiEvent>
+    public abstract class BaseScreenIndicator : EntityPrefab, IScreenIndicator, IConsumer<UiTickEventArgs, UiEvent>, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
     {
         private Vector2 _targetPosition;
         [SerializeField] private Image _image;
