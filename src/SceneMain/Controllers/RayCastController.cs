@@ -136,7 +136,7 @@ namespace SceneMain
 
         public void ClearHover()
         {
-            if (_lastHoverableObject as UnityEngine.Object != null)
+            if (_lastHoverableObject is UnityEngine.Object o ? o != null : _lastHoverableObject != null)
             {
                 var currentSelectedInstanceItem = GlobalSelectObserver.GetCurrentSelectedInstanceItem();
                 if (CursorController.Instance != null && currentSelectedInstanceItem is not CampPrefabBase)
