@@ -172,14 +172,14 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void ABuildingsDefenceLessensEachHitButLetsOnePointThrough()
+        public void ABuildingsDefenceLessensEachHitAndStopsAHitItOutweighs()
         {
             var variables = StartTestMission();
             var castle = (CastlePart)variables.TargetObserver.MissionObjectives[0];
-            Assert.Equal(2, castle.GetAttributeValue<int>(AttributeEnum.Defence));
+            Assert.Equal(1, castle.GetAttributeValue<int>(AttributeEnum.Defence));
 
             castle.Damage(new DamageInfo(null, 5f, DamageType.Missile, null, 0f, Vector2.zero));
-            Assert.Equal(castle.Health - 3, castle.CurrentHealth);
+            Assert.Equal(castle.Health - 4, castle.CurrentHealth);
             castle.Damage(new DamageInfo(null, 1f, DamageType.Area, null, 0f, Vector2.zero));
             Assert.Equal(castle.Health - 4, castle.CurrentHealth);
             castle.Damage(new TrueDamageInfo(5));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Enums;
+using Bravator.Core.Domain.Environments;
 using Bravator.Core.Domain.Helpers;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.Domain.Squads;
@@ -113,8 +114,8 @@ namespace Bravator.Core.Domain
             return (T)Convert.ChangeType(value, typeof(T));
         }
 
-        // The perks whose upgrades change this building's attribute values.
-        protected virtual IEnumerable<Perk> UpgradePerks => Perks;
+        // The perks whose upgrades change this building's attribute values: its own, and the mission's on the player's side.
+        protected virtual IEnumerable<Perk> UpgradePerks => IsOnPlayerSide ? Perks.Concat(MissionScope.MissionPerks) : Perks;
 
         public T GetAttributeBasicValue<T>(AttributeEnum code)
         {
@@ -129,7 +130,7 @@ namespace Bravator.Core.Domain
             }
             return _currentValues.TryGetValue(code, out var value)
                 ? (T)Convert.ChangeType(value, typeof(T))
-                : GetAttributeBasicValue<T>(code);
+                : GetAttributeValue<T>(code);
         }
 
         public bool IsValueDefault(AttributeEnum code)
@@ -140,7 +141,7 @@ namespace Bravator.Core.Domain
         public void Damage(IDamageInfo damageInfo)
         {
             var defence = damageInfo is TrueDamageInfo ? 0f : GetAttributeCurrentValue<float>(AttributeEnum.Defence);
-            Damage(Math.Max(1, (int)Math.Ceiling(damageInfo.Damage - defence)));
+            Damage((int)Math.Ceiling(damageInfo.Damage - defence));
         }
 
         public void Damage(int damage)

@@ -16,6 +16,9 @@ namespace Bravator.Core.Domain.Environments
 
         public static bool IsActive => _variables != null;
 
+        // The running mission's perks, which change the attributes of the player's buildings.
+        public static IEnumerable<Perk> MissionPerks => _variables?.PerkService.MissionPerks ?? Enumerable.Empty<Perk>();
+
         public static void Start(out MissionEnvironmentVariables missionEnvironmentVariables)
         {
             End();

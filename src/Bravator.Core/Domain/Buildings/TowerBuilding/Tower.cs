@@ -41,7 +41,7 @@ namespace Bravator.Core.Domain.Buildings.TowerBuilding
         }
 
         // The runes put on its castle upgrade the tower.
-        protected override IEnumerable<Perk> UpgradePerks => Castle == null ? Perks : Perks.Concat(Castle.RunePerks);
+        protected override IEnumerable<Perk> UpgradePerks => Castle == null ? base.UpgradePerks : base.UpgradePerks.Concat(Castle.RunePerks);
 
         public bool CanBeReplaced(string towerCode)
         {
