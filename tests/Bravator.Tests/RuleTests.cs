@@ -1,6 +1,13 @@
+using System.Globalization;
 using System.IO;
-using System.Linq;
+using Bravator.Core.Common;
+using Bravator.Core.Domain.Environments;
+using Bravator.Core.Domain.Transactions;
+using Bravator.Core.Domain.Transactions.Cards;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.LocalizationData;
 using Host;
+using Utils;
 using Xunit;
 using MissionEnvironment = Core.MissionEnvironment;
 
@@ -21,6 +28,48 @@ namespace Bravator.Tests
 
             Assert.NotEmpty(main.BravatorController.AllBravator);
             Assert.Equal(castle.Health, castle.CurrentHealth);
+        }
+
+        private static string Show(string name)
+        {
+            var output = new StringWriter();
+            Commands.Run("show " + name, output);
+            return output.ToString();
+        }
+
+        // The pointer moved onto a map location, then a click there.
+        private static void ClickAt(Point location)
+        {
+            var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(location));
+            var point = string.Format(CultureInfo.InvariantCulture, "{0} {1}", screen.x, screen.y);
+            Commands.Run("move " + point, TextWriter.Null);
+            Commands.Run("click " + point, TextWriter.Null);
+        }
+
+        // A vault opened by a tile beside it (J41) shows its steps' own texts; its reward, taken, is not offered again.
+        [Fact]
+        public void AnOpenedVaultsStepsShowTheirTextsAndItsRewardIsTakenOnce()
+        {
+            MissionTests.StartMissionScene();
+            var field = MissionTests.DrawInScene("tile_field");
+            Assert.True(MissionEnvironment.TransactionService.Process(new PlayTileCardTransaction(field, Rotation.Rotation0, new Point(0, -1), null), new TransactionContext(field)));
+            Commands.Run("frames 400", TextWriter.Null);
+
+            ClickAt(new Point(0, -2));
+            var window = Show("VaultInfoWindow");
+            Assert.Contains("_stepOneDescription [text: \"" + LocalizationDataManager.Translate("VaultSmallUnlockDescription") + "\"]", window);
+            Assert.Contains("_stepTwoDescription [text: \"Tiles settled beside it: ", window);
+            var cards = CampaignScope.CampaignService.Campaign.Cards.Count;
+            Commands.Run("click VaultInfoWindow/_rewardButton", TextWriter.Null);
+            Commands.Run("click CardSelectWindow/_grid/_cardPrefab(Clone)/_card/Button", TextWriter.Null);
+            Assert.Equal(cards + 1, CampaignScope.CampaignService.Campaign.Cards.Count);
+
+            ClickAt(new Point(0, -2));
+            window = Show("VaultInfoWindow");
+            Assert.Contains("_description [text: \"" + LocalizationDataManager.Translate("VaultSmallDescription") + "\"]", window);
+            Assert.DoesNotContain("_rewardButton ", window);
+            // Deselected with the right button, as the next scene starts on no selection.
+            Commands.Run("key Mouse1", TextWriter.Null);
         }
     }
 }

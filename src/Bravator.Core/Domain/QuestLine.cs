@@ -11,12 +11,13 @@ namespace Bravator.Core.Domain
         private QuestKeeperState _state = QuestKeeperState.Available;
         private int _questCurrentCount;
 
-        public QuestLine(IEntityWithQuests entityWithQuests, string titleTranslation, string descriptionTranslation, string questIconName,
-            int[] difficultySteps, Perk perk, IReward[] rewards)
+        public QuestLine(IEntityWithQuests entityWithQuests, string titleTranslation, string descriptionTranslation, string unlockDescriptionTranslation,
+            string questIconName, int[] difficultySteps, Perk perk, IReward[] rewards)
         {
             EntityWithQuests = entityWithQuests;
             TitleTranslation = titleTranslation;
             DescriptionTranslation = descriptionTranslation;
+            UnlockDescriptionTranslation = unlockDescriptionTranslation;
             QuestIconName = questIconName;
             DifficultySteps = difficultySteps ?? new int[0];
             Perk = perk;
@@ -30,7 +31,7 @@ namespace Bravator.Core.Domain
         public IEntityWithQuests EntityWithQuests { get; }
         public string TitleTranslation { get; }
         public string DescriptionTranslation { get; }
-        public string UnlockDescriptionTranslation => DescriptionTranslation;
+        public string UnlockDescriptionTranslation { get; }
         public string QuestIconName { get; }
         public int[] DifficultySteps { get; }
         public int? QuestCurrentCount => AllQuestsCompleted ? (int?)null : _questCurrentCount;
@@ -41,9 +42,10 @@ namespace Bravator.Core.Domain
         public bool HasPerks => Perk != null;
         public Perk Perk { get; }
 
+        // Done, its rewards all taken (or skipped): concluded.
         public QuestKeeperState State
         {
-            get => _state;
+            get => _state == QuestKeeperState.Done && _rewards.Length > 0 && GetRewards().Length == 0 ? QuestKeeperState.Concluded : _state;
             private set
             {
                 if (_state == value)
@@ -60,9 +62,10 @@ namespace Bravator.Core.Domain
             return AllQuestsCompleted ? null : Perk;
         }
 
+        // The rewards not yet taken.
         public IReward[] GetRewards()
         {
-            return _rewards.ToArray();
+            return _rewards.Where(x => !(x is Reward reward && reward.IsReceived)).ToArray();
         }
 
         public void SetRewards(IReward[] rewards)

@@ -12,8 +12,8 @@ namespace Bravator.Core.Domain
 
         public Vault(VaultModel vaultModel, Point location, int[] questSteps) : base(vaultModel, location, null)
         {
-            QuestLine = new QuestLine(this, vaultModel.TitleTranslation, vaultModel.DescriptionTranslation, vaultModel.IndicatorIconName,
-                questSteps, null, null);
+            QuestLine = new QuestLine(this, vaultModel.TitleTranslation, vaultModel.QuestDescriptionTranslation, vaultModel.UnlockDescriptionTranslation,
+                vaultModel.IndicatorIconName, questSteps, null, null);
             QuestLine.OnAllQuestsCompleted += () => IsActive = true;
         }
 

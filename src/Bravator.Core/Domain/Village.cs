@@ -11,7 +11,7 @@ namespace Bravator.Core.Domain
         public Village(IBuildingModel buildingModel, Point location, Element element, int[] questSteps) : base(buildingModel, location, null)
         {
             Element = element ?? Element.Neutral;
-            QuestLine = new QuestLine(this, buildingModel.TitleTranslation, buildingModel.DescriptionTranslation, null, questSteps, null, null);
+            QuestLine = new QuestLine(this, buildingModel.TitleTranslation, buildingModel.DescriptionTranslation, buildingModel.DescriptionTranslation, null, questSteps, null, null);
             QuestLine.OnAllQuestsCompleted += () => (Mediator as IVillageEventsMediator)?.OnConvertToPlayerVillage();
         }
 
