@@ -71,5 +71,22 @@ namespace Bravator.Tests
             // Deselected with the right button, as the next scene starts on no selection.
             Commands.Run("key Mouse1", TextWriter.Null);
         }
+
+        // M in a battle (J23) shows that battle on the act map, with no action; Escape closes the map, and opened again its return button closes it.
+        [Fact]
+        public void TheMapInABattleShowsThatBattleWithNoActionAndReturns()
+        {
+            MissionTests.StartMissionScene();
+            Commands.Run("key M", TextWriter.Null);
+            var map = Show("Select");
+            Assert.Contains("_titleMissionText [text: \"" + LocalizationDataManager.Translate("NodeFirstBattleTitle") + "\"]", map);
+            Assert.DoesNotContain("_activateNodeButton", map);
+
+            Commands.Run("key Escape", TextWriter.Null);
+            Assert.Contains("no active object", Show("Select"));
+            Commands.Run("key M", TextWriter.Null);
+            Commands.Run("click Select/_returnButton", TextWriter.Null);
+            Assert.Contains("no active object", Show("Select"));
+        }
     }
 }

@@ -69,12 +69,13 @@ namespace Bravator.Core.Domain
 
         public bool HasPendingModal() => Rewards.Count > 0 || (CurrentQuestion != null && !CurrentQuestion.IsPassed);
 
+        // An available node once the active one is complete, or the running battle itself.
         public bool CanActivateNode(ActNode node)
         {
             return node != null
                    && node.ActCode == ActiveActIndex
-                   && node.State == ActNodeState.Available
-                   && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete);
+                   && (node.State == ActNodeState.Available && (ActiveNode == null || ActiveNode.State == ActNodeState.Complete)
+                       || node == ActiveNode && node.State == ActNodeState.Current);
         }
 
         private bool IsReachable(ActNode node)
