@@ -33,7 +33,7 @@ public class UnlockableShopWindow : MonoBehaviour
 	{
 		Instance = this;
 		_returnButton.onClick.AddListener(Close);
-		_continueButton.onClick.AddListener(Close);
+		_continueButton.onClick.AddListener(() => { foreach (var product in _shop.Products.Values) product.Reward.GetReward(); Close(); });
 		gameObject.SetActive(false);
 	}
 
