@@ -126,8 +126,15 @@ namespace Bravator.Tests
             shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_unlockButton", "click _cellPrefabPrefab(Clone)/_selectButton",
                 "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("_corruptionCount [text: \"20 / 100\"]", shop);
-            Assert.Contains("_cardCountText [text: \"19\"]", shop);
-            Assert.Contains("_activateNodeButtonText [text: \"Battle\"]", GameRunTests.Run("click UnlockableShopWindow/_continueButton"));
+            Assert.Contains("_continueButton", shop);
+            // The pick is cleared by its button (J21), picked again, and Continue adds it.
+            shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_clearCardButton");
+            Assert.DoesNotContain("_continueButton", shop);
+            shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_selectButton", "click _cardPrefab(Clone)/_card/Button");
+            Assert.Contains("_cardCountText [text: \"18\"]", shop);
+            map = GameRunTests.Run("click UnlockableShopWindow/_continueButton");
+            Assert.Contains("_cardCountText [text: \"19\"]", map);
+            Assert.Contains("_activateNodeButtonText [text: \"Battle\"]", map);
         }
 
         [Fact]
@@ -325,11 +332,19 @@ namespace Bravator.Tests
             Assert.True(card.IsAvailable);
             Assert.False(card.IsFinished);
             shop.CardOnProductSelected(card.Id, chosen.CardCode, chosen.Id);
+            shop.CardOnProductDeselected(card.Id);
+            Assert.False(card.Reward.RewardIsSelected);
+            shop.CardOnProductSelected(card.Id, chosen.CardCode, chosen.Id);
+            Assert.False(card.IsFinished);
+            Assert.Equal(count, campaign.Cards.Count);
+            // The window's Continue grants the picks.
+            card.Reward.GetReward();
             Assert.True(card.IsFinished);
             Assert.Equal(count + 1, campaign.Cards.Count);
 
             Assert.True(shop.Buy(enchant.Id));
             shop.CardOnProductSelected(enchant.Id, chosen.CardCode, chosen.Id);
+            enchant.Reward.GetReward();
             Assert.Equal(EnchantCode.summerBuff, chosen.EnchantCode);
             Assert.Equal(30, campaign.CorruptionValue);
         }

@@ -70,11 +70,6 @@ namespace Bravator.Core.Domain.Services
             }
 
             product.Reward.PreSelectCard(cardCode, campaignCardId);
-            if (product.IsUnlocked)
-            {
-                product.Reward.GetReward();
-            }
-
             _campaignService.Save();
         }
 
