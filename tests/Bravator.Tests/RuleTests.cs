@@ -7,6 +7,7 @@ using Bravator.Core.Domain.Transactions.Cards;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.LocalizationData;
 using Host;
+using UnityEngine;
 using Utils;
 using Xunit;
 using MissionEnvironment = Core.MissionEnvironment;
@@ -87,6 +88,43 @@ namespace Bravator.Tests
             Commands.Run("key M", TextWriter.Null);
             Commands.Run("click Select/_returnButton", TextWriter.Null);
             Assert.Contains("no active object", Show("Select"));
+        }
+
+        // The storm on the status bar (J25, J53), pointed at, shows its tooltip.
+        [Fact]
+        public void TheWeatherStatusShowsItsTooltipOnHover()
+        {
+            MissionTests.StartMissionScene();
+            Commands.Run("hover _missionStatusesContainerTransform/_statusPrefab(Clone)", TextWriter.Null);
+            Commands.Run("frames 30", TextWriter.Null);
+
+            Assert.Contains("_title [text: \"" + LocalizationDataManager.Translate("weather_rain_storm_title") + "\"]", Show("_tooltipCanvas"));
+        }
+
+        // A click on the coming wave's indicator (J56) moves the camera towards the wave.
+        [Fact]
+        public void AClickOnTheWaveIndicatorMovesTheCameraThere()
+        {
+            MissionTests.StartMissionScene();
+            var view = Show("Camera2DController");
+            Commands.Run("click WavePreparingScreenIndicator(Clone)", TextWriter.Null);
+            Commands.Run("frames 60", TextWriter.Null);
+
+            Assert.NotEqual(view, Show("Camera2DController"));
+        }
+
+        // A rune dropped on the castle's tower (J32) shows in the castle's hover, the pointer moved off the castle and back.
+        [Fact]
+        public void ARuneOnTheCastlesTowerShowsInTheCastlesHover()
+        {
+            MissionTests.StartMissionScene();
+            GameRunTests.Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
+            GameRunTests.Drag(MissionTests.DrawInScene("card_rune_fire").Id, Point.Center);
+            var castle = Input.mousePosition;
+            Commands.Run("move 700 300", TextWriter.Null);
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1}", castle.x, castle.y), TextWriter.Null);
+
+            Assert.Contains("RuneImage [image: perk_fire_power]", Show("_runeIndicatorContainer"));
         }
     }
 }
