@@ -377,6 +377,31 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void AWonCampaignIsFinishedFromTheMapItsResultGoesOnToTheMenu()
+        {
+            // The last act passed behind the demo gate, the game started anew on its save (the gate as shipped).
+            var campaign = StartTestCampaign();
+            GameDataManager.Instance.Settings.IsDemo = false;
+            PassActAfterItsFirstStage(campaign, PassQuestionAndCrownShop(campaign));
+            Service.FinishActiveAct();
+            foreach (var stage in campaign.ActiveAct.Nodes)
+            {
+                Service.TryActivateNode(stage[0].Id);
+                Service.FinishMission(true);
+                Service.RewardFinish();
+            }
+
+            var map = ContinueInTheGame();
+            Assert.Contains("_title [text: \"The campaign is won\"]", map);
+            var result = GameRunTests.Run("click NotifyWindow/_continueButton", "click _activateNodeButton/_button", "frames 180");
+            Assert.Contains("_victoryTitle [text: \"Kingdom Victory\"]", result);
+            // Continue shows the cards the campaign unsealed, then the encyclopedia's cards, whose back button is the menu's.
+            Assert.Contains("_titleText [text: \"New cards\"]", GameRunTests.Run("click Encyclopedia/_continueButton", "frames 30"));
+            Assert.Contains("_cardsPagesPrefab", GameRunTests.Run("click CampaignUnsealedCardsWindow/_continueButton", "frames 30"));
+            Assert.Contains("_newGameButton", GameRunTests.Run("click Encyclopedia/_backToMenuButton", "frames 180"));
+        }
+
+        [Fact]
         public void BrokenCampaignSaveAsksForAReset()
         {
             StartTestCampaign();
