@@ -136,5 +136,16 @@ namespace Bravator.Tests
             Assert.All(squad, x => Assert.Equal(damage * 1.5f, x.AttackDamage, 3));
             Assert.All(others, x => Assert.Equal(damage, x.AttackDamage, 3));
         }
+
+        [Fact]
+        public void TheNextWavePointedAtShowsItsBravatorsRangeAndSpeed()
+        {
+            MissionTests.StartMissionScene();
+
+            var tooltip = GameRunTests.Run("hover WaveViewerController/_indicatorPrefab(Clone)", "frames 60");
+            GameRunTests.Run("hover");
+
+            Assert.Contains("_description [text: \"The common clan of the bravators.\\nHealth: 10\\nSelected damage: 2\\nSelected range: 1\\nSelected speed: 1\\n\"]", tooltip);
+        }
     }
 }
