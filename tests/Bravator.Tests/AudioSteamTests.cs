@@ -22,7 +22,7 @@ namespace Bravator.Tests
             return state;
         }
 
-        private static EventInstance[] Playing(Guid eventId)
+        internal static EventInstance[] Playing(Guid eventId)
         {
             RuntimeManager.GetEventDescription(new FMOD.GUID(eventId)).getInstanceList(out var instances);
             return Array.FindAll(instances, x => State(x) == PLAYBACK_STATE.PLAYING);

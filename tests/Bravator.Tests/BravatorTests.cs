@@ -147,5 +147,40 @@ namespace Bravator.Tests
 
             Assert.Contains("_description [text: \"The common clan of the bravators.\\nHealth: 10\\nSelected damage: 2\\nSelected range: 1\\nSelected speed: 1\\n\"]", tooltip);
         }
+
+        [Fact]
+        public void TheSecondBattlesLastWaveComesAtNightAndItsHitsStartTheBattleMusic()
+        {
+            MissionTests.StartMissionScene(node: campaign =>
+            {
+                Assert.True(campaign.TryActivateNode(campaign.Campaign.ActiveAct.Nodes[0][0].Id));
+                campaign.FinishMission(true);
+                campaign.RewardFinish();
+                campaign.Campaign.CurrentQuestion.FinishQuestion(0);
+                campaign.RewardFinish();
+                campaign.CrownShopClosedByUser();
+                return campaign.Campaign.ActiveAct.Nodes[1][1];
+            });
+            Assert.Equal("mission_test_2", MissionEnvironment.MissionDataManager.Mission.Code);
+            var battleTracks = new[] { "e4ccad56-2ba3-4c8d-b123-1538bfbdb511", "e75fa47a-0809-471c-b05d-888a2d773b51", "eb781186-db9b-4b92-9ef7-a6856cfbec0f" };
+            System.Func<int> playing = () => battleTracks.Sum(x => AudioSteamTests.Playing(new System.Guid(x)).Length);
+
+            // At triple speed, the first two waves banished as they come, the last one comes at night.
+            Commands.Run("key Alpha3", TextWriter.Null);
+            for (var i = 0; i < 400 && MissionEnvironment.WaveService.SpawnedWaves.Count < 3; i++)
+            {
+                MissionEnvironment.BravatorService.KillAllBravator();
+                Commands.Run("frames 30", TextWriter.Null);
+            }
+            Assert.True(MissionEnvironment.DayNightService.IsNight);
+            Assert.Equal(0, playing());
+
+            for (var i = 0; i < 60 && playing() == 0; i++)
+            {
+                Commands.Run("frames 5", TextWriter.Null);
+            }
+            Assert.Equal(1, playing());
+            Assert.True(MissionEnvironment.DayNightService.IsNight);
+        }
     }
 }
