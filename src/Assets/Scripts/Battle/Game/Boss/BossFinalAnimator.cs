@@ -77,7 +77,7 @@ public class BossFinalAnimator : BaseBossAnimator
             return;
         }
         
-        var bossUnit = (BossFinalUnit)Core.MissionEnvironment.BossService.BossUnit;
+        var bossUnit = _prefab2D.Unit;
         
         bossUnit.Teleport(_walkingLocations.Last().ToV2());
         _walkingLocations.Clear();
