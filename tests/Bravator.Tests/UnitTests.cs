@@ -45,7 +45,7 @@ namespace Bravator.Tests
             return variables;
         }
 
-        private static void RunUntil(Func<bool> condition, int frames = 6000)
+        internal static void RunUntil(Func<bool> condition, int frames = 6000)
         {
             for (var i = 0; i < frames && !condition(); i += 30)
             {
@@ -60,7 +60,7 @@ namespace Bravator.Tests
             Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", screen.x, screen.y), TextWriter.Null);
         }
 
-        private static bool WinLoseShown => SceneMain.MainController.Instance.WindowController.WinLoseWindow.gameObject.activeSelf;
+        internal static bool WinLoseShown => SceneMain.MainController.Instance.WindowController.WinLoseWindow.gameObject.activeSelf;
 
         [Fact]
         public void TheArcherTowerOnTheCastleWinsTheFirstMissionAgainstItsWaves()

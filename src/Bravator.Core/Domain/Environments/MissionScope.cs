@@ -5,6 +5,7 @@ using Bravator.Core.Common;
 using Bravator.Core.Domain.Messengers;
 using Bravator.Core.Domain.Services;
 using Bravator.Core.Domain.Units;
+using Bravator.Core.Domain.Units.BossFinal;
 using Bravator.Core.GameData;
 using Bravator.Core.GameData.Models;
 
@@ -151,6 +152,20 @@ namespace Bravator.Core.Domain.Environments
             if (mission.HasBoss)
             {
                 messenger.OnBossDefeated += v.MissionService.Win;
+            }
+            if (v.BossService.BossUnit is BossFinalUnit finalBoss)
+            {
+                // The final boss's portal brings its wave part's bravators out again; the walk that ends on the castle loses the
+                // mission, whose lose window waits for that walk.
+                var bossPart = v.WaveService.WavesToSpawn.SelectMany(x => x.Parts).Last(x => x.BravatorCount.ContainsKey(finalBoss.Data.Code));
+                finalBoss.OnPortalCreated += (_, _) => v.BravatorService.SpawnWavePart(bossPart);
+                finalBoss.OnStartWalking += (_, e) =>
+                {
+                    if (e.Path.Contains(Point.Center))
+                    {
+                        v.MissionService.Lose();
+                    }
+                };
             }
             v.RedrawService.OnWaveSpawnPenalty += penalty => v.WaveService.ShiftWaves(penalty);
             v.MonoService.Register(v.DamageService);

@@ -38,7 +38,7 @@ namespace Bravator.Core.Domain.Services
             var code = bossModel.Code.ToLowerInvariant();
             if (code.Contains("final"))
             {
-                _boss = new BossFinalUnit(data, bossModel, position);
+                _boss = new BossFinalUnit(data, bossModel, position, playerDeckService, missionMessenger);
             }
             else if (code.Contains("trixturgh"))
             {
