@@ -31,6 +31,8 @@ namespace Bravator.Tests
             typeof(ApplicationEnvironment).GetProperty(nameof(ApplicationEnvironment.IsStarted)).SetValue(null, false);
             typeof(SceneMain.SceneStateController).GetField("_localStorage", flags).SetValue(null, null);
             typeof(SceneMain.SceneStateController).GetField("_startScene", flags).SetValue(null, Enums.SceneState.Logo);
+            typeof(Screen).GetProperty(nameof(Screen.width)).SetValue(null, 1920);
+            typeof(Screen).GetProperty(nameof(Screen.height)).SetValue(null, 1080);
             typeof(SceneLobby.MenuController).GetField("_patchNotesWindowAppeared", flags).SetValue(null, false);
             typeof(ShowPlayerData).GetField("_isActive", flags).SetValue(null, false);
             MissionScope.End();

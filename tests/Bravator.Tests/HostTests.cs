@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Environments;
 using Host;
+using UnityEngine;
 using Xunit;
 using MissionEnvironment = Core.MissionEnvironment;
 
@@ -56,6 +59,25 @@ namespace Bravator.Tests
             Assert.Contains("_actButtonsContainer", map);
             Assert.Contains("PauseWindow", map);
             Assert.DoesNotContain("_actButtonsContainer", GameRunTests.Run("key Escape", "frames 2"));
+        }
+
+        [Fact]
+        public void AResolutionConfirmedAndSavedIsTheOneShownAfterARestart()
+        {
+            var saves = Path.Combine(Path.GetTempPath(), "bravator-host-tests-" + Guid.NewGuid().ToString("N"));
+            for (var run = 0; run < 2; run++)
+            {
+                // A new process reads the saved preferences again.
+                Application.persistentDataPath = saves;
+                GameRunTests.FreshProcess();
+                Program.Start(new[] { SceneBuilder.MainScene });
+                GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "click Menu/_settingsButton");
+                if (run == 0)
+                {
+                    GameRunTests.Run("click ResolutionSelector", "click \"Item 2: 1280x720\"", "click ConfirmWindow_ConfirmButton", "click SaveButton");
+                }
+            }
+            Assert.Contains("ResolutionSelector [image: none] [option: \"1280x720\"]", Commands.Show());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Application, QualitySettings, SystemInfo and Screen: paths, quit, settings kept as set.
+// Stand-in for Unity's Application, QualitySettings, SystemInfo and Screen: paths, quit, settings kept as set; the resolution
+// is kept in the player preferences between runs.
 using System;
 using System.IO;
 
@@ -75,8 +76,12 @@ namespace UnityEngine
         }
     }
 
+    // The player keeps the last resolution set in its preferences and starts at it.
     public static class Screen
     {
+        private const string WidthKey = "Screenmanager Resolution Width";
+        private const string HeightKey = "Screenmanager Resolution Height";
+
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
@@ -86,6 +91,14 @@ namespace UnityEngine
             Screen.width = width;
             Screen.height = height;
             fullScreen = fullscreen;
+            PlayerPrefs.SetInt(WidthKey, width);
+            PlayerPrefs.SetInt(HeightKey, height);
+        }
+
+        internal static void Reset()
+        {
+            width = PlayerPrefs.GetInt(WidthKey, 1920);
+            height = PlayerPrefs.GetInt(HeightKey, 1080);
         }
     }
 }

@@ -88,6 +88,7 @@ namespace UnityEngine
             Time.Reset();
             Resources.Reset();
             Input.Reset();
+            Screen.Reset();
             GUI.Reset();
         }
 
