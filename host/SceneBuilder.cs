@@ -14,13 +14,15 @@ namespace Host
     // - A field of a root component gets a new root object; deeper fields get a child of the holder's object.
     // - The object is named after the field; a component type gets an object with that component, filled in turn.
     // - Along one path each type is made once, so filling ends: a field whose type is already on the path points at the
-    //   holder above it of that type, as a part of a prefab refers to its root (a tile's buttons to their TilePrefab), or
-    //   stays null when none is above it.
+    //   holder above it of that type, as a part of a prefab refers to its root (a tile's buttons to their TilePrefab; an
+    //   abstract type, at the holder of a type deriving from it: a camp's info button to its camp), or stays null when none
+    //   is above it.
     // - An enum field left at its first value takes the member that its object's name names (a tile's _confirmButton is
     //   in Confirm mode, its _rotateButton in Rotate mode).
     // - A field whose name contains "prefab", or that the code instantiates as a template (Templates), gets an asset
     //   (outside the scene, never woken), as prefabs are; the scene's own objects named *Prefab (InScene: the
-    //   encyclopedia pages, the story's two pages and the card details' card, the map's corruption bar, the boss health bar) stay in the scene, and so does the card view
+    //   encyclopedia pages, the story's two pages and the card details' card, the map's corruption bar, the boss health bar,
+    //   a camp's info button, shown on the camp when it is selected) stay in the scene or their prefab, and so does the card view
     //   (CardPrefab) of a card holder (a *Card*Prefab: a hand card, a shop card, a crown-shop offer, an encyclopedia card,
     //   a card preview).
     // - A null array or list of a Unity object type, or of a [Serializable] class or struct of the game, gets one new
@@ -34,7 +36,7 @@ namespace Host
     // - A field named after a GameObject field of its holder and more (ConfirmWindowTitleText, ConfirmWindow_ConfirmButton after
     //   ConfirmWindow) is a part of that object and sits in it: the settings' confirm hides its texts and buttons with it.
     // - A button's container (a GameObject field named *ButtonContainer) holds that button (_wishlistButtonContainer the
-    //   WishListButtonPrefab).
+    //   WishListButtonPrefab), whose Button the asset wires to its *_onClick method (AddToWishList_onClick).
     // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
     //   share one ToggleGroup on the holder: turning one on turns the others off.
     // - A public method that the asset wires to the pointer entering or leaving its object (Event_OnMouseOver, OnMouse_Enter...)
@@ -67,8 +69,10 @@ namespace Host
     // - What starts inactive, as in the scene asset: the state roots that SceneStateController switches (its GameObject
     //   fields, the PlayerBar and the canvas camera); windows and widgets that are shown by code (a type named *Window,
     //   or one in Hidden); a window that shows a panel of its own (a GameObject or Transform field _window or _container) stays active, its
-    //   panel starts hidden and holds the window's other parts. A window with a static Instance starts active: it registers itself and hides itself in Awake.
-    //   The logo window sits under the Logo root (Parents).
+    //   panel starts hidden and holds the window's other parts. A window with a static Instance starts active: it registers itself
+    //   and hides itself in Awake, or is hidden once awake (the node shop's ShopWindow).
+    //   The logo window sits under the Logo root, and the WindowController with the mission's windows it holds (win and lose,
+    //   demo end, vault, village) under the Main root, so they hide when the game leaves the mission (Parents).
     // - Waking order: the root component first (it loads the data and switches its state roots), then the scene-wide
     //   singletons, then the other roots. Start runs in the order the components were made, so the scene-wide ones
     //   (made first) start before SceneStateController: the fade screen has its duration before the first fade.
@@ -160,6 +164,7 @@ namespace Host
             "_storyPartDetailsPagesPrefab", "_cardDetailsPagesPrefab", "_storyPagesPrefab", "_cardsPagesPrefab", "_elementsPagesPrefab",
             "_campaignResultPagesPrefab", "_leaderboardsPrefab", "_corruptionProgressBarPrefab", "_bossHealthBarPrefab",
             "StoryPagesPrefab._leftStoryPagePrefab", "StoryPagesPrefab._rightStoryPagePrefab", "CardDetailsPagesPrefab._researchCardPrefab",
+            "CampPrefabBase._campPrefabInfoButton",
         };
 
         private static readonly string[] Templates =
@@ -172,7 +177,7 @@ namespace Host
 
         private static readonly string[] PanelFields = { "_window", "_container" };
 
-        private static readonly Dictionary<string, string> Parents = new Dictionary<string, string> { ["LogoWindow"] = "Logo" };
+        private static readonly Dictionary<string, string> Parents = new Dictionary<string, string> { ["LogoWindow"] = "Logo", ["WindowController"] = "Main" };
 
         private static Dictionary<Type, Component> _singletons = new Dictionary<Type, Component>();
         private static readonly HashSet<GameObject> _assets = new HashSet<GameObject>();
@@ -288,6 +293,10 @@ namespace Host
             foreach (var root in first.Concat(sceneWide).Concat(roots.Except(first).Except(sceneWide).Except(switched)).Where(r => !r.GetComponents<Component>().Any(c => StartsHidden(c.GetType()))).ToList())
             {
                 root.SetActive(true);
+            }
+            foreach (var root in sceneWide.Where(r => r.GetComponents<Component>().Any(c => StartsHidden(c.GetType(), true))))
+            {
+                root.SetActive(false);
             }
             return roots;
         }
@@ -409,9 +418,9 @@ namespace Host
             return type.Assembly != StandIns && (type.GetProperty("Instance", flags) != null || type.GetField("Instance", flags) != null);
         }
 
-        private static bool StartsHidden(Type type)
+        private static bool StartsHidden(Type type, bool awake = false)
         {
-            return type.Assembly != StandIns && !Singleton(type) && (type.Name.EndsWith("Window") || Hidden.Contains(type.FullName))
+            return type.Assembly != StandIns && (awake || !Singleton(type)) && (type.Name.EndsWith("Window") || Hidden.Contains(type.FullName))
                 && !PanelFields.Any(name => type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType is Type panel
                     && (panel == typeof(GameObject) || panel == typeof(Transform)));
         }
@@ -516,7 +525,11 @@ namespace Host
                             if (made is GameObject container && field.Name.EndsWith("ButtonContainer", StringComparison.OrdinalIgnoreCase)
                                 && CachedType(field.Name.TrimStart('_').Substring(0, field.Name.TrimStart('_').Length - "Container".Length) + "Prefab", true) is Type button)
                             {
-                                Make(button, button.Name, container, type.Name + "." + field.Name, path, roots);
+                                if (Make(button, button.Name, container, type.Name + "." + field.Name, path, roots) is Component pressed
+                                    && button.GetMethods().FirstOrDefault(m => m.Name.EndsWith("_onClick", StringComparison.Ordinal)) is MethodInfo onClick)
+                                {
+                                    pressed.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => onClick.Invoke(pressed, null));
+                                }
                             }
                             if (madeObject != null && Attached.TryGetValue(type.Name + "." + field.Name, out var attachedName) && FindType(attachedName) is Type attached)
                             {
@@ -664,7 +677,7 @@ namespace Host
             {
                 return single;
             }
-            if (path.Contains(type))
+            if (path.Contains(type) || type.IsAbstract && type.Assembly != StandIns && path.Any(type.IsAssignableFrom))
             {
                 return typeof(Component).IsAssignableFrom(type) ? Above(holder, type) : null;
             }

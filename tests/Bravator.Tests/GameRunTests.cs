@@ -118,7 +118,10 @@ namespace Bravator.Tests
             Program.Start(new[] { SceneBuilder.MainScene });
 
             Assert.Contains(_log, x => x.Contains("Loading... GameDataManager"));
-            Assert.Contains("LogoWindow", Run("frames 10"));
+            var logo = Run("frames 10");
+            Assert.Contains("LogoWindow", logo);
+            // A window that code shows starts hidden (the node shop's).
+            Assert.DoesNotContain("ShopWindow", logo);
 
             var menu = Run("click _skipButton", "frames 60");
             Assert.Contains("_kingImage [image: king_medieval]", menu);

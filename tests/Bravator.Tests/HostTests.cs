@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Bravator.Core.Common;
 using Bravator.Core.Domain.Environments;
+using Bravator.Core.GameData;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -59,6 +61,28 @@ namespace Bravator.Tests
             Assert.Contains("_actButtonsContainer", map);
             Assert.Contains("PauseWindow", map);
             Assert.DoesNotContain("_actButtonsContainer", GameRunTests.Run("key Escape", "frames 2"));
+        }
+
+        [Fact]
+        public void TheDemoEndWindowsWishlistButtonOpensTheStorePage()
+        {
+            MissionTests.StartMissionScene();
+            var opened = new List<string>();
+            Action<string, LogType> logged = (text, type) => opened.Add(text);
+            Debug.Logged += logged;
+            GameRunTests.Run("call WindowController.OnCLick_AbandonRun", "click WishListButtonPrefab");
+            Debug.Logged -= logged;
+            Assert.Contains("Application.OpenURL: " + GameDataManager.Instance.Settings.AddToWishlistUrl, opened);
+        }
+
+        [Fact]
+        public void TheMenuShowsWithoutTheDemoEndWindowAfterItsClose()
+        {
+            MissionTests.StartMissionScene();
+            Assert.Contains("DemoFinWindowWindow", GameRunTests.Run("call WindowController.OnCLick_AbandonRun"));
+            var menu = GameRunTests.Run("click DemoFinWindowWindow/_closeButton", "frames 180");
+            Assert.Contains("_newGameButton", menu);
+            Assert.DoesNotContain("DemoFinWindowWindow", menu);
         }
 
         [Fact]

@@ -116,6 +116,9 @@ namespace Bravator.Tests
             Assert.True(main.MovableCampSelected);
             Assert.Contains("_image [image: tutorial_event_move_camp]", Commands.Show());
             Commands.Run("click NotifyWindow/_continueButton", TextWriter.Null);
+            // Its info button, shown on the selected camp, opens and closes its info.
+            Assert.Contains("_title [text: \"Infantry\"]", GameRunTests.Run("click _campPrefabInfoButton"));
+            Commands.Run("click _campPrefabInfoButton", TextWriter.Null);
             var gold = MissionEnvironment.GoldService.CurrentGold;
             Click(Point.Center);
 
