@@ -17,13 +17,17 @@ namespace Host
     // `click Name[Shown]/Child` the Child of the Name whose objects show that text or image.
     // `key KeyCode N` holds the key N frames; a camera shows where it looks and its size.
     // The mouse: `press X Y` holds the left button down at a screen point, `move X Y [N]` moves it there in N frames,
-    // `release` lets the button go; `scroll N` turns the wheel N notches; `hover Name` points at the active UI object of
-    // that name (the pointer enters it) and `hover` alone leaves it. `type Text` types into the IMGUI text field.
+    // `release` lets the button go (a press on a hand card, a move and a release drag it); `press Name` and `move Name [N]`
+    // aim at where that UI object is shown, and the pointer stays on the object pressed until the release; `scroll N` turns
+    // the wheel N notches; `hover Name` points at the active UI object of that name (the pointer enters it) and `hover`
+    // alone leaves it. `type Text` types into the IMGUI text field.
     // `until Type[Shown] command` runs the command (up to 100 times, each followed by 30 frames, as the hand is dealt) until
     // such an active component is there, as a user redraws until the card is dealt; `show Name` shows only that object;
     // a line starting with # is a comment.
     public static class Commands
     {
+        private static GameObject _pinned;
+
         public static bool Run(string line, TextWriter output)
         {
             var parts = Split(line);
@@ -59,19 +63,26 @@ namespace Host
                     }
                     else
                     {
-                        Input.Click(new Vector3(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), 0f));
+                        // The pointer is at the point a frame before its button goes down, as a user's mouse is.
+                        Input.MoveMouse(Point(args, 0));
+                        EngineLoop.Frame();
+                        Input.Click(Point(args, 0));
                     }
                     EngineLoop.Frames(2);
                     break;
                 case "press":
-                    Input.MoveMouse(Point(args, 0));
-                    Input.HoldMouseButton(0);
-                    EngineLoop.Frame();
+                    if (Aim(args, "press", output, out var pressed, out _, out var pinned))
+                    {
+                        Press(pressed, pinned);
+                    }
                     break;
                 case "move":
                     var from = Input.mousePosition;
-                    var to = Point(args, 0);
-                    var steps = args.Count > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : 1;
+                    if (!Aim(args, "move", output, out var to, out var next, out _))
+                    {
+                        break;
+                    }
+                    var steps = args.Count > next ? int.Parse(args[next], CultureInfo.InvariantCulture) : 1;
                     for (var i = 1; i <= steps; i++)
                     {
                         Input.MoveMouse(Vector3.Lerp(from, to, (float)i / steps));
@@ -80,6 +91,10 @@ namespace Host
                     break;
                 case "release":
                     Input.ReleaseMouseButton(0);
+                    if (_pinned != null)
+                    {
+                        UnityEngine.EventSystems.StandaloneInputModule.PointedObject = _pinned = null;
+                    }
                     EngineLoop.Frame();
                     break;
                 case "scroll":
@@ -139,6 +154,54 @@ namespace Host
         private static Vector3 Point(IList<string> args, int index)
         {
             return new Vector3(float.Parse(args[index], CultureInfo.InvariantCulture), float.Parse(args[index + 1], CultureInfo.InvariantCulture), 0f);
+        }
+
+        // X Y, or Name: where that UI object is shown.
+        private static bool Aim(IList<string> args, string command, TextWriter output, out Vector3 point, out int next, out GameObject target)
+        {
+            next = 2;
+            point = Vector3.zero;
+            target = null;
+            if (float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+            {
+                point = Point(args, 0);
+                return true;
+            }
+            next = 1;
+            target = FindActiveObject(args[0]);
+            if (target == null)
+            {
+                output.WriteLine(command + ": no active object " + args[0]);
+                return false;
+            }
+            point = ScreenPoint(target);
+            return true;
+        }
+
+        // Where a UI object is shown: its position, through its root canvas's camera when it has one.
+        private static Vector3 ScreenPoint(GameObject target)
+        {
+            var canvas = target.GetComponentsInParent<Canvas>(true).LastOrDefault();
+            return canvas != null && canvas.worldCamera != null ? canvas.worldCamera.WorldToScreenPoint(target.transform.position) : target.transform.position;
+        }
+
+        public static void Press(GameObject target)
+        {
+            Press(ScreenPoint(target), target);
+        }
+
+        // The button goes down a frame after the pointer is at the point, as a user's does; on an object the pointer stays until
+        // the release, as a user's mouse stays on the card it drags.
+        private static void Press(Vector3 point, GameObject pinned)
+        {
+            if (pinned != null)
+            {
+                UnityEngine.EventSystems.StandaloneInputModule.PointedObject = _pinned = pinned;
+            }
+            Input.MoveMouse(point);
+            EngineLoop.Frame();
+            Input.HoldMouseButton(0);
+            EngineLoop.Frame();
         }
 
         private static List<string> Split(string line)

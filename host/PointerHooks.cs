@@ -7,12 +7,15 @@ using UnityEngine.EventSystems;
 namespace Host
 {
     // Stands in for the scene asset's EventTrigger: the public methods that the asset wires to the pointer entering and
-    // leaving an object (Enter, Exit: a hand card's Event_OnMouseOver, the redraw button's OnMouse_Enter) are called on
-    // those events of their object.
-    public class PointerHooks : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    // leaving an object (Enter, Exit: a hand card's Event_OnMouseOver, the redraw button's OnMouse_Enter) and to a drag
+    // beginning and ending on it (BeginDrag, EndDrag: a hand card's Event_BeginDrag, Event_EndDrag) are called on those
+    // events of their object.
+    public class PointerHooks : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IBeginDragHandler, IEndDragHandler
     {
         private static readonly string[] Enter = { "Event_OnMouseOver", "OnMouse_Enter", "OnEnterBtnAudio" };
         private static readonly string[] Exit = { "Event_OnMouseExit", "OnMouse_Exit" };
+        private static readonly string[] BeginDrag = { "Event_BeginDrag" };
+        private static readonly string[] EndDrag = { "Event_EndDrag" };
 
         public Component Target;
 
@@ -34,6 +37,16 @@ namespace Host
         public void OnPointerExit(PointerEventData eventData)
         {
             Call(Exit);
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            Call(BeginDrag);
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            Call(EndDrag);
         }
 
         private void Call(string[] names)

@@ -39,14 +39,18 @@ namespace Host
     //   WishListButtonPrefab), whose Button the asset wires to its *_onClick method (AddToWishList_onClick).
     // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
     //   share one ToggleGroup on the holder: turning one on turns the others off.
-    // - A public method that the asset wires to the pointer entering or leaving its object (Event_OnMouseOver, OnMouse_Enter...)
-    //   is called on that event, as the asset's EventTrigger does (PointerHooks).
+    // - A public method that the asset wires to the pointer entering or leaving its object, or to a drag beginning or ending on
+    //   it (Event_OnMouseOver, OnMouse_Enter, Event_BeginDrag...), is called on that event, as the asset's EventTrigger does
+    //   (PointerHooks). What only the pointer's hooks turn on starts off (Off: the redraw button's outline).
     // - A component that takes pointer events (IEventSystemHandler) is on a UI object, with a RectTransform, as in its prefab.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
     //   that keeps its holder's own RectTransform, such as CurveFly) named after its type (RectTransform, _rectTransform,
     //   Rigidbody, CurveFly) is its holder's own, as in a prefab: a unit's body moves the unit, a card flies and is
-    //   destroyed itself. A field whose name says "prefab" stays a template.
+    //   destroyed itself. A field whose name says "prefab" stays a template. These are the holder's own too, as in the asset
+    //   (Owned): MainController's CanvasRaycaster, the raycaster of the Main root's canvas, which holds the mission UI (the
+    //   discard pile that a dragged card is dropped on), and a tooltip's background, by which the code places the tooltip,
+    //   so it moves away with the tooltip when its container hides it.
     // - A text the host makes (Text, TMP_Text) is one unit square: the code sizes texts by their scale (a wave timer's text
     //   is 24 to 36 times its size, UiSettings), so the engine's default of 100 would cover the screen and take every click.
     // - A field is made of the subtype that its prefab names after itself (BossTrixturghPrefab2D's boss animator is a
@@ -154,6 +158,8 @@ namespace Host
 
         private static readonly string[] Switched = { "PlayerBar", "CanvasCamera" };
 
+        private static readonly string[] Off = { "RedrawController._outlineImage" };
+
         private static readonly string[] Hidden = { "SceneTutorial.TutorialController", "SceneMain.DemoFinController", "SceneMain.OverallElementsBarController",
             "SceneEncyclopedia.LeaderboardsPrefab", "SceneEncyclopedia.CardsPagesPrefab", "SceneEncyclopedia.CardDetailsPagesPrefab",
             "SceneEncyclopedia.StoryPagesPrefab", "SceneEncyclopedia.StoryPartDetailsPagesPrefab", "SceneEncyclopedia.ElementsPagesPrefab",
@@ -174,6 +180,8 @@ namespace Host
         };
 
         private static readonly Type[] Own = { typeof(RectTransform), typeof(Rigidbody), typeof(CanvasGroup) };
+
+        private static readonly string[] Owned = { "MainController.CanvasRaycaster", "TooltipsWindow._background" };
 
         private static readonly string[] PanelFields = { "_window", "_container" };
 
@@ -495,8 +503,8 @@ namespace Host
                     {
                         field.SetValue(holder, Enum.Parse(fieldType, member));
                     }
-                    else if (value as Object == null && holderObject != null && MovesHolder(fieldType) && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase)
-                        && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0)
+                    else if (value as Object == null && holderObject != null && (MovesHolder(fieldType) && field.Name.TrimStart('_').Equals(fieldType.Name, StringComparison.OrdinalIgnoreCase)
+                        && field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 || Owned.Contains(type.Name + "." + field.Name)))
                     {
                         var own = holderObject.GetComponent(fieldType);
                         if (own == null)
@@ -517,6 +525,10 @@ namespace Host
                             var qualified = type.Name + "." + field.Name;
                             var made = Make(Named(holder.GetType(), fieldType) ?? fieldType, field.Name, parent, InScene.Contains(qualified) || CardView(type, fieldType) ? qualified : field.Name, path, roots);
                             field.SetValue(holder, made);
+                            if (made is Behaviour off && Off.Contains(qualified))
+                            {
+                                off.enabled = false;
+                            }
                             if (window && PanelFields.Contains(field.Name) && (made as GameObject ?? (made as Transform)?.gameObject) is GameObject panel && !atRoot)
                             {
                                 panel.SetActive(false);

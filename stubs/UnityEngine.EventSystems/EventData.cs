@@ -29,6 +29,9 @@ namespace UnityEngine.EventSystems
         public bool eligibleForClick { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public bool dragging { get; set; }
+        public Vector2 pressPosition { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
     }

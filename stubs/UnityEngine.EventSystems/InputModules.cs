@@ -1,4 +1,5 @@
-// Stand-in for Unity's input modules: each frame the mouse is raycast into the UI, pointer enter and exit go to the objects under it, and a press and release on the same object is a click.
+// Stand-in for Unity's input modules: each frame the mouse is raycast into the UI, pointer enter and exit go to the objects under it, and a press and release on the same object is a click;
+// a press that then moves the mouse 10 pixels (the EventSystem's drag threshold) begins a drag of the object pressed, and its release ends it.
 // The host can point at a UI object by name (PointedObject), as the mouse over it would; the pointer leaves it when that is cleared.
 using System.Collections.Generic;
 
@@ -120,6 +121,8 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : PointerInputModule
     {
+        private const float DragThreshold = 10f;
+
         public static GameObject PointedObject { get; set; }
 
         public override void Process()
@@ -146,6 +149,8 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 data.pointerPress = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+                data.pointerDrag = ExecuteEvents.GetEventHandler<IBeginDragHandler>(target);
+                data.pressPosition = position;
                 data.eligibleForClick = true;
             }
             if (Input.GetMouseButtonUp(0))
@@ -157,6 +162,17 @@ namespace UnityEngine.EventSystems
                 }
                 data.eligibleForClick = false;
                 data.pointerPress = null;
+                if (data.dragging)
+                {
+                    ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+                }
+                data.pointerDrag = null;
+                data.dragging = false;
+            }
+            else if (data.pointerDrag != null && !data.dragging && (position - data.pressPosition).sqrMagnitude >= DragThreshold * DragThreshold)
+            {
+                data.dragging = true;
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
             }
         }
     }

@@ -57,21 +57,21 @@ namespace Bravator.Tests
             return Data.HandCards.First(x => code(Data.MissionCards[x].CardData.Code));
         }
 
-        // The hand card's pointer events as its prefab wires them: over, drag begun, the mouse over the tile, released.
+        // The hand card dragged with the mouse: pressed, moved over the tile, released.
         internal static void Drag(Guid card, Point location)
         {
-            Release(HoldOver(card, location));
+            HoldOver(card, location);
+            Release();
         }
 
-        internal static void Release(SceneMain.Prefabs.HandCardPrefab prefab)
+        internal static void Release()
         {
-            Commands.Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", Input.mousePosition.x, Input.mousePosition.y), TextWriter.Null);
-            prefab.Event_EndDrag();
+            Commands.Run("release", TextWriter.Null);
             Commands.Run("frames 2", TextWriter.Null);
         }
 
-        // The card dragged and held over the tile, not yet released: its target shows the hover.
-        internal static SceneMain.Prefabs.HandCardPrefab HoldOver(Guid card, Point location)
+        // The card pointed at until it is selected, pressed and moved over the tile, not yet released: its target shows the hover.
+        internal static void HoldOver(Guid card, Point location)
         {
             SceneMain.Prefabs.HandCardPrefab prefab = null;
             for (var i = 0; prefab == null; i++)
@@ -87,17 +87,15 @@ namespace Bravator.Tests
                 }
             }
             var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(location));
-            prefab.Event_OnMouseOver();
-            prefab.Event_BeginDrag();
-            for (var i = 0; !prefab.InPlay && i < 300; i++)
+            UnityEngine.EventSystems.StandaloneInputModule.PointedObject = prefab.gameObject;
+            for (var i = 0; SceneMain.MainController.Instance.CurrentlySelectedHandCardGuid != card && i < 300; i++)
             {
-                // A card still flying into the hand takes no drag yet.
+                // A card still flying into the hand is selected when it comes under the pointer.
                 Commands.Run("frames 1", TextWriter.Null);
-                prefab.Event_OnMouseOver();
-                prefab.Event_BeginDrag();
             }
+            Commands.Press(prefab.gameObject);
             Commands.Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", screen.x, screen.y), TextWriter.Null);
-            return prefab;
+            Commands.Run("frames 1", TextWriter.Null);
         }
 
         [Fact]

@@ -64,6 +64,37 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void AHandCardDroppedOnTheDiscardPileIsDiscarded()
+        {
+            var main = MissionTests.StartMissionScene();
+            var discarded = int.Parse(main.HandController.DiscardedCardsCount.text);
+            GameRunTests.Run("press HandCardPrefab(Clone)", "move DiscardDeckArea 10", "release", "frames 30");
+            Assert.Equal((discarded + 1).ToString(), main.HandController.DiscardedCardsCount.text);
+        }
+
+        [Fact]
+        public void TheRedrawButtonShowsItsOutlineWhilePointedAt()
+        {
+            MissionTests.StartMissionScene();
+            var outline = Commands.FindActiveObject("RedrawController/_outlineImage").GetComponent<UnityEngine.UI.Image>();
+            Assert.False(outline.enabled);
+            GameRunTests.Run("hover RedrawController");
+            Assert.True(outline.enabled);
+            GameRunTests.Run("hover");
+            Assert.False(outline.enabled);
+        }
+
+        [Fact]
+        public void AClickOnTheMapAfterThePointerWasOverTheUiSelectsWhatIsThere()
+        {
+            MissionTests.StartMissionScene();
+            GameRunTests.Run("move 960 540", "frames 60", "move DiscardDeckArea", "click 960 540");
+            var shown = SceneMain.Windows.ObjectInfoWindow.Instance.gameObject.activeSelf;
+            GameRunTests.Run("key Escape");
+            Assert.True(shown);
+        }
+
+        [Fact]
         public void TheDemoEndWindowsWishlistButtonOpensTheStorePage()
         {
             MissionTests.StartMissionScene();
@@ -110,7 +141,7 @@ namespace Bravator.Tests
             var main = MissionTests.StartMissionScene();
             var camera = main.Camera2DController;
             var start = camera.transform.position;
-            GameRunTests.Run("press 960 540", "move 760 440 10", "release", "frames 30");
+            GameRunTests.Run("press 600 300", "move 400 200 10", "release", "frames 30");
             Assert.True(camera.transform.position.x > start.x && camera.transform.position.y > start.y);
 
             var size = camera.Camera.orthographicSize;

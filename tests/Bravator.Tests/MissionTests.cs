@@ -152,6 +152,8 @@ namespace Bravator.Tests
         public void ACardTradedToThePawnshopIsKeptTillDawn()
         {
             var main = StartMissionScene();
+            // Paused, as a user plays the cards, so the gold's tick does not come between the drags.
+            GameRunTests.Run("key P");
             var data = MissionEnvironment.MissionDataManager;
             GameRunTests.Drag(DrawInScene("tile_pawnshop").Id, new Point(0, 1));
             GameRunTests.Run("click _tilePrefab(Clone)/_confirmButton");
@@ -159,9 +161,9 @@ namespace Bravator.Tests
             var gold = MissionEnvironment.GoldService.CurrentGold;
 
             // Held over the pawnshop, the card shows the gold cursor; dropped, it is paid for and kept there.
-            var held = GameRunTests.HoldOver(traded.Id, new Point(0, 1));
+            GameRunTests.HoldOver(traded.Id, new Point(0, 1));
             Assert.Equal("goldCursor", Cursor.CurrentTexture.name);
-            GameRunTests.Release(held);
+            GameRunTests.Release();
             Assert.Equal(gold + 1, MissionEnvironment.GoldService.CurrentGold);
             Assert.DoesNotContain(traded.Id, data.HandCards.Concat(data.DeckCards).Concat(data.DiscardedCards));
 
@@ -301,10 +303,10 @@ namespace Bravator.Tests
             Assert.Equal(new[] { new Point(0, 1) }, camps.Select(x => x.Location));
 
             // The tower replaced, its draft shown while the card is held over it; all the castle's towers replaced (J32).
-            var replace = GameRunTests.HoldOver(DrawInScene("card_replace_tower_mage").Id, Point.Center);
+            GameRunTests.HoldOver(DrawInScene("card_replace_tower_mage").Id, Point.Center);
             Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
             Assert.Equal("hammerCursor", Cursor.CurrentTexture.name);
-            GameRunTests.Release(replace);
+            GameRunTests.Release();
             Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
             // A mage tower is not replaced by the mage tower: the second such card finds no target.
             var same = MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_replace_tower_mage", true, null);
@@ -317,7 +319,7 @@ namespace Bravator.Tests
             var rune = DrawInScene("card_rune_fire");
             GameRunTests.Drag(rune.Id, Point.Center);
             Assert.DoesNotContain(rune.Id, MissionEnvironment.MissionDataManager.HandCards);
-            // The drop's click selects the tower; the pointer leaves the castle and comes back to hover it.
+            // The pointer leaves the castle and comes back to hover it.
             var castle = Input.mousePosition;
             var hovered = GameRunTests.Run(
                 string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", castle.x, castle.y + 160),
