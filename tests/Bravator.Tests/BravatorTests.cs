@@ -163,7 +163,9 @@ namespace Bravator.Tests
             });
             Assert.Equal("mission_test_2", MissionEnvironment.MissionDataManager.Mission.Code);
             var battleTracks = new[] { "e4ccad56-2ba3-4c8d-b123-1538bfbdb511", "e75fa47a-0809-471c-b05d-888a2d773b51", "eb781186-db9b-4b92-9ef7-a6856cfbec0f" };
-            System.Func<int> playing = () => battleTracks.Sum(x => AudioSteamTests.Playing(new System.Guid(x)).Length);
+            // The FMOD stand-in outlives the scenes of the tests before: their tracks are counted apart.
+            var before = battleTracks.Sum(x => AudioSteamTests.Playing(new System.Guid(x)).Length);
+            System.Func<int> playing = () => battleTracks.Sum(x => AudioSteamTests.Playing(new System.Guid(x)).Length) - before;
 
             // At triple speed, the first two waves banished as they come, the last one comes at night.
             Commands.Run("key Alpha3", TextWriter.Null);

@@ -297,11 +297,6 @@ namespace Bravator.Tests
             Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
 
-            var camps = new List<Bravator.Core.Domain.Camps.ICamp>();
-            MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp);
-            GameRunTests.Drag(DrawInScene("card_barracks").Id, new Point(0, 1));
-            Assert.Equal(new[] { new Point(0, 1) }, camps.Select(x => x.Location));
-
             // The tower replaced, its draft shown while the card is held over it; all the castle's towers replaced (J32).
             GameRunTests.HoldOver(DrawInScene("card_replace_tower_mage").Id, Point.Center);
             Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
@@ -309,8 +304,9 @@ namespace Bravator.Tests
             GameRunTests.Release();
             Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
             // A mage tower is not replaced by the mage tower: the second such card finds no target.
-            var same = MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_replace_tower_mage", true, null);
-            GameRunTests.Drag(DrawInScene("card_replace_tower_mage").Id, Point.Center);
+            MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_replace_tower_mage", true, null);
+            var same = DrawInScene("card_replace_tower_mage");
+            GameRunTests.Drag(same.Id, Point.Center);
             Assert.Contains(same.Id, MissionEnvironment.MissionDataManager.HandCards);
             GameRunTests.Drag(DrawInScene("card_replace_towers_archer").Id, Point.Center);
             Assert.Contains("Image [image: tower_archer]", GameRunTests.Run("frames 1"));
@@ -327,9 +323,15 @@ namespace Bravator.Tests
                 "frames 60");
             Assert.Contains("RuneImage [image: perk_fire_power]", hovered);
             Assert.Contains("Selected damage: <color=#00FF00>6</color>", hovered);
+            // The camp's warriors come after the hover, which one of them would take in the castle's place.
+            var camps = new List<Bravator.Core.Domain.Camps.ICamp>();
+            MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp);
+            GameRunTests.Drag(DrawInScene("card_barracks").Id, new Point(0, 1));
+            Assert.Equal(new[] { new Point(0, 1) }, camps.Select(x => x.Location));
             // A second rune finds the castle's slot taken, and goes onto the camp's.
-            var second = MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_rune_fire", true, null);
-            GameRunTests.Drag(DrawInScene("card_rune_fire").Id, Point.Center);
+            MissionEnvironment.PlayerDeckService.AddCardToDrawDeck("card_rune_fire", true, null);
+            var second = DrawInScene("card_rune_fire");
+            GameRunTests.Drag(second.Id, Point.Center);
             Assert.Contains(second.Id, MissionEnvironment.MissionDataManager.HandCards);
             GameRunTests.Drag(second.Id, new Point(0, 1));
             Assert.DoesNotContain(second.Id, MissionEnvironment.MissionDataManager.HandCards);
