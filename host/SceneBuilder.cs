@@ -33,8 +33,9 @@ namespace Host
     // - An empty list of an abstract type whose plain type (its name without Base: WeatherPrefab for BaseWeatherPrefab) carries
     //   an enum field named after its enum holds one of that plain type for each member but the first (none), named after
     //   it: WeatherController.Weathers holds a rain effect in WeatherType.Rain.
-    // - A field named after a GameObject field of its holder and more (ConfirmWindowTitleText, ConfirmWindow_ConfirmButton after
-    //   ConfirmWindow) is a part of that object and sits in it: the settings' confirm hides its texts and buttons with it.
+    // - A field named after a GameObject or Button field of its holder and more (ConfirmWindowTitleText, ConfirmWindow_ConfirmButton after
+    //   ConfirmWindow; _rewardButtonText after _rewardButton) is a part of that object and sits in it: the settings' confirm hides its
+    //   texts and buttons with it, a button its label.
     // - A button's container (a GameObject field named *ButtonContainer) holds that button (_wishlistButtonContainer the
     //   WishListButtonPrefab), whose Button the asset wires to its *_onClick method (AddToWishList_onClick).
     // - The bookmarks of one holder (its fields of a type with a public Toggle, the encyclopedia's group and mode bookmarks)
@@ -492,8 +493,9 @@ namespace Host
                 {
                     var value = field.GetValue(holder);
                     var parent = atRoot ? null : panelObject ?? holderObject;
-                    if (parent != null && type.GetFields(flags).FirstOrDefault(f => f.FieldType == typeof(GameObject) && field.Name.Length > f.Name.Length
-                        && field.Name.StartsWith(f.Name, StringComparison.Ordinal))?.GetValue(holder) is GameObject whole && whole.transform.parent == parent.transform)
+                    var owner = parent == null ? null : type.GetFields(flags).FirstOrDefault(f => (f.FieldType == typeof(GameObject) || typeof(UnityEngine.UI.Button).IsAssignableFrom(f.FieldType))
+                        && field.Name.Length > f.Name.Length && field.Name.StartsWith(f.Name, StringComparison.Ordinal))?.GetValue(holder);
+                    if ((owner as GameObject ?? (owner as Component)?.gameObject) is GameObject whole && whole.transform.parent == parent.transform)
                     {
                         parent = whole;
                     }
