@@ -302,10 +302,10 @@ namespace Host
             foreach (var root in first.Concat(sceneWide).Concat(roots.Except(first).Except(sceneWide).Except(switched)).Where(r => !r.GetComponents<Component>().Any(c => StartsHidden(c.GetType()))).ToList())
             {
                 root.SetActive(true);
-            }
-            foreach (var root in sceneWide.Where(r => r.GetComponents<Component>().Any(c => StartsHidden(c.GetType(), true))))
-            {
-                root.SetActive(false);
+                if (sceneWide.Contains(root) && root.GetComponents<Component>().Any(c => StartsHidden(c.GetType(), true)))
+                {
+                    root.SetActive(false);
+                }
             }
             return roots;
         }
