@@ -349,8 +349,8 @@ namespace Bravator.Tests
             Assert.Equal(30, campaign.CorruptionValue);
         }
 
-        [Fact]
-        public void FullGameCampaignIsWonAfterItsLastAct()
+        // The last act passed, behind the demo gate.
+        private static Campaign PassTheLastAct()
         {
             var campaign = StartTestCampaign();
             GameDataManager.Instance.Settings.IsDemo = false;
@@ -363,6 +363,13 @@ namespace Bravator.Tests
                 Service.RewardFinish();
                 Service.CrownShopClosedByUser();
             }
+            return campaign;
+        }
+
+        [Fact]
+        public void FullGameCampaignIsWonAfterItsLastAct()
+        {
+            var campaign = PassTheLastAct();
 
             Assert.True(campaign.CanWin());
             var battles = campaign.AllNodes.Count(x => x.Type == ActNodeType.Battle && x.State == ActNodeState.Complete);
@@ -379,18 +386,8 @@ namespace Bravator.Tests
         [Fact]
         public void AWonCampaignIsFinishedFromTheMapItsResultGoesOnToTheMenu()
         {
-            // The last act passed behind the demo gate, the game started anew on its save (the gate as shipped).
-            var campaign = StartTestCampaign();
-            GameDataManager.Instance.Settings.IsDemo = false;
-            PassActAfterItsFirstStage(campaign, PassQuestionAndCrownShop(campaign));
-            Service.FinishActiveAct();
-            foreach (var stage in campaign.ActiveAct.Nodes)
-            {
-                Service.TryActivateNode(stage[0].Id);
-                Service.FinishMission(true);
-                Service.RewardFinish();
-            }
-
+            // The game started anew on its save (the gate as shipped).
+            PassTheLastAct();
             var map = ContinueInTheGame();
             Assert.Contains("_title [text: \"The campaign is won\"]", map);
             var result = GameRunTests.Run("click NotifyWindow/_continueButton", "click _activateNodeButton/_button", "frames 180");
