@@ -82,7 +82,7 @@ namespace SceneMain.Windows.ObjectInfo
             var formattedDescription = commander.Code != "commander_empty"
                 ? string.Format(description, CommanderViewHelper.GetStringFormatParameters(commander))
                 : description;
-            InitInner(commander.Image, commander.TitleTranslation, formattedDescription);
+            InitInner(commander.Image, LocalizationDataManager.Translate(commander.TitleTranslation), formattedDescription);
         }
 
         public void InitEmptyRelic()
