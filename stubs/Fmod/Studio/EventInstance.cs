@@ -1,7 +1,7 @@
 // Stand-in for FMOD Studio's EventInstance: a handle to one instance of an event that keeps its playback state and
 // parameters and plays nothing. A stop takes no time in either mode (there is no sound to fade). A released instance is
-// freed once stopped; one still playing ends at the next Studio update (its silent sound has no length). A parameter
-// never set reads as 0.
+// freed once stopped; one still playing ends at the Studio update of a later frame (its silent sound lasts the frame it
+// started in). A parameter never set reads as 0.
 using System.Collections.Generic;
 
 namespace FMOD.Studio
@@ -25,6 +25,7 @@ namespace FMOD.Studio
         internal PLAYBACK_STATE State = PLAYBACK_STATE.STOPPED;
         internal bool Released;
         internal bool Freed;
+        internal int StartFrame;
 
         internal InstanceData(EventData eventData)
         {
@@ -56,6 +57,7 @@ namespace FMOD.Studio
                 return RESULT.ERR_INVALID_HANDLE;
             }
             _data.State = PLAYBACK_STATE.PLAYING;
+            _data.StartFrame = UnityEngine.Time.frameCount;
             return RESULT.OK;
         }
 

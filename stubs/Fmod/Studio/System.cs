@@ -1,6 +1,7 @@
 // Stand-in for FMOD Studio's System and its global parameters. No banks are loaded here, so every event id but the null
 // one, every bus path under "bus:/" and every global parameter name is taken to exist; a global parameter never set
-// reads as 0. update() ends the released instances still playing, as their silent sounds have no length.
+// reads as 0. update() ends the released instances still playing that started in another frame: a silent sound lasts
+// the frame it started in.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -130,7 +131,7 @@ namespace FMOD.Studio
             }
             foreach (var eventData in _data.Events.Values)
             {
-                foreach (var instance in eventData.Instances.Where(x => x.Released).ToList())
+                foreach (var instance in eventData.Instances.Where(x => x.Released && x.StartFrame != UnityEngine.Time.frameCount).ToList())
                 {
                     instance.State = PLAYBACK_STATE.STOPPED;
                     instance.Free();

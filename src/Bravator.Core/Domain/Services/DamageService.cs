@@ -90,7 +90,9 @@ namespace Bravator.Core.Domain.Services
                 if (enemy != null && damage > 0 && cooldown <= 0f)
                 {
                     cooldown = 1f / Mathf.Max(0.01f, tower.GetAttributeValue<float>(AttributeEnum.AttackSpeed));
-                    Strike(enemy, new DamageInfo(tower, damage, tower.DamageType, tower.Element, 0f, enemy.AimPosition));
+                    var damageInfo = new TowerArrowDamageInfo(tower, damage, enemy.AimPosition);
+                    tower.ShowStrike(enemy, damageInfo);
+                    Strike(enemy, damageInfo);
                 }
 
                 _towerCooldowns[tower] = Mathf.Max(cooldown, 0f);

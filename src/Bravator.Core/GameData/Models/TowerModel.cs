@@ -7,5 +7,6 @@ namespace Bravator.Core.GameData.Models
         public string NeutralAnimation { get; set; }
         public string ElementalAnimation { get; set; }
         public System.Guid ShotSoundEventId { get; set; }
+        public string BulletCode { get; set; }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bravator.Core.Common;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Interfaces.Mediators;
 using Bravator.Core.GameData.Enums;
 using Bravator.Core.GameData.Models;
 
@@ -46,6 +48,12 @@ namespace Bravator.Core.Domain.Buildings.TowerBuilding
         public bool CanBeReplaced(string towerCode)
         {
             return TowerModel.Code != towerCode && AliveState == Enums.AliveState.Alive;
+        }
+
+        // Its view shows the shot: the arrow or the ray to the target, and the shot's sound.
+        public void ShowStrike(IAttackTarget target, IArrowDamageInfo damageInfo)
+        {
+            (Mediator as ITowerEventMediator)?.OnStrike(target, damageInfo);
         }
 
         public void ChangeModel(TowerModel towerModel)
