@@ -62,6 +62,11 @@ namespace Bravator.Core.Domain.Environments
                 BorealShopService = new BorealShopService(),
                 GoldService = new GoldService(messenger, world)
             };
+            // The campaign's artifacts give their perks to the mission from its start.
+            foreach (var perkCode in campaign.NextMissionPerks)
+            {
+                v.PerkService.AddMissionPerk(v.PerkService.GetPerk(perkCode));
+            }
             v.BlockedLocationService = new BlockedLocationService(missionDataManager, messenger);
             var targetObserver = new TargetObserver();
             v.TargetObserver = targetObserver;
