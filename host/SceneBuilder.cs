@@ -42,7 +42,14 @@ namespace Host
     //   share one ToggleGroup on the holder: turning one on turns the others off.
     // - A public method that the asset wires to the pointer entering or leaving its object, or to a drag beginning or ending on
     //   it (Event_OnMouseOver, OnMouse_Enter, Event_BeginDrag...), is called on that event, as the asset's EventTrigger does
-    //   (PointerHooks). What only the pointer's hooks turn on starts off (Off: the redraw button's outline).
+    //   (PointerHooks). What only the pointer's hooks turn on starts off (Off: the redraw button's outline), and what only the
+    //   code shows starts hidden (Inactive: the map's "in construction" overlay, which the info panel shows on a node closed in
+    //   the demo; an elements table cell's highlight, shown while a cell after it in its row or column is pointed at).
+    // - A click that the asset wires to a method (Wired) calls it: a holder's button field a method of the scene's component of
+    //   that type (the player bar's map button MapViewer.ChangeState), and a component whose own object is its button, through
+    //   a Button on it, its own method (the redraw button's OnClick_ResetHand).
+    // - A value that the asset gives a serialized field (Values): where the elements table's first cell is, and the offset
+    //   from one cell to the next.
     // - A component that takes pointer events (IEventSystemHandler) is on a UI object, with a RectTransform, as in its prefab.
     // - A null Gradient is a new default one, as the engine never leaves a serialized one null.
     // - A field of a type that moves or shapes its holder (RectTransform, Rigidbody, CanvasGroup: Own, and a game component
@@ -160,6 +167,20 @@ namespace Host
         private static readonly string[] Switched = { "PlayerBar", "CanvasCamera" };
 
         private static readonly string[] Off = { "RedrawController._outlineImage" };
+
+        private static readonly string[] Inactive = { "InfoPanel._inConstruction", "ElementPageCellPrefab._highlightImage" };
+
+        private static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
+        {
+            ["PlayerBarController._showCampaignMapButton"] = "SelectMenu.MapViewer.ChangeState",
+            ["SceneMain.Prefabs.Ui.RedrawController"] = "SceneMain.Prefabs.Ui.RedrawController.OnClick_ResetHand",
+        };
+
+        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+        {
+            ["ElementsPagesPrefab._startingCellPosition"] = new Vector2(720f, 780f),
+            ["ElementsPagesPrefab._offset"] = new Vector2(60f, -60f),
+        };
 
         private static readonly string[] Hidden = { "SceneTutorial.TutorialController", "SceneMain.DemoFinController", "SceneMain.OverallElementsBarController",
             "SceneEncyclopedia.LeaderboardsPrefab", "SceneEncyclopedia.CardsPagesPrefab", "SceneEncyclopedia.CardDetailsPagesPrefab",
@@ -286,6 +307,10 @@ namespace Host
                     }
                 }
             }
+            foreach (var wired in Wired)
+            {
+                Wire(wired.Key, wired.Value);
+            }
             if (Object.FindObjectsOfType<Camera>(true).Length == 0)
             {
                 var cameraObject = NewObject("Main Camera", null, false, roots);
@@ -308,6 +333,20 @@ namespace Host
                 }
             }
             return roots;
+        }
+
+        private static void Wire(string clicked, string called)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var field = FindType(clicked) == null ? clicked.Substring(clicked.LastIndexOf('.') + 1) : null;
+            var holderType = FindType(field == null ? clicked : clicked.Substring(0, clicked.LastIndexOf('.')));
+            var targetType = FindType(called.Substring(0, called.LastIndexOf('.')));
+            var method = targetType.GetMethod(called.Substring(called.LastIndexOf('.') + 1), Type.EmptyTypes);
+            foreach (var holder in EngineLoop.AllObjects().SelectMany(g => g.GetComponents<Component>()).Where(holderType.IsInstanceOfType).ToList())
+            {
+                var button = field == null ? holder.gameObject.AddComponent<UnityEngine.UI.Button>() : holderType.GetField(field, flags).GetValue(holder) as UnityEngine.UI.Button;
+                button?.onClick.AddListener(() => method.Invoke(field == null ? holder : Object.FindObjectOfType(targetType), null));
+            }
         }
 
         public static void FillAsset(Object asset)
@@ -500,6 +539,10 @@ namespace Host
                         parent = whole;
                     }
                     var fieldType = field.FieldType;
+                    if (Values.TryGetValue(type.Name + "." + field.Name, out var given))
+                    {
+                        field.SetValue(holder, given);
+                    }
                     if (fieldType.IsEnum && holderObject != null && System.Convert.ToInt64(value) == 0
                         && Enum.GetNames(fieldType).Where(n => holderObject.name.IndexOf(n, StringComparison.OrdinalIgnoreCase) >= 0).OrderByDescending(n => n.Length).FirstOrDefault() is string member)
                     {
@@ -530,6 +573,10 @@ namespace Host
                             if (made is Behaviour off && Off.Contains(qualified))
                             {
                                 off.enabled = false;
+                            }
+                            if ((made as GameObject ?? (made as Component)?.gameObject) is GameObject hidden && Inactive.Contains(qualified))
+                            {
+                                hidden.SetActive(false);
                             }
                             if (window && PanelFields.Contains(field.Name) && (made as GameObject ?? (made as Transform)?.gameObject) is GameObject panel && !atRoot)
                             {
