@@ -162,9 +162,20 @@ namespace Bravator.Tests
 
             var map = ContinueInTheGame();
             Assert.Contains("_activateNodeButtonText [text: \"Continue\"]", map);
+            Assert.DoesNotContain("_inConstruction", map);
             map = GameRunTests.Run("click _activateNodeButton/_button");
             Assert.Contains("Image [image: act_2_select]", map);
             Assert.Contains("ActiveActIndex: 1", SavedCampaign);
+
+            // Its battles before the last one won, the map shows that the last node is closed in the demo.
+            foreach (var stage in Service.Campaign.ActiveAct.Nodes.Where(x => x[0].EnabledInDemo))
+            {
+                Assert.True(Service.TryActivateNode(stage[0].Id));
+                Service.FinishMission(true);
+                Service.RewardFinish();
+                Service.CrownShopClosedByUser();
+            }
+            Assert.Contains("_inConstruction", ContinueInTheGame());
         }
 
         [Fact]

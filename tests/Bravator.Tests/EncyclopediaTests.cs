@@ -57,6 +57,12 @@ namespace Bravator.Tests
             var elements = Run("click _elementsModeBookmark/Toggle", "frames 2");
             Assert.Contains("_attackerLevelText [text: \"Attacker level: 1\"]", elements);
             Assert.Contains("_elementCodeText [text: \"Element aether\"]", elements);
+            // A cell pointed at highlights its row and its column up to it (J61).
+            var cells = UnityEngine.Object.FindObjectsOfType<SceneEncyclopedia.ElementPageCellPrefab>();
+            var pointed = cells.Single(x => x.RowIndex == 1 && x.ColumnIndex == 2).transform.position;
+            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move {0} {1}", pointed.x, pointed.y), "frames 2");
+            Assert.Equal(new[] { (0, 2), (1, 0), (1, 1), (1, 2) }, cells.Where(x => x.GetComponentsInChildren<UnityEngine.UI.Image>().Any(i => i.name == "_highlightImage"))
+                .Select(x => (x.RowIndex, x.ColumnIndex)).OrderBy(x => x));
 
             var leaderboards = Run("click _backToMenuButton", "frames 60", "click _leaderboardsButton", "frames 30");
             Assert.Contains("_rightTitle [text: \"Global\"]", leaderboards);

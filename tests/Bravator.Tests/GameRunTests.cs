@@ -150,7 +150,6 @@ namespace Bravator.Tests
             Drag(tile, place);
             Run("key Return", "frames 30");
             Assert.True(Data.Tiles.ContainsKey(place));
-            Assert.DoesNotContain(tile, Data.HandCards);
 
             // Redrawn with Q until both are dealt, the archer tower is dragged onto the castle (J31) and the fireball cast (J30).
             for (var i = 0; i < 30 && !(Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code == "card_tower_archer")

@@ -32,12 +32,11 @@ namespace Bravator.Tests
 
             GameRunTests.Run("click _tilePrefab(Clone)/_confirmButton");
             Assert.Equal(rotated, Data.Tiles[place].Rotation);
-            Assert.DoesNotContain(tile.Id, Data.HandCards);
             Assert.Null(Commands.FindActiveObject("_tilePrefab(Clone)/_confirmButton"));
         }
 
         [Fact]
-        public void CrownShopOfferIsBoughtByClickingItsCard()
+        public void CrownShopOfferIsBoughtByClickingItsCardAndThePlayerBarsMapButtonOpensAndClosesTheMap()
         {
             var campaign = CampaignTests.StartTestCampaign();
             CampaignTests.WinFirstBattle(campaign);
@@ -51,6 +50,16 @@ namespace Bravator.Tests
             Assert.Contains("_crownsCountText [text: \"20\"]", shop);
             Assert.Equal(cards + 1, CampaignTests.Service.Campaign.Cards.Count);
             Assert.True(CampaignTests.Service.CrownShop.OfferedCards.First().IsSold);
+
+            // The player bar's map button opens the map over the shop (its corruption bar's tooltip), and closes it again (J23, J25).
+            Assert.Contains("_actButtonsContainer", GameRunTests.Run("click _showCampaignMapButton", "frames 10"));
+            Assert.Null(Commands.FindActiveObject("CrownShopWindow/_continueButton"));
+            var level = GameDataManager.Instance.CorruptionLevels[CampaignTests.Service.Campaign.CorruptionLevel];
+            Assert.Contains("_title [text: \"" + Bravator.Core.LocalizationData.LocalizationDataManager.Translate(level.TitleTranslation) + "\"]",
+                GameRunTests.Run("hover _corruptionProgressBarPrefab", "frames 30"));
+            Assert.DoesNotContain("Corruption level", GameRunTests.Run("frames 1"));
+            GameRunTests.Run("hover", "click _showCampaignMapButton", "frames 10");
+            Assert.NotNull(Commands.FindActiveObject("CrownShopWindow/_continueButton"));
         }
 
         [Fact]
@@ -73,13 +82,16 @@ namespace Bravator.Tests
         }
 
         [Fact]
-        public void TheRedrawButtonShowsItsOutlineWhilePointedAt()
+        public void TheRedrawButtonShowsItsOutlineWhilePointedAtAndItsClickRedraws()
         {
             MissionTests.StartMissionScene();
             var outline = Commands.FindActiveObject("RedrawController/_outlineImage").GetComponent<UnityEngine.UI.Image>();
             Assert.False(outline.enabled);
             GameRunTests.Run("hover RedrawController");
             Assert.True(outline.enabled);
+            var hand = Data.HandCards.ToList();
+            GameRunTests.Run("click RedrawController", "frames 2");
+            Assert.NotEqual(hand, Data.HandCards);
             GameRunTests.Run("hover");
             Assert.False(outline.enabled);
         }

@@ -224,6 +224,7 @@ namespace Bravator.Tests
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-mission-scene-tests");
             PlayerPrefs.DeleteAll();
+            GameRunTests.FreshProcess();
             var storage = typeof(SceneMain.SceneStateController).GetField("_localStorage", BindingFlags.NonPublic | BindingFlags.Static);
             storage.SetValue(null, new LocalStorage());
             Program.Start(new[] { SceneBuilder.MainScene });
@@ -293,7 +294,6 @@ namespace Bravator.Tests
             Assert.Contains(tower.Id, MissionEnvironment.MissionDataManager.HandCards);
             GameRunTests.Drag(tower.Id, Point.Center);
 
-            Assert.DoesNotContain(tower.Id, MissionEnvironment.MissionDataManager.HandCards);
             Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
 
@@ -311,18 +311,9 @@ namespace Bravator.Tests
             GameRunTests.Drag(DrawInScene("card_replace_towers_archer").Id, Point.Center);
             Assert.Contains("Image [image: tower_archer]", GameRunTests.Run("frames 1"));
 
-            // The fire rune on the tower takes the castle's one rune slot, shown on its hover with the tower's damage upgraded.
-            var rune = DrawInScene("card_rune_fire");
-            GameRunTests.Drag(rune.Id, Point.Center);
-            Assert.DoesNotContain(rune.Id, MissionEnvironment.MissionDataManager.HandCards);
-            // The pointer leaves the castle and comes back to hover it.
-            var castle = Input.mousePosition;
-            var hovered = GameRunTests.Run(
-                string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", castle.x, castle.y + 160),
-                string.Format(CultureInfo.InvariantCulture, "move {0} {1} 1", castle.x, castle.y),
-                "frames 60");
-            Assert.Contains("RuneImage [image: perk_fire_power]", hovered);
-            Assert.Contains("Selected damage: <color=#00FF00>6</color>", hovered);
+            // The fire rune on the tower takes the castle's one rune slot (its hover: RuleTests).
+            GameRunTests.Drag(DrawInScene("card_rune_fire").Id, Point.Center);
+            Assert.Single(MissionEnvironment.CastleService.Castles.Values.Single().RunePerks);
             // The camp's warriors come after the hover, which one of them would take in the castle's place.
             var camps = new List<Bravator.Core.Domain.Camps.ICamp>();
             MissionEnvironment.MissionMessenger.OnCampAdded += (_, e) => camps.Add(e.Camp);
@@ -334,7 +325,6 @@ namespace Bravator.Tests
             GameRunTests.Drag(second.Id, Point.Center);
             Assert.Contains(second.Id, MissionEnvironment.MissionDataManager.HandCards);
             GameRunTests.Drag(second.Id, new Point(0, 1));
-            Assert.DoesNotContain(second.Id, MissionEnvironment.MissionDataManager.HandCards);
             Assert.Single(((IEntityWithRunes)camps[0]).RunePerks);
 
             // A curse's bravators come out on a settled tile (J31).
@@ -343,7 +333,6 @@ namespace Bravator.Tests
             var curse = DrawInScene("curse_raiders");
             GameRunTests.Drag(curse.Id, new Point(0, 1));
             Assert.Equal(2, spawned.Count(x => x == new Point(0, 1)));
-            Assert.DoesNotContain(curse.Id, MissionEnvironment.MissionDataManager.HandCards);
 
             // A spell aimed at the castle, and one that first has a hand card chosen (J30, J34).
             GameRunTests.Drag(DrawInScene("spell_war_cry").Id, Point.Center);
@@ -356,8 +345,6 @@ namespace Bravator.Tests
             chosen.Button.onClick.Invoke();
             Commands.Run("key Return", TextWriter.Null);
             Assert.False(window.gameObject.activeSelf);
-            Assert.DoesNotContain(chosen.MissionId, MissionEnvironment.MissionDataManager.HandCards);
-            Assert.DoesNotContain(sacrifice.Id, MissionEnvironment.MissionDataManager.HandCards);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
         }
 

@@ -31,6 +31,21 @@ namespace Bravator.Tests
             Assert.Equal(castle.Health, castle.CurrentHealth);
         }
 
+        // An artifact's mission perks are the battle's from its start (J19, J25): the royal banner's Defence +1 is listed on the
+        // status bar and raises the castle's Defence to 2.
+        [Fact]
+        public void TheRoyalBannersPerkIsTheBattlesFromItsStart()
+        {
+            MissionTests.StartMissionScene(node: campaign =>
+            {
+                campaign.AddCard("artifact_banner");
+                return campaign.Campaign.ActiveAct.Nodes[0][0];
+            });
+            Assert.Contains("StatusIcon [image: perk_defence]", Show("_missionStatusesContainerTransform"));
+            var castle = (Bravator.Core.Domain.BaseBuilding)MissionEnvironment.TargetObserver.MissionObjectives[0];
+            Assert.Equal(2, castle.GetAttributeValue<int>(AttributeEnum.Defence));
+        }
+
         private static string Show(string name)
         {
             var output = new StringWriter();
@@ -125,6 +140,7 @@ namespace Bravator.Tests
             Commands.Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1}", castle.x, castle.y), TextWriter.Null);
 
             Assert.Contains("RuneImage [image: perk_fire_power]", Show("_runeIndicatorContainer"));
+            Assert.Contains("Selected damage: <color=#00FF00>6</color>", GameRunTests.Run("frames 60"));
         }
     }
 }

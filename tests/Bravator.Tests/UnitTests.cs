@@ -62,13 +62,29 @@ namespace Bravator.Tests
 
         internal static bool WinLoseShown => SceneMain.MainController.Instance.WindowController.WinLoseWindow.gameObject.activeSelf;
 
+        private static readonly Guid ArrowHitSound = new Guid("d1e73afd-d890-4d06-a8fe-6fa8b272c9b1");
+
         [Fact]
-        public void TheArcherTowerOnTheCastleWinsTheFirstMissionAgainstItsWaves()
+        public void TheArcherTowerOnTheCastleShootsArrowsAndWinsTheFirstMissionAgainstItsWaves()
         {
             var main = MissionTests.StartMissionScene();
             var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
             GameRunTests.Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
+            var tower = main.TowerController.Towers.Values.Single().Tower;
             Commands.Run("key Alpha3", TextWriter.Null);
+
+            // Its shot (J45, J73): the shot's sound, an arrow sent to the bravator it aims at, and the arrow's landing heard.
+            var shots = 0;
+            SceneMain.Prefabs.BulletPrefab arrow = null;
+            for (var i = 0; i < 6000 && AudioSteamTests.Playing(ArrowHitSound).Length == 0; i++)
+            {
+                Commands.Run("frames 1", TextWriter.Null);
+                shots += AudioSteamTests.Playing(tower.TowerModel.ShotSoundEventId).Length;
+                arrow ??= UnityEngine.Object.FindObjectOfType<SceneMain.Prefabs.BulletPrefab>();
+            }
+            Assert.NotEqual(0, shots);
+            Assert.False(Assert.IsAssignableFrom<Bravator.Core.Domain.Interfaces.IAttackTarget>(arrow.Target).IsOnPlayerSide);
+            Assert.NotEmpty(AudioSteamTests.Playing(ArrowHitSound));
 
             RunUntil(() => main.BravatorController.AllBravator.Any());
             var bravator = main.BravatorController.AllBravator.First();
@@ -117,7 +133,9 @@ namespace Bravator.Tests
             Assert.Contains("_image [image: tutorial_event_move_camp]", Commands.Show());
             Commands.Run("click NotifyWindow/_continueButton", TextWriter.Null);
             // Its info button, shown on the selected camp, opens and closes its info.
-            Assert.Contains("_title [text: \"Infantry\"]", GameRunTests.Run("click _campPrefabInfoButton"));
+            var info = GameRunTests.Run("click _campPrefabInfoButton");
+            Assert.Contains("_title [text: \"Infantry\"]", info);
+            Assert.Contains("[text: \"No commander\"]", info);
             Commands.Run("click _campPrefabInfoButton", TextWriter.Null);
             var gold = MissionEnvironment.GoldService.CurrentGold;
             Click(Point.Center);
