@@ -151,15 +151,10 @@ namespace Bravator.Tests
             Run("key Return", "frames 30");
             Assert.True(Data.Tiles.ContainsKey(place));
 
-            // Redrawn with Q until both are dealt, the archer tower is dragged onto the castle (J31) and the fireball cast (J30).
-            for (var i = 0; i < 30 && !(Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code == "card_tower_archer")
-                && Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code == "spell_fireball")); i++)
-            {
-                Run("key Q", "frames 2");
-            }
-            Drag(HandCard(x => x == "card_tower_archer"), Point.Center);
+            // Each redrawn with Q until it is dealt, the archer tower is dragged onto the castle (J31) and the fireball cast (J30).
+            Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
-            Drag(HandCard(x => x == "spell_fireball"), Point.Center);
+            Drag(MissionTests.DrawInScene("spell_fireball").Id, Point.Center);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
 
             // At triple speed the two waves of the first mission come (J45).
