@@ -128,7 +128,8 @@ namespace Bravator.Tests
             Assert.NotEqual(view, Show("Camera2DController"));
         }
 
-        // A rune dropped on the castle's tower (J32) shows in the castle's hover, the pointer moved off the castle and back.
+        // A rune dropped on the castle's tower (J32) shows in the castle's hover, with the tower's damage upgraded, the pointer moved
+        // off the castle and back.
         [Fact]
         public void ARuneOnTheCastlesTowerShowsInTheCastlesHover()
         {
