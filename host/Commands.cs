@@ -442,7 +442,7 @@ namespace Host
             sb.AppendLine();
             foreach (Transform child in go.transform)
             {
-                if (child.gameObject.activeSelf)
+                if (child.gameObject.activeSelf && child.localPosition != Utils.ContainerHelper.HiddenPosition)
                 {
                     ShowObject(child.gameObject, depth + 1, sb);
                 }

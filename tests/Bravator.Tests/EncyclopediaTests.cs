@@ -70,5 +70,32 @@ namespace Bravator.Tests
             Debug.Logged -= logged;
             Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
+
+        [Fact]
+        public void AStoryPartItsPageShowedIsSeenOnceThePageIsLeft()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-encyclopedia-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.DeleteAll();
+            GameRunTests.FreshProcess();
+            Program.Start(new[] { SceneBuilder.MainScene });
+            Run("frames 10", "click _skipButton", "frames 60", "key F11", "gui <<< Start Medieval Test Campaign>>>", "frames 120");
+            GlobalScope.StoryProgressService.Unseal("story_part_test_1");
+
+            Run("click _encyclopediaButton", "frames 30", "click _storyModeBookmark/Toggle", "frames 30");
+            Assert.Contains("_exclamationMark", LeftStoryPage());
+            Assert.True(GlobalScope.StoryProgressService.NeedsReveal("story_part_test_1"));
+
+            Run("click _backToMenuButton", "frames 60");
+            Assert.False(GlobalScope.StoryProgressService.NeedsReveal("story_part_test_1"));
+            Run("click _encyclopediaButton", "frames 30", "click _storyModeBookmark/Toggle", "frames 2");
+            Assert.DoesNotContain("_exclamationMark", LeftStoryPage());
+        }
+
+        private static string LeftStoryPage()
+        {
+            var output = new StringWriter();
+            Commands.Run("show _leftStoryPagePrefab", output);
+            return output.ToString();
+        }
     }
 }

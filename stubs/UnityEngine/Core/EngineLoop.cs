@@ -338,10 +338,33 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject root, bool nowActive)
         {
-            Visit(root, root, nowActive);
+            if (nowActive)
+            {
+                Visit(root, root);
+                return;
+            }
+            var behaviours = WasActive(root, root).SelectMany(g => g.Components.OfType<MonoBehaviour>()).Where(m => !m.Destroyed).ToList();
+            var wereEnabled = new HashSet<MonoBehaviour>(behaviours.Where(m => m.Awoken && m.enabled));
+            foreach (var mb in behaviours.Where(m => !m.Destroyed && !m.gameObject.activeInHierarchy))
+            {
+                if (mb.enabled && wereEnabled.Contains(mb))
+                {
+                    Send(mb, "OnDisable");
+                }
+                StopCoroutines(mb, c => true);
+            }
         }
 
-        private static void Visit(GameObject go, GameObject root, bool nowActive)
+        private static IEnumerable<GameObject> WasActive(GameObject go, GameObject root)
+        {
+            if (go != root && !go.activeSelf)
+            {
+                return Enumerable.Empty<GameObject>();
+            }
+            return new[] { go }.Concat(go.transform.Children.ToList().SelectMany(child => WasActive(child.gameObject, root)));
+        }
+
+        private static void Visit(GameObject go, GameObject root)
         {
             if (go != root && !go.activeSelf)
             {
@@ -349,29 +372,14 @@ namespace UnityEngine
             }
             foreach (var mb in go.Components.OfType<MonoBehaviour>().ToList())
             {
-                if (mb.Destroyed)
+                if (!mb.Destroyed && go.activeInHierarchy)
                 {
-                    continue;
-                }
-                if (nowActive)
-                {
-                    if (go.activeInHierarchy)
-                    {
-                        Wake(mb);
-                    }
-                }
-                else if (!go.activeInHierarchy)
-                {
-                    if (mb.Awoken && mb.enabled)
-                    {
-                        Send(mb, "OnDisable");
-                    }
-                    StopCoroutines(mb, c => true);
+                    Wake(mb);
                 }
             }
             foreach (var child in go.transform.Children.ToList())
             {
-                Visit(child.gameObject, root, nowActive);
+                Visit(child.gameObject, root);
             }
         }
 
@@ -540,12 +548,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 var all = go.SelfAndDescendants(true).ToList();
-                foreach (var g in all.Where(g => g.activeInHierarchy))
+                var wereEnabled = all.Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<MonoBehaviour>()).Where(m => m.Awoken && m.enabled).ToList();
+                foreach (var mb in wereEnabled)
                 {
-                    foreach (var mb in g.Components.OfType<MonoBehaviour>().Where(m => m.Awoken && m.enabled).ToList())
-                    {
-                        Send(mb, "OnDisable");
-                    }
+                    Send(mb, "OnDisable");
                 }
                 foreach (var g in all)
                 {
