@@ -549,7 +549,7 @@ namespace UnityEngine
             {
                 var all = go.SelfAndDescendants(true).ToList();
                 var wereEnabled = all.Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<MonoBehaviour>()).Where(m => m.Awoken && m.enabled).ToList();
-                foreach (var mb in wereEnabled)
+                foreach (var mb in wereEnabled.Where(m => !m.Destroyed && m.enabled && m.gameObject.activeInHierarchy))
                 {
                     Send(mb, "OnDisable");
                 }
