@@ -50,8 +50,7 @@ namespace SceneMain.Windows.ObjectInfo
 
                     if (wonder.Participants != null && wonder.Participants.Count > 0)
                     {
-                        var wonderParticipantsExceptContract = wonder.Participants;
-                        wonderParticipantsExceptContract.ExceptWith(contract.Participants);
+                        var wonderParticipantsExceptContract = wonder.Participants.Except(contract.Participants);
                         foreach (var wonderParticipant in wonderParticipantsExceptContract)
                         {
                             participants.Add(new ParticipantSlotInfo(wonderParticipant.Data.Icon,
