@@ -139,6 +139,7 @@ namespace SceneMain.Windows.ObjectInfo
             _count.gameObject.SetActive(isCountActive);
             _description.color = descriptionColor ?? Color.white;
 
+            DeactivateCooldown();
             _cooldownProvider = cooldownProvider;
             var isCooldownActive = _cooldownProvider != null;
             _cooldownImageMask.fillAmount =
