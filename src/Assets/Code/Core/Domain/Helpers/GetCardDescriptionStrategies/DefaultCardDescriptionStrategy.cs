@@ -136,7 +136,7 @@ namespace Bravator.Core.Domain.Helpers.GetCardDescriptionStrategies
                     if (string.IsNullOrEmpty(model.BorealUnitCode))
                     {
                         attributes = gameDataManager.Tiles.GetItem(model.Code).Buildings
-                            .Select(x => x.GetBuildingModel(gameDataManager))
+                            ?.Select(x => x.GetBuildingModel(gameDataManager))
                             .Where(x => x.Type != BuildingType.Temple).FirstOrDefault()?.Attributes;
                     }
                     else
@@ -270,7 +270,7 @@ namespace Bravator.Core.Domain.Helpers.GetCardDescriptionStrategies
                 case CardType.TileProperty:
                     var formatParameters = new List<object>();
                     var building = GameDataManager.Instance.Tiles.GetItem(model.Code).Buildings
-                        .Select(x => x.GetBuildingModel(GameDataManager.Instance))
+                        ?.Select(x => x.GetBuildingModel(GameDataManager.Instance))
                         .Where(x => x.Type != BuildingType.Temple).FirstOrDefault();
                     if (building != null)
                     {
@@ -326,7 +326,7 @@ namespace Bravator.Core.Domain.Helpers.GetCardDescriptionStrategies
                                 var spawnSpell = GameDataManager.Instance.Spells.GetItem(model.Spells[0]);
                                 if (spawnSpell != null)
                                 {
-                                    buildingParameters = buildingParameters.Union(SpellViewHelper.GetSpellFormatParameters(spawnSpell)).ToArray();
+                                    buildingParameters = buildingParameters.Concat(SpellViewHelper.GetSpellFormatParameters(spawnSpell)).ToArray();
                                 }
                             }
                             description = String.Format(description, buildingParameters);
