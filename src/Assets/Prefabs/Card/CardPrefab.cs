@@ -130,6 +130,7 @@ namespace SceneMain.Prefabs
 		private float              _customCardSelectSize                     = 0;
 		private float              _customStandardSize                       = 0;
 		private bool               _customScaleData                          = false;
+		private UnityEngine.Events.UnityAction _actionOnClick                = null;
 		private bool               _toolTipCentrePointIsCustom               = false;
 		private Vector3            _customCentreTooltipsPosition             = new Vector3();
 		private LerpTransformScaler _lerpTransformScaler                     = null;
@@ -271,6 +272,9 @@ namespace SceneMain.Prefabs
 			
 			if (actionOnClick != null)
 			{
+			    if (_actionOnClick != null) Button.onClick.RemoveListener(_actionOnClick);
+			    Button.onClick.RemoveListener(SetStandardScale);
+			    _actionOnClick = actionOnClick;
 			    Button.enabled = true;
 			    Button.onClick.AddListener(actionOnClick);
 			    Button.onClick.AddListener(SetStandardScale);
