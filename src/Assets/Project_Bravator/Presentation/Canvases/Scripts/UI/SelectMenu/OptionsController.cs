@@ -141,6 +141,10 @@ public class OptionsController: MonoBehaviour
 
         if (ConfirmWindow.activeSelf)
         {
+            ConfirmWindow_ConfirmButton.onClick.RemoveListener(ResetProgress);
+            ConfirmWindow_CancelButton.onClick.RemoveListener(CloseResetConfirmWindow);
+            ConfirmWindow_ConfirmButton.onClick.RemoveListener(ReloadScene);
+            ConfirmWindow_CancelButton.onClick.RemoveListener(CloseSceneReloadConfirmWindow);
             CancelResolutionAnswer_onClick();
         }
 
