@@ -52,7 +52,7 @@ namespace SceneMain.Helpers
                 if (cellIndex == defaultCellIndex)
                 {
                     ay = Mathf.Abs(cellIndex - defaultCellIndex) * offsetY;
-                    ax = defaultPointX;
+                    ax = defaultPointX * scale;
                     az = 0;
                 }
 
