@@ -92,6 +92,7 @@ namespace SceneMain.Prefabs
             }
 
             _fences.Clear();
+            _activeFences = 0;
         }
     }
 }
