@@ -87,7 +87,9 @@ public class VaultWindow : MonoBehaviour
         
         _backImage.color = backColor;
 
-        if (!string.IsNullOrEmpty(vault.HeaderImage))
+        var hasHeader = !string.IsNullOrEmpty(vault.HeaderImage);
+        _titleGroup.alpha = 0;
+        if (hasHeader)
         {
             _titleGroup.alpha = 0;
             _title.sprite = AssetBundleLoader.GetSprite(vault.HeaderImage);
@@ -114,7 +116,7 @@ public class VaultWindow : MonoBehaviour
                     startColor.a = startImageFirstHalfAlpha;
 
                     backColor.a = startImageFirstHalfAlpha;
-                    _titleGroup.alpha = startImageFirstHalfAlpha;
+                    _titleGroup.alpha = hasHeader ? startImageFirstHalfAlpha : 0;
 
                     _startImage.color = startColor;
                     _startColorLine.color = startLineColor;
@@ -156,7 +158,7 @@ public class VaultWindow : MonoBehaviour
                     endLineColor.a = endImageThirdHalfAlpha;
                     
                     backColor.a = endImageThirdHalfAlpha;
-                    _titleGroup.alpha = endImageThirdHalfAlpha;
+                    _titleGroup.alpha = hasHeader ? endImageThirdHalfAlpha : 0;
 
                     _endImage.color = endColor;
                     _endColorLine.color = endLineColor;
