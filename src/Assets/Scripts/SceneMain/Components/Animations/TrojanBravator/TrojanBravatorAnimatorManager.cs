@@ -43,7 +43,9 @@ namespace SceneMain.Components.Animations.TrojanBravator
         protected override int GetDeathAnimationCode(Bravator.Core.GameData.Enums.DamageElementType element = Bravator.Core.GameData.Enums.DamageElementType.PhysicalDamage)
         {
             if (CurrentAnimationCode is (int)TrojanBravatorAnimationCode.DisembarkationBack
-                or (int)TrojanBravatorAnimationCode.DisembarkationFront)
+                or (int)TrojanBravatorAnimationCode.DisembarkationFront
+                or (int)TrojanBravatorAnimationCode.WaitingToDeathBack
+                or (int)TrojanBravatorAnimationCode.WaitingToDeathFront)
             {
                 if (!IsFrontFaced)
                 {
