@@ -443,6 +443,7 @@ namespace SceneMain.Prefabs
             {
                 _draftElementalImage = newTower.TowerElementalImageName;
                 _draftElementalTowerAnimation = newTower.ElementalAnimation;
+                _draftNeutralTowerAnimation = newTower.NeutralAnimation;
                 _draftElement = newElement;
             }
             else
