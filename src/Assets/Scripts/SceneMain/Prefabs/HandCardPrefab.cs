@@ -74,8 +74,14 @@ namespace SceneMain.Prefabs
             ChangeState(State.ForcedMovement);
             _lerpTransformScaler = new LerpTransformScaler(transform, _speed);
             
-            Core.MissionEnvironment.MissionMessenger.OnGoldChanged += (_, _) => CardPrefab.UpdateIsPlayableView();
+            Core.MissionEnvironment.MissionMessenger.OnGoldChanged -= OnGoldChanged;
+            Core.MissionEnvironment.MissionMessenger.OnGoldChanged += OnGoldChanged;
             Core.MissionEnvironment.MissionMessenger.OnCardPlayed += OnMissionCardPlayed;
+        }
+
+        private void OnGoldChanged(object sender, EventArgs e)
+        {
+            CardPrefab.UpdateIsPlayableView();
         }
 
         private void Update()
@@ -450,6 +456,11 @@ namespace SceneMain.Prefabs
         {
             base.OnDestroy();
             GlobalSelectObserver.RemoveItem(this);
+            if (Core.MissionEnvironment.MissionMessenger != null)
+            {
+                Core.MissionEnvironment.MissionMessenger.OnGoldChanged -= OnGoldChanged;
+                Core.MissionEnvironment.MissionMessenger.OnCardPlayed -= OnMissionCardPlayed;
+            }
             UiMessenger.Invoke(new HandCardDeselectedEventArgs());
         }
 
