@@ -75,6 +75,7 @@ public class BravatorHead : EntityPrefab, IConsumer<UiTickEventArgs, UiEvent>
     public override void Deactivate()
     {
         base.Deactivate();
+        UiMessenger.Remove(UiEvent.UiTick, this);
 
         Destroy(gameObject);
     }
