@@ -35,6 +35,7 @@ public class QuestStateWatcherPrefab : MonoBehaviour, IRayCastProvider
 
     public void UpdateState(QuestKeeperState state)
     {
+        _isHidden = false;
         switch (state)
         {
             case QuestKeeperState.None:
