@@ -55,6 +55,7 @@ namespace SceneMain.Windows
             if (_currentSpeech != null)
             {
                 StopCoroutine(_currentSpeech);
+                Hide();
             }
 
             _currentSpeech = ActivateSpeaker(speechModel.SpeechStartDelay,
