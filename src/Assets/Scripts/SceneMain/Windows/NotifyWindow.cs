@@ -53,7 +53,6 @@ namespace SceneMain.Windows
         public void SubscribeToClose(UnityAction onCloseAction)
         {
             _onCloseAction = onCloseAction;
-            _continueButton.onClick.AddListener(onCloseAction);
         }
 
         public void UnsubscribeFromClose()
