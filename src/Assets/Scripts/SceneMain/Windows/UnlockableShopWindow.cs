@@ -95,11 +95,15 @@ public class UnlockableShopWindow : MonoBehaviour
 			}
 			else
 			{
+				_cells[index].gameObject.SetActive(true);
 				_cells[index].Init(product);
 			}
 
 			index++;
 		}
+
+		for (var i = index; i < _cells.Count; i++)
+			_cells[i].gameObject.SetActive(false);
 	}
 
 	private void OnTutorialEventClosed()
