@@ -109,7 +109,7 @@ namespace Utils.Animator
             _timePerFrame = 1.0f / animation.Fps;
             _animationFrameTimer = _timePerFrame;
             _frameIndex = 0;
-            ChangeSprite(null);
+            ChangeSprite(_currentAnimationSprites[0]);
         }
 
         public void Consume(UiTickEventArgs eventArgs)
@@ -142,7 +142,7 @@ namespace Utils.Animator
                 _animationFrameTimer = _timePerFrame;
                 _frameIndex++;
 
-                if (_currentAnimationSprites.Length - 1 == _frameIndex)
+                if (_frameIndex >= _currentAnimationSprites.Length)
                 {
                     AnimationEnd();
                     return;
@@ -184,7 +184,7 @@ namespace Utils.Animator
                 _currentDestroyAnimationEvents.Remove(_frameIndex);
             }
 
-            if (_currentAnimationSprites.Length - 1 == _frameIndex)
+            if (_frameIndex >= _currentAnimationSprites.Length)
             {
                 AnimationEnd();
                 return;
