@@ -26,7 +26,7 @@ namespace Utils
 
         public static Vector2 ConvertToMapPoint(Vector3 location)
         {
-            return ConvertToMapPoint(location.y, location.z);
+            return ConvertToMapPoint(location.z, location.x);
         }
 
         public static Vector3 ConvertToMapPoint(this Corner corner, float yOffset = 0)
