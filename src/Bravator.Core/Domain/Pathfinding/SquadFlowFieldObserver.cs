@@ -27,7 +27,7 @@ namespace Bravator.Core.Domain.Pathfinding
                 return false;
             }
 
-            if (!_fields.TryGetValue(squad, out field) || field.Mode != mode)
+            if (!_fields.TryGetValue(squad, out field) || field.Mode != mode || !field.Target.Equals(location))
             {
                 field = new SquadFlowField(_costField, squad, location, mode);
                 _fields[squad] = field;
