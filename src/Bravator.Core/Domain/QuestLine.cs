@@ -38,7 +38,7 @@ namespace Bravator.Core.Domain
         public int? QuestRequiredCount => AllQuestsCompleted ? (int?)null : DifficultySteps[QuestsCompleted];
         public int QuestsCompleted { get; private set; }
         public bool AllQuestsCompleted => QuestsCompleted >= DifficultySteps.Length;
-        public bool AllQuestsFinished => AllQuestsCompleted && State == QuestKeeperState.Done;
+        public bool AllQuestsFinished => AllQuestsCompleted && (State == QuestKeeperState.Done || State == QuestKeeperState.Concluded);
         public bool HasPerks => Perk != null;
         public Perk Perk { get; }
 
