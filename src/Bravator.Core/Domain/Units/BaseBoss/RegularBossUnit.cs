@@ -45,7 +45,10 @@ namespace Bravator.Core.Domain.Units.BaseBoss
             _phaseTime += deltaTime;
             if (_phase == RegularBossStateCode.Attacking)
             {
-                Hide();
+                if (_phaseTime >= PhaseSec)
+                {
+                    Hide();
+                }
             }
             else if (_phase == RegularBossStateCode.Preparing)
             {
