@@ -23,6 +23,7 @@ public class RuneUpgradeEffect : MonoBehaviour
     {
         var freeEffect = GetFreeEffect();
         freeEffect.transform.position = position;
+        freeEffect.gameObject.SetActive(true);
         freeEffect.SetTrigger(cardCode);
     }
 }
