@@ -266,7 +266,7 @@ namespace SceneMain
 
         private void ChangeState(Enums.SceneState state)
         {
-            if (CurrentScene == Enums.SceneState.Menu
+            if ((CurrentScene == Enums.SceneState.Menu && state != Enums.SceneState.Main)
                 || (CurrentScene == Enums.SceneState.Main && state != Enums.SceneState.Main))
             {
                 _menuBackgroundSound.start();
