@@ -19,7 +19,7 @@ namespace SceneMain.Caches
                 var bravatorModel = GameDataManager.Instance.Orxes.GetItem(bravatorCode);
                 var presetCode = ((BaseUnitModel)bravatorModel).AnimationPresetCode;
 
-                if (presetCode != null && _collections.ContainsKey(presetCode))
+                if (presetCode == null || _collections.ContainsKey(presetCode))
                     continue;
 
                 AddToCache(presetCode, out _);
