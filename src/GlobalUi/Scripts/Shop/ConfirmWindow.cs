@@ -90,6 +90,12 @@ public class ConfirmWindow : MonoBehaviour
     {
         _actionOnContinue = null;
 
+        if (_currentAutoCancelAnimation != null)
+        {
+            StopCoroutine(_currentAutoCancelAnimation);
+            _currentAutoCancelAnimation = null;
+        }
+
         GlobalBlockerObserver.Instance.RemoveBlocker(GetInstanceID());
         _window.SetActive(false);
         InputController.Instance.OnEscapePressed -= OnEscapePressed;
