@@ -201,7 +201,7 @@ namespace SceneMain
             if (ReferenceEquals(this, other))
                 return true;
 
-            return Equals((BuildingDraft)other);
+            return other is BaseBuildingDraft draft && Equals(draft);
         }
 
         public override bool Equals(object obj)
@@ -215,10 +215,10 @@ namespace SceneMain
             if (obj.GetType() != GetType())
                 return false;
 
-            return Equals((BuildingDraft)obj);
+            return Equals((BaseBuildingDraft)obj);
         }
 
-        private bool Equals(BuildingDraft other)
+        private bool Equals(BaseBuildingDraft other)
         {
             return Location.Equals(other.Location) && Equals(BuildingModel, other.BuildingModel);
         }
