@@ -53,6 +53,7 @@ public class PuddlePrefab : BaseDamageEffectPrefab, IConsumer<UiMissionTickEvent
     {
         spriteRenderer.color = color;
         spriteRenderer.transform.localScale = Vector3.zero;
+        spriteRenderer.enabled = true;
     }
 
     private void UpdateRendererScale(SpriteRenderer spriteRenderer, float currentTime, float scaleTime, Vector3 from, Vector3 to, bool disableOnEnd = false)
