@@ -83,6 +83,7 @@ namespace SteamIntegration
             if (bIOFailure)
             {
                 Debug.LogWarning($"SteamIntegration - SteamLeaderboardsIntegration - OnLeaderboardDownloaded: There was an error retrieving the FindOrCreateLeaderboard.");
+                _currentRequest = null;
                 return;
             }
 
