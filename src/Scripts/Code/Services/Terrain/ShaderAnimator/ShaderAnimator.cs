@@ -132,7 +132,7 @@ namespace Utils.Animator.ShaderAnimator
 
         private void ResetAnimation(bool randomStart = false)
         {
-            _currentAnimationTime = randomStart ? UnityEngine.Random.Range(0f, 10f) : 0;
+            _currentAnimationTime = randomStart ? UnityEngine.Random.Range(0f, _animationLength) : 0;
             _currentFrameTime = 0;
             UpdateFrame();
         }
