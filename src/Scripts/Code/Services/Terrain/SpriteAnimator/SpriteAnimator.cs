@@ -38,7 +38,7 @@ namespace Utils.Animator.SpriteAnimator
 
         public void Update()
         {
-            if (_animationSpeed <= 0 || _animationFreeze)
+            if (_animationSpeed <= 0 || _animationFreeze || _currentAnimationData == null)
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace Utils.Animator.SpriteAnimator
 
         public void SwapAnimation()
         {
-            if (_currentAnimationData.AnimationForSwap != null)
+            if (_currentAnimationData?.AnimationForSwap != null)
             {
                 _currentAnimationData = _currentAnimationData.AnimationForSwap;
             }
@@ -218,6 +218,11 @@ namespace Utils.Animator.SpriteAnimator
 
         private void ResetAnimation(bool randomStart = false)
         {
+            if (_currentAnimationData == null)
+            {
+                return;
+            }
+
             int frameCount = _currentAnimationData.Sprites.Length;
             _animationLength = (float)frameCount / _currentAnimationData.Fps;
             _currentAnimationTime = randomStart ? UnityEngine.Random.Range(0, _animationLength) : 0;
