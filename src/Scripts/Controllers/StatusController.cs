@@ -345,7 +345,7 @@ namespace SceneMain
         private static void RemoveStatusPrefab(StatusPrefab oldPrefab)
         {
             oldPrefab.gameObject.SetActive(false);
-            Destroy(oldPrefab);
+            Destroy(oldPrefab.gameObject);
         }
 
         public override void Deactivate()
