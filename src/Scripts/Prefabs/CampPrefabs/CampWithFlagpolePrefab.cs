@@ -30,7 +30,7 @@ namespace SceneMain.Prefabs
         public void OnAppearAnimationEnd()
         {
             _flagAnimator.enabled = true;
-            _flagpoleInitialPrefab.SetActive(true);
+            _currentFlagpolePrefab.SetActive(true);
         }
 
         private void OnDictateChanged()
