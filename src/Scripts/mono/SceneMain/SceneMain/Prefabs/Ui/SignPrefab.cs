@@ -91,7 +91,6 @@ namespace SceneMain.Prefabs.Ui
                     _rectTransform.localScale = Vector3.one * AdditionalNotAnimationScale * (delta * 2);
                 }
 
-                _notAnimatedSignTimer -= Time.deltaTime;
                 return;
             }
             
