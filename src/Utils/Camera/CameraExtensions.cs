@@ -19,6 +19,7 @@ namespace Utils.Camera
                     currentTime += deltaTime;
                     yield return new WaitForSeconds(deltaTime);
                 }
+                camera.transform.position = to;
             }
             else
             {
@@ -51,6 +52,7 @@ namespace Utils.Camera
                 currentTime += Time.deltaTime;
             }
 
+            camera.orthographicSize = to;
             yield return null;
         }
 
