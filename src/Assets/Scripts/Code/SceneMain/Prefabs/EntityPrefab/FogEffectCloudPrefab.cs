@@ -41,6 +41,12 @@ namespace SceneMain.Prefabs
             UiMessenger.Register(UiEvent.UiTick, this);
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            UiMessenger.Remove(UiEvent.UiTick, this);
+        }
+
         public void Consume(UiTickEventArgs eventArgs)
         {
             var position = _initialPosition;
