@@ -17,6 +17,12 @@ public class Thunder : EntityPrefab, IConsumer<UiTickEventArgs, UiEvent>
         UiMessenger.Register(UiEvent.UiTick, this);
     }
 
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        UiMessenger.Remove(UiEvent.UiTick, this);
+    }
+
     public void Consume(UiTickEventArgs eventArgs)
     {
         if (!_enabled) return;
