@@ -37,6 +37,12 @@ namespace SceneMain.Prefabs.Ui
             UiMessenger.Register(UiEvent.UiTick, this);
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            UiMessenger.Remove(UiEvent.UiTick, this);
+        }
+
         public void Consume(UiTickEventArgs eventArgs)
         {
             if (_remainingTime < 0)
