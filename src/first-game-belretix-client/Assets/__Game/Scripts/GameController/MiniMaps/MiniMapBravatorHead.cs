@@ -42,6 +42,7 @@ namespace SceneMain.Prefabs.Ui.MiniMap
                     $"MiniMapBravatorHead: Init map object not WavePart! | Resulting type: {mapObject.GetType()}");
             }
 
+            gameObject.SetActive(true);
             base.Init(_bravator.Unit.Location, mapObject, objectSize, tileSize, mapRadius, showRadius);
         }
 
