@@ -210,7 +210,7 @@ namespace SceneMain.Windows
 			foreach (SelectCardPrefab item in _items)
 			{
 				item.gameObject.SetActive(value: false);
-				UnityEngine.Object.Destroy(item);
+				UnityEngine.Object.Destroy(item.gameObject);
 			}
 			_items.Clear();
 			SelectableCard[] cardsToSelect = selectProcessor.CardsToSelect;
