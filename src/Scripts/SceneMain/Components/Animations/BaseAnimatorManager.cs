@@ -76,7 +76,7 @@ namespace SceneMain.Components.Animations
 
         protected void PlayAnimation(int code)
         {
-            if(_animator.CurrentAnimationData.IsDeathAnimation && _entity.AliveState == AliveState.Death)
+            if(_animator.CurrentAnimationData?.IsDeathAnimation == true && _entity.AliveState == AliveState.Death)
             {
                 Debug.LogError($"BaseAnimatorManager - PlayAnimation: Attempt to interrupt Death animation! Entity={_entity.Data.Code}, AnimationCode={code}");
                 return;
