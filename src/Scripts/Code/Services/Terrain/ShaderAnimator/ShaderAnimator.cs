@@ -132,6 +132,11 @@ namespace Utils.Animator.ShaderAnimator
 
         private void ResetAnimation(bool randomStart = false)
         {
+            if (_currentAnimationData == null)
+            {
+                return;
+            }
+
             _currentAnimationTime = randomStart ? UnityEngine.Random.Range(0f, _animationLength) : 0;
             _currentFrameTime = 0;
             UpdateFrame();
