@@ -5,6 +5,7 @@ using Bravator.Core.Domain.Enums;
 using Bravator.Core.Domain.Interfaces;
 using Bravator.Core.GameData;
 using SceneMain.Prefabs;
+using SceneMain.Messengers;
 using SceneMain.Prefabs.Interfaces;
 using UnityEngine;
 
@@ -43,6 +44,11 @@ namespace SceneMain.Components
             {
                 MainController.Instance.OnGameSpeedChanged += UpdateSpeed;
             }
+        }
+
+        private void OnDestroy()
+        {
+            UiMessenger.Remove(UiEvent.UiTick, _animator);
         }
 
         protected void Init(
