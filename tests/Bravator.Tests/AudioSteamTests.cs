@@ -15,6 +15,7 @@ namespace Bravator.Tests
     public class AudioSteamTests
     {
         private static readonly Guid MenuClickEventId = new Guid("ca5250cb-b358-4551-9b9e-467f9b03ba4c");
+        private static readonly Guid MenuMusicEventId = new Guid("a0f6c6f0-09c5-47d5-9477-8a81bb4a5eed");
 
         private static PLAYBACK_STATE State(EventInstance instance)
         {
@@ -42,6 +43,14 @@ namespace Bravator.Tests
             Commands.Run("frames 1", TextWriter.Null);
 
             Assert.Empty(Playing(MenuClickEventId));
+        }
+
+        [Fact]
+        public void TheMenuMusicStopsWhenTheMenuGoesIntoABattle()
+        {
+            MissionTests.StartMissionScene();
+
+            Assert.Empty(Playing(MenuMusicEventId));
         }
 
         [Fact]

@@ -148,6 +148,21 @@ namespace Bravator.Tests
         }
 
         [Fact]
+        public void AResetLeftOpenWhenTheSettingsCloseIsNotDoneByALaterResolutionConfirm()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bravator-host-tests-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.DeleteAll();
+            GameRunTests.FreshProcess();
+            Program.Start(new[] { SceneBuilder.MainScene });
+            GameRunTests.Run("frames 10", "click _skipButton", "frames 60", "key F11", "gui <<< Start Medieval Test Campaign>>>", "frames 120",
+                "click Menu/_settingsButton", "click _resetProgressButton", "key Escape", "frames 5", "click Menu/_settingsButton");
+
+            var menu = GameRunTests.Run("click ResolutionSelector", "click \"Item 2: 1280x720\"", "click ConfirmWindow_ConfirmButton", "frames 60");
+
+            Assert.Contains("_continueButton", menu);
+        }
+
+        [Fact]
         public void CameraPansByDragAndZoomsByTheWheel()
         {
             var main = MissionTests.StartMissionScene();
