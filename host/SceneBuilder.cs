@@ -68,7 +68,7 @@ namespace Host
     // - A class with a static Instance is a scene singleton: the scene holds one, and every field of its type points at it;
     //   so do the fields of the types that SceneStateController's own fields name (one WindowController, one PlayerBar...).
     // - The controllers that sit behind the state roots (Placed) and the scene-wide singletons (SceneWide, and every
-    //   window with a static Instance, which the states share) are put in the scene as jobs.md Q1 lists them; each
+    //   window with a static Instance, which the states share) are put in the scene; each
     //   scene-wide one gets a root of its own, and every field of its type points at it (one NotifyWindow and one
     //   crown shop, which the tutorial, the menu, the map and the player bar share).
     // - An object whose parent the code switches on and off (Boxed) sits in a box of its own under its holder.

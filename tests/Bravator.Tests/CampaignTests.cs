@@ -127,7 +127,7 @@ namespace Bravator.Tests
                 "click _cardPrefab(Clone)/_card/Button");
             Assert.Contains("_corruptionCount [text: \"20 / 100\"]", shop);
             Assert.Contains("_continueButton", shop);
-            // The pick is cleared by its button (J21), picked again, and Continue adds it.
+            // The pick is cleared by its button, picked again, and Continue adds it.
             shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_clearCardButton");
             Assert.DoesNotContain("_continueButton", shop);
             shop = GameRunTests.Run("click _cellPrefabPrefab(Clone)/_selectButton", "click _cardPrefab(Clone)/_card/Button");

@@ -57,7 +57,7 @@ namespace Bravator.Tests
             var elements = Run("click _elementsModeBookmark/Toggle", "frames 2");
             Assert.Contains("_attackerLevelText [text: \"Attacker level: 1\"]", elements);
             Assert.Contains("_elementCodeText [text: \"Element aether\"]", elements);
-            // A cell pointed at highlights its row and its column up to it (J61).
+            // A cell pointed at highlights its row and its column up to it.
             var cells = UnityEngine.Object.FindObjectsOfType<SceneEncyclopedia.ElementPageCellPrefab>();
             var pointed = cells.Single(x => x.RowIndex == 1 && x.ColumnIndex == 2).transform.position;
             Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move {0} {1}", pointed.x, pointed.y), "frames 2");

@@ -91,7 +91,7 @@ namespace Bravator.Tests
                 boss.Kill();
                 RunUntil(() => WinLoseShown);
                 Assert.Contains("_titleText [text: \"Victory\"]", Run("frames 240"));
-                // The map that the scene's reload opens says the campaign is won, and its button finishes it (J15).
+                // The map that the scene's reload opens says the campaign is won, and its button finishes it.
                 Assert.Contains("_title [text: \"The campaign is won\"]", Run("click _continieButton", "frames 180"));
                 Assert.Contains("_victoryTitle [text: \"Kingdom Victory\"]", Run("click NotifyWindow/_continueButton", "click _activateNodeButton/_button", "frames 180"));
             }

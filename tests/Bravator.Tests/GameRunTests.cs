@@ -136,11 +136,11 @@ namespace Bravator.Tests
             var mission = Run("click _rewardWindow/SkipButton", "click _activateNodeButton/_button", "frames 240");
             Assert.Contains("HandCardPrefab(Clone)", mission);
             Assert.Contains("TimerText [text: \"", mission);
-            // A new user's first mission opens on the tutorial's steps (J52); skipped, they stay hidden.
+            // A new user's first mission opens on the tutorial's steps; skipped, they stay hidden.
             Assert.Contains("_description [text: \"" + LocalizationDataManager.Translate("TutorialStep1Description"), mission);
             Assert.DoesNotContain(LocalizationDataManager.Translate("TutorialStep1Description"), Run("click Tutorial/_skipButton"));
 
-            // A tile card, redrawn with Q until one is dealt, is dragged onto a free tile beside the castle and confirmed with its key (J29).
+            // A tile card, redrawn with Q until one is dealt, is dragged onto a free tile beside the castle and confirmed with its key.
             for (var i = 0; i < 30 && !Data.HandCards.Any(x => Data.MissionCards[x].CardData.Code.StartsWith("tile_")); i++)
             {
                 Run("key Q", "frames 2");
@@ -151,13 +151,13 @@ namespace Bravator.Tests
             Run("key Return", "frames 30");
             Assert.True(Data.Tiles.ContainsKey(place));
 
-            // Each redrawn with Q until it is dealt, the archer tower is dragged onto the castle (J31) and the fireball cast (J30).
+            // Each redrawn with Q until it is dealt, the archer tower is dragged onto the castle and the fireball cast.
             Drag(MissionTests.DrawInScene("card_tower_archer").Id, Point.Center);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
             Drag(MissionTests.DrawInScene("spell_fireball").Id, Point.Center);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_fire_power");
 
-            // At triple speed the two waves of the first mission come (J45).
+            // At triple speed the two waves of the first mission come.
             Run("key Alpha3");
             for (var i = 0; i < 60 && MissionEnvironment.WaveService.SpawnedWaves.Count < 2; i++)
             {
@@ -198,7 +198,7 @@ namespace Bravator.Tests
 
             var result = Run("click Menu/_abandonRunButton", "click ConfirmWindow/_window/_confirmButton", "frames 180");
             Assert.Contains("_victoryTitle [text: \"Kingdom Defeat\"]", result);
-            // The result counts what the run did (J62): three cards played, and a point a bravator banished beside a battle's 100.
+            // The result counts what the run did: three cards played, and a point a bravator banished beside a battle's 100.
             Assert.Matches("Cards played\"\\]\\s+_value \\[text: \"3\"", result);
             var banished = int.Parse(Regex.Match(result, "Bravators banished\"\\]\\s+_value \\[text: \"(\\d+)\"").Groups[1].Value);
             Assert.Contains("_scoreText [text: \"" + (100 + banished) + "\"]", result);

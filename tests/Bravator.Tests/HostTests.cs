@@ -51,7 +51,7 @@ namespace Bravator.Tests
             Assert.Equal(cards + 1, CampaignTests.Service.Campaign.Cards.Count);
             Assert.True(CampaignTests.Service.CrownShop.OfferedCards.First().IsSold);
 
-            // The player bar's map button opens the map over the shop (its corruption bar's tooltip), and closes it again (J23, J25).
+            // The player bar's map button opens the map over the shop (its corruption bar's tooltip), and closes it again.
             Assert.Contains("_actButtonsContainer", GameRunTests.Run("click _showCampaignMapButton", "frames 10"));
             Assert.Null(Commands.FindActiveObject("CrownShopWindow/_continueButton"));
             var level = GameDataManager.Instance.CorruptionLevels[CampaignTests.Service.Campaign.CorruptionLevel];

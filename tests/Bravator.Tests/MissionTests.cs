@@ -296,7 +296,7 @@ namespace Bravator.Tests
             Assert.Contains(MissionEnvironment.MissionDataManager.Buildings.Values, x => x.Location == Point.Center && x.BuildingModel.Type == BuildingType.Tower);
             Assert.Single(SceneMain.MainController.Instance.TowerController.Towers);
 
-            // The tower replaced, its draft shown while the card is held over it; all the castle's towers replaced (J32).
+            // The tower replaced, its draft shown while the card is held over it; all the castle's towers replaced.
             GameRunTests.HoldOver(DrawInScene("card_replace_tower_mage").Id, Point.Center);
             Assert.Contains("Image [image: tower_mage]", GameRunTests.Run("frames 1"));
             Assert.Equal("hammerCursor", Cursor.CurrentTexture.name);
@@ -326,14 +326,14 @@ namespace Bravator.Tests
             GameRunTests.Drag(second.Id, new Point(0, 1));
             Assert.Single(((IEntityWithRunes)camps[0]).RunePerks);
 
-            // A curse's bravators come out on a settled tile (J31).
+            // A curse's bravators come out on a settled tile.
             var spawned = new List<Point>();
             MissionEnvironment.MissionMessenger.OnBravatorGroupSpawned += (_, e) => spawned.AddRange(e.NewUnits.Select(x => e.Location));
             var curse = DrawInScene("curse_raiders");
             GameRunTests.Drag(curse.Id, new Point(0, 1));
             Assert.Equal(2, spawned.Count(x => x == new Point(0, 1)));
 
-            // A spell aimed at the castle, and one that first has a hand card chosen (J30, J34).
+            // A spell aimed at the castle, and one that first has a hand card chosen.
             GameRunTests.Drag(DrawInScene("spell_war_cry").Id, Point.Center);
             Assert.Contains(MissionEnvironment.PerkService.MissionPerks, x => x.Code == "perk_rage");
             var sacrifice = DrawInScene("spell_sacrifice");

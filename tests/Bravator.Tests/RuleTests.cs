@@ -16,7 +16,7 @@ namespace Bravator.Tests
 {
     public class RuleTests
     {
-        // F4 (J78) adds the immunity perk, whose Defence keeps every hit of the waves off the undefended castle.
+        // F4 adds the immunity perk, whose Defence keeps every hit of the waves off the undefended castle.
         [Fact]
         public void WithF4TheWavesLeaveTheUndefendedCastleWhole()
         {
@@ -31,7 +31,7 @@ namespace Bravator.Tests
             Assert.Equal(castle.Health, castle.CurrentHealth);
         }
 
-        // An artifact's mission perks are the battle's from its start (J19, J25): the royal banner's Defence +1 is listed on the
+        // An artifact's mission perks are the battle's from its start: the royal banner's Defence +1 is listed on the
         // status bar and raises the castle's Defence to 2.
         [Fact]
         public void TheRoyalBannersPerkIsTheBattlesFromItsStart()
@@ -62,7 +62,7 @@ namespace Bravator.Tests
             Commands.Run("click " + point, TextWriter.Null);
         }
 
-        // A vault opened by a tile beside it (J41) shows its steps' own texts; its reward, taken, is not offered again.
+        // A vault opened by a tile beside it shows its steps' own texts; its reward, taken, is not offered again.
         [Fact]
         public void AnOpenedVaultsStepsShowTheirTextsAndItsRewardIsTakenOnce()
         {
@@ -88,7 +88,7 @@ namespace Bravator.Tests
             Commands.Run("key Mouse1", TextWriter.Null);
         }
 
-        // M in a battle (J23) shows that battle on the act map, with no action; Escape closes the map, and opened again its return button closes it.
+        // M in a battle shows that battle on the act map, with no action; Escape closes the map, and opened again its return button closes it.
         [Fact]
         public void TheMapInABattleShowsThatBattleWithNoActionAndReturns()
         {
@@ -105,7 +105,7 @@ namespace Bravator.Tests
             Assert.Contains("no active object", Show("Select"));
         }
 
-        // The storm on the status bar (J25, J53), pointed at, shows its tooltip.
+        // The storm on the status bar, pointed at, shows its tooltip.
         [Fact]
         public void TheWeatherStatusShowsItsTooltipOnHover()
         {
@@ -116,7 +116,7 @@ namespace Bravator.Tests
             Assert.Contains("_title [text: \"" + LocalizationDataManager.Translate("weather_rain_storm_title") + "\"]", Show("_tooltipCanvas"));
         }
 
-        // A click on the coming wave's indicator (J56) moves the camera towards the wave.
+        // A click on the coming wave's indicator moves the camera towards the wave.
         [Fact]
         public void AClickOnTheWaveIndicatorMovesTheCameraThere()
         {
@@ -128,7 +128,7 @@ namespace Bravator.Tests
             Assert.NotEqual(view, Show("Camera2DController"));
         }
 
-        // A rune dropped on the castle's tower (J32) shows in the castle's hover, with the tower's damage upgraded, the pointer moved
+        // A rune dropped on the castle's tower shows in the castle's hover, with the tower's damage upgraded, the pointer moved
         // off the castle and back.
         [Fact]
         public void ARuneOnTheCastlesTowerShowsInTheCastlesHover()

@@ -73,7 +73,7 @@ namespace Bravator.Tests
             var tower = main.TowerController.Towers.Values.Single().Tower;
             Commands.Run("key Alpha3", TextWriter.Null);
 
-            // Its shot (J45, J73): the shot's sound, an arrow sent to the bravator it aims at, and the arrow's landing heard.
+            // Its shot: the shot's sound, an arrow sent to the bravator it aims at, and the arrow's landing heard.
             var shots = 0;
             SceneMain.Prefabs.BulletPrefab arrow = null;
             for (var i = 0; i < 6000 && AudioSteamTests.Playing(ArrowHitSound).Length == 0; i++)
