@@ -205,8 +205,8 @@ namespace SceneMain
             foreach (var tower in castle.Towers)
             {
                 var towerPrefab = MainController.Instance.TowerController.Towers[tower.Id];
-                var ranger = ShowTowerRange(towerPrefab);
-                TurnAreaEffectOn(ranger, UiConstants.Colours.Overlay.Yellow);
+                var rangeHighlight = ShowTowerRange(towerPrefab);
+                TurnAreaEffectOn(rangeHighlight, UiConstants.Colours.Overlay.Yellow);
             }
 
             HighlightOutlineCastle(castle, OutlineChannels.Yellow, false);
@@ -438,8 +438,8 @@ namespace SceneMain
             }
             else if (wonderTarget is IBuilding building)
             {
-                var monolithPrefab = MainController.Instance.BuildingController.Buildings[building.Id];
-                TurnSelectedEffectOn(monolithPrefab, OutlineChannels.Green);
+                var buildingPrefab = MainController.Instance.BuildingController.Buildings[building.Id];
+                TurnSelectedEffectOn(buildingPrefab, OutlineChannels.Green);
             }
         }
 
@@ -684,8 +684,8 @@ namespace SceneMain
         {
             Clear();
 
-            var ranger = ShowTowerRange(towerPrefab);
-            TurnAreaEffectOn(ranger, UiConstants.Colours.Overlay.Yellow);
+            var rangeHighlight = ShowTowerRange(towerPrefab);
+            TurnAreaEffectOn(rangeHighlight, UiConstants.Colours.Overlay.Yellow);
 
             var castle = towerPrefab.Tower.Castle;
             HighlightOverlayCastle(castle, UiConstants.Colours.Overlay.SemiTransparent);
@@ -823,11 +823,11 @@ namespace SceneMain
         public void TurnSelectedEffectOn(
             IHighlight item,
             OutlineChannels outlineChannel,
-            bool tempHoveItems = false,
+            bool hover = false,
             Color32? customColor = null,
             int[] additionalCullingMaskLayers = null)
         {
-            if (!tempHoveItems)
+            if (!hover)
             {
                 _outlinedItems.Add(item);
             }

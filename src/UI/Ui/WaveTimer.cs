@@ -88,17 +88,17 @@ public class WaveTimer : MissionMonoBehaviour, IOnMissionWaveSpawnTimeChangedCon
 
         if (_shiftTimer > 0)
         {
-            var lerpiter = 1 - _shiftTimer / GameDataManager.Instance.UiSettings.WaveScreenIndicatorTimeShiftSec;
+            var shiftProgress = 1 - _shiftTimer / GameDataManager.Instance.UiSettings.WaveScreenIndicatorTimeShiftSec;
 
-            if (lerpiter < 0.5f)
+            if (shiftProgress < 0.5f)
             {
-                TimerText.color = Color.Lerp(Color.white, Color.red, lerpiter * 2f);
-                TimerText.transform.localScale = Vector3.one * Mathf.SmoothStep(minTextSize, maxTextSize, lerpiter * 2f);
+                TimerText.color = Color.Lerp(Color.white, Color.red, shiftProgress * 2f);
+                TimerText.transform.localScale = Vector3.one * Mathf.SmoothStep(minTextSize, maxTextSize, shiftProgress * 2f);
             }
             else
             {
-                TimerText.color = Color.Lerp(Color.white, Color.red, 2f - lerpiter * 2f);
-                TimerText.transform.localScale = Vector3.one * Mathf.SmoothStep(minTextSize, maxTextSize, 2 - lerpiter * 2f);
+                TimerText.color = Color.Lerp(Color.white, Color.red, 2f - shiftProgress * 2f);
+                TimerText.transform.localScale = Vector3.one * Mathf.SmoothStep(minTextSize, maxTextSize, 2 - shiftProgress * 2f);
             }
         }
         else

@@ -65,8 +65,8 @@ namespace Utils.Migrations
 
         public static void Migrate(LocalStorage localStorage)
         {
-            var curBallanceVersion = localStorage.GetContentVersion();
-            if (curBallanceVersion != 7)
+            var contentVersion = localStorage.GetContentVersion();
+            if (contentVersion != 7)
             {
                 Debug.Log($"{nameof(MigrationV7ToV8)} - {nameof(Migrate)}: SKIPPED!");
                 return;

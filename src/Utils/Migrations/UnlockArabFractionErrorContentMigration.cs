@@ -10,8 +10,8 @@ namespace Utils.Migrations
         public static void Migrate(LocalStorage localStorage)
         {
             // Pass for Migration new players only
-            var curBallanceVersion = localStorage.GetContentVersion();
-            if (curBallanceVersion != null)
+            var contentVersion = localStorage.GetContentVersion();
+            if (contentVersion != null)
             {
                 Debug.Log($"{nameof(UnlockArabFractionErrorContentMigration)} - {nameof(Migrate)}: SKIPPED!");
                 return;

@@ -785,11 +785,11 @@ namespace SceneMain.Prefabs
 			if (!_model.IsBravatorCard || _isSealed)
 				return;
 
-			var scliptCode = _model.Spells.FirstOrDefault(x => GameDataManager.Instance.Spells.GetItem(x).SpellType == SpellType.ReplaceCardInCampaign);
-			if (scliptCode == null)
+			var replaceSpellCode = _model.Spells.FirstOrDefault(x => GameDataManager.Instance.Spells.GetItem(x).SpellType == SpellType.ReplaceCardInCampaign);
+			if (replaceSpellCode == null)
 				return;
 
-			var spellModel = GameDataManager.Instance.Spells.GetItem(scliptCode);
+			var spellModel = GameDataManager.Instance.Spells.GetItem(replaceSpellCode);
 			var cardCode = spellModel.Settings[nameof(ReplaceCardInCampaign.CardCode)];
 			TooltipCardPrefab.Instance.ShowTooltipPreviewCard(this, cardCode);
 		}

@@ -62,7 +62,7 @@ public class RegularBossAnimator : BaseBossAnimator, IMissionEventConsumer<WinEv
 	{
 		base.SkipAnimation(sender, e);
 		
-		var spawnPrefab = MainController.Instance.BravatorController.BossSpwaBossSpawnPlacePrefab;
+		var spawnPrefab = MainController.Instance.BravatorController.BossSpawnPlace;
 		if (spawnPrefab != null && spawnPrefab.gameObject.activeSelf)
 		{
 			spawnPrefab.EndIntro();
@@ -85,7 +85,7 @@ public class RegularBossAnimator : BaseBossAnimator, IMissionEventConsumer<WinEv
 	{
 		var playerCamera = MainController.Instance.Camera2DController.Camera;
 
-		var spawnPrefab = MainController.Instance.BravatorController.BossSpwaBossSpawnPlacePrefab;
+		var spawnPrefab = MainController.Instance.BravatorController.BossSpawnPlace;
 		var hasSpawnPrefab = spawnPrefab != null && spawnPrefab.gameObject.activeSelf;
 		
 		Prefab2D.Image.gameObject.SetActive(!hasSpawnPrefab);

@@ -107,8 +107,8 @@ public class WaveViewerController : MissionMonoBehaviour, IOnMissionInitConsumer
     {
         if (!CurrentViewerIndicators.ContainsKey(wave.Code))
         {
-            var staringPosition = CreateWaveIndicator(wave);
-            staringPosition.RectTransform.localPosition = new Vector3(_pointsOffsetX, 0);
+            var indicator = CreateWaveIndicator(wave);
+            indicator.RectTransform.localPosition = new Vector3(_pointsOffsetX, 0);
         }
     }
 

@@ -29,7 +29,7 @@ namespace SceneMain
 
         public BravatorPrefab BossPrefab { get; private set; }
         
-        public BossSpawnPlacePrefab BossSpwaBossSpawnPlacePrefab { get; private set; }
+        public BossSpawnPlacePrefab BossSpawnPlace { get; private set; }
 
         public void OnMissionInit()
         {
@@ -103,11 +103,11 @@ namespace SceneMain
             var prefabContainer = MainController.Instance.BravatorContainer;
             var bossSpawnPlacePrefab = PrefabBundleLoader
                 .GetPrefab<BossSpawnPlacePrefab>(bossSpawnPlaceModel.SpawnPlacePrefabName);
-            BossSpwaBossSpawnPlacePrefab = UnityEngine.Object.Instantiate(
+            BossSpawnPlace = UnityEngine.Object.Instantiate(
                 bossSpawnPlacePrefab, 
                 Map2DHelper.ConvertToMapPoint(mission.BossSpawnLocation),
                 Quaternion.identity);
-            BossSpwaBossSpawnPlacePrefab.transform.SetParent(prefabContainer.BossStuffContainer);
+            BossSpawnPlace.transform.SetParent(prefabContainer.BossStuffContainer);
         }
 
         public override void OnDestroy()

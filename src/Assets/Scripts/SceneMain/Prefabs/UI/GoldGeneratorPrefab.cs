@@ -15,7 +15,7 @@ namespace SceneMain.Prefabs.Ui
 {
     public class GoldGeneratorPrefab : EntityPrefab, IConsumer<UiMissionTickEventArgs, UiEvent>
     {
-        private const int SilverCap = 100;
+        private const int SilverPerGold = 100;
         
         private IGoldGeneratorWithLocation _generator;
 
@@ -83,8 +83,8 @@ namespace SceneMain.Prefabs.Ui
             if (_generator is SilverGenerator silverGenerator)
             {
                 var currentCoins = silverGenerator.CurrentSilverCount;
-                UpdateViewGold(currentCoins / SilverCap);
-                UpdateViewSilver(currentCoins % SilverCap);
+                UpdateViewGold(currentCoins / SilverPerGold);
+                UpdateViewSilver(currentCoins % SilverPerGold);
             }
             else
             {

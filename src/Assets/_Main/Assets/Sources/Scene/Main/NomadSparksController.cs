@@ -17,8 +17,8 @@ public class NomadSparksController : EntityPrefab, IConsumer<TileAddedEventArgs,
     {
         base.Init();
 
-        var currentPlayerFtction = CampaignEnvironment.CampaignService.Campaign.FractionCode;
-        switch (currentPlayerFtction)
+        var currentFraction = CampaignEnvironment.CampaignService.Campaign.FractionCode;
+        switch (currentFraction)
         {
             case "slav":
                 break;

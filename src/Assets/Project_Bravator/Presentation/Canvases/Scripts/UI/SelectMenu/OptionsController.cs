@@ -176,11 +176,11 @@ public class OptionsController: MonoBehaviour
 
     public void ApplySettings()
     {
-        bool needRestart = GetLanguageCode() != PlayerOptionsManager.Instance.SelectedLanguageCode;
-        bool needRestart2 = EnableLowGraphics.isOn != PlayerOptionsManager.Instance.EnableLowGraphics;
-        needRestart2 = needRestart2 || EnableVsync.isOn != PlayerOptionsManager.Instance.EnableVsync;
+        bool languageChanged = GetLanguageCode() != PlayerOptionsManager.Instance.SelectedLanguageCode;
+        bool graphicsChanged = EnableLowGraphics.isOn != PlayerOptionsManager.Instance.EnableLowGraphics;
+        graphicsChanged = graphicsChanged || EnableVsync.isOn != PlayerOptionsManager.Instance.EnableVsync;
 
-        var needRestart3 = needRestart || needRestart2;
+        var needRestart = languageChanged || graphicsChanged;
 
         if (CardScaleSlider.value != PlayerOptionsManager.Instance.AdditionalCardScale)
         {
@@ -191,7 +191,7 @@ public class OptionsController: MonoBehaviour
             }
         }
 
-        if (needRestart3)
+        if (needRestart)
         {
             ShowSceneReloadConfirmWindow();
 
