@@ -78,21 +78,21 @@ namespace Bravator.Tests
         [Fact]
         public void TheBravatorPlaysOneHandCardAWaveInOrderItsBuffLastsWhileTheUnitLivesAndItsPriceIsCorruption()
         {
-            var v = MissionTests.StartMission();
-            var data = v.MissionDataManager;
+            var mission = MissionTests.StartMission();
+            var data = mission.MissionDataManager;
             var cards = data.BravatorHandCards.Select(x => data.BravatorMissionCards[x]).ToArray();
             Assert.Equal(new[] { "bravator_card_rage", "bravator_card_dark_tithe" }, cards.Select(x => x.CardData.Code));
-            Assert.Equal(new[] { 0, 1 }, cards.Select(v.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed));
+            Assert.Equal(new[] { 0, 1 }, cards.Select(mission.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed));
             var played = new List<string>();
-            v.MissionMessenger.OnBravatorCardPlayed += (_, e) => played.Add(e.MissionCard.CardData.Code);
+            mission.MissionMessenger.OnBravatorCardPlayed += (_, e) => played.Add(e.MissionCard.CardData.Code);
 
-            v.WaveService.WavesToSpawn[1].SpawnTimeFromStartSec = 60;
-            v.WaveService.Tick(30);
+            mission.WaveService.WavesToSpawn[1].SpawnTimeFromStartSec = 60;
+            mission.WaveService.Tick(30);
 
             Assert.Equal(new[] { "bravator_card_rage" }, played);
             Assert.Equal(new[] { cards[1].Id }, data.BravatorMissionCards.Keys);
-            Assert.Equal(1, v.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed(cards[1]));
-            var unit = v.BravatorService.Bravators[0];
+            Assert.Equal(1, mission.BravatorDeckService.GetWaveNumberWhenCardWillBePlayed(cards[1]));
+            var unit = mission.BravatorService.Bravators[0];
             Assert.Equal(1.25f, unit.AttackSpeed, 3);
             var removed = new List<string>();
             unit.OnBuffRemoved += x => removed.Add(x.Code);
@@ -101,7 +101,7 @@ namespace Bravator.Tests
             Assert.Equal(1f, unit.AttackSpeed, 3);
 
             Assert.Equal(0, data.Mission.CorruptionIncrement);
-            v.WaveService.Tick(30);
+            mission.WaveService.Tick(30);
             Assert.Equal(1, data.Mission.CorruptionIncrement);
         }
     
@@ -122,16 +122,16 @@ namespace Bravator.Tests
         [Fact]
         public void ABuffCardPlayedOnAUnitStrengthensItsSquadOnly()
         {
-            var v = MissionTests.StartMission("spell_battle_cry");
-            v.WaveService.Tick(30);
-            var target = v.BravatorService.Bravators[0];
+            var mission = MissionTests.StartMission("spell_battle_cry");
+            mission.WaveService.Tick(30);
+            var target = mission.BravatorService.Bravators[0];
             var squad = target.Squad.Units.Cast<Bravator.Core.Domain.BaseUnit>().ToList();
-            var others = v.BravatorService.Bravators.Except(squad).ToList();
+            var others = mission.BravatorService.Bravators.Except(squad).ToList();
             var damage = others[0].AttackDamage;
-            var card = MissionTests.Draw(v, "spell_battle_cry");
+            var card = MissionTests.Draw(mission, "spell_battle_cry");
 
             var play = new Bravator.Core.Domain.Transactions.Cards.PlayCardTransaction(card, target.Location, target);
-            Assert.True(v.TransactionService.Process(play, new Bravator.Core.Domain.Transactions.TransactionContext(card)));
+            Assert.True(mission.TransactionService.Process(play, new Bravator.Core.Domain.Transactions.TransactionContext(card)));
 
             Assert.All(squad, x => Assert.Equal(damage * 1.5f, x.AttackDamage, 3));
             Assert.All(others, x => Assert.Equal(damage, x.AttackDamage, 3));

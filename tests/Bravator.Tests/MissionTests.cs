@@ -47,103 +47,103 @@ namespace Bravator.Tests
             return variables;
         }
 
-        private static PlayerDeckService Deck(MissionEnvironmentVariables v) => (PlayerDeckService)v.PlayerDeckService;
+        private static PlayerDeckService Deck(MissionEnvironmentVariables mission) => (PlayerDeckService)mission.PlayerDeckService;
 
-        internal static MissionCard Draw(MissionEnvironmentVariables v, string code)
+        internal static MissionCard Draw(MissionEnvironmentVariables mission, string code)
         {
             for (var i = 0; i < 30; i++)
             {
-                var id = v.MissionDataManager.HandCards.FirstOrDefault(x => v.MissionDataManager.MissionCards[x].CardData.Code == code);
+                var id = mission.MissionDataManager.HandCards.FirstOrDefault(x => mission.MissionDataManager.MissionCards[x].CardData.Code == code);
                 if (id != Guid.Empty)
                 {
-                    return v.MissionDataManager.MissionCards[id];
+                    return mission.MissionDataManager.MissionCards[id];
                 }
-                Deck(v).Redraw();
+                Deck(mission).Redraw();
             }
             throw new InvalidOperationException(code + " never drawn");
         }
 
-        private static bool Play(MissionEnvironmentVariables v, ITransaction transaction)
+        private static bool Play(MissionEnvironmentVariables mission, ITransaction transaction)
         {
-            return v.TransactionService.Process(transaction, new TransactionContext(transaction.MissionCard));
+            return mission.TransactionService.Process(transaction, new TransactionContext(transaction.MissionCard));
         }
 
         [Fact]
         public void MissionStartsWithMainCastleDealtHandAndGold()
         {
-            var v = StartMission();
+            var mission = StartMission();
 
             Assert.True(MissionEnvironment.IsActive);
-            Assert.True(Assert.IsType<CastlePart>(Assert.Single(v.TargetObserver.MissionObjectives)).Tags.Contains(BuildingCastle.MainBuildingTag));
-            Assert.True(v.MissionDataManager.Tiles.ContainsKey(Point.Center));
-            Assert.Equal(World.DefaultHandSize, v.MissionDataManager.HandCards.Count);
-            Assert.Equal(16 - World.DefaultHandSize, v.MissionDataManager.DeckCards.Count);
-            Assert.Equal(new HashSet<Point> { new Point(0, 1), new Point(1, 0), new Point(0, -1), new Point(-1, 0) }, v.MissionDataManager.AvailableLocations);
-            Assert.Equal(World.DefaultStartGold, v.GoldService.CurrentGold);
+            Assert.True(Assert.IsType<CastlePart>(Assert.Single(mission.TargetObserver.MissionObjectives)).Tags.Contains(BuildingCastle.MainBuildingTag));
+            Assert.True(mission.MissionDataManager.Tiles.ContainsKey(Point.Center));
+            Assert.Equal(World.DefaultHandSize, mission.MissionDataManager.HandCards.Count);
+            Assert.Equal(16 - World.DefaultHandSize, mission.MissionDataManager.DeckCards.Count);
+            Assert.Equal(new HashSet<Point> { new Point(0, 1), new Point(1, 0), new Point(0, -1), new Point(-1, 0) }, mission.MissionDataManager.AvailableLocations);
+            Assert.Equal(World.DefaultStartGold, mission.GoldService.CurrentGold);
         }
 
         [Fact]
         public void TileCardGoesBesideTheMapWithMatchingSidesOnly()
         {
-            var v = StartMission();
-            var road = Draw(v, "tile_road");
+            var mission = StartMission();
+            var road = Draw(mission, "tile_road");
             var added = new List<Tile>();
-            v.MissionMessenger.Register<TileAddedEventArgs>(MissionEvent.TileAdded, new TileConsumer(added));
+            mission.MissionMessenger.Register<TileAddedEventArgs>(MissionEvent.TileAdded, new TileConsumer(added));
 
             var far = new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(2, 2), null);
-            Assert.False(Play(v, far));
+            Assert.False(Play(mission, far));
             var wrongSides = new PlayTileCardTransaction(road, Rotation.Rotation90, new Point(1, 0), null);
-            Assert.False(Play(v, wrongSides));
-            Assert.Contains(road.Id, v.MissionDataManager.HandCards);
+            Assert.False(Play(mission, wrongSides));
+            Assert.Contains(road.Id, mission.MissionDataManager.HandCards);
 
-            Assert.True(Play(v, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
+            Assert.True(Play(mission, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
 
             Assert.Equal(new Point(1, 0), Assert.Single(added).Location);
-            Assert.DoesNotContain(road.Id, v.MissionDataManager.HandCards);
-            Assert.Contains(road.Id, v.MissionDataManager.DiscardedCards);
-            Assert.Single(v.MissionDataManager.Roads);
-            Assert.Contains(new Point(2, 0), v.MissionDataManager.AvailableLocations);
+            Assert.DoesNotContain(road.Id, mission.MissionDataManager.HandCards);
+            Assert.Contains(road.Id, mission.MissionDataManager.DiscardedCards);
+            Assert.Single(mission.MissionDataManager.Roads);
+            Assert.Contains(new Point(2, 0), mission.MissionDataManager.AvailableLocations);
         }
 
         [Fact]
         public void DiscardRedrawAndTradeMoveCardsAndGold()
         {
-            var v = StartMission("tile_market");
-            var hand = v.MissionDataManager.HandCards;
+            var mission = StartMission("tile_market");
+            var hand = mission.MissionDataManager.HandCards;
             var discarded = hand[0];
-            v.PlayerDeckService.DiscardCard(v.MissionDataManager.MissionCards[discarded]);
-            Assert.Contains(discarded, v.MissionDataManager.DiscardedCards);
+            mission.PlayerDeckService.DiscardCard(mission.MissionDataManager.MissionCards[discarded]);
+            Assert.Contains(discarded, mission.MissionDataManager.DiscardedCards);
             Assert.Equal(World.DefaultHandSize, hand.Count);
 
-            var redraws = v.RedrawService.RedrawsLeft;
+            var redraws = mission.RedrawService.RedrawsLeft;
             var before = hand.ToList();
-            Assert.True(v.TransactionService.Process(new RedrawTransaction(), null));
-            Assert.Equal(redraws - 1, v.RedrawService.RedrawsLeft);
+            Assert.True(mission.TransactionService.Process(new RedrawTransaction(), null));
+            Assert.Equal(redraws - 1, mission.RedrawService.RedrawsLeft);
             Assert.Equal(World.DefaultHandSize, hand.Count);
-            Assert.Equal(17, hand.Count + v.MissionDataManager.DeckCards.Count + v.MissionDataManager.DiscardedCards.Count);
+            Assert.Equal(17, hand.Count + mission.MissionDataManager.DeckCards.Count + mission.MissionDataManager.DiscardedCards.Count);
 
-            var market = Draw(v, "tile_market");
-            var gold = v.GoldService.CurrentGold;
-            Assert.True(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(-1, 0), null)));
-            Assert.Equal(gold - 2, v.GoldService.CurrentGold);
-            var building = v.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(-1, 0));
+            var market = Draw(mission, "tile_market");
+            var gold = mission.GoldService.CurrentGold;
+            Assert.True(Play(mission, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(-1, 0), null)));
+            Assert.Equal(gold - 2, mission.GoldService.CurrentGold);
+            var building = mission.MissionDataManager.Buildings.Values.OfType<Building>().Single(x => x.Location == new Point(-1, 0));
             var counter = new List<int>();
             building.OnCounterChanged += (_, e) => counter.Add(e.CurrentValue);
-            var traded = v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)];
-            v.PlayerDeckService.TradeCard(traded, building);
-            Assert.Equal(gold - 2 + 3, v.GoldService.CurrentGold);
+            var traded = mission.MissionDataManager.MissionCards[hand.First(x => !mission.MissionDataManager.MissionCards[x].CardData.IsCurse)];
+            mission.PlayerDeckService.TradeCard(traded, building);
+            Assert.Equal(gold - 2 + 3, mission.GoldService.CurrentGold);
             // An emptied deck takes the discard pile back at once, and the hand may draw it again.
-            Assert.Contains(traded.Id, v.MissionDataManager.DiscardedCards.Concat(v.MissionDataManager.DeckCards).Concat(hand));
+            Assert.Contains(traded.Id, mission.MissionDataManager.DiscardedCards.Concat(mission.MissionDataManager.DeckCards).Concat(hand));
 
             // The market's counter fills a cell a card; full, it takes no more.
             for (var i = 0; i < 2; i++)
             {
-                v.PlayerDeckService.TradeCard(v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)], building);
+                mission.PlayerDeckService.TradeCard(mission.MissionDataManager.MissionCards[hand.First(x => !mission.MissionDataManager.MissionCards[x].CardData.IsCurse)], building);
             }
             Assert.Equal(new[] { 1, 2, 3 }, counter);
-            var refused = v.MissionDataManager.MissionCards[hand.First(x => !v.MissionDataManager.MissionCards[x].CardData.IsCurse)];
+            var refused = mission.MissionDataManager.MissionCards[hand.First(x => !mission.MissionDataManager.MissionCards[x].CardData.IsCurse)];
             Assert.False(building.CanTradeCard(refused));
-            v.PlayerDeckService.TradeCard(refused, building);
+            mission.PlayerDeckService.TradeCard(refused, building);
             Assert.Contains(refused.Id, hand);
         }
 
@@ -204,19 +204,19 @@ namespace Bravator.Tests
         [Fact]
         public void GoldGrowsWithTheTickAndBlocksCardsItCannotPay()
         {
-            var v = StartMission("tile_market");
+            var mission = StartMission("tile_market");
             var changes = new List<int>();
-            v.MissionMessenger.OnGoldChanged += (_, e) => changes.Add(e.AmountAdded);
+            mission.MissionMessenger.OnGoldChanged += (_, e) => changes.Add(e.AmountAdded);
 
-            v.MonoService.Tick(1f, World.DefaultGoldTickSec);
+            mission.MonoService.Tick(1f, World.DefaultGoldTickSec);
 
-            Assert.Equal(World.DefaultStartGold + World.DefaultGoldPerTick, v.GoldService.CurrentGold);
+            Assert.Equal(World.DefaultStartGold + World.DefaultGoldPerTick, mission.GoldService.CurrentGold);
             Assert.Equal(new[] { World.DefaultGoldPerTick }, changes);
-            var market = Draw(v, "tile_market");
-            Assert.True(v.GoldService.Pay(v.GoldService.CurrentGold - 1));
+            var market = Draw(mission, "tile_market");
+            Assert.True(mission.GoldService.Pay(mission.GoldService.CurrentGold - 1));
             Assert.False(market.CanPlay);
             Assert.Equal(LocalizationDataManager.TryTranslate(PlayerDeckService.NotEnoughGoldError), market.CanPlayErrorMessage);
-            Assert.False(Play(v, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(0, 1), null)));
+            Assert.False(Play(mission, new PlayTileCardTransaction(market, Rotation.Rotation0, new Point(0, 1), null)));
         }
 
         internal static SceneMain.MainController StartMissionScene(string startCard = "spell_fireball", Func<CampaignService, ActNode> node = null)
@@ -413,18 +413,18 @@ namespace Bravator.Tests
         [Fact]
         public void ADraftTileShowsTheLocationsItsSidesLeaveWithoutAFittingTile()
         {
-            var v = StartMission();
-            var road = Draw(v, "tile_road");
-            Assert.True(Play(v, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
+            var mission = StartMission();
+            var road = Draw(mission, "tile_road");
+            Assert.True(Play(mission, new PlayTileCardTransaction(road, Rotation.Rotation0, new Point(1, 0), null)));
             var model = GameDataManager.Instance.Tiles.GetItem("tile_road");
 
             // Turned across, the draft's road meets the road below (1, 1) in a corner, which no tile card of the data has.
-            var across = v.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation90, new Point(0, 1), road);
-            var along = v.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation0, new Point(0, 1), road);
+            var across = mission.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation90, new Point(0, 1), road);
+            var along = mission.BlockedLocationService.GetPotentiallyBlockedLocations(model, Rotation.Rotation0, new Point(0, 1), road);
 
             Assert.Equal(new Point(1, 1), Assert.Single(across));
             Assert.Empty(along);
-            Assert.Empty(v.BlockedLocationService.BlockedLocations);
+            Assert.Empty(mission.BlockedLocationService.BlockedLocations);
         }
 
         [Fact]
