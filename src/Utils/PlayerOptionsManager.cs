@@ -317,7 +317,7 @@ namespace Utils
         
         private float CalculateResolutionScaleFactor()
         {
-            var logValue = Mathf.Log(Screen.width / (float)1920, 0.5f);
+            var logValue = Mathf.Log(Screen.width / 1920f, 0.5f);
             return Mathf.Pow(0.5f, logValue);
         }
     }

@@ -20,7 +20,7 @@ namespace SceneMain.Containers
             T3 prewiewPrefab = Entity3DPrefab.Find(x => x.transform.gameObject.name == prefabName);
             Vector3 instantiatePosition = position + prewiewPrefab.transform.position;
 
-            T3 entity = Instantiate(prewiewPrefab, instantiatePosition, Quaternion.identity) as T3;
+            T3 entity = Instantiate(prewiewPrefab, instantiatePosition, Quaternion.identity);
             entity.transform.SetParent(Container3D, false);
             _created3dEntities.Add(unitId, entity);
 

@@ -92,7 +92,7 @@ namespace SceneMain.Prefabs
             var r = (int)Math.Round(Math.Sqrt((double)index / 3));
             
             var m = 3 * r * (r - 1) + 1;
-            var S = (int)((index - m) / r);
+            var S = (index - m) / r;
             var T = (index - m) % r;
 
             var x = r * Math.Cos((S - 1) * Math.PI / 3) + (T + 1) * Math.Cos((S + 1) * Math.PI / 3);

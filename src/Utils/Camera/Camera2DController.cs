@@ -62,8 +62,7 @@ namespace Utils.Camera
         public float GetVerticalPositionRatio(Vector3 position)
         {
             var positionOnScreenY = Camera.WorldToScreenPoint(position).y;
-            var clampedPositionOnScreenY = positionOnScreenY / Screen.height;
-            return clampedPositionOnScreenY;
+            return positionOnScreenY / Screen.height;
         }
 
         public void MoveCameraTowardsTarget(Vector2 targetPosition)
