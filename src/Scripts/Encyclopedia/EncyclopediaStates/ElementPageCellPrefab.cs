@@ -84,7 +84,7 @@ namespace SceneEncyclopedia
         private Color GetBackgroundColor(int damageMultiplier)
         {
             Color color;
-            if (damageMultiplier < 100)
+            if (damageMultiplier < Bravator.Core.GameData.Models.ElementPowersModel.NeutralDamageMultiplier)
             {
                 if (damageMultiplier < 50)
                 {

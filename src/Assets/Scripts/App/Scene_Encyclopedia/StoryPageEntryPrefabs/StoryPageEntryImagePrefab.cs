@@ -13,8 +13,8 @@ namespace SceneEncyclopedia
 
         public void Show(StoryPageEntryModel storyPageEntryModel)
         {
-            _rectTransform.localPosition = new Vector2(storyPageEntryModel.Position.X * 200,
-                storyPageEntryModel.Position.Y * -240);
+            _rectTransform.localPosition = new Vector2(storyPageEntryModel.Position.X * SceneMain.UiConstants.Encyclopedia.StoryPageEntryCellWidth,
+                storyPageEntryModel.Position.Y * -SceneMain.UiConstants.Encyclopedia.StoryPageEntryCellHeight);
 
             var key = storyPageEntryModel.Settings["Image"];
             var sprite = AssetBundleLoader.GetSprite(key);

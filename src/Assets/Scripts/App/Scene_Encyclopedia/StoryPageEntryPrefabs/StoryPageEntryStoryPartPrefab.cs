@@ -68,8 +68,8 @@ namespace SceneEncyclopedia
 
         public void SetTransform(StoryPageEntryType type, int x, int y)
         {
-            var xOffset = 200;
-            var yOffset = 240;
+            var xOffset = SceneMain.UiConstants.Encyclopedia.StoryPageEntryCellWidth;
+            var yOffset = SceneMain.UiConstants.Encyclopedia.StoryPageEntryCellHeight;
 
             _rectTransform.localPosition = new Vector2(x * xOffset, y * -yOffset);
             switch (type)

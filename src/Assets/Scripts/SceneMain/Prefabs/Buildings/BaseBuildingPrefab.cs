@@ -307,7 +307,7 @@ namespace SceneMain.Prefabs
 
             if (invisibleEntity != null)
             {
-                float alpha = invisibleEntity.IsInvisible ? 0.6f : 1f;
+                float alpha = invisibleEntity.IsInvisible ? UiConstants.InvisibleSpriteColorAlpha : 1f;
                 _defaultColor.a = alpha;
                 ResetColor();
             }

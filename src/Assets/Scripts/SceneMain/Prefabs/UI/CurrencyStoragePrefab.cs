@@ -33,12 +33,12 @@ namespace SceneMain.Prefabs.Ui
 
         private void UpdateView()
         {
-            var goldAmount = _currencyStorage.SilverAmount / 100;
+            var goldAmount = _currencyStorage.SilverAmount / SilverGenerator.SilverPerGold;
             
             var showGold = goldAmount > 0;
             
             var silverAmount = showGold 
-                ? _currencyStorage.SilverAmount % 100 
+                ? _currencyStorage.SilverAmount % SilverGenerator.SilverPerGold 
                 : _currencyStorage.SilverAmount;
             
             var showSilver = silverAmount > 0;

@@ -147,7 +147,7 @@ namespace SceneMain.Prefabs.Ui
         
         private Sprite GetSilverStatusSprite(float currentSilverCount)
         {
-            var progress = currentSilverCount / 100f;
+            var progress = currentSilverCount / SilverPerGold;
             var indexToUse = Mathf.RoundToInt((_silverStatusImages.Length - 1) * progress);
 
             return _silverStatusImages[indexToUse];

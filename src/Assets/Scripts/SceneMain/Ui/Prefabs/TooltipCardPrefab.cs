@@ -60,7 +60,7 @@ public class TooltipCardPrefab : MonoBehaviour
             * PlayerOptionsManager.Instance.ResolutionScaleFactor;
         var tooltipsOffset = _currentTargetCardPrefab.Tooltips == null || _currentTargetCardPrefab.Tooltips.Length == 0
             ? 0 : TooltipsWindowController.Instance.TooltipSizeX;
-        var totalOffset = previewCardOffset + 60 + tooltipsOffset;
+        var totalOffset = previewCardOffset + SceneMain.UiConstants.TooltipCardPrefabGapOffsetX + tooltipsOffset;
         var offsetSignAndValue = isCardFromRightSide ? -totalOffset : totalOffset;
 
         _previewPrefab.transform.position = _currentTargetCardPrefab.GetPosition() + new Vector3(offsetSignAndValue, 0, 0);

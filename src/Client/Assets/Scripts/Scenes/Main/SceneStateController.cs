@@ -500,7 +500,7 @@ namespace SceneMain
             }
 
             UnityEngine.Debug.LogWarning("SceneStateController - LoadBuildMainSceneCoroutine: SceneManager.LoadScene 'Main'");
-            SceneManager.LoadScene(0);
+            SceneManager.LoadScene(UiConstants.MainSceneIndex);
         }
         
         private IEnumerator LoadEncyclopediaCampaignResult(Bravator.Core.Domain.CampaignResult result)
