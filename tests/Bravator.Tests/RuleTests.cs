@@ -143,5 +143,26 @@ namespace Bravator.Tests
             Assert.Contains("RuneImage [image: perk_fire_power]", Show("_runeIndicatorContainer"));
             Assert.Contains("Selected damage: <color=#00FF00>6</color>", GameRunTests.Run("frames 60"));
         }
+
+        // The castle hit while the pointer is on it keeps its health bar until the pointer leaves and the hit's time is
+        // over, and then hides it.
+        [Fact]
+        public void TheHealthBarOfTheCastleHitUnderThePointerHidesOnceThePointerLeftAndTheHitsTimeIsOver()
+        {
+            MissionTests.StartMissionScene();
+            var castle = MissionEnvironment.TargetObserver.MissionObjectives[0];
+            var bar = System.Array.Find(Object.FindObjectsOfType<SceneMain.Prefabs.BaseDestructibleBuildingPrefab>(),
+                x => x.Building == castle).BuildingDamageView.HealthBar.gameObject;
+            var screen = SceneMain.MainController.Instance.Camera2DController.Camera.WorldToScreenPoint(Map2DHelper.ConvertToMapPoint(Point.Center));
+            Commands.Run("move 700 300", TextWriter.Null);
+            Commands.Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1}", screen.x, screen.y), TextWriter.Null);
+            castle.Damage(new Bravator.Core.Domain.TrueDamageInfo(5));
+            Commands.Run("move 700 300", TextWriter.Null);
+            Assert.True(bar.activeSelf);
+
+            Commands.Run("frames 400", TextWriter.Null);
+
+            Assert.False(bar.activeSelf);
+        }
     }
 }

@@ -87,6 +87,7 @@ namespace SceneMain.Prefabs
         {
             if (checkLifeTime && _currentLifetime > 0)
             {
+                _showBarsInfinitely = false;
                 return;
             }
 
