@@ -69,11 +69,11 @@ namespace Assets.Scripts.Utils.Animator
 
         public void PlayAnimation()
         {
-            ResetAnimation();
             if (!IsActive)
             {
                 IsActive = true;
             }
+            ResetAnimation();
             UiMessenger.Register(UiEvent.UiTick, this);
         }
 
