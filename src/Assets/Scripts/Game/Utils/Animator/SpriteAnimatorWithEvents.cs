@@ -26,7 +26,7 @@ namespace Assets.Scripts.Utils.Animator
                 {
                     return;
                 }
-                if (_animationEvents != null && _animationEvents.TryGetValue(_frameIndex, out string eventName))
+                if (_animationEvents != null && _animationEvents.TryGetValue(value, out string eventName))
                 {
                     _listener?.OnAnimationEvent(eventName);
                 }
