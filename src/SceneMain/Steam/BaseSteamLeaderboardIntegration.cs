@@ -28,6 +28,10 @@ namespace SteamIntegration
         
         protected abstract void OnLeaderboardFound(FactionCode factionCode, SteamLeaderboard_t steamLeaderboard);
 
+        protected virtual void OnLeaderboardNotFound(FactionCode factionCode)
+        {
+        }
+
         protected void FindLeaderboard(FactionCode factionCode)
         {
             Debug.LogWarning($"SteamIntegration - BaseSteamLeaderboardIntegration - FindLeaderboard: factionCode={factionCode}.");
@@ -82,6 +86,7 @@ namespace SteamIntegration
             if (!(pCallback.m_bLeaderboardFound == 1) || bIOFailure)
             {
                 Debug.LogWarning($"SteamIntegration - BaseSteamLeaderboardIntegration - LeaderboardFound: There was an error retrieving the FindOrCreateLeaderboard for faction {factionCode}.");
+                OnLeaderboardNotFound(factionCode);
                 return;
             }
             

@@ -69,6 +69,11 @@ namespace SteamIntegration
             _leaderboardDownloadCall.Set(apiCall);
         }
 
+        protected override void OnLeaderboardNotFound(FactionCode factionCode)
+        {
+            _currentRequest = null;
+        }
+
         private void OnLeaderboardDownloaded(LeaderboardScoresDownloaded_t pCallback, bool bIOFailure)
         {
             Debug.LogWarning($"SteamIntegration - SteamLeaderboardsIntegration - OnLeaderboardDownloaded: _currentRequest {_currentRequest.FactionCode}.");
