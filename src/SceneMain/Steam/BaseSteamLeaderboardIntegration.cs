@@ -28,7 +28,7 @@ namespace SteamIntegration
         
         protected abstract void OnLeaderboardFound(FactionCode factionCode, SteamLeaderboard_t steamLeaderboard);
 
-        protected virtual void OnLeaderboardNotFound(FactionCode factionCode)
+        protected virtual void OnLeaderboardNotFound()
         {
         }
 
@@ -86,7 +86,7 @@ namespace SteamIntegration
             if (!(pCallback.m_bLeaderboardFound == 1) || bIOFailure)
             {
                 Debug.LogWarning($"SteamIntegration - BaseSteamLeaderboardIntegration - LeaderboardFound: There was an error retrieving the FindOrCreateLeaderboard for faction {factionCode}.");
-                OnLeaderboardNotFound(factionCode);
+                OnLeaderboardNotFound();
                 return;
             }
             

@@ -69,7 +69,7 @@ namespace SteamIntegration
             _leaderboardDownloadCall.Set(apiCall);
         }
 
-        protected override void OnLeaderboardNotFound(FactionCode factionCode)
+        protected override void OnLeaderboardNotFound()
         {
             _currentRequest = null;
         }
